@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Assets.Scripts.Common.Loc;
+
+public class ChangeMarket : MonoBehaviour {
+
+    Toggle toggle;
+
+	void Start () {
+        // ChangeMarketType reads this, so calling it before Start throws.
+        toggle = GetComponent<Toggle>();
+	}
+	
+	void Update () {
+	
+	}
+
+    public void ChangeMarketType()
+    {
+        // Checked on targets Myket; unchecked targets Google.
+        InitMarketBehavior.Instance.PublishingMarket = toggle.isOn ? Assets.Scripts.Common.Loc.StoresName.Myket : Assets.Scripts.Common.Loc.StoresName.Google;
+
+    }
+}

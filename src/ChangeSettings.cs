@@ -1,0 +1,57 @@
+using HutongGames.PlayMaker;
+using Newtonsoft.Json;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Saves player settings through PlayerService.
+/// </summary>
+public class ChangeSettings : FsmStateAction
+{
+    public FsmInt SettingId;
+    public FsmBool Music;
+    public FsmString Facebook;
+    public FsmBool SFX;
+    public FsmString About;
+    public FsmInt Credit;
+    public FsmBool LinkToAcccount;
+    public FsmBool Notifications;
+    public FsmEvent Success;
+    public FsmEvent Faield;
+
+    void Start()
+    {
+
+    }
+    public override void OnEnter()
+    {
+        try
+        {
+            // Sends a new SettingModel; the values in the fields above are not passed to it.
+            PlayerService.ChangeSettings(new SettingModel(), (int res) =>
+            {
+                if (res > 0)
+                {
+                    Fsm.Event(Success);
+                }
+            });
+            // Success fires at once, without waiting for the reply; a positive reply fires Success
+            // a second time.
+            Fsm.Event(Success);
+        }
+        catch (Exception)
+        {
+            // Reached only when the call itself throws, not on a rejected reply.
+            Fsm.Event(Faield);
+        }
+
+
+
+        base.OnEnter();
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,50 @@
+using CodeControl;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChatMessageController : CodeControl.Controller<MessageModel>
+{
+    public RtlText text;
+    public RtlText SendrName;
+
+    public void OnMessageClicked()
+    {
+    }
+
+    void DeleteMessage()
+    {
+    }
+
+    void OnDestroy()
+    {
+    }
+
+    protected override void OnInitialize()
+    {
+        // Join and leave entries show Title as is; donation and join-request entries leave the
+        // text untouched here.
+        switch (this.model.MessageType)
+        {
+            case MessageEnum.InMemeber:
+                this.text.text = this.model.Title;
+                break;
+            case MessageEnum.ChatMessage:
+                var text = this.model.Title;
+
+                // Chat entries show the sender's name on its own line, then the body passed
+                // through StaticValue.TextCutter with 40 as the limit.
+                this.text.text = this.model.Sender.Name + " : \n" + StaticValue.TextCutter(text, 40) + "\n\r";
+
+                break;
+            case MessageEnum.OutMember:
+                this.text.text = this.model.Title;
+                break;
+            case MessageEnum.Donation:
+                break;
+            case MessageEnum.RequestJoin:
+                break;
+            default:
+                break;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using HutongGames.PlayMaker;
+using Models.ConfigModels;
+using System;
+
+
+
+
+using UnityEngine;
+using HutongGames.PlayMaker;
+using System;
+using Extentions;
+using CodeControl;
+using Models;
+
+public class CheckLevelUp : FsmStateAction
+{
+    [RequiredField]
+    public FsmInt CLevel;
+
+    [RequiredField]
+    public FsmInt OLevel;
+
+    public FsmEvent Success;
+    public FsmEvent Failed;
+
+    public override void OnEnter()
+    {
+        try
+        {
+               OLevel.Value = ValueUtility.Instance.GetPlayer.OldLevel;
+               CLevel.Value = ValueUtility.Instance.GetPlayer.Level;
+
+               if (ValueUtility.Instance.GetPlayer.OldLevel < ValueUtility.Instance.GetPlayer.Level)
+               {
+                      Fsm.Event(Success);
+               }
+               else
+               {
+                      Fsm.Event(Failed);
+               }
+               ValueUtility.Instance.GetPlayer.Level = ValueUtility.Instance.GetPlayer.Level;
+        }
+        catch (Exception e)
+        {
+               Fsm.Event(Failed);
+        }
+
+        base.OnEnter();
+    }
+}

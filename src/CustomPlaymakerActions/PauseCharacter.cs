@@ -1,0 +1,34 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace CustomPlaymakerActions 
+{
+	[ActionCategory("Chocolate Utility")]
+	[Tooltip("create character")]
+	public class PauseCharacter : FsmStateAction 
+	{
+		[Tooltip("UI Element")]
+		public FsmInt RowNumber;
+		public FsmInt TileNumber;
+		public FsmGameObject Parent;
+		public FsmGameObject EnemyController;
+		public override void Reset()
+		{
+			this.Name = null;
+			this.RowNumber = null;
+			this.TileNumber = null;
+			this.Parent = null;
+			this.EnemyController = null;
+		}
+		public override void OnEnter()
+		{
+			// EnemyController must be assigned and carry an EnemyController component. Otherwise
+			// this throws before Finish is reached.
+			EnemyController objENC = this.EnemyController.Value.GetComponent<EnemyController>();
+			
+			objENC.Pause();
+
+			this.Finish();
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using AssemblyCSharp;
+using AssemblyCSharp.Assets.UIControll;
+using Assets.UIControll;
+using CodeControl;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Component with no behaviour of its own.
+/// </summary>
+public class EmptyPackageController : MonoBehaviour
+{
+		
+}

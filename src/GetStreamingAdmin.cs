@@ -1,0 +1,48 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public class GetStreamingAdmin : MonoBehaviour
+{
+	public static Action<Dictionary<string, string>> callBack;
+
+	private IEnumerator Start()
+	{
+		Dictionary<string, string> AdminID = new Dictionary<string, string>();
+		// A saved AdminID is used instead of the file. Only the file path removes this component,
+		// one second after the callback.
+		string versionCode = PlayerPrefs.GetString("AdminID", null);
+		if (!string.IsNullOrEmpty(versionCode))
+		{
+			AdminID.Add("AdminID", versionCode);
+			callBack.Invoke(AdminID);
+		}
+		else
+		{
+			string path = Path.Combine(Application.streamingAssetsPath, "AdminSetting.txt");
+			WWW www = new WWW(path);
+			yield return www;
+			if (string.IsNullOrEmpty(www.error))
+			{
+				string result = www.text;
+				// Splits on the platform newline. Lines without exactly one '=' are skipped, and a
+				// repeated key throws from Add.
+				string[] tempResult = result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+				foreach (string arg in tempResult)
+				{
+					string[] item = arg.Split('=');
+					if (item.Length != 2)
+						continue;
+					AdminID.Add(item[0].Trim(), item[1].Trim());
+				}
+			}
+
+			// On a read error the callback still runs, with an empty dictionary.
+			callBack.Invoke(AdminID);
+			yield return new WaitForSeconds(1f);
+			Destroy(this);
+		}
+	}
+}

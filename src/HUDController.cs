@@ -1,0 +1,117 @@
+using System.Collections;
+using System.Linq;
+using CodeControl;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Top bar showing name, clan, trophies, currency and experience. It refreshes on every
+/// PlayerChanged message.
+/// </summary>
+public class HUDController : Controller<PlayerModel>
+{
+
+    public RtlText ClanName;
+    public RtlText PlayerName;
+    public Text Exp;
+    public Text Gold;
+    public Text Trophy;
+    public Text Gem;
+    public Text Level;
+    public ClanImageController clanImage;
+    public Slider ExpSlider;
+
+    void Start()
+    {
+        // The HUD is drawn once at start if the player is already loaded. Later updates come
+        // through the listener.
+        model = ValueUtility.Instance.GetPlayer;
+
+        Message.AddListener<PlayerChangeMessage>(StaticValue.PlayerChanged, SetHUD);
+        if (model != null)
+        {
+            SetHUD(new PlayerChangeMessage() { Player = model });
+        }
+    }
+    void OnDestroy()
+    {
+        Message.RemoveListener<PlayerChangeMessage>(StaticValue.PlayerChanged, SetHUD);
+
+    }
+    public void ClanProfileOnClick()
+    {
+        // The clan profile opens only for a player with an id above 0. A null ClanId is sent as 0.
+        if (model.PlayerId > 0)
+        {
+            Message.Send(StaticValue.ClanProfileClicked, new ClanProfileMessage { Clan = new ClanModel() { ClanId = model.ClanId ?? 0, ClanImage = model.ClanImage } }); ;
+        }
+    }
+
+    IEnumerator SetHUDE(PlayerChangeMessage player)
+    {
+        // Gems and gold update one second after the other fields.
+        yield return new WaitForSeconds(1f);
+        Gem.text = player.Player.Gems.ToString();
+        Gold.text = player.Player.Coins.ToString();
+
+    }
+    void SetHUD(PlayerChangeMessage player)
+    {
+        if (player == null)
+        {
+            return;
+        }
+        if (player.Player == null)
+        {
+            return;
+        }
+        ClanName.text = player.Player.ClanName ?? string.Empty;
+        PlayerName.text = player.Player.Name ?? "پروفایل";
+
+        Trophy.text = (player.Player.Trophy).ToString();
+        clanImage.Image = player.Player.ClanImage;
+
+        SetExp();
+
+
+        StartCoroutine(SetHUDE(player));
+    }
+
+
+    /// <summary>
+    /// This mutates the shared player. If experience reaches the level total, it subtracts that
+    /// total and adds one level, only once per call. A level with no config counts as total 0, so
+    /// any experience levels the player up again.
+    /// </summary>
+    void SetExp()
+    {
+
+        var ex = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+        var maxEx = ex == null ? 0 : ex.Total;
+        if (ValueUtility.Instance.GetPlayer.CurrentExperience >= maxEx)
+        {
+            ValueUtility.Instance.GetPlayer.CurrentExperience -= maxEx;
+            ValueUtility.Instance.GetPlayer.Level += 1;
+            ex = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+            maxEx = ex == null ? 0 : ex.Total;
+        }
+
+        Exp.text = ValueUtility.Instance.GetPlayer.CurrentExperience + "/" + maxEx;
+
+        if (ExpSlider != null)
+        {
+            ExpSlider.maxValue = maxEx;
+            ExpSlider.value = ValueUtility.Instance.GetPlayer.CurrentExperience;
+        }
+
+        if (Level != null)
+        {
+            Level.text = ValueUtility.Instance.GetPlayer.Level.ToString();
+        }
+    }
+
+    protected override void OnInitialize()
+    {
+    }
+
+}

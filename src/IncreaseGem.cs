@@ -1,0 +1,44 @@
+using HutongGames.PlayMaker;
+using Models.ConfigModels;
+using System;
+using UnityEngine;
+
+
+
+using HutongGames.PlayMaker;
+using System;
+using Extentions;
+using CodeControl;
+using Models;
+
+public class IncreaseGem : MyFsmStateAction
+{
+    public FsmInt GemCount;
+
+    public override void OnEnter()
+    {
+        try
+        {
+            PlayerService.IncreaseGem(GemCount.Value, gem =>
+            {
+                if (gem >= 0)
+                {
+                    ValueUtility.Instance.GetPlayer.Gems += GemCount.Value;
+                    Message.Send(StaticValue.PlayerChanged, new PlayerChangeMessage() { Player = ValueUtility.Instance.GetPlayer });
+                    Fsm.Event(Success);
+                }
+                else
+                {
+                    Fsm.Event(Failed);
+                }
+            });
+
+        }
+        catch (Exception e)
+        {
+            Fsm.Event(Failed);
+        }
+
+        base.OnEnter();
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using Extentions;
+using HutongGames.PlayMaker;
+using CodeControl;
+using Models;
+using UnityEngine;
+
+public class OpenCardInfoPopup : FsmStateAction
+{
+    [RequiredField]
+    [ObjectType(typeof(CardName))]
+    public FsmEnum cardName;
+
+    [RequiredField]
+    public FsmOwnerDefault PopUpInfoFsm;
+
+    [RequiredField]
+    public FsmString SuccessEventName = "Success";
+
+    [RequiredField]
+    public FsmString FailedEventName = "Failed";
+
+
+
+    [RequiredField]
+    public FsmString PopUpGameObjectName = "PopUpObject";
+
+    public FsmInt Level = 1;
+    public FsmBool IsOwner = false;
+
+    private GameObject popUpObject;
+
+
+    public override void Reset()
+    {
+        base.Reset();
+    }
+
+    public override void OnEnter()
+    {
+        try
+        {
+            var res = (CardName)cardName.Value;
+            var model = new CardModel();
+            if (IsOwner.Value)
+            {
+                var findedModel = ValueUtility.Instance.GetPlayer.CardsFound.First(t => t.CardName == res);
+
+
+                model = ValueUtility.Instance.GetCard(res, findedModel.Level, findedModel);
+            }
+            else
+            {
+                model = ValueUtility.Instance.GetCard(res, 1, null);
+            }
+            CardInfoPopupController.IsOwner = IsOwner.Value;
+
+            CardInfoPopupController.Model = model;
+
+
+            var targetFsm = Fsm.GetOwnerDefaultTarget(PopUpInfoFsm).GetComponent<PlayMakerFSM>();
+
+            targetFsm.SendEvent(SuccessEventName.Value);
+            base.OnEnter();
+        }
+        catch (Exception e)
+        {
+            var targetFsm = Fsm.GetOwnerDefaultTarget(PopUpInfoFsm).GetComponent<PlayMakerFSM>();
+
+            targetFsm.SendEvent(FailedEventName.Value);
+        }
+
+
+    }
+
+}

@@ -1,0 +1,54 @@
+using HutongGames.PlayMaker;
+using Models.ConfigModels;
+using System;
+using System.Linq;
+using UnityEngine;
+
+
+
+using HutongGames.PlayMaker;
+using System;
+using System.Linq;
+using Extentions;
+using CodeControl;
+using Models;
+
+public class OpenCardPopUp : FsmStateAction
+{
+    [RequiredField]
+    public FsmInt Id;
+
+    [RequiredField]
+    public FsmOwnerDefault PopUpInfoFsm;
+
+    [RequiredField]
+    public FsmString SuccessEventName = "Success";
+
+    [RequiredField]
+    public FsmString FailedEventName = "Failed";
+
+    public override void Reset()
+    {
+        base.Reset();
+    }
+
+    public override void OnEnter()
+    {
+        try
+        {
+            var res = ValueUtility.Instance.GetPlayer.Shop.Cards.First(t => t.ClientCardsOnSaleModelId == Id.Value);
+
+            var targetFsm = Fsm.GetOwnerDefaultTarget(PopUpInfoFsm).GetComponent<PlayMakerFSM>();
+            Message.Send(StaticValue.PopUpInShop, new BuyCardMesaage() { Card = res });
+
+            targetFsm.SendEvent(SuccessEventName.Value);
+            base.OnEnter();
+        }
+        catch (Exception e)
+        {
+            var targetFsm = Fsm.GetOwnerDefaultTarget(PopUpInfoFsm).GetComponent<PlayMakerFSM>();
+            targetFsm.SendEvent(FailedEventName.Value);
+        }
+    }
+
+}

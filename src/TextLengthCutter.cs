@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextLengthCutter : MonoBehaviour {
+
+    Text text;
+    public int Length = 10;
+    void Start () {
+        text = GetComponent<Text>();
+        int length = text.text.Length;
+        string result = string.Empty;
+        int oldLength = 0;
+        
+        // Text no longer than Length is left unchanged. For 25 characters and Length 10 the result
+        // is the first 10, "\r\n", then the next 10.
+        while ((length = length - Length) > 0)
+        {
+            result += text.text.Substring(oldLength, (Mathf.Clamp(Length, 0, text.text.Length - oldLength))) + ((length - Length > 0) ? "\r\n" : string.Empty);
+            oldLength += Length ;
+        }
+        if (oldLength == 0)
+        {
+            text.text = text.text;
+        }
+        else
+        {
+            text.text = result;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only the user ID.
+/// </summary>
+class UserData
+{
+    public string  ID { get; set; }
+
+}
