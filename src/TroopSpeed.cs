@@ -1,0 +1,7 @@
+public enum TroopSpeed
+{
+    Slow,
+    Medium,
+    Fast,
+    VeryFast
+}
