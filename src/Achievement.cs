@@ -31,7 +31,7 @@ public class Achievement : FsmStateAction
         try
         {
             Debug.LogError("Achievement OnEnter");
-            CodeControl.AchievementService.SendAchievment(ValueUtility.Instance.GetPlayer.PlayerId,
+            AchievementService.SendAchievment(ValueUtility.Instance.GetPlayer.PlayerId,
                                                           (AchievementEnum) AchievementType.Value, Level.Value, (i) =>
                                                           {
                                                               if (i >= 0)

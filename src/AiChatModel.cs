@@ -23,5 +23,5 @@ public class ChatTypesModel
     public ChatType Type { get; set; }
     public int OccurChance { get; set; }
 
-    public List<KeyValuePair<int, AiChatModel>> ChatList = new List<KeyValuePair<int, AiChatModel>>();
+    public Dictionary<int, AiChatModel> ChatList = new Dictionary<int, AiChatModel>();
 }

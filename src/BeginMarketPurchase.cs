@@ -58,7 +58,28 @@ public class BeginMarketPurchase : FsmStateAction {
     }
 
     private void DoPurchaseSoomla() {
-
+        // The store's answer arrives through its events; each handler unhooks all three so only
+        // this purchase is answered.
+        Action<Soomla.Store.PurchasableVirtualItem, string, System.Collections.Generic.Dictionary<string, string>> paid = null;
+        Action<Soomla.Store.PurchasableVirtualItem> cancelled = null;
+        Action<int> storeError = null;
+        Action unhook = () => {
+            Soomla.Store.StoreEvents.OnMarketPurchase -= paid;
+            Soomla.Store.StoreEvents.OnMarketPurchaseCancelled -= cancelled;
+            Soomla.Store.StoreEvents.OnUnexpectedStoreError -= storeError;
+        };
+        paid = (item, payload, extra) => { unhook(); purchaseComplete(true); };
+        cancelled = item => { unhook(); purchaseComplete(false); };
+        storeError = code => { unhook(); OnUnexpectedStoreError(code); };
+        Soomla.Store.StoreEvents.OnMarketPurchase += paid;
+        Soomla.Store.StoreEvents.OnMarketPurchaseCancelled += cancelled;
+        Soomla.Store.StoreEvents.OnUnexpectedStoreError += storeError;
+        try {
+            Soomla.Store.StoreInventory.BuyItem(itemStoreId.Value);
+        } catch (Exception) {
+            unhook();
+            throw;
+        }
     }
 
 

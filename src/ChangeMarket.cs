@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Common.Loc;
 
 public class ChangeMarket : MonoBehaviour {
 
@@ -18,7 +17,7 @@ public class ChangeMarket : MonoBehaviour {
     public void ChangeMarketType()
     {
         // Checked on targets Myket; unchecked targets Google.
-        InitMarketBehavior.Instance.PublishingMarket = toggle.isOn ? Assets.Scripts.Common.Loc.StoresName.Myket : Assets.Scripts.Common.Loc.StoresName.Google;
+        InitMarketBehavior.Instance.PublishingMarket = toggle.isOn ? StoresName.Myket : StoresName.GooglePlay;
 
     }
 }

@@ -427,7 +427,7 @@ public class CharactersController :
                 // The death effect is centred half a body height above the feet and drawn one
                 // level above the unit.
                 Vector3 position = new Vector3(this.model.Position.x, this.model.Position.y + this.model.Height / 2f, this.model.Position.z);
-                GameObject eCetera = CharactersObjects.Instance.GetEtCetera(this.model.Card.Model.Structure == Structure.GROUND ? EtCeteras.DeathBlood : EtCeteras.DeathMechanical);
+                GameObject eCetera = CharactersObjects.Instance.GetEtCetera(this.model.Card.Model.Structure == CharacterStructure.Blood ? EtCeteras.DeathBlood : EtCeteras.DeathMechanical);
                 ((Renderer) eCetera.GetComponent<Renderer>()).sortingOrder = ((Renderer) this.meshRenderer).sortingOrder + 1;
                 GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) eCetera, position, Quaternion.identity);
                 instance.SetActive(true);

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using System;
 
 
@@ -8,9 +7,7 @@ using System;
 using UnityEngine;
 using HutongGames.PlayMaker;
 using System;
-using Extentions;
 using CodeControl;
-using Models;
 
 public class CheckLevelUp : FsmStateAction
 {

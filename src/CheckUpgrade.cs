@@ -1,13 +1,10 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using UnityEngine;
 
 
 
 using HutongGames.PlayMaker;
-using Extentions;
 using CodeControl;
-using Models;
 
 public class CheckUpgrade : MyFsmStateAction
 {

@@ -29,10 +29,10 @@ public class ClanMemberController : Controller<PlayerModel> {
         Level.GetComponent<Text>().text = model.Level.ToString();
         // The post's enum name goes through ValueUtility.Instance.PersianCardName to get the label
         // shown.
-        Post.GetComponent<RTLTMPro.RtlText>().text = ValueUtility.Instance.PersianCardName(model.Post.ToString());
+        Post.GetComponent<RtlText>().text = ValueUtility.Instance.PersianCardName(model.Post.ToString());
         Number.GetComponent<Text>().text = model.Number.ToString();       
         Donated.GetComponent<Text>().text = model.DonationPerWeek.ToString();
-        var cli = Name.GetComponent<RTLTMPro.RtlText>();
+        var cli = Name.GetComponent<RtlText>();
         // Only Name is checked for a missing component; a missing one is logged and the name left
         // blank.
         if (cli != null)

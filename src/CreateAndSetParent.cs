@@ -1,5 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 using HutongGames.PlayMaker.Actions;
 
 /// <summary>

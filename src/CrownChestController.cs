@@ -1,12 +1,8 @@
-using AssemblyCSharp;
-using AssemblyCSharp.Assets.UIControll;
-using AssemblyCSharp.Controllers;
 using CodeControl;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using AssemblyCSharp.Assets.Services;
 
 /// <summary>
 /// Shows the crown chest's crown count, capped at 10, and its remaining time through a PlayMaker

@@ -235,7 +235,7 @@ public class DarkElixir : MonoBehaviour {
 	/// The passed model only selects the effect type; it is swapped for this side's configured
 	/// model and holder, so an unmatched type leaves the holder null.
 	/// </summary>
-	public void StartEffect(DarkElixirModel darkElixirModel, bool IsEnemy)
+	public void StartEffect(DarkElixirModel darkElixirModel, bool IsEnemy = false)
 	{
 		GameObject effectHolder = null;
 		switch (darkElixirModel.EffectType) {

@@ -1,6 +1,3 @@
-using AssemblyCSharp;
-using AssemblyCSharp.Assets.Scripts.Utilities;
-using AssemblyCSharp.Assets.Services;
 using CodeControl;
 using System;
 using System.Linq;

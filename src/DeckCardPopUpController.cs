@@ -1,10 +1,4 @@
-using AssemblyCSharp;
-using AssemblyCSharp.Assets.Scripts.Utilities;
-using AssemblyCSharp.Assets.Services;
-using Assets.UIControll;
-using AssemblyCSharp.Controllers;
 using CodeControl;
-using Model;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

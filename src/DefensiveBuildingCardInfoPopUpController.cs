@@ -1,6 +1,4 @@
-using AssemblyCSharp;
 using CodeControl;
-using Model;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using AssemblyCSharp;
-using AssemblyCSharp.Assets.Services;
 using CodeControl;
 using System;
 using System.Collections;

@@ -1,6 +1,3 @@
-using AssemblyCSharp;
-using AssemblyCSharp.Assets.UIControll;
-using Assets.UIControll;
 using CodeControl;
 using UnityEngine;
 using UnityEngine.UI;

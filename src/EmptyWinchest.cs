@@ -1,7 +1,3 @@
-using AssemblyCSharp;
-using AssemblyCSharp.Controllers;
-using AssemblyCSharp.Assets.UIControll;
-using Assets.UIControll;
 using CodeControl;
 using UnityEngine;
 using UnityEngine.UI;

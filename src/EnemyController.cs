@@ -1,6 +1,3 @@
-using Assets.Scripts.Behaviours.ForPlayMaker;
-using Assets.Scripts.Behaviours.ForPlayMaker.Chat;
-using Assets.Scripts.ExtraClasses;
 using Assets.Scripts.Utilities;
 using CodeControl;
 using System;
@@ -1558,13 +1555,13 @@ public class EnemyController : Controller<LevelModel>, IPause
                 // decision_spell.
                 createdListCounter[characterModel.Card.Model.CardName] = createdCardCounter;
 
-                var a = new AiDebug
+                var spellDebug = new AiDebug
                 {
                     Name = characterModel.Card.Model.CardName.ToString(),
                     Counter = selectCardCounter,
                     CardNum = selectListCounter[characterModel.Card.Model.CardName]
                 };
-                SpawnedCards.Add(a);
+                SpawnedCards.Add(spellDebug);
                 return true;
             }
 

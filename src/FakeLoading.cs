@@ -6,7 +6,7 @@ public class FakeLoading : MonoBehaviour {
     public Slider Slider;
 	public Text SliderText;
 
-	public Assets.MobileUI.Scripts.Localization.RtlText TipText;
+	public RtlText TipText;
 	
 	/// <summary>
 	/// Ten seconds is replaced in Start by a random 10 to 13 s.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using HutongGames.PlayMaker;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 [ActionCategory(ActionCategory.Logic)]
 [Tooltip("Get the name of current scene.")]

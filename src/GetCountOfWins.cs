@@ -1,14 +1,11 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using System;
 using UnityEngine;
 
 
 using HutongGames.PlayMaker;
 using System;
-using Extentions;
 using CodeControl;
-using Models;
 
 public class GetCountOfWins : FsmStateAction
 {

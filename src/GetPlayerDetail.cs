@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,8 +9,6 @@ using HutongGames.PlayMaker;
 using System;
 using System.Linq;
 using CodeControl;
-using Extentions;
-using Models;
 
 public class GetPlayerDetail : FsmStateAction
 {

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using System;
 using UnityEngine;
 
@@ -7,9 +6,7 @@ using UnityEngine;
 
 using HutongGames.PlayMaker;
 using System;
-using Extentions;
 using CodeControl;
-using Models;
 
 public class IncreaseCoin : MyFsmStateAction
 {

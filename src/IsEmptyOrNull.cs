@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using UnityEngine;
 
 

@@ -21,7 +21,7 @@ public class JoinRequestMessageController : Controller<MessageModel>
         {
             TextMessage.text = model.Title;
             // Setting enabled to false on the buttons turns off clicks without hiding them.
-            if (ValueUtility.Instance.GetPlayer.ClanId != model.Clan || ValueUtility.Instance.GetPlayer.Post != FendeTix.StaticValue.MemberPost.Leader)
+            if (ValueUtility.Instance.GetPlayer.ClanId != model.Clan || ValueUtility.Instance.GetPlayer.Post != PostInClan.Leader)
             {
                 AcceptButton.enabled = false;
                 DenyButton.enabled = false;

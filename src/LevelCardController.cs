@@ -1,7 +1,5 @@
 using CodeControl;
-using DataEditor;
 using DG.Tweening;
-using Enums;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Pathfinding;
-using Assets.Scripts.Events;
 using System;
 using System.Linq;
 using Assets.Scripts.Utilities;
-using Assets.Scripts.Components;
 using UnityEngine;
 using UnityEngine.UI;
 using CodeControl;

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,9 +8,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using System;
 using System.Collections;
-using Extentions;
 using CodeControl;
-using Models;
 
 public class LogOut : MyFsmStateAction
 {

@@ -26,7 +26,7 @@ public class MessagePanelController : Controller<InboxMessagModel>
 
         ClanService.SendInboxMessage(model,ClanId,i =>
         {
-            switch (i)
+            switch ((OptionResult)i)
             {
                 case OptionResult.TaskDone:
                     // Inputs are cleared only on success so a failed send keeps the typed text for

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using Extentions;
 using HutongGames.PlayMaker;
 using CodeControl;
-using Models;
 using UnityEngine;
 
 public class OpenCardInfoPopup : FsmStateAction

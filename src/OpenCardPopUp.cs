@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Models.ConfigModels;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,9 +8,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using System;
 using System.Linq;
-using Extentions;
 using CodeControl;
-using Models;
 
 public class OpenCardPopUp : FsmStateAction
 {

@@ -882,7 +882,7 @@ public static class PlayerService
   }
   public static void GetUpdate(Action<Tuple<AutoUpdateModel, DateTime>> callBack)
   {
-    var r = new CHTTPRequest(new Uri("http://dataserver.example:85/update.json"),
+    var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "update.json"),
       HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
       CultureInfo provider = CultureInfo.InvariantCulture;
@@ -915,7 +915,7 @@ public static class PlayerService
   }
   public static void GetExtermeOpp(Action<Dictionary<int, List<int>>> callBack)
   {
-    var r = new CHTTPRequest(new Uri("http://dataserver.example:85/ExtermeOpp.json"),
+    var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "ExtermeOpp.json"),
       HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
       CultureInfo provider = CultureInfo.InvariantCulture;
@@ -953,7 +953,7 @@ public static class PlayerService
   }
   public static void GetAttackOpp(Action<List<Attack>> callBack)
   {
-    var r = new CHTTPRequest(new Uri("http://dataserver.example:85/AttackOpp.json"),
+    var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "AttackOpp.json"),
       HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
       CultureInfo provider = CultureInfo.InvariantCulture;
@@ -991,7 +991,7 @@ public static class PlayerService
   }
   public static void GetExtrasJson(Action<ExtrasJson> callBack)
   {
-    var r = new CHTTPRequest(new Uri("http://dataserver.example:85/ExtrasJson.json"),
+    var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "ExtrasJson.json"),
      HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
      {
        CultureInfo provider = CultureInfo.InvariantCulture;

@@ -1,5 +1,6 @@
 using CodeControl;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// One clan row in search results. Clicking it opens that clan's profile.

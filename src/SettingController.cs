@@ -1,5 +1,3 @@
-using Assets._Scripts.RestModel;
-using Locker_Room;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

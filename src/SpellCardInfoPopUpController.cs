@@ -1,4 +1,3 @@
-using Assets._Scripts.RestModel;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -26,6 +26,11 @@ public class StaticValue
     public static string HostName = "http://203.0.113.10/";
 
     /// <summary>
+    /// Base address of the data server's JSON files (ends with '/').
+    /// </summary>
+    public static string DataServerAddress = "http://dataserver.example:85/";
+
+    /// <summary>
     /// Url for Internet Connection Checker
     /// </summary>
     private static string GoogleUrl = "http://google.com";
@@ -500,6 +505,27 @@ public class StaticValue
         var fullCount = PriceFormola(from + count, unitPrice);
         var fromCount = PriceFormola(from, unitPrice);
         return fullCount - fromCount;
+    }
+
+    /// <summary>
+    /// The rule of TextLengthCutter: the text is cut into Length-character lines joined by "\r\n";
+    /// text no longer than length is returned unchanged.
+    /// </summary>
+    public static string TextCutter(string text, int length)
+    {
+        if (string.IsNullOrEmpty(text))
+        {
+            return text;
+        }
+        int rest = text.Length;
+        string result = string.Empty;
+        int oldLength = 0;
+        while ((rest = rest - length) > 0)
+        {
+            result += text.Substring(oldLength, Mathf.Clamp(length, 0, text.Length - oldLength)) + ((rest - length > 0) ? "\r\n" : string.Empty);
+            oldLength += length;
+        }
+        return oldLength == 0 ? text : result;
     }
 
     static int Clampe(int number, int min, int max)

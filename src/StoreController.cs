@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Models.Shop;
-using Controllers.Store;
 using CodeControl;
 using UnityEngine;
 
@@ -500,7 +498,7 @@ public class StoreController : Controller<ShopModel>
     /// </summary>
     void ClickMessageReceived(ClickMessage t)
     {
-        if (gameObject.active && t.ButtonClickedName == ClickedButtons.Shop)
+        if (gameObject.active && t.ButtonClickedName == ButtonName.Shop)
         {
             // IsGet is set before the request and never cleared, so a failed fetch leaves the shop
             // unfilled until the object is created again.

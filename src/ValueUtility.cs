@@ -418,6 +418,29 @@ public class ValueUtility : MonoBehaviour
 
     public void UpdatePlayer()
     {
+        // Reloads the player after a change made on the server (a chest opened) and sends
+        // PlayerChanged through the GetPlayer setter; what only the client holds is carried over.
+        PlayerService.GetPlayer(player.PlayerId, res =>
+        {
+            if (res == null || res.PlayerId != player.PlayerId)
+            {
+                return;
+            }
+            res.LastWins = player.LastWins;
+            if (res.Shop == null)
+            {
+                res.Shop = player.Shop;
+            }
+            if (res.Achievements == null)
+            {
+                res.Achievements = player.Achievements;
+            }
+            if (res.CardsFound != null)
+            {
+                res.CardsFound = res.CardsFound.Select(t => GetCard(t.CardName, t.Level, t)).ToList();
+            }
+            GetPlayer = res;
+        });
     }
 
     /// <summary>

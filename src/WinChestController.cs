@@ -42,7 +42,7 @@ public class WinChestController : MonoBehaviour {
                 ChestIdsStack.Remove(ChestId);
                 return;
             }
-            TrixLocalNotif.CancelChestNotif(ChestId);
+            OblanixLocalNotif.CancelChestNotif(ChestId);
             if (chest.TimeRemaining > 0 && chest.Started) {
                 // Charge is 6 gems per remaining hour, truncated. For example, 90 minutes left
                 // gives 6 * 1.5 = 9 gems.
@@ -105,7 +105,7 @@ public class WinChestController : MonoBehaviour {
             if (winChest != null)
                 winChest.Started = true;
             // The reminder fires when the full Duration in hours has passed from now.
-            TrixLocalNotif.SendChestNotif(ChestId, TimeSpan.FromHours(winChest.Duration), "صندوق جایزه در انتظار توست", "نبرد اساطیر");
+            OblanixLocalNotif.SendChestNotif(ChestId, TimeSpan.FromHours(winChest.Duration), "صندوق جایزه در انتظار توست", "نبرد اساطیر");
             MyReload();
         });
     }

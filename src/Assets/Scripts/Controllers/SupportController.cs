@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Services;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Base;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Controllers
@@ -22,7 +21,7 @@ namespace Assets.Scripts.Controllers
                 return;
             }
             // A null callback means the result of the send is never checked.
-            SupportService.SendSupportMessage(new Models.SupportModel { PhoneOrMail = PhoneOrMail.text, Message = MessageText.text }, null);
+            SupportService.SendSupportMessage(new SupportModel { PhoneOrMail = PhoneOrMail.text, Message = MessageText.text }, null);
         }
     }
 }

@@ -3,10 +3,8 @@ namespace Assets.Scripts.CustomActions
     using System;
     using System.Collections;
     using System.Linq;
-    using Extentions;
     using HutongGames.PlayMaker;
     using CodeControl;
-    using Models;
     using UnityEngine;
 
     public class FirstCardUpgrade : FsmStateAction

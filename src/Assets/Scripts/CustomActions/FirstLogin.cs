@@ -4,7 +4,6 @@ namespace Assets.Scripts.CustomActions
 
     using System;
 
-    using Extentions;
     using UnityEngine;
 
     public class FirstLogin : FsmStateAction

@@ -1,0 +1,28 @@
+public enum AnalyticsEventType
+{
+    EventAddPaymentInfo,
+    EventAddToCart,
+    EventAddToWishlist,
+    EventAppOpen,
+    EventBeginCheckout,
+    EventEarnVirtualCurrency,
+    EventEcommercePurchase,
+    EventGenerateLead,
+    EventJoinGroup,
+    EventLevelUp,
+    EventLogin,
+    EventPostScore,
+    EventPresentOffer,
+    EventPurchaseRefund,
+    EventSearch,
+    EventSelectContent,
+    EventShare,
+    EventSignUp,
+    EventSpendVirtualCurrency,
+    EventTutorialBegin,
+    EventTutorialComplete,
+    EventUnlockAchievement,
+    EventViewItem,
+    EventViewItemList,
+    EventViewSearchResults
+}

@@ -1,0 +1,9 @@
+using CodeControl;
+
+/// <summary>
+/// An arena was picked for its info popup.
+/// </summary>
+public class ArenaMessage : Message
+{
+    public ArenaModel Arena;
+}

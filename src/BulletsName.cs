@@ -1,0 +1,22 @@
+public enum BulletsName
+{
+    pref_musketeer_bullet,
+    pref_mortar_ball,
+    pref_xbow_bullet,
+    pref_archer_arrow,
+    pref_balloon_bomb,
+    pref_bomber_bomb,
+    pref_goblin_bullet,
+    pref_cannon_ball,
+    par_baby_dragon,
+    par_tesla,
+    par_inferno,
+    par_hound,
+    par_minions,
+    par_sparky,
+    par_witch,
+    par_witch_halo,
+    par_ice_wizard,
+    par_wizard,
+    par_tower
+}

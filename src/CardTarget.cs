@@ -1,0 +1,6 @@
+public enum CardTarget
+{
+    Ground,
+    AirGround,
+    Building
+}

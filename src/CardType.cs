@@ -1,0 +1,7 @@
+public enum CardType
+{
+    Troop,
+    Building,
+    Spell,
+    Character
+}

@@ -1,0 +1,5 @@
+public enum CharacterStructure
+{
+    Blood,
+    Mechanical
+}

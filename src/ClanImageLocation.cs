@@ -1,0 +1,10 @@
+public enum ClanImageLocation
+{
+    HUD,
+    ClanInfo,
+    ClanSetting,
+    ClanSearch,
+    LeaderClanTab,
+    LeaderPlayerTab,
+    FlagPanel
+}

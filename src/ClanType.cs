@@ -1,0 +1,6 @@
+public enum ClanType
+{
+    Open,
+    Close,
+    InviteOnly
+}

@@ -1,0 +1,8 @@
+public enum ConsequentlyBuy
+{
+    Unfinished,
+    Successful,
+    BadRequestError,
+    BanckServerError,
+    DoubleRefrenceNumber
+}

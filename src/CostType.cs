@@ -1,0 +1,5 @@
+public enum CostType
+{
+    gem,
+    money
+}

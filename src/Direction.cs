@@ -1,0 +1,5 @@
+public enum Direction
+{
+    LEFT,
+    RIGHT
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A download link held in StaticValue; the client reads nothing from it.
+/// </summary>
+public class DownloadLinkModel
+{
+}

@@ -1,0 +1,6 @@
+public enum EtCeteras
+{
+    DeathBlood,
+    DeathMechanical,
+    TowerHit
+}

@@ -1,0 +1,5 @@
+public enum GemOrGold
+{
+    Gem,
+    Gold
+}

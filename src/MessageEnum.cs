@@ -1,0 +1,8 @@
+public enum MessageEnum
+{
+    ChatMessage,
+    Donation,
+    RequestJoin,
+    InMemeber,
+    OutMember
+}

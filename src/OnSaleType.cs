@@ -1,0 +1,8 @@
+public enum OnSaleType
+{
+    Card,
+    Chest,
+    Coin,
+    Gem,
+    Package
+}

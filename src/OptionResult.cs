@@ -1,0 +1,5 @@
+public enum OptionResult
+{
+    TaskDone = 1,
+    TaskFailed = -1
+}

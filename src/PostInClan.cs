@@ -1,0 +1,8 @@
+public enum PostInClan
+{
+    NoClan,
+    Member,
+    Elder,
+    CoLeader,
+    Leader
+}

@@ -1,0 +1,4 @@
+public enum ResponseState
+{
+    Success
+}

@@ -1,0 +1,9 @@
+public enum StoresName
+{
+    GooglePlay,
+    AppStore,
+    Cafebazaar,
+    Myket,
+    SamanKish,
+    Amazon
+}

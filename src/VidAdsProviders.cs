@@ -1,0 +1,6 @@
+public enum VidAdsProviders
+{
+    Fyber,
+    Tapjoy,
+    Tapsell
+}

@@ -1,0 +1,15 @@
+// Replaces BestHTTP's HTTPRequestStates.
+namespace BestHTTP
+{
+    public enum HTTPRequestStates
+    {
+        Initial,
+        Queued,
+        Processing,
+        Finished,
+        Error,
+        Aborted,
+        ConnectionTimedOut,
+        TimedOut
+    }
+}

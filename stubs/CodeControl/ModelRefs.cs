@@ -1,0 +1,25 @@
+// Replaces CodeControl's ModelRefs<T>: an ordered list of model references.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace CodeControl
+{
+    public class ModelRefs<T> : IEnumerable<T> where T : Model
+    {
+        readonly List<T> items = new List<T>();
+
+        public int Count { get { return items.Count; } }
+
+        public T this[int index] { get { return items[index]; } set { items[index] = value; } }
+
+        public void Add(T model) { items.Add(model); }
+
+        public bool Remove(T model) { return items.Remove(model); }
+
+        public void Clear() { items.Clear(); }
+
+        public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
+    }
+}
