@@ -41,6 +41,8 @@ public static class Program
 
     static void ConfigureServers()
     {
+        string saves = Environment.GetEnvironmentVariable("GAME_SAVE_FOLDER");
+        if (!string.IsNullOrEmpty(saves)) Application.persistentDataPath = saves;
         string host = Environment.GetEnvironmentVariable("GAME_HOST_NAME");
         if (string.IsNullOrEmpty(host))
         {
