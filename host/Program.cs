@@ -227,6 +227,7 @@ public static class Program
         if (text == "null") return null;
         if (type == typeof(string)) return text.Length > 1 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
         if (type.IsEnum) return Enum.Parse(type, text, true);
+        if (type == typeof(Uri)) return new Uri(text);
         if (type == typeof(Vector3))
         {
             float[] v = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();

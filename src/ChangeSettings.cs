@@ -27,8 +27,7 @@ public class ChangeSettings : FsmStateAction
     {
         try
         {
-            // Sends a new SettingModel; the values in the fields above are not passed to it.
-            PlayerService.ChangeSettings(new SettingModel(), (int res) =>
+            PlayerService.ChangeSettings(new SettingModel { Music = Music.Value, SFX = SFX.Value, Notifications = Notifications.Value, LinkToMobile = LinkToAcccount.Value }, (int res) =>
             {
                 if (res > 0)
                 {
