@@ -112,7 +112,7 @@ public static class Program
         if (typeof(FsmStateAction).IsAssignableFrom(type))
             named[name] = Activator.CreateInstance(type);
         else
-            named[name] = new GameObject(name).AddComponent(type);
+            named[name] = (name.Contains("/") ? Resources.Load<GameObject>(name) : new GameObject(name)).AddComponent(type);
     }
 
     // "Name", "Type" or "Type#n" (the n-th live component of that type), or a static type.

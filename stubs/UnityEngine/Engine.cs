@@ -238,7 +238,7 @@ namespace UnityEngine
 			if (parent != null) clone.transform.SetParent(parent, worldStays);
 			if (pos.HasValue) clone.transform.position = pos.Value;
 			if (rot.HasValue) clone.transform.rotation = rot.Value;
-			foreach (var pair in map)
+			foreach (var pair in map.ToList())
 			{
 				var cc = pair.Value as Component;
 				if (cc == null || cc is Transform) continue;
@@ -282,6 +282,10 @@ namespace UnityEngine
 					var v = f.GetValue(c);
 					if (v == null) continue;
 					Object o;
+					// a placeholder made for a field of the original is the clone's own, as a prefab's child would be
+					var pg = v is Component ? ((Component)v).go : v as GameObject;
+					if (pg != null && pg.placeholderOwner != null && !map.ContainsKey(pg) && map.TryGetValue(pg.placeholderOwner, out o))
+						CloneTree(pg, map).placeholderOwner = (GameObject)o;
 					if (v is Object && map.TryGetValue((Object)v, out o)) f.SetValue(c, o);
 					else if (v is Events.UnityEventBase) f.SetValue(c, Activator.CreateInstance(v.GetType()));
 					else if (v is Array && f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
