@@ -413,12 +413,10 @@ public class CardUpgrade : FsmStateAction
                        lCard.UpgradeMaxProgress = maxPro;
 
 
-                       // Stays 0, which clears the player's experience, when no config row matches
-                       // the level just left.
                        int currentExp = 0;
-                       // Level was already raised, so Level - 1 is the row whose cost was just
-                       // paid, the same row as cardconf.
-                       var card = ValueUtility.Instance.Config.CardsUpgrade.FirstOrDefault(t => t.Rarity == lCard.Rarity && t.Level == lCard.Level - 1);
+                       // Level was already raised, so Level is the row whose cost was just paid,
+                       // the same row as cardconf.
+                       var card = ValueUtility.Instance.Config.CardsUpgrade.FirstOrDefault(t => t.Rarity == lCard.Rarity && t.Level == lCard.Level);
                        if (card != null)
                        {
                            currentExp = ValueUtility.Instance.GetPlayer.CurrentExperience + card.Exprience;

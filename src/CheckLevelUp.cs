@@ -35,7 +35,7 @@ public class CheckLevelUp : FsmStateAction
                {
                       Fsm.Event(Failed);
                }
-               ValueUtility.Instance.GetPlayer.Level = ValueUtility.Instance.GetPlayer.Level;
+               ValueUtility.Instance.GetPlayer.OldLevel = ValueUtility.Instance.GetPlayer.Level;
         }
         catch (Exception e)
         {

@@ -86,7 +86,7 @@ namespace GameServer
             var p = new JObject
             {
                 ["PlayerId"] = id, ["Name"] = "Player" + id, ["Phone"] = null, ["Password"] = null,
-                ["Coins"] = np["Coins"], ["Gems"] = np["Gems"], ["Level"] = 1, ["CurrentExperience"] = 0,
+                ["Coins"] = np["Coins"], ["Gems"] = np["Gems"], ["Level"] = 1, ["OldLevel"] = 1, ["CurrentExperience"] = 0,
                 ["Trophy"] = 0, ["HighestTrophy"] = 0, ["SeasonTrophy"] = 0, ["Rank"] = 0, ["ChangeRank"] = 0,
                 ["Wins"] = 0, ["LastWins"] = 0, ["ArenaLevel"] = 0, ["OpenedWinChestCount"] = 0, ["DailyVideoAdsViews"] = 0,
                 ["IsInvited"] = false, ["ClanId"] = null, ["ClanName"] = null, ["ClanImage"] = null, ["Post"] = "NoClan",
