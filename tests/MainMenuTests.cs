@@ -84,6 +84,7 @@ public class MainMenuTests : GameTest
         StartGame();
         CardPanel();
         var popup = Add<CardPanelPopUpController>();
+        popup.Notif.gameObject.AddComponent<PersianTextScript>();
         var deckPopup = Add<DeckCardPopUpController>();
         EngineLoop.RunFrames(2);
 
@@ -95,6 +96,7 @@ public class MainMenuTests : GameTest
         others[3].OnClick();
         Assert.Same(others[3].Card, CardPanelPopUpController.Model);
         Assert.False(popup.UseButton.enabled);
+        Assert.Contains(" 1 ", popup.Notif.text);
         deck[2].OnClick();
         Assert.Equal(deck[2].Card.ElixirCost.ToString(), deckPopup.ElixirCost.text);
         Assert.Empty(EngineLoop.Exceptions);
