@@ -205,6 +205,7 @@ namespace GameServer
             o["CardsFound"] = CardsOut(p);
             o["Achievements"] = Achievements(p);
             o["Shop"] = Shop(p);
+            if (!o["InboxMessages"].HasValues) o["InboxMessages"] = null; // an empty inbox is sent as null, as InboxButton and InboxMessagePanelController read it
             return o;
         }
 

@@ -238,7 +238,7 @@ namespace UnityEngine
 			if (parent != null) clone.transform.SetParent(parent, worldStays);
 			if (pos.HasValue) clone.transform.position = pos.Value;
 			if (rot.HasValue) clone.transform.rotation = rot.Value;
-			foreach (var pair in map)
+			foreach (var pair in map.ToList())
 			{
 				var cc = pair.Value as Component;
 				if (cc == null || cc is Transform) continue;
@@ -282,6 +282,14 @@ namespace UnityEngine
 					var v = f.GetValue(c);
 					if (v == null) continue;
 					Object o;
+					// A placeholder made for a field of a cloned object stands for a part of that prefab: it is cloned too.
+					var pg = v is GameObject ? (GameObject)v : v is Component ? ((Component)v).go : null;
+					if (pg != null && pg.IsPlaceholder && pg.placeholderOwner != null && !map.ContainsKey(pg) && map.ContainsKey(pg.placeholderOwner))
+					{
+						var pc = CloneTree(pg, map);
+						pc.placeholderOwner = (GameObject)map[pg.placeholderOwner];
+						foreach (var x in pc.components.ToList()) Wake(x);
+					}
 					if (v is Object && map.TryGetValue((Object)v, out o)) f.SetValue(c, o);
 					else if (v is Events.UnityEventBase) f.SetValue(c, Activator.CreateInstance(v.GetType()));
 					else if (v is Array && f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
