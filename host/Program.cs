@@ -109,8 +109,11 @@ public static class Program
     static void Add(string typeName, string name)
     {
         Type type = FindType(typeName);
+        object existing;
         if (typeof(FsmStateAction).IsAssignableFrom(type))
             named[name] = Activator.CreateInstance(type);
+        else if (named.TryGetValue(name, out existing) && existing is Component)
+            ((Component)existing).gameObject.AddComponent(type); // a second component on that object
         else
             named[name] = new GameObject(name).AddComponent(type);
     }
@@ -227,6 +230,16 @@ public static class Program
         if (text == "null") return null;
         if (type == typeof(string)) return text.Length > 1 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
         if (type.IsEnum) return Enum.Parse(type, text, true);
+        if ((type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && text.StartsWith("["))
+        {
+            // A list or array of values or names: [a,b,c]
+            Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            object[] items = text.Trim('[', ']').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => Convert(x.Trim(), element)).ToArray();
+            IList list = type.IsArray ? Array.CreateInstance(element, items.Length) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Length; i++) { if (type.IsArray) list[i] = items[i]; else list.Add(items[i]); }
+            return list;
+        }
+        if (type == typeof(Vector2)) { Vector3 v = (Vector3)Convert(text, typeof(Vector3)); return new Vector2(v.x, v.y); }
         if (type == typeof(Vector3))
         {
             float[] v = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
