@@ -282,10 +282,14 @@ namespace UnityEngine
 					var v = f.GetValue(c);
 					if (v == null) continue;
 					Object o;
-					// a placeholder made for a field of the original is the clone's own, as a prefab's child would be
-					var pg = v is Component ? ((Component)v).go : v as GameObject;
-					if (pg != null && pg.placeholderOwner != null && !map.ContainsKey(pg) && map.TryGetValue(pg.placeholderOwner, out o))
-						CloneTree(pg, map).placeholderOwner = (GameObject)o;
+					// A placeholder made for a field of a cloned object stands for a part of that prefab: it is cloned too.
+					var pg = v is GameObject ? (GameObject)v : v is Component ? ((Component)v).go : null;
+					if (pg != null && pg.IsPlaceholder && pg.placeholderOwner != null && !map.ContainsKey(pg) && map.ContainsKey(pg.placeholderOwner))
+					{
+						var pc = CloneTree(pg, map);
+						pc.placeholderOwner = (GameObject)map[pg.placeholderOwner];
+						foreach (var x in pc.components.ToList()) Wake(x);
+					}
 					if (v is Object && map.TryGetValue((Object)v, out o)) f.SetValue(c, o);
 					else if (v is Events.UnityEventBase) f.SetValue(c, Activator.CreateInstance(v.GetType()));
 					else if (v is Array && f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
