@@ -109,8 +109,11 @@ public static class Program
     static void Add(string typeName, string name)
     {
         Type type = FindType(typeName);
+        object existing;
         if (typeof(FsmStateAction).IsAssignableFrom(type))
             named[name] = Activator.CreateInstance(type);
+        else if (named.TryGetValue(name, out existing) && existing is Component)
+            ((Component)existing).gameObject.AddComponent(type); // a second component on that object
         else
             named[name] = new GameObject(name).AddComponent(type);
     }

@@ -67,7 +67,7 @@ public class ChestOnSalecontroller : Controller<ClientChestOnSaleModel>
 
     public void OnBuyChest()
     {
-        Message.Send(new BuyChestMessage() {Chest = this.model});
+        Message.Send(StaticValue.PopUpInShop, new BuyChestMessage() {Chest = this.model});
 
     }
 }

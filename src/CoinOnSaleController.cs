@@ -90,5 +90,8 @@ public class CoinOnSaleController : Controller<ClientCoinsOnsaleModel>
 
     }
 
-
+    public void OnBuyCoin()
+    {
+        Message.Send(StaticValue.PopUpInShop, new BuyCoinMessage() { Coin = model });
+    }
 }
