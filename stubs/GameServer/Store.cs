@@ -88,7 +88,7 @@ namespace GameServer
                 ["PlayerId"] = id, ["Name"] = "Player" + id, ["Phone"] = null, ["Password"] = null,
                 ["Coins"] = np["Coins"], ["Gems"] = np["Gems"], ["Level"] = 1, ["CurrentExperience"] = 0,
                 ["Trophy"] = 0, ["HighestTrophy"] = 0, ["SeasonTrophy"] = 0, ["Rank"] = 0, ["ChangeRank"] = 0,
-                ["Wins"] = 0, ["LastWins"] = 0, ["ArenaLevel"] = 0, ["OpenedWinChestCount"] = 0, ["DailyVideoAdsViews"] = 0,
+                ["Wins"] = 0, ["LastWins"] = 0, ["ArenaLevel"] = 0, ["OpenedWinChestCount"] = 0, ["DailyVideoAdsViews"] = np["DailyVideoAdsViews"],
                 ["IsInvited"] = false, ["ClanId"] = null, ["ClanName"] = null, ["ClanImage"] = null, ["Post"] = "NoClan",
                 ["TotalDonation"] = 0, ["DonationPerWeek"] = 0, ["CardsFound"] = new JArray(), ["CurrentWinChests"] = new JArray(),
                 ["FreeChests"] = new JArray(), ["InboxMessages"] = new JArray(),
