@@ -101,7 +101,7 @@ public static class Program
     static Type FindType(string name)
     {
         Type type = game.GetType(name) ?? game.GetTypes().FirstOrDefault(t => t.Name == name)
-            ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+            ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null);
         if (type == null) throw new InvalidOperationException("no type " + name);
         return type;
     }
@@ -190,6 +190,12 @@ public static class Program
 
     static void SetMember(object target, string member, string text)
     {
+        if (member.EndsWith("]"))
+        {
+            IList list = (IList)GetMember(target, member.Substring(0, member.IndexOf('[')));
+            list[int.Parse(member.Substring(member.IndexOf('[') + 1).TrimEnd(']'))] = Convert(text, list.GetType().GetElementType() ?? list.GetType().GetGenericArguments()[0]);
+            return;
+        }
         Type type = target as Type ?? target.GetType();
         object instance = target is Type ? null : target;
         MemberInfo info = FindMember(type, member);

@@ -3,5 +3,6 @@ public enum CardType
     Troop,
     Building,
     Spell,
-    Character
+    // DragAndDropCard deploys the units of a card as Building or Character: the troop cards.
+    Character = Troop
 }

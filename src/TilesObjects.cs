@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The 3 x 10 battle board: rows 1-3 are children of this object, tiles 1-10 children of their
 /// row, each tagged with its number. Parts missing from the scene are made here, a tile one unit
-/// wide with a SpriteRenderer and a BoxCollider.
+/// wide with a SpriteRenderer and a BoxCollider a little taller than
+/// the sprite (DragAndDropCard takes the rows' bands from the difference).
 /// </summary>
 public class TilesObjects : MonoBehaviour
 {
@@ -44,7 +45,7 @@ public class TilesObjects : MonoBehaviour
             tileObject.transform.SetParent(rowObject.transform, false);
             tileObject.transform.localPosition = new Vector3(tile - 5.5f, 0, 0);
             tileObject.AddComponent<SpriteRenderer>();
-            tileObject.AddComponent<BoxCollider>();
+            tileObject.AddComponent<BoxCollider>().size = new Vector3(1, 1.2f, 1);
         }
         return tileObject;
     }

@@ -1,4 +1,4 @@
-// Replaces CodeControl's ModelRefs<T>: an ordered list of model references.
+// Replaces CodeControl's ModelRefs<T>: an ordered list of model references; a deleted model leaves it.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,7 +12,7 @@ namespace CodeControl
 
         public T this[int index] { get { return items[index]; } set { items[index] = value; } }
 
-        public void Add(T model) { items.Add(model); }
+        public void Add(T model) { items.Add(model); model.Deleted += () => items.Remove(model); }
 
         public bool Remove(T model) { return items.Remove(model); }
 
