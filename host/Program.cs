@@ -33,7 +33,7 @@ public static class Program
             catch (Exception e)
             {
                 if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                Console.WriteLine("line " + number + ": " + e.GetType().Name + ": " + e.Message);
+                Console.WriteLine("line " + number + ": " + e.GetType().Name + ": " + e.Message + (Environment.GetEnvironmentVariable("HOST_TRACE") != null ? e.StackTrace : ""));
             }
         }
         return 0;
@@ -233,6 +233,7 @@ public static class Program
         if (text == "null") return null;
         if (type == typeof(string)) return text.Length > 1 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
         if (type.IsEnum) return Enum.Parse(type, text, true);
+        if (type == typeof(Type)) return FindType(text);
         if (type == typeof(Vector3))
         {
             float[] v = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();

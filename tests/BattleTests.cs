@@ -92,3 +92,18 @@ public class BattleTests : GameTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
+public class BattleProbe : GameTest
+{
+    [Fact]
+    public void Probe()
+    {
+        var t = typeof(BattleTests);
+        var level = (LevelController)t.GetMethod("StartAIBattle", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        var card = Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop);
+        t.GetMethod("Drag", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { card, -0.5f, 0f });
+        objects().enemyController.OpponentAction(CardName.knight, 5, 2, 0);
+        EngineLoop.RunFrames(60);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+    static CharactersObjects objects() { return CharactersObjects.Instance; }
+}
