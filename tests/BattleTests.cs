@@ -31,6 +31,9 @@ public class BattleTests : GameTest
         AddTo<ProEnergyBar>(objects.PlayerEnergyBar);
         AddTo<ProEnergyBar>(objects.EnemyEnergyBar);
         objects.gameChat = Add<GameChat>();
+        var emoji = Add<PlayMakerFSM>();
+        emoji.FsmName = "FSM Enemy";
+        emoji.transform.SetParent(objects.gameChat.transform);
         Add<Animator>("ChatPanel");
         Add<Slider>("ElixirPanel");
         Add<Text>("ElixirCounter");
@@ -91,19 +94,168 @@ public class BattleTests : GameTest
         Assert.Contains("StartGame", objects.MatchMaking.GetComponent<PlayMakerFSM>().SentEvents);
         Assert.Empty(EngineLoop.Exceptions);
     }
-}
-public class BattleProbe : GameTest
-{
+
     [Fact]
-    public void Probe()
+    public void LevelDealsAHandOfFourAndAPreviewAndTicksElixir()
     {
-        var t = typeof(BattleTests);
-        var level = (LevelController)t.GetMethod("StartAIBattle", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        var card = Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop);
-        t.GetMethod("Drag", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { card, -0.5f, 0f });
-        objects().enemyController.OpponentAction(CardName.knight, 5, 2, 0);
-        EngineLoop.RunFrames(60);
+        var level = StartAIBattle();
+        var hand = Object.FindObjectsOfType<LevelCardController>().Select(c => c.getModel().Card.Model.CardName).ToList();
+        Assert.Equal(4, hand.Distinct().Count());
+        Assert.DoesNotContain(Object.FindObjectOfType<PreviewLevelCardController>().getModel().Card.Model.CardName, hand);
+        float elixir = level.elixirValue, dark = objects.SpellPanel.GetComponent<DarkElixir>().Amount;
+        EngineLoop.RunFrames(100);
+        Assert.InRange(level.elixirValue - elixir, 0.4f, 0.6f);
+        Assert.True(objects.SpellPanel.GetComponent<DarkElixir>().Amount > dark);
+        Assert.Equal(2, Object.FindObjectsOfType<TowerController>().Length);
+        Assert.NotNull(objects.enemyController);
         Assert.Empty(EngineLoop.Exceptions);
     }
-    static CharactersObjects objects() { return CharactersObjects.Instance; }
+
+    [Fact]
+    public void DraggingACardOntoATileDeploysItsUnitsPaysAndDealsTheNextCard()
+    {
+        var level = StartAIBattle();
+        var card = Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop);
+        var cost = card.getModel().Card.Model.ElixirCost;
+        var count = card.getModel().Card.Model.Count;
+        var next = Object.FindObjectOfType<PreviewLevelCardController>().getModel().Card.Model.CardName;
+        float elixir = level.elixirValue;
+        Drag(card, -2.5f, 0);
+        Assert.Equal(count, Units(CharacterType.FRIEND).Length);
+        Assert.True(Units(CharacterType.FRIEND).All(u => u.CurrentTileRow == 2 && u.CurrentTile == 3));
+        Assert.InRange(level.elixirValue, elixir - cost, elixir - cost + 0.1f);
+        var levelModel = Model.First<LevelModel>();
+        Assert.Equal(4, levelModel.LevelCards.Count);
+        Assert.Contains(levelModel.LevelCards, c => c.Card.Model.CardName == next);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ACardThatCannotBePaidStaysAndTheEnemyHalfGivesTileFive()
+    {
+        var level = StartAIBattle();
+        level.elixirValue = 0;
+        EngineLoop.RunFrames(3);
+        var card = Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop);
+        Drag(card, -2.5f, 0);
+        Assert.Empty(CharactersList.GetList());
+        level.elixirValue = 10;
+        EngineLoop.RunFrames(3);
+        Drag(card, 2.5f, 0);
+        Assert.True(Units(CharacterType.FRIEND).Length > 0 && Units(CharacterType.FRIEND).All(u => u.CurrentTile == 5));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void UnitsHitAndDieTowersShootAndGiveStarsSpellsAndDarkElixirHitAndPauseStops()
+    {
+        var level = StartAIBattle();
+        var enemy = objects.enemyController;
+        enemy.OpponentAction(CardName.knight, 5, 2, 0);
+        Drag(Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop), -0.5f, 0);
+        EngineLoop.RunFrames(60);
+        var knight = Units(CharacterType.ENEMY).Single();
+        var attacker = Units(CharacterType.FRIEND).First();
+        Assert.Same(knight, attacker.Target);
+        attacker.CharacterObject.GetComponent<CharactersController>().Hit();
+        Assert.Equal(attacker.Card.Model.Damage, knight.Damaged, 1);
+        knight.Damaged = knight.Card.Model.Hitpoint;
+        EngineLoop.RunFrames(3);
+        Assert.Empty(Units(CharacterType.ENEMY));
+
+        var dark = objects.SpellPanel.GetComponent<DarkElixir>();
+        enemy.OpponentDarkElixirActive(EffectType.Attack);
+        Assert.True(dark.EnemyAttack.IsActive || dark.AmountEnemy < dark.EnemyAttack.Cost);
+
+        var tower = level.EnemyTowerModel.Model;
+        tower.Hitpoint = 0;
+        tower.NotifyChange();
+        Assert.Equal(3, objects.PlayerStarsCount);
+        Assert.True(Object.FindObjectsOfType<PauseComponent>().All(p => p.IsPaused));
+        float elixir = level.elixirValue;
+        EngineLoop.RunFrames(50);
+        Assert.Equal(elixir, level.elixirValue);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheAIDeploysItsCardsOnItsHalf()
+    {
+        StartAIBattle();
+        objects.enemyController.StartingResume();
+        Until(() => Units(CharacterType.ENEMY).Length > 0, 30);
+        Assert.True(Units(CharacterType.ENEMY).All(u => u.CurrentTile > 5));
+        Assert.True(objects.enemyController.elixirValue < 9);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ALiveOpponentsDeployChatAndDarkElixirArriveThroughTheRealtimeServer()
+    {
+        StartGame();
+        BuildArena();
+        StaticValue.UseRealTime = true;
+        try
+        {
+            PomeloScript.Instance.StartSearch();
+            EngineLoop.RunFrames(20);
+            var other = new Pomelo.DotNetClient.PomeloClient();
+            var received = new System.Collections.Concurrent.ConcurrentQueue<SimpleJson.JsonObject>();
+            other.initClient("127.0.0.1", RtPort, () => other.connect(new SimpleJson.JsonObject(), _ =>
+            {
+                other.on("onCharacterDeploy", received.Enqueue);
+                var me = new RTViewModel { userId = 987654, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) };
+                other.notify("realtime.matchMaker.findMatch", me.ToJSONOnject());
+            }));
+            Until(() => objects.levelControllerGO.activeSelf);
+            Assert.False(PomeloScript.Instance.IsAIActive);
+            var self = ValueUtility.Instance.GetPlayer.PlayerId;
+            var emoji = objects.gameChat.GetComponentInChildren<PlayMakerFSM>();
+            foreach (var msg in new[] { "characterName:knight", "chat:Sad", "effect:Heal" })
+            {
+                var body = new SimpleJson.JsonObject { { "hpid", 987654 }, { "gpid", self }, { "tileNum", 3 }, { "tileRowNum", 2 }, { "localTime", 0 } };
+                body[msg.Split(':')[0]] = msg.Split(':')[1];
+                other.request(msg.StartsWith("char") ? "realtime.actionHandler.onCharacterDeploy" : msg.StartsWith("chat") ? "realtime.actionHandler.onChat" : "realtime.actionHandler.onDarkElixirActive", body, _ => { });
+            }
+            Until(() => objects.SpellPanel.GetComponent<DarkElixir>().EnemyHeal.IsActive);
+            Assert.Equal(8, Units(CharacterType.ENEMY).Single().CurrentTile);
+            Assert.Contains("Sad", emoji.SentEvents);
+
+            var level = objects.levelController;
+            Add<DragAndDropCard>();
+            level.StartCoroutine(level.ShowCards());
+            EngineLoop.RunFrames(60);
+            Drag(Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop), -2.5f, 0);
+            Until(() => received.Count > 0);
+            SimpleJson.JsonObject deploy;
+            received.TryDequeue(out deploy);
+            Assert.Equal("3", deploy["tileNum"].ToString());
+            other.disconnect();
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+        finally { StaticValue.UseRealTime = false; }
+    }
+
+    [Fact]
+    public void AnAreaSpellHitsOpposingUnitsInItsRadiusAndTheTower()
+    {
+        var level = StartAIBattle();
+        objects.enemyController.OpponentAction(CardName.knight, 3, 2, 0);
+        new GameObject("SpellPath").transform.SetParent(TilesObjects.Instance.GetTile(2, 0).transform);
+        EngineLoop.RunFrames(60);
+        var knight = Units(CharacterType.ENEMY).Single();
+        var card = Object.FindObjectsOfType<LevelCardController>().First();
+        card.getModel().Card.Model = ValueUtility.Instance.BattleCards().First(c => c.CardName == CardName.fire_ball);
+        Assert.True(card.getModel().Card.Model.AreaDamage > 0);
+        level.elixirValue = 10;
+        EngineLoop.RunFrames(3);
+        float towerHp = level.EnemyTowerModel.Model.Hitpoint;
+        Drag(card, 2.5f, 0);
+        EngineLoop.RunFrames(3);
+        Object.FindObjectOfType<SpellController>().Hit();
+        var fireBall = ValueUtility.Instance.BattleCards().First(c => c.CardName == CardName.fire_ball);
+        Assert.Equal(fireBall.AreaDamage, knight.Damaged);
+        Assert.Equal(towerHp - fireBall.CrownTowerDamage, level.EnemyTowerModel.Model.Hitpoint);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
 }
