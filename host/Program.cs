@@ -33,7 +33,7 @@ public static class Program
             catch (Exception e)
             {
                 if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                Console.WriteLine("line " + number + ": " + e.GetType().Name + ": " + e.Message);
+                Console.WriteLine("line " + number + ": " + e.GetType().Name + ": " + e.Message + (Environment.GetEnvironmentVariable("HOST_TRACE") != null ? e.StackTrace : ""));
             }
         }
         return 0;
@@ -101,7 +101,7 @@ public static class Program
     static Type FindType(string name)
     {
         Type type = game.GetType(name) ?? game.GetTypes().FirstOrDefault(t => t.Name == name)
-            ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+            ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null);
         if (type == null) throw new InvalidOperationException("no type " + name);
         return type;
     }
@@ -193,6 +193,12 @@ public static class Program
 
     static void SetMember(object target, string member, string text)
     {
+        if (member.EndsWith("]"))
+        {
+            IList list = (IList)GetMember(target, member.Substring(0, member.IndexOf('[')));
+            list[int.Parse(member.Substring(member.IndexOf('[') + 1).TrimEnd(']'))] = Convert(text, list.GetType().GetElementType() ?? list.GetType().GetGenericArguments()[0]);
+            return;
+        }
         Type type = target as Type ?? target.GetType();
         object instance = target is Type ? null : target;
         MemberInfo info = FindMember(type, member);
@@ -241,6 +247,7 @@ public static class Program
             return list;
         }
         if (type == typeof(Vector2)) { Vector3 v = (Vector3)Convert(text, typeof(Vector3)); return new Vector2(v.x, v.y); }
+        if (type == typeof(Type)) return FindType(text);
         if (type == typeof(Vector3))
         {
             float[] v = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
