@@ -101,7 +101,8 @@ public static class Program
     static Type FindType(string name)
     {
         Type type = game.GetType(name) ?? game.GetTypes().FirstOrDefault(t => t.Name == name)
-            ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+            ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == name);
         if (type == null) throw new InvalidOperationException("no type " + name);
         return type;
     }

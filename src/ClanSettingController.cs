@@ -209,6 +209,8 @@ public class ClanSettingController : Controller<ClanModel>
         }
         Name.GetComponent<InputField>().text        = model.Title;
         Description.GetComponent<InputField>().text = model.Description;
+        clanName                                    = model.Title;
+        clanDescription                             = model.Description;
         // Name editing is off in settings, so the title cannot be changed here.
         Name.GetComponent<InputField>().enabled     = false;
         flag.ClanImage                              = clan.Clan.ClanImage;

@@ -37,12 +37,6 @@ public class DonateMessageController : Controller<MessageModel>
              {
                  if (result > 0)
                  {
-                     var card = ValueUtility.Instance.GetPlayer.CardsFound
-                     .FirstOrDefault(t => t.CardName == model.CardRequested.CardName);
-                     // The local count drops here when result is positive, and AfterDonate drops
-                     // it again for the same result.
-                     if (card != null)
-                         card.UpgradeCurrentProgress--;
                      int xp = 0;
                      int ca = 0;
                      var statics = ValueUtility.Instance.Config.StaticValues;

@@ -178,7 +178,8 @@ namespace GameServer
                 JObject card = null;
                 if (type == "Donation")
                 {
-                    card = s.Template((string)Name(r.Body["CardRequested"]?["CardName"], s.Data["CardNames"].Select(n => (string)n).ToArray()) ?? "", 1);
+                    var own = p["CardsFound"].FirstOrDefault(c => (int)c["CardId"] == ((int?)r.Body["CardRequested"]?["CardId"] ?? 0));
+                    card = own == null ? null : s.Template((string)own["CardName"], 1);
                     if (card == null || p["_lastRequest"] != null && ((DateTime)p["_lastRequest"]).AddHours(int.Parse(s.Static("CardRequestHours"))) > Store.Now) return -1;
                     p["_lastRequest"] = Store.Now;
                 }
@@ -197,7 +198,8 @@ namespace GameServer
             {
                 var p = s.Player(r.Q("playerId"));
                 if (p == null || (int?)p["ClanId"] != r.I("clanId")) return new JArray();
-                return new JArray(s.Messages.Where(m => (int)m["Clan"] == r.I("clanId") && (int)m["MessageId"] > r.I("messageId")).Select(m => m.DeepClone()));
+                return new JArray(s.Messages.Where(m => (int)m["Clan"] == r.I("clanId") && (int)m["MessageId"] > r.I("messageId"))
+                    .Select(m => { var o = m.DeepClone(); o["ShowForCurrentPlayer"] = (int)m["Sender"]["PlayerId"] != (int)p["PlayerId"]; return o; }));
             });
             app.R(s, "api/ClanApi/NextRequest", r =>
             {
