@@ -513,10 +513,6 @@ public class StaticValue
     /// </summary>
     public static string TextCutter(string text, int length)
     {
-        if (string.IsNullOrEmpty(text))
-        {
-            return text;
-        }
         int rest = text.Length;
         string result = string.Empty;
         int oldLength = 0;
