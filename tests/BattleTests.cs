@@ -96,6 +96,29 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TheQueueOfTenHoldsTheExtremeMatchesTheWinRateLeavesAndItsFlagPicksTheOpponent()
+    {
+        StartGame();
+        BuildArena();
+        PomeloScript.Instance.WinPercentage = new System.Collections.Generic.Dictionary<int, int> { { 0, 51 } };
+        ValueUtility.Instance.GetPlayer.LastWins = 3;
+        PomeloScript.Instance.StartAIBattle();
+        Until(() => objects.levelControllerGO.activeSelf);
+        var rest = ES2.LoadQueue<bool>(StaticValue.ExtermeQueue).ToList();
+        Assert.Equal(9, rest.Count);
+        Assert.Equal(3, rest.Count(t => t) + (PomeloScript.Instance.isExtremeActive ? 1 : 0));
+
+        EngineLoop.Reset();
+        ES2.Save(new System.Collections.Generic.Queue<bool>(new[] { true }), StaticValue.ExtermeQueue);
+        StartGame();
+        BuildArena();
+        PomeloScript.Instance.StartAIBattle();
+        Until(() => objects.levelControllerGO.activeSelf);
+        Assert.True(PomeloScript.Instance.isExtremeActive);
+        Assert.Equal(8, PomeloScript.Instance.EnemyDeck.Count);
+    }
+
+    [Fact]
     public void LevelDealsAHandOfFourAndAPreviewAndTicksElixir()
     {
         var level = StartAIBattle();
