@@ -158,28 +158,27 @@ public static class Program
     {
         Type type = target as Type ?? target.GetType();
         object instance = target is Type ? null : target;
-        int index = -1;
-        if (member.EndsWith("]"))
+        int index = Index(ref member);
+        MemberInfo info = FindMember(type, member);
+        if (info == null && target is FsmStateAction) return ((FsmStateAction)target).Fsm.Variables.GetVariable(member);
+        if (info == null && target is GameObject)
         {
-            index = int.Parse(member.Substring(member.IndexOf('[') + 1).TrimEnd(']'));
-            member = member.Substring(0, member.IndexOf('['));
+            Component c = ((GameObject)target).GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == member);
+            if (c != null) return c;
         }
-        object value;
-        if (member.Length == 0) value = target;
-        else
-        {
-            MemberInfo info = FindMember(type, member);
-            if (info == null && target is FsmStateAction) return ((FsmStateAction)target).Fsm.Variables.GetVariable(member);
-            if (info == null && target is GameObject)
-            {
-                Component c = ((GameObject)target).GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == member);
-                if (c != null) return c;
-            }
-            if (info == null) throw new InvalidOperationException(type.Name + " has no " + member);
-            value = info is FieldInfo ? ((FieldInfo)info).GetValue(instance) : ((PropertyInfo)info).GetValue(instance);
-        }
-        if (index >= 0) value = ((IList)value)[index];
-        return value;
+        if (info == null) throw new InvalidOperationException(type.Name + " has no " + member);
+        object value = info is FieldInfo ? ((FieldInfo)info).GetValue(instance) : ((PropertyInfo)info).GetValue(instance);
+        return index >= 0 ? ((IList)value)[index] : value;
+    }
+
+    // Splits "name[i]" into "name" and i; -1 when there is no index.
+    static int Index(ref string member)
+    {
+        if (!member.EndsWith("]")) return -1;
+        int open = member.IndexOf('[');
+        int index = int.Parse(member.Substring(open + 1, member.Length - open - 2));
+        member = member.Substring(0, open);
+        return index;
     }
 
     static MemberInfo FindMember(Type type, string member)
@@ -194,10 +193,11 @@ public static class Program
 
     static void SetMember(object target, string member, string text)
     {
-        if (member.EndsWith("]"))
+        int index = Index(ref member);
+        if (index >= 0)
         {
-            IList list = (IList)GetMember(target, member.Substring(0, member.IndexOf('[')));
-            list[int.Parse(member.Substring(member.IndexOf('[') + 1).TrimEnd(']'))] = Convert(text, list.GetType().GetElementType() ?? list.GetType().GetGenericArguments()[0]);
+            IList list = (IList)GetMember(target, member);
+            list[index] = Convert(text, list.GetType().GetElementType() ?? list.GetType().GetGenericArguments()[0]);
             return;
         }
         Type type = target as Type ?? target.GetType();

@@ -32,8 +32,7 @@ public class CHTTPRequest
 
     public string RawData
     {
-        get { return request.RawData == null ? null : Encoding.UTF8.GetString(request.RawData); }
-        set { request.RawData = value == null ? null : Encoding.UTF8.GetBytes(value); }
+        set { request.RawData = Encoding.UTF8.GetBytes(value); }
     }
 
     public void SetHeader(string name, string value)

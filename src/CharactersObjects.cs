@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -30,8 +29,6 @@ public class CharactersObjects : MonoBehaviour
     public int PlayerStarsCount;
     public int EnemyStarsCount;
 
-    private readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-
     void Awake()
     {
         instance = this;
@@ -54,12 +51,6 @@ public class CharactersObjects : MonoBehaviour
 
     private GameObject GetPrefab(string path)
     {
-        GameObject prefab;
-        if (!prefabs.TryGetValue(path, out prefab) || prefab == null)
-        {
-            prefab = Resources.Load<GameObject>(StaticValue.BasePrefAddress + path);
-            prefabs[path] = prefab;
-        }
-        return prefab;
+        return Resources.Load<GameObject>(StaticValue.BasePrefAddress + path);
     }
 }

@@ -21,8 +21,7 @@ public class InitMarketBehavior : MonoBehaviour
     /// <summary>
     /// Market product ids registered by InitSoomlaMarket.
     /// </summary>
-    public string[] ConsumableItemIds = new string[0];
-    public string[] NonConsumableItemIds = new string[0];
+    public string[] ConsumableItemIds;
 
     void Awake()
     {
@@ -36,11 +35,10 @@ public class InitMarketBehavior : MonoBehaviour
     }
 
     /// <summary>
-    /// Registers the shop's market product ids; null lists count as empty.
+    /// Registers the shop's market product ids; the shop has no non-consumable ones.
     /// </summary>
     public void InitSoomlaMarket(string[] consumableItemIds, string[] nonConsumableItemIds)
     {
-        ConsumableItemIds = consumableItemIds ?? new string[0];
-        NonConsumableItemIds = nonConsumableItemIds ?? new string[0];
+        ConsumableItemIds = consumableItemIds;
     }
 }

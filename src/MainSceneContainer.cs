@@ -27,15 +27,4 @@ public class MainSceneContainer : MonoBehaviour
     {
         instance = this;
     }
-
-    /// <summary>
-    /// Gem offers are found under this object when the list was not filled in the scene.
-    /// </summary>
-    void Start()
-    {
-        if (GemOnSaleControllers.Count == 0)
-        {
-            GemOnSaleControllers.AddRange(GetComponentsInChildren<GemOnSalecontroller>(true));
-        }
-    }
 }

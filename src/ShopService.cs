@@ -14,23 +14,15 @@ public static class ShopService
     /// </summary>
     public static void GetShope(Action<bool> callBack)
     {
-        CHTTPRequest cHTTPRequest = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Shop/GetShop/?playerId=" + ValueUtility.Instance.GetPlayer.PlayerId +
-            "&store=" + InitMarketBehavior.Instance.PublishingMarket), HTTPMethods.Get,
-            (request, response) =>
+        Send<ShopModel>("api/Shop/GetShop/?playerId=" + ValueUtility.Instance.GetPlayer.PlayerId + "&store=" + InitMarketBehavior.Instance.PublishingMarket, HTTPMethods.Get,
+            shop =>
             {
-                if (request.State == HTTPRequestStates.Finished && response.IsSuccess)
+                if (shop != null)
                 {
-                    var shop = JsonConvert.DeserializeObject<ShopModel>(response.DataAsText);
-                    if (shop != null)
-                    {
-                        ValueUtility.Instance.GetPlayer.Shop = shop;
-                        callBack(true);
-                        return;
-                    }
+                    ValueUtility.Instance.GetPlayer.Shop = shop;
                 }
-                callBack(false);
+                callBack(shop != null);
             });
-        cHTTPRequest.Send(false, true);
     }
 
     /// <summary>
@@ -38,22 +30,8 @@ public static class ShopService
     /// </summary>
     public static void Buy(int playerId, int storeItemId, OnSaleType type, Action<Tuple<int, List<CardModel>>> callBack, int count)
     {
-        CHTTPRequest cHTTPRequest = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Shop/Buy/?playerId=" + playerId + "&storeItemId=" + storeItemId +
-            "&type=" + type + "&count=" + count), HTTPMethods.Put,
-            (request, response) =>
-            {
-                if (request.State == HTTPRequestStates.Finished && response.IsSuccess)
-                {
-                    var result = JsonConvert.DeserializeObject<Tuple<int, List<CardModel>>>(response.DataAsText);
-                    if (result != null)
-                    {
-                        callBack(result);
-                        return;
-                    }
-                }
-                callBack(new Tuple<int, List<CardModel>>(-1, null));
-            });
-        cHTTPRequest.Send(false, true);
+        Send<Tuple<int, List<CardModel>>>("api/Shop/Buy/?playerId=" + playerId + "&storeItemId=" + storeItemId + "&type=" + type + "&count=" + count, HTTPMethods.Put,
+            result => callBack(result ?? new Tuple<int, List<CardModel>>(-1, null)));
     }
 
     /// <summary>
@@ -61,21 +39,8 @@ public static class ShopService
     /// </summary>
     public static void BuyChest(int playerId, int storeItemId, Action<Tuple<ChestModel, List<CardModel>>> callBack)
     {
-        CHTTPRequest cHTTPRequest = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Shop/BuyChest/?playerId=" + playerId + "&storeItemId=" + storeItemId), HTTPMethods.Put,
-            (request, response) =>
-            {
-                if (request.State == HTTPRequestStates.Finished && response.IsSuccess)
-                {
-                    var result = JsonConvert.DeserializeObject<Tuple<ChestModel, List<CardModel>>>(response.DataAsText);
-                    if (result != null)
-                    {
-                        callBack(result);
-                        return;
-                    }
-                }
-                callBack(new Tuple<ChestModel, List<CardModel>>(null, null));
-            });
-        cHTTPRequest.Send(false, true);
+        Send<Tuple<ChestModel, List<CardModel>>>("api/Shop/BuyChest/?playerId=" + playerId + "&storeItemId=" + storeItemId, HTTPMethods.Put,
+            result => callBack(result ?? new Tuple<ChestModel, List<CardModel>>(null, null)));
     }
 
     /// <summary>
@@ -83,19 +48,19 @@ public static class ShopService
     /// </summary>
     public static void BuyPackage(int playerId, int storeItemId, Action<Tuple<ClientPackageModel, List<CardModel>>> callBack)
     {
-        CHTTPRequest cHTTPRequest = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Shop/BuyPackage/?playerId=" + playerId + "&storeItemId=" + storeItemId), HTTPMethods.Put,
+        Send<Tuple<ClientPackageModel, List<CardModel>>>("api/Shop/BuyPackage/?playerId=" + playerId + "&storeItemId=" + storeItemId, HTTPMethods.Put,
+            result => callBack(result ?? new Tuple<ClientPackageModel, List<CardModel>>(null, null)));
+    }
+
+    /// <summary>
+    /// The callback gets the parsed reply, or null when the request failed.
+    /// </summary>
+    static void Send<T>(string path, HTTPMethods method, Action<T> callBack) where T : class
+    {
+        CHTTPRequest cHTTPRequest = new CHTTPRequest(new Uri(StaticValue.HostName + path), method,
             (request, response) =>
             {
-                if (request.State == HTTPRequestStates.Finished && response.IsSuccess)
-                {
-                    var result = JsonConvert.DeserializeObject<Tuple<ClientPackageModel, List<CardModel>>>(response.DataAsText);
-                    if (result != null)
-                    {
-                        callBack(result);
-                        return;
-                    }
-                }
-                callBack(new Tuple<ClientPackageModel, List<CardModel>>(null, null));
+                callBack(request.State == HTTPRequestStates.Finished && response.IsSuccess ? JsonConvert.DeserializeObject<T>(response.DataAsText) : null);
             });
         cHTTPRequest.Send(false, true);
     }

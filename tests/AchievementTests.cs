@@ -28,7 +28,7 @@ public class AchievementTests : GameTest
         Until(() => player.Gems == gems + 10);
         Assert.Equal(5, player.CurrentExperience);
         Assert.Equal("1 / 5", row.Progresstext.text);
-        Assert.Equal(gems + 10, (int)Server.Player(player.PlayerId.ToString())["Gems"]);
+        Assert.Equal(gems + 10, (int)ServerPlayer(player.PlayerId)["Gems"]);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

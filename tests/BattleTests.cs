@@ -10,8 +10,6 @@ public class BattleTests : GameTest
 {
     static CharactersObjects objects;
 
-    static T AddTo<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
     /// <summary>The arena scene: the holder, board, panels and bars; the level controller's object inactive.</summary>
     static GameObject BuildArena()
     {
@@ -21,15 +19,15 @@ public class BattleTests : GameTest
         Add<TilesObjects>();
         objects = Add<CharactersObjects>();
         objects.MatchMaking = Add<FakeLoading>("MatchMaking").gameObject;
-        AddTo<PlayMakerFSM>(objects.MatchMaking);
+        objects.MatchMaking.AddComponent<PlayMakerFSM>();
         objects.BattleMenu.transform.Find("PlayerTowerHitpoint");
         objects.BattleMenu.transform.Find("EnemyTowerHitpoint");
         var shake = Add<PlayMakerFSM>();
         shake.FsmName = "ShakeElixir";
         shake.transform.SetParent(objects.BattleHUD.transform);
-        AddTo<DarkElixir>(objects.SpellPanel);
-        AddTo<ProEnergyBar>(objects.PlayerEnergyBar);
-        AddTo<ProEnergyBar>(objects.EnemyEnergyBar);
+        objects.SpellPanel.AddComponent<DarkElixir>();
+        objects.PlayerEnergyBar.AddComponent<ProEnergyBar>();
+        objects.EnemyEnergyBar.AddComponent<ProEnergyBar>();
         objects.gameChat = Add<GameChat>();
         var emoji = Add<PlayMakerFSM>();
         emoji.FsmName = "FSM Enemy";

@@ -44,7 +44,7 @@ public class ChestTests : GameTest
         Assert.Single(WinChestController.ChestIdsStack);
         Until(() => p.OpenedWinChestCount == 1);
         Assert.Equal(100 - 6 * 8, p.Gems);
-        Assert.Equal((int)Server.Player(p.PlayerId.ToString())["Coins"], p.Coins);
+        Assert.Equal((int)ServerPlayer(p.PlayerId)["Coins"], p.Coins);
         Assert.Empty(WinChestController.ChestIdsStack);
         Assert.Equal(new object[] { 2, -1, -1, -1 }, Array(w.WinChestFsm, "WinChestCondition"));
         Assert.Contains("open chest", co.GetComponent<PlayMakerFSM>().SentEvents);
@@ -94,7 +94,7 @@ public class ChestTests : GameTest
 
         f.OpenUp(first);
         Until(() => ValueUtility.Instance.GetPlayer.FreeChests[0].FreeChestModelId == second);
-        var server = Server.Player(p.PlayerId.ToString());
+        var server = ServerPlayer(p.PlayerId);
         Assert.Equal((int)server["Coins"], ValueUtility.Instance.GetPlayer.Coins);
         Assert.Equal(new object[] { second, (int)server["FreeChests"][1]["FreeChestModelId"] }, Array(f.FreeChestFsm, "ChestIdArray"));
         Assert.Contains("open chest", co.GetComponent<PlayMakerFSM>().SentEvents);
@@ -121,11 +121,11 @@ public class ChestTests : GameTest
         EngineLoop.RunUntil(() => false, 1);
         Assert.DoesNotContain("open chest", co.GetComponent<PlayMakerFSM>().SentEvents);
 
-        Server.Player(p.PlayerId.ToString())["CrownChest"]["CurrentCrown"] = 10;
+        ServerPlayer(p.PlayerId)["CrownChest"]["CurrentCrown"] = 10;
         int gems = p.Gems;
         c.OpenUp();
         Until(() => co.GetComponent<PlayMakerFSM>().SentEvents.Contains("open chest"));
-        Assert.Equal((int)Server.Player(p.PlayerId.ToString())["Gems"], p.Gems);
+        Assert.Equal((int)ServerPlayer(p.PlayerId)["Gems"], p.Gems);
         Assert.True(p.Gems > gems);
         Assert.Equal(0, p.CrownChest.CurrentCrown);
         Assert.Equal("0 / 10 ", c.CountText.text);

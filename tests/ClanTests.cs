@@ -20,14 +20,12 @@ public class ClanTests : GameTest
         }
     }
 
-    static int NewPlayer() { lock (Server.Gate) return (int)Server.NewPlayer()["PlayerId"]; }
-
     static int CreateClan(int leader, string title, int type)
     {
         return int.Parse(Api("POST", "api/clanapi/CreatClan/?se=hi&playerId=" + leader, "{\"Title\":\"" + title + "\",\"Description\":\"d\",\"ReTtrophy\":0,\"TypeOfClane\":" + type + "}"));
     }
 
-    static JObject Saved(int playerId) { lock (Server.Gate) return (JObject)Server.Players[playerId].DeepClone(); }
+    static JObject Saved(int playerId) { lock (Server.Gate) return (JObject)ServerPlayer(playerId).DeepClone(); }
 
     static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 

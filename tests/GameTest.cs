@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using HutongGames.PlayMaker;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,12 @@ public abstract class GameTest : IDisposable
     }
 
     protected static GameServer.Store Server { get { return GameServer.ServerHost.Current.State; } }
+
+    /// <summary>The server's own record of a player (live: requests change it).</summary>
+    protected static JObject ServerPlayer(int playerId) { return Server.Players[playerId]; }
+
+    /// <summary>Another player, made on the server; his id.</summary>
+    protected static int NewPlayer() { lock (Server.Gate) return (int)Server.NewPlayer()["PlayerId"]; }
 
     protected static T Add<T>(string name = null) where T : Component
     {

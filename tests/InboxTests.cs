@@ -8,7 +8,7 @@ public class InboxTests : GameTest
     static void Post(PlayerModel player, string title)
     {
         lock (Server.Gate)
-            ((JArray)Server.Player(player.PlayerId.ToString())["InboxMessages"]).Add(new JObject { ["MessageId"] = Server.NewId(), ["Title"] = title });
+            ((JArray)ServerPlayer(player.PlayerId)["InboxMessages"]).Add(new JObject { ["MessageId"] = Server.NewId(), ["Title"] = title });
     }
 
     static void Restart()

@@ -17,13 +17,12 @@ public class InvitationTests : GameTest
     [Fact]
     public void AFriendsCodeGives500Coins()
     {
-        int inviter;
-        lock (Server.Gate) inviter = (int)Server.NewPlayer()["PlayerId"];
+        int inviter = NewPlayer();
         PlayerModel player = StartGame();
         var form = Form(inviter.ToString());
         Until(() => player.IsInvited);
         Assert.Equal(2000, player.Coins);
-        Assert.Equal(2000, (int)Server.Player(player.PlayerId.ToString())["Coins"]);
+        Assert.Equal(2000, (int)ServerPlayer(player.PlayerId)["Coins"]);
         Assert.Contains("MoveCoin", form.CoinFsm.SentEvents);
         Assert.Empty(EngineLoop.Exceptions);
     }

@@ -38,8 +38,6 @@ public class MainMenuTests : GameTest
         }).ToArray();
     }
 
-    static JObject ServerPlayer(int id) { return Server.Player(id.ToString()); }
-
     static JToken ServerCard(int playerId, int cardId)
     {
         return ServerPlayer(playerId)["CardsFound"].First(c => (int)c["CardId"] == cardId);

@@ -65,7 +65,7 @@ public class ShopTests : GameTest
 
     static int ServerInt(string key)
     {
-        return (int)Server.Players[ValueUtility.Instance.GetPlayer.PlayerId][key];
+        return (int)ServerPlayer(ValueUtility.Instance.GetPlayer.PlayerId)[key];
     }
 
     T Popup<T>() where T : Component
@@ -207,7 +207,7 @@ public class ShopTests : GameTest
     public void PurchasesTheServerRefusesChangeNothing()
     {
         OpenShop();
-        Server.Players[player.PlayerId]["Gems"] = 0;
+        ServerPlayer(player.PlayerId)["Gems"] = 0;
         int card = player.Shop.Cards[0].ClientCardsOnSaleModelId;
         foreach (var buy in new[] {
             new Buy { BuyTypEnum = new FsmEnum { Value = OnSaleType.Coin }, StoreItemId = 1 },

@@ -11,8 +11,6 @@ using Xunit;
 
 public class StartUpTests : GameTest
 {
-    static JToken ServerPlayer(PlayerModel player) { return Server.Players[player.PlayerId]; }
-
     static GameObject Canvas() { return new GameObject("Canvas") { tag = "Canvas" }; }
 
     [Fact]
@@ -50,8 +48,8 @@ public class StartUpTests : GameTest
         PlayerModel player = StartGame();
         lock (Server.Gate)
         {
-            ServerPlayer(player)["Phone"] = "09120000031";
-            ServerPlayer(player)["Password"] = "pw31";
+            ServerPlayer(player.PlayerId)["Phone"] = "09120000031";
+            ServerPlayer(player.PlayerId)["Password"] = "pw31";
         }
         Assert.Equal("Success", Enter(new Login { Phone = "09120000031", Password = "pw31" }).SentEvents[0]);
         Assert.Equal("pw31", ES2.Load<string>(StaticValue.PassSaveAddress));
@@ -71,7 +69,7 @@ public class StartUpTests : GameTest
     {
         PlayerModel player = StartGame();
         Assert.Equal("Success", Enter(new LoginPlayer { PlayerPhone = "09120000041", PlayerPassword = "pw41" }).SentEvents[0]);
-        Assert.Equal("09120000041", (string)ServerPlayer(player)["Phone"]);
+        Assert.Equal("09120000041", (string)ServerPlayer(player.PlayerId)["Phone"]);
         Assert.Equal("pw41", ValueUtility.Instance.GetPlayer.Password);
 
         player.Setting.LinkToMobile = true;
@@ -88,15 +86,15 @@ public class StartUpTests : GameTest
         settings.MusicClick();
         settings.NotifClick();
         settings.SaveChange();
-        JToken saved = ServerPlayer(player)["Setting"];
+        JToken saved = ServerPlayer(player.PlayerId)["Setting"];
         Until(() => !(bool)saved["Music"]);
         Assert.False((bool)saved["Notifications"]);
         Assert.True((bool)saved["SFX"]);
 
         Enter(new ChangeSettings { Music = true, SFX = false, Notifications = true, LinkToAcccount = false });
-        Until(() => (bool)ServerPlayer(player)["Setting"]["Music"]);
-        Assert.False((bool)ServerPlayer(player)["Setting"]["SFX"]);
-        Assert.True((bool)ServerPlayer(player)["Setting"]["Notifications"]);
+        Until(() => (bool)ServerPlayer(player.PlayerId)["Setting"]["Music"]);
+        Assert.False((bool)ServerPlayer(player.PlayerId)["Setting"]["SFX"]);
+        Assert.True((bool)ServerPlayer(player.PlayerId)["Setting"]["Notifications"]);
     }
 
     [Fact]

@@ -12,10 +12,7 @@ namespace Assets.Scripts.Services
     {
         public static void SendSupportMessage(SupportModel message, Action<bool> callBack)
         {
-            if (message.PlayerId == 0 && ValueUtility.Instance != null && ValueUtility.Instance.GetPlayer != null)
-            {
-                message.PlayerId = ValueUtility.Instance.GetPlayer.PlayerId;
-            }
+            message.PlayerId = ValueUtility.Instance.GetPlayer.PlayerId;
             CHTTPRequest cHTTPRequest = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Support/SendMessage/"), HTTPMethods.Post,
                 (request, response) =>
                 {

@@ -12,7 +12,7 @@ namespace Assets.Scripts.Utilities
         {
             foreach (var property in typeof(CardModel).GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
-                if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0)
+                if (!property.CanWrite)
                 {
                     continue;
                 }
