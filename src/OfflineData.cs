@@ -1,25 +1,10 @@
-using Newtonsoft.Json;
-using UnityEngine;
-
 /// <summary>
-/// Data for play without a server: the player from Resources "player", and blank chests.
+/// Data for play without a server: a blank player and blank chests. ValueUtility.GetOffline is
+/// always false, so the offline branches that read it never run.
 /// </summary>
 public static class OfflineData
 {
-    private static PlayerModel player;
-
-    public static PlayerModel Player
-    {
-        get
-        {
-            if (player == null)
-            {
-                var txt = Resources.Load<TextAsset>("player");
-                player = txt != null ? JsonConvert.DeserializeObject<PlayerModel>(txt.text) : new PlayerModel();
-            }
-            return player;
-        }
-    }
+    public static readonly PlayerModel Player = new PlayerModel();
 
     public static FreeChestModel GetFreeChest()
     {

@@ -11,7 +11,7 @@ public class BattleTests : GameTest
     static CharactersObjects objects;
 
     /// <summary>The arena scene: the holder, board, panels and bars; the level controller's object inactive.</summary>
-    static GameObject BuildArena()
+    static void BuildArena()
     {
         CharactersList.characters.Clear();
         PomeloScript.Instance.IsArenaScene = true;
@@ -42,7 +42,13 @@ public class BattleTests : GameTest
         level.SetActive(false);
         level.AddComponent<LevelController>();
         objects.levelControllerGO = level;
-        return level;
+    }
+
+    /// <summary>The AI match asked for, until the level controller's object is active.</summary>
+    static void FindAIMatch()
+    {
+        PomeloScript.Instance.StartAIBattle();
+        Until(() => objects.levelControllerGO.activeSelf);
     }
 
     /// <summary>An AI match started and the opening hand shown, as the matchmaking panel's graph does.</summary>
@@ -50,18 +56,12 @@ public class BattleTests : GameTest
     {
         StartGame();
         BuildArena();
-        PomeloScript.Instance.StartAIBattle();
-        Until(() => objects.levelControllerGO.activeSelf);
+        FindAIMatch();
         var level = objects.levelController;
         Add<DragAndDropCard>();
         level.StartCoroutine(level.ShowCards());
         EngineLoop.RunFrames(60);
         return level;
-    }
-
-    static LevelCardController Hand(CardName name)
-    {
-        return Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.CardName == name);
     }
 
     /// <summary>Pointer down on a hand card, drag to a board point, release.</summary>
@@ -84,8 +84,7 @@ public class BattleTests : GameTest
     {
         StartGame();
         BuildArena();
-        PomeloScript.Instance.StartAIBattle();
-        Until(() => objects.levelControllerGO.activeSelf);
+        FindAIMatch();
         Assert.True(PomeloScript.Instance.IsBattleStarted && PomeloScript.Instance.IsAIActive);
         Assert.Equal(8, PomeloScript.Instance.EnemyDeck.Count);
         Assert.Equal(objects.MatchMaking.GetComponent<FakeLoading>().Slider.maxValue, objects.MatchMaking.GetComponent<FakeLoading>().Slider.value);
@@ -100,8 +99,7 @@ public class BattleTests : GameTest
         BuildArena();
         PomeloScript.Instance.WinPercentage = new System.Collections.Generic.Dictionary<int, int> { { 0, 51 } };
         ValueUtility.Instance.GetPlayer.LastWins = 3;
-        PomeloScript.Instance.StartAIBattle();
-        Until(() => objects.levelControllerGO.activeSelf);
+        FindAIMatch();
         var rest = ES2.LoadQueue<bool>(StaticValue.ExtermeQueue).ToList();
         Assert.Equal(9, rest.Count);
         Assert.Equal(3, rest.Count(t => t) + (PomeloScript.Instance.isExtremeActive ? 1 : 0));
@@ -110,8 +108,7 @@ public class BattleTests : GameTest
         ES2.Save(new System.Collections.Generic.Queue<bool>(new[] { true }), StaticValue.ExtermeQueue);
         StartGame();
         BuildArena();
-        PomeloScript.Instance.StartAIBattle();
-        Until(() => objects.levelControllerGO.activeSelf);
+        FindAIMatch();
         Assert.True(PomeloScript.Instance.isExtremeActive);
         Assert.Equal(8, PomeloScript.Instance.EnemyDeck.Count);
     }
