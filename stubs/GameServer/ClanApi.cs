@@ -12,6 +12,8 @@ namespace GameServer
         static readonly string[] Posts = { "NoClan", "Member", "Elder", "CoLeader", "Leader" };
         static readonly string[] ClanTypes = { "Open", "Close", "InviteOnly" };
         static readonly string[] MessageTypes = { "ChatMessage", "Donation", "RequestJoin", "InMemeber", "OutMember" };
+        static readonly string[] Settings = { "Title", "Description", "TypeOfClane", "ReTtrophy", "ClanImage" };
+        const int MaxMembers = 50;
 
         /// <summary>An enum from a client body: Newtonsoft writes it as its number, a name is accepted too.</summary>
         static JToken Name(JToken value, string[] names)
@@ -51,7 +53,7 @@ namespace GameServer
         static JObject AddMessage(Store s, JObject clan, JObject sender, string type, string title)
         {
             var m = new JObject { ["MessageId"] = s.NewId(), ["Title"] = title, ["MessageType"] = type, ["Sender"] = s.Summary(sender),
-                ["Clan"] = clan["ClanId"], ["SendMessageTime"] = Store.Now, ["Show"] = true, ["CountOfDonat"] = 0 };
+                ["Clan"] = clan["ClanId"], ["SendMessageTime"] = DateTime.Now, ["Show"] = true, ["CountOfDonat"] = 0 };
             s.Messages.Add(m);
             return m;
         }
@@ -67,8 +69,8 @@ namespace GameServer
 
         static void Leave(Store s, JObject p)
         {
-            JObject clan;
-            if (p["ClanId"].Type == JTokenType.Null || !s.Clans.TryGetValue((int)p["ClanId"], out clan)) return;
+            var clan = ClanOf(s, p);
+            if (clan == null) return;
             bool wasLeader = (string)p["Post"] == "Leader";
             AddMessage(s, clan, p, "OutMember", p["Name"] + "");
             p["ClanId"] = null; p["ClanName"] = null; p["ClanImage"] = null; p["Post"] = "NoClan";
@@ -79,6 +81,26 @@ namespace GameServer
 
         static JObject Clan(Store s, int id) { JObject c; return s.Clans.TryGetValue(id, out c) ? c : null; }
 
+        static JObject ClanOf(Store s, JObject p) { return p == null ? null : Clan(s, (int?)p["ClanId"] ?? 0); }
+
+        static JObject JoinRequest(Store s, JObject clan, JObject p)
+        {
+            return s.Messages.FirstOrDefault(m => (string)m["MessageType"] == "RequestJoin" && (int)m["Clan"] == (int)clan["ClanId"] && (int)m["Sender"]["PlayerId"] == (int)p["PlayerId"]);
+        }
+
+        /// <summary>Copies the settings the body holds; the type may come as its number.</summary>
+        static void Apply(JObject clan, JObject body)
+        {
+            foreach (var k in Settings) if (body[k] != null) clan[k] = body[k].DeepClone();
+            clan["TypeOfClane"] = Name(clan["TypeOfClane"], ClanTypes) ?? "Open";
+        }
+
+        /// <summary>When the player may ask for a card again.</summary>
+        static DateTime NextRequest(Store s, JObject p)
+        {
+            return p["_lastRequest"] == null ? DateTime.MinValue : ((DateTime)p["_lastRequest"]).AddHours(s.Static("CardRequestHours"));
+        }
+
         static bool InClan(JObject p, JObject clan) { return p != null && clan != null && (int?)p["ClanId"] == (int)clan["ClanId"]; }
 
         public static void Map(WebApplication app, Store s)
@@ -87,12 +109,11 @@ namespace GameServer
             {
                 var p = s.Player(r.Q("playerId"));
                 string title = ((string)r.Body["Title"] ?? "").Trim();
-                int cost = int.Parse(s.Static("CreateClanCost"));
+                int cost = s.Static("CreateClanCost");
                 if (p == null || title.Length < 3 || (int)p["Coins"] < cost || p["ClanId"].Type != JTokenType.Null) return -1;
                 var clan = s.NewClan();
-                foreach (var k in new[] { "Title", "Description", "TypeOfClane", "ReTtrophy", "ClanImage" }) clan[k] = r.Body[k]?.DeepClone();
+                Apply(clan, r.Body);
                 clan["Title"] = title;
-                clan["TypeOfClane"] = Name(clan["TypeOfClane"], ClanTypes) ?? "Open";
                 p["Coins"] = (int)p["Coins"] - cost;
                 Join(s, clan, p, "Leader");
                 return clan["ClanId"];
@@ -101,8 +122,7 @@ namespace GameServer
             {
                 var clan = Clan(s, (int?)r.Body["ClanId"] ?? -1);
                 if (clan == null) return -1;
-                foreach (var k in new[] { "Title", "Description", "TypeOfClane", "ReTtrophy", "ClanImage" }) if (r.Body[k] != null) clan[k] = r.Body[k].DeepClone();
-                clan["TypeOfClane"] = Name(clan["TypeOfClane"], ClanTypes) ?? "Open";
+                Apply(clan, r.Body);
                 foreach (var m in Members(s, clan)) { m["ClanName"] = clan["Title"]; m["ClanImage"] = clan["ClanImage"]?.DeepClone(); }
                 return 0;
             });
@@ -111,20 +131,18 @@ namespace GameServer
                 int per = r.I("perOrNot");
                 if (per == -1)
                     return new JArray(s.Clans.Values.Where(c => ((string)c["Title"]).IndexOf(r.Q("name"), StringComparison.OrdinalIgnoreCase) >= 0).Select(c => Out(s, c, false)));
-                var p = per == 1 ? s.Player(r.Q("id")) : null;
-                var clan = per == 1 ? (p == null || p["ClanId"].Type == JTokenType.Null ? null : Clan(s, (int)p["ClanId"])) : Clan(s, r.I("id"));
+                var clan = per == 1 ? ClanOf(s, s.Player(r.Q("id"))) : Clan(s, r.I("id"));
                 return clan == null ? new JArray() : new JArray(Out(s, clan, per == 0));
             });
             app.R(s, "api/ClanApi/AddMember", r =>
             {
                 var p = s.Player(r.Q("playerId"));
                 var clan = Clan(s, r.I("clanId"));
-                if (p == null || clan == null || p["ClanId"].Type != JTokenType.Null || Members(s, clan).Count >= 50) return -1;
+                if (p == null || clan == null || p["ClanId"].Type != JTokenType.Null || Members(s, clan).Count >= MaxMembers) return -1;
                 if ((int)p["Trophy"] < ((int?)clan["ReTtrophy"] ?? 0) || (string)clan["TypeOfClane"] == "InviteOnly") return -2;
                 if ((string)clan["TypeOfClane"] == "Close")
                 {
-                    if (!s.Messages.Any(m => (string)m["MessageType"] == "RequestJoin" && (int)m["Clan"] == (int)clan["ClanId"] && (int)m["Sender"]["PlayerId"] == (int)p["PlayerId"]))
-                        AddMessage(s, clan, p, "RequestJoin", p["Name"] + "");
+                    if (JoinRequest(s, clan, p) == null) AddMessage(s, clan, p, "RequestJoin", p["Name"] + "");
                     return 1;
                 }
                 Join(s, clan, p, "Member");
@@ -142,10 +160,10 @@ namespace GameServer
                 var clan = Clan(s, r.I("clanId"));
                 var admin = s.Player(r.Q("AdminId"));
                 var p = s.Player(r.Q("MemberId"));
-                var req = clan == null || p == null ? null : s.Messages.FirstOrDefault(m => (string)m["MessageType"] == "RequestJoin" && (int)m["Clan"] == (int)clan["ClanId"] && (int)m["Sender"]["PlayerId"] == (int)p["PlayerId"]);
+                var req = clan == null || p == null ? null : JoinRequest(s, clan, p);
                 if (req == null || !InClan(admin, clan) || Rank(admin) < 3) return -1;
                 s.Messages.Remove(req);
-                if (p["ClanId"].Type != JTokenType.Null || Members(s, clan).Count >= 50) return -1;
+                if (p["ClanId"].Type != JTokenType.Null || Members(s, clan).Count >= MaxMembers) return -1;
                 Join(s, clan, p, "Member");
                 return 0;
             });
@@ -171,7 +189,7 @@ namespace GameServer
             app.R(s, "api/ClanApi/SendMessage", r =>
             {
                 var p = s.Player((string)r.Body["Sender"]?["PlayerId"]);
-                var clan = p == null || p["ClanId"].Type == JTokenType.Null ? null : Clan(s, (int)p["ClanId"]);
+                var clan = ClanOf(s, p);
                 string type = (string)Name(r.Body["MessageType"], MessageTypes) ?? "ChatMessage";
                 if (clan == null || (type != "ChatMessage" && type != "Donation")) return -1;
                 if (type == "ChatMessage" && string.IsNullOrWhiteSpace((string)r.Body["Title"])) return -1;
@@ -180,8 +198,8 @@ namespace GameServer
                 {
                     var own = p["CardsFound"].FirstOrDefault(c => (int)c["CardId"] == ((int?)r.Body["CardRequested"]?["CardId"] ?? 0));
                     card = own == null ? null : s.Template((string)own["CardName"], 1);
-                    if (card == null || p["_lastRequest"] != null && ((DateTime)p["_lastRequest"]).AddHours(int.Parse(s.Static("CardRequestHours"))) > Store.Now) return -1;
-                    p["_lastRequest"] = Store.Now;
+                    if (card == null || NextRequest(s, p) > DateTime.Now) return -1;
+                    p["_lastRequest"] = DateTime.Now;
                 }
                 var m = AddMessage(s, clan, p, type, (string)r.Body["Title"]);
                 if (card != null)
@@ -204,9 +222,7 @@ namespace GameServer
             app.R(s, "api/ClanApi/NextRequest", r =>
             {
                 var p = s.Player(r.Q("playerId"));
-                if (p == null || p["_lastRequest"] == null) return 0L;
-                var left = ((DateTime)p["_lastRequest"]).AddHours(int.Parse(s.Static("CardRequestHours"))) - Store.Now;
-                return Math.Max(0L, left.Ticks);
+                return p == null ? 0L : Math.Max(0L, (NextRequest(s, p) - DateTime.Now).Ticks);
             });
             app.R(s, "api/ClanApi/Donate", r =>
             {
@@ -222,8 +238,8 @@ namespace GameServer
                 m["CountOfDonat"] = (int)m["CountOfDonat"] + 1;
                 ((JArray)m["DonattersCard"]).Add(new JObject { ["PlayerCardId"] = s.NewId(), ["SendCard"] = s.Summary(donor), ["NumberSend"] = 1, ["CardDonat"] = m["CardRequested"].DeepClone() });
                 bool common = rarity == "Common";
-                donor["Coins"] = (int)donor["Coins"] + int.Parse(s.Static(common ? "GoldForCommonDonate" : "GoldForRareDonate"));
-                s.AddExperience(donor, int.Parse(s.Static(common ? "ExperienceForCommonDonate" : "ExperienceForRareDonate")));
+                donor["Coins"] = (int)donor["Coins"] + s.Static(common ? "GoldForCommonDonate" : "GoldForRareDonate");
+                s.AddExperience(donor, s.Static(common ? "ExperienceForCommonDonate" : "ExperienceForRareDonate"));
                 donor["TotalDonation"] = (int)donor["TotalDonation"] + 1;
                 donor["DonationPerWeek"] = (int)donor["DonationPerWeek"] + 1;
                 return 1;

@@ -22,7 +22,7 @@ namespace GameServer
 
     public static class Http
     {
-        /// <summary>Maps a path for every method; the handler runs under the store's lock and its result is written as JSON.</summary>
+        /// <summary>Maps a path for every method; the handler runs and its result is written as JSON, both under the store's lock.</summary>
         public static void R(this WebApplication app, Store s, string path, Func<Req, object> handler)
         {
             app.Map(path, async ctx =>
@@ -32,17 +32,15 @@ namespace GameServer
                 try { req.Body = text.Trim().StartsWith("{") ? JObject.Parse(text) : new JObject(); }
                 catch (JsonException) { req.Body = new JObject(); }
                 object result;
-                lock (s.Gate) result = handler(req);
-                var html = result as Html;
-                ctx.Response.ContentType = html != null ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
-                await ctx.Response.WriteAsync(html != null ? html.Text : JsonConvert.SerializeObject(result));
+                string reply;
+                lock (s.Gate) { result = handler(req); reply = result is Html ? ((Html)result).Text : JsonConvert.SerializeObject(result); }
+                ctx.Response.ContentType = result is Html ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
+                await ctx.Response.WriteAsync(reply);
             });
         }
 
-        public static JObject Pair(object item1, object item2)
-        {
-            return new JObject { ["Item1"] = item1 == null ? JValue.CreateNull() : JToken.FromObject(item1), ["Item2"] = item2 == null ? JValue.CreateNull() : JToken.FromObject(item2) };
-        }
+        /// <summary>A Tuple as the client reads it.</summary>
+        public static JObject Pair(JToken item1, JToken item2) { return new JObject { ["Item1"] = item1, ["Item2"] = item2 }; }
 
         /// <summary>Collapses "//" in paths (the client writes HostName + "/Api/...", HostName ending with '/').</summary>
         public static Task CollapseSlashes(HttpContext ctx, Func<Task> next)

@@ -15,10 +15,9 @@ namespace GameServer
             {
                 var p = s.Player(r.Q("playerId")) ?? s.NewPlayer(r.I("playerId"));
                 var config = (JObject)s.Config.DeepClone();
-                config["ServerTime"] = Store.Now.Ticks;
+                config["ServerTime"] = DateTime.Now.Ticks;
                 return new JObject { ["Player"] = s.PlayerOut(p), ["Config"] = config, ["Pass"] = p["_pass"], ["LastWins"] = p["LastWins"] };
             });
-            app.R(s, "api/player/CreatePlayer", r => (int)s.NewPlayer()["PlayerId"]);
             app.R(s, "api/Player/GetPlayer", r => { var p = s.Player(r.Q("PlayerId")); return p == null ? null : s.PlayerOut(p); });
             app.R(s, "api/Player/Login", r =>
             {
@@ -59,7 +58,7 @@ namespace GameServer
             app.R(s, "api/player/UpgradeCard", r =>
             {
                 var p = s.Player(r.Q("playerId"));
-                var card = p == null ? null : p["CardsFound"].FirstOrDefault(c => string.Equals((string)c["CardName"], r.Q("cardName"), StringComparison.OrdinalIgnoreCase));
+                var card = p == null ? null : p["CardsFound"].FirstOrDefault(c => (string)c["CardName"] == r.Q("cardName"));
                 if (card == null) return -1;
                 var rarity = (string)s.Template((string)card["CardName"], 1)["Rarity"];
                 var row = s.UpgradeRow(rarity, (int)card["Level"] + 1);
@@ -78,10 +77,10 @@ namespace GameServer
                 bool busy = p["CurrentWinChests"].Any(c => (bool)c["Started"] && Remaining(c) > 0);
                 if ((bool)chest["Started"] || busy) return -1;
                 chest["Started"] = true;
-                chest["StartTime"] = Store.Now;
+                chest["StartTime"] = DateTime.Now;
                 return 0;
             });
-            Func<Req, object> openWin = r =>
+            app.R(s, "api/player/OpenChest", r =>
             {
                 var p = s.Player(r.Q("playerId"));
                 var chest = p == null ? null : p["CurrentWinChests"].FirstOrDefault(c => (int)c["WinChestModelId"] == r.I("ChestId"));
@@ -92,18 +91,16 @@ namespace GameServer
                 chest.Remove();
                 p["OpenedWinChestCount"] = (int)p["OpenedWinChestCount"] + 1;
                 return Http.Pair(s.OpenChest(p, (JObject)chest["Chest"]["Chest"]), s.CardsOut(p));
-            };
-            app.R(s, "api/player/OpenChest", openWin);
-            app.R(s, "api/player/OpenWinChest", openWin);
+            });
             app.R(s, "api/player/OpenFreeChest", r =>
             {
                 var p = s.Player(r.Q("playerId"));
                 var chest = p == null ? null : (JObject)p["FreeChests"].FirstOrDefault(c => (int)c["FreeChestModelId"] == r.I("ChestId"));
-                if (chest == null || ((DateTime)chest["GetTime"]).AddHours((int)chest["Duration"]) > Store.Now) return null;
+                if (chest == null || ((DateTime)chest["GetTime"]).AddHours((int)chest["Duration"]) > DateTime.Now) return null;
                 chest.Remove();
                 chest["Chest"] = s.OpenChest(p, (JObject)chest["Chest"]["Chest"]);
                 chest["Opened"] = true;
-                ((JArray)p["FreeChests"]).Add(s.NewFreeChest(p, Store.Now));
+                ((JArray)p["FreeChests"]).Add(s.NewFreeChest(p, false));
                 return Http.Pair(new JArray(new[] { chest }.Concat(p["FreeChests"].Select(c => c.DeepClone()))), s.CardsOut(p));
             });
             app.R(s, "api/player/OpenCrownChest", r =>
@@ -120,24 +117,18 @@ namespace GameServer
             {
                 var p = s.Player(r.Q("playerId"));
                 if (p == null || r.I("countCrown") < 0) return 0;
-                p["CrownChest"]["CurrentCrown"] = Math.Min(10, (int)p["CrownChest"]["CurrentCrown"] + r.I("countCrown"));
-                return p["CrownChest"]["CurrentCrown"];
+                var crown = p["CrownChest"];
+                crown["CurrentCrown"] = Math.Min((int)crown["TotalCrown"], (int)crown["CurrentCrown"] + r.I("countCrown"));
+                return crown["CurrentCrown"];
             });
             app.R(s, "api/player/ResetSeasonTrophy", r =>
             {
                 var p = s.Player(r.Q("playerId"));
                 if (p == null || (int)p["SeasonTrophy"] < 15000) return -1;
-                int gems = int.Parse(s.Static("GemAward"));
+                int gems = s.Static("GemAward");
                 p["SeasonTrophy"] = (int)p["SeasonTrophy"] - 15000;
                 p["Gems"] = (int)p["Gems"] + gems;
                 return gems;
-            });
-            app.R(s, "api/player/SkipTraining", r =>
-            {
-                var p = s.Player(r.Q("playerId"));
-                if (p == null) return false;
-                p["ArenaLevel"] = Math.Max(1, (int)p["ArenaLevel"]);
-                return true;
             });
             app.R(s, "api/player/CanSendInboxMessage", r =>
             {
@@ -145,7 +136,6 @@ namespace GameServer
                 return p != null && (string)p["Post"] == "Leader" && (int?)p["ClanId"] == r.I("clanId") ? 1 : 0;
             });
             app.R(s, "api/clanapi/Get", r => { var p = s.Player(r.Q("playerId")); return p == null ? new JArray() : s.CardsOut(p); });
-            app.R(s, "api/Battle/LastWins", r => { var p = s.Player(r.Q("playerId")); return p == null ? -1 : (int)p["LastWins"]; });
             app.R(s, "api/battle/GetOpponent", r => Opponent(s, s.Player(r.Q("playerId")), false));
             app.R(s, "api/battle/GetExtremeOpponent", r => Opponent(s, s.Player(r.Q("playerId")), true));
             app.R(s, "api/Leaderboard/{id}", r =>
@@ -168,7 +158,7 @@ namespace GameServer
                 if (p == null) return null;
                 if (inviter == null || inviter == p || (bool)p["IsInvited"]) return new JObject { ["Message"] = "invalid or used invitation code", ["Type"] = 1 };
                 p["IsInvited"] = true;
-                p["Coins"] = (int)p["Coins"] + int.Parse(s.Static("InviteReward"));
+                p["Coins"] = (int)p["Coins"] + s.Static("InviteReward");
                 if (inviter["_invited"] == null) inviter["_invited"] = new JArray();
                 ((JArray)inviter["_invited"]).Add(new JObject { ["InvitationModelId"] = s.NewId(), ["InvitedPlayerId"] = p["PlayerId"],
                     ["PlayerLevel"] = p["Level"], ["PlayerName"] = p["Name"], ["ClaimedPrizeProgress"] = 0, ["InviteProgress"] = 1 });
@@ -181,39 +171,33 @@ namespace GameServer
                 var p = s.Player(r.Q("playerId"));
                 if (p == null) return new Html { Text = "<html><body>unknown player</body></html>" };
                 int id = s.NewId();
-                s.Invoices[id] = new JObject { ["Id"] = id, ["PlayerModelId"] = p["PlayerId"], ["ProductType"] = r.I("produtType"), ["ProductId"] = r.I("packId"),
-                    ["InvoiceDateTime"] = Store.Now, ["Checked"] = false, ["Consequently"] = "Unfinished", ["StoreName"] = "SamanKish", ["_paid"] = false };
+                s.Invoices[id] = new JObject { ["PlayerId"] = p["PlayerId"], ["ProductType"] = r.I("produtType"), ["ProductId"] = r.I("packId"), ["Paid"] = false, ["Checked"] = false };
                 return new Html { Text = "<html><body>invoice " + id + " <a href=\"uniwebview://callback?number=" + id + "\">pay</a></body></html>" };
             });
             app.R(s, "test/payment/paid", r =>
             {
                 JObject inv;
                 if (!s.Invoices.TryGetValue(r.I("invoiceId"), out inv)) return false;
-                inv["_paid"] = true;
+                inv["Paid"] = true;
                 return true;
             });
             app.R(s, "Api/Payment/GetResult", r =>
             {
                 JObject inv;
-                if (!s.Invoices.TryGetValue(r.I("invoiceId"), out inv) || (bool)inv["Checked"]) return new JObject { ["Invoice"] = null, ["Error"] = null };
-                var result = new JObject { ["Error"] = null, ["Gem"] = 0 };
-                if ((bool)inv["_paid"])
+                if (!s.Invoices.TryGetValue(r.I("invoiceId"), out inv) || (bool)inv["Checked"]) return new JObject { ["Invoice"] = null };
+                bool paid = (bool)inv["Paid"];
+                var result = new JObject { ["Invoice"] = new JObject { ["Consequently"] = paid ? "Successful" : "Unfinished" } };
+                if (!paid) return result;
+                inv["Checked"] = true;
+                var p = s.Player((string)inv["PlayerId"]);
+                if ((int)inv["ProductType"] == 0)
                 {
-                    var p = s.Player((string)inv["PlayerModelId"]);
-                    if ((int)inv["ProductType"] == 0)
-                    {
-                        var pack = s.Config["ShopGemconfig"].FirstOrDefault(g => (int)g["Id"] == (int)inv["ProductId"]);
-                        result["Gem"] = pack == null ? 0 : (int)pack["Count"];
-                        p["Gems"] = (int)p["Gems"] + (int)result["Gem"];
-                    }
-                    else result["Package"] = s.GivePackage(p, (int)inv["ProductId"]);
-                    result["PlayerCard"] = s.CardsOut(p);
-                    inv["Checked"] = true;
-                    inv["Consequently"] = "Successful";
+                    var pack = s.Config["ShopGemconfig"].FirstOrDefault(g => (int)g["Id"] == (int)inv["ProductId"]);
+                    result["Gem"] = pack == null ? 0 : (int)pack["Count"];
+                    p["Gems"] = (int)p["Gems"] + (int)result["Gem"];
                 }
-                var shown = (JObject)inv.DeepClone();
-                shown.Remove("_paid");
-                result["Invoice"] = shown;
+                else result["Package"] = s.GivePackage(p, (int)inv["ProductId"]);
+                result["PlayerCard"] = s.CardsOut(p);
                 return result;
             });
             foreach (var f in ((JObject)s.Data["Data"]).Properties())
@@ -234,25 +218,20 @@ namespace GameServer
         static double Remaining(JToken chest)
         {
             if (!(bool)chest["Started"]) return 0;
-            return Math.Max(0, (double)chest["Duration"] - (Store.Now - (DateTime)chest["StartTime"]).TotalHours);
+            return Math.Max(0, (double)chest["Duration"] - (DateTime.Now - (DateTime)chest["StartTime"]).TotalHours);
         }
 
-        /// <summary>An RTViewModel for an AI battle: the held player closest in trophies (extreme: the strongest), else the player's own deck.</summary>
+        /// <summary>An RTViewModel for an AI battle: the held player closest in trophies (extreme: the strongest), else a bot with the player's own deck.</summary>
         static object Opponent(Store s, JObject me, bool extreme)
         {
             if (me == null) return null;
             var others = s.Players.Values.Where(p => p != me);
             var o = extreme ? others.OrderByDescending(p => (int)p["Trophy"] + 100 * (int)p["Level"]).FirstOrDefault()
                 : others.OrderBy(p => Math.Abs((int)p["Trophy"] - (int)me["Trophy"])).FirstOrDefault();
-            return RtView(s, o ?? me, o == null);
-        }
-
-        public static JObject RtView(Store s, JObject p, bool fake)
-        {
-            return new JObject { ["userId"] = fake ? 0 : (int)p["PlayerId"], ["userArena"] = p["ArenaLevel"], ["userTrophy"] = p["Trophy"],
-                ["userName"] = fake ? "Bot" : p["Name"], ["clanId"] = (int?)p["ClanId"] ?? 0, ["clanName"] = (string)p["ClanName"] ?? "", ["isFake"] = fake,
-                ["version"] = "1", ["userLevel"] = p["Level"],
-                ["deck"] = JsonConvert.SerializeObject(new JArray(p["CardsFound"].Where(c => (bool)c["IsBattelCard"]).Select(c => s.CardOut((JObject)c)))) };
+            var v = o ?? me;
+            return new JObject { ["userId"] = o == null ? 0 : (int)v["PlayerId"], ["userName"] = o == null ? "Bot" : v["Name"], ["userTrophy"] = v["Trophy"],
+                ["userLevel"] = v["Level"], ["clanName"] = (string)v["ClanName"] ?? "",
+                ["deck"] = JsonConvert.SerializeObject(new JArray(v["CardsFound"].Where(c => (bool)c["IsBattelCard"]).Select(c => s.CardOut((JObject)c)))) };
         }
     }
 }

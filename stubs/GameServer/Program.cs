@@ -16,12 +16,12 @@ namespace GameServer
     /// Start: the HTTP API (httpBase, ending with '/'; data files under httpBase + "data/") and the
     /// realtime endpoint (rtPort), both on 127.0.0.1. State is in State.
     /// </summary>
-    public class ServerHost : IDisposable
+    public class ServerHost
     {
         public static ServerHost Current { get; private set; }
         public Store State { get; private set; }
         public string HttpBase { get; private set; }
-        public int RtPort { get; private set; }
+        public int RtPort { get { return realtime.Port; } }
         internal WebApplication app;
         Realtime realtime;
 
@@ -49,21 +49,9 @@ namespace GameServer
             var address = host.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             host.HttpBase = address.TrimEnd('/') + "/";
             host.realtime = new Realtime(rtPort);
-            host.RtPort = host.realtime.Port;
             Current = host;
             return host;
         }
-
-        public void Stop()
-        {
-            if (realtime != null) realtime.Stop();
-            if (app != null) { app.StopAsync().GetAwaiter().GetResult(); app.DisposeAsync().AsTask().GetAwaiter().GetResult(); }
-            realtime = null;
-            app = null;
-            if (Current == this) Current = null;
-        }
-
-        public void Dispose() { Stop(); }
     }
 
     public static class Program
@@ -80,8 +68,7 @@ namespace GameServer
             }
             var host = ServerHost.Start(url, rt);
             Console.WriteLine("HTTP " + host.HttpBase + "  realtime 127.0.0.1:" + host.RtPort);
-            host.app.WaitForShutdownAsync().GetAwaiter().GetResult();
-            host.Stop();
+            host.app.WaitForShutdown();
         }
     }
 }

@@ -15,7 +15,6 @@ namespace GameServer
     {
         class Conn
         {
-            public TcpClient Client;
             public StreamWriter Writer;
             public int UserId = -1;
             public void Send(JObject msg)
@@ -30,7 +29,6 @@ namespace GameServer
         readonly Dictionary<int, Conn> users = new Dictionary<int, Conn>();
         readonly Dictionary<int, JObject> waiting = new Dictionary<int, JObject>();
         readonly Dictionary<int, int> pairs = new Dictionary<int, int>();
-        volatile bool stopped;
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
@@ -41,22 +39,18 @@ namespace GameServer
             Task.Run(Accept);
         }
 
-        public void Stop() { stopped = true; listener.Stop(); }
-
         async Task Accept()
         {
-            while (!stopped)
+            while (true)
             {
-                TcpClient client;
-                try { client = await listener.AcceptTcpClientAsync(); }
-                catch (Exception) { return; }
+                var client = await listener.AcceptTcpClientAsync();
                 var _ = Task.Run(() => Serve(client));
             }
         }
 
         async Task Serve(TcpClient client)
         {
-            var conn = new Conn { Client = client, Writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) };
+            var conn = new Conn { Writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) };
             var reader = new StreamReader(client.GetStream(), Encoding.UTF8);
             try
             {
@@ -76,7 +70,8 @@ namespace GameServer
             catch (Exception) { }
             lock (gate)
             {
-                if (conn.UserId >= 0 && users.ContainsKey(conn.UserId) && users[conn.UserId] == conn)
+                Conn bound;
+                if (users.TryGetValue(conn.UserId, out bound) && bound == conn)
                 {
                     users.Remove(conn.UserId);
                     waiting.Remove(conn.UserId);
@@ -107,29 +102,29 @@ namespace GameServer
         JObject Handle(Conn conn, string route, JObject body)
         {
             int user = (int?)body["userId"] ?? (int?)body["hpid"] ?? conn.UserId;
-            switch ((route ?? "").ToLowerInvariant())
+            switch (route)
             {
-                case "realtime.matchmaker.resumematch":
+                case "realtime.matchMaker.resumeMatch":
                     Bind(conn, user);
                     if (pairs.ContainsKey(user)) { Push(user, "onResumeBattle", new JObject { ["userId"] = user }); return Ok(); }
                     return FindMatch(user, body);
-                case "realtime.matchmaker.findmatch":
+                case "realtime.matchMaker.findMatch":
                     Bind(conn, user);
                     EndPair(user);
                     return FindMatch(user, body);
-                case "realtime.matchmaker.cancelfindmatch":
+                case "realtime.matchMaker.cancelFindMatch":
                     waiting.Remove(user);
                     return Ok();
-                case "realtime.matchmaker.terminatesession":
-                case "realtime.actionhandler.onterminatesession":
+                case "realtime.matchMaker.terminateSession":
+                case "realtime.actionHandler.onTerminateSession":
                     waiting.Remove(user);
                     EndPair(user);
                     return Ok();
-                case "realtime.actionhandler.oncharacterdeploy":
+                case "realtime.actionHandler.onCharacterDeploy":
                     return Relay(user, "onCharacterDeploy", body, "characterName", "tileNum", "tileRowNum", "localTime");
-                case "realtime.actionhandler.ondarkelixiractive":
+                case "realtime.actionHandler.onDarkElixirActive":
                     return Relay(user, "onDarkElixirActive", body, "effect");
-                case "realtime.actionhandler.onchat":
+                case "realtime.actionHandler.onChat":
                     return Relay(user, "onChat", body, "chat");
             }
             return new JObject { ["code"] = 500, ["error"] = "unknown route " + route };

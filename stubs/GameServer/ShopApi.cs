@@ -25,7 +25,7 @@ namespace GameServer
                 string type = r.Q("type");
                 var fail = Http.Pair(-1, null);
                 if (p == null) return fail;
-                if (type.Equals("Card", StringComparison.OrdinalIgnoreCase))
+                if (type == "Card")
                 {
                     s.Shop(p);
                     var offer = p["_cardOffers"].FirstOrDefault(o => (int)o["ClientCardsOnSaleModelId"] == id);
@@ -38,7 +38,7 @@ namespace GameServer
                     s.AddCard(p, (string)offer["Card"]["CardName"], count);
                     return Http.Pair(count, s.CardsOut(p));
                 }
-                if (type.Equals("Coin", StringComparison.OrdinalIgnoreCase))
+                if (type == "Coin")
                 {
                     var pack = s.Config["ShopCoinConfig"].FirstOrDefault(c => (int)c["Id"] == id);
                     if (pack == null || (int)p["Gems"] < (int)pack["Cost"]["Gem"]) return fail;
@@ -46,7 +46,7 @@ namespace GameServer
                     p["Coins"] = (int)p["Coins"] + (int)pack["Count"];
                     return Http.Pair((int)pack["Count"], s.CardsOut(p));
                 }
-                if (type.Equals("Gem", StringComparison.OrdinalIgnoreCase))
+                if (type == "Gem")
                 {
                     var pack = s.Config["ShopGemconfig"].FirstOrDefault(c => (int)c["Id"] == id);
                     if (pack == null) return fail;

@@ -8,13 +8,14 @@ using Newtonsoft.Json.Linq;
 namespace GameServer
 {
     /// <summary>
-    /// Players, clans, messages and invoices as JSON objects in the shapes the client reads.
+    /// Players, clans and messages as JSON objects in the shapes the client reads; invoices are the server's own.
     /// Keys starting with '_' are server-only and are stripped from replies.
     /// </summary>
     public class Store
     {
         public readonly object Gate = new object();
         public readonly JObject Data;
+        /// <summary>The config the client reads: the game data's Config, with every card at every level and the dark elixirs in each experience level.</summary>
         public readonly JObject Config;
         public readonly Dictionary<int, JObject> Players = new Dictionary<int, JObject>();
         public readonly Dictionary<int, JObject> Clans = new Dictionary<int, JObject>();
@@ -27,37 +28,35 @@ namespace GameServer
         public Store(string dataPath)
         {
             Data = JObject.Parse(File.ReadAllText(dataPath));
-            Config = (JObject)Data["Config"].DeepClone();
+            Config = (JObject)Data["Config"];
             var all = new JArray();
             foreach (JObject c in Data["Cards"])
-                for (int l = 1; l <= (int)Data["MaxLevel"][(string)c["Rarity"]]; l++)
+                for (int l = 1; l == 1 || UpgradeRow((string)c["Rarity"], l) != null; l++)
                 {
                     var card = (JObject)c.DeepClone();
                     card["Level"] = l;
-                    foreach (var k in new[] { "Hitpoint", "Damage", "DamageWithCharge", "CrownTowerDamage", "AreaDamage", "DeathDamage", "ShieldHitpoint" })
+                    foreach (var k in new[] { "Hitpoint", "Damage", "DamageWithCharge", "CrownTowerDamage", "AreaDamage" })
                         if (card[k] != null) card[k] = (int)Math.Round((double)card[k] * Math.Pow(1.1, l - 1));
                     var up = UpgradeRow((string)c["Rarity"], l + 1);
                     card["UpgradeMaxProgress"] = up == null ? 0 : (int)up["MaxProgress"];
                     all.Add(card);
                 }
-            Config["CardsConfig"] = new JObject { ["Id"] = 1, ["AllCards"] = all };
-            foreach (JObject e in Config["ExprienceConfigs"])
-                e["DarkElixirs"] = new JArray(Data["DarkElixirs"].Select(d => { var x = (JObject)d.DeepClone(); x["Level"] = e["Level"]; return x; }));
+            Config["CardsConfig"] = new JObject { ["AllCards"] = all };
+            foreach (JObject e in Config["ExprienceConfigs"]) e["DarkElixirs"] = Data["DarkElixirs"].DeepClone();
         }
 
         public int NewId() { return ++nextId; }
         public int Rand(int from, int to) { return to <= from ? from : rng.Next(from, to + 1); }
-        public static DateTime Now { get { return DateTime.Now; } }
-        public string Static(string name) { return (string)Config["StaticValues"].First(s => (string)s["Name"] == name)["Value"]; }
+        public int Static(string name) { return int.Parse((string)Config["StaticValues"].First(s => (string)s["Name"] == name)["Value"]); }
 
         public JObject UpgradeRow(string rarity, int level)
         {
-            return (JObject)Data["Config"]["CardsUpgrade"].FirstOrDefault(r => (string)r["Rarity"] == rarity && (int)r["Level"] == level);
+            return (JObject)Config["CardsUpgrade"].FirstOrDefault(r => (string)r["Rarity"] == rarity && (int)r["Level"] == level);
         }
 
         public JObject Template(string name, int level)
         {
-            return (JObject)Config["CardsConfig"]["AllCards"].FirstOrDefault(c => (string)c["CardName"] == name && (int)c["Level"] == Math.Max(1, level));
+            return (JObject)Config["CardsConfig"]["AllCards"].FirstOrDefault(c => (string)c["CardName"] == name && (int)c["Level"] == level);
         }
 
         public JObject Arena(int level)
@@ -93,37 +92,46 @@ namespace GameServer
                 ["TotalDonation"] = 0, ["DonationPerWeek"] = 0, ["CardsFound"] = new JArray(), ["CurrentWinChests"] = new JArray(),
                 ["FreeChests"] = new JArray(), ["InboxMessages"] = new JArray(),
                 ["Setting"] = new JObject { ["Music"] = true, ["SFX"] = true, ["Notifications"] = true, ["LinkToMobile"] = false },
-                ["ExtraSettings"] = new JObject { ["SeenDate"] = Now, ["UseMapDate"] = Now, ["OpenedChests"] = new JArray() },
-                ["_pass"] = Guid.NewGuid().ToString("N"), ["_created"] = Now, ["_achievements"] = new JObject(),
+                ["ExtraSettings"] = new JObject { ["SeenDate"] = DateTime.Now, ["UseMapDate"] = DateTime.Now, ["OpenedChests"] = new JArray() },
+                ["_pass"] = Guid.NewGuid().ToString("N"), ["_created"] = DateTime.Now, ["_achievements"] = new JObject(),
                 ["_claimed"] = new JArray(), ["_bought"] = new JArray()
             };
             foreach (var n in Data["StartingDeck"]) AddCard(p, (string)n, (int)Data["StartingProgress"] + 1, true);
             foreach (var n in Data["StartingOwned"]) AddCard(p, (string)n, (int)Data["StartingProgress"] + 1, false);
             int order = 0;
             foreach (var t in np["WinChests"]) ((JArray)p["CurrentWinChests"]).Add(NewWinChest(p, (string)t, order++));
-            for (int i = 0; i < (int)np["FreeChests"]; i++) ((JArray)p["FreeChests"]).Add(NewFreeChest(p, Now.AddHours(-(int)np["FreeChestHours"])));
+            for (int i = 0; i < (int)np["FreeChests"]; i++) ((JArray)p["FreeChests"]).Add(NewFreeChest(p, true));
             p["CrownChest"] = NewCrownChest(p);
             Players[id] = p;
             return p;
         }
 
-        public JObject NewWinChest(JObject p, string type, int order)
+        /// <summary>An unopened ChestModel of the player's arena; its config's Duration is the chest's hours.</summary>
+        JObject Unopened(JObject p, string type)
         {
-            var b = BaseChest(p, type);
-            return new JObject { ["WinChestModelId"] = NewId(), ["Order"] = order, ["Chest"] = new JObject { ["ChestId"] = NewId(), ["Cards"] = new JArray(), ["Chest"] = b },
-                ["StartTime"] = null, ["Duration"] = b["Duration"], ["Started"] = false, ["Opend"] = false };
+            return new JObject { ["ChestId"] = NewId(), ["Cards"] = new JArray(), ["Chest"] = BaseChest(p, type) };
         }
 
-        public JObject NewFreeChest(JObject p, DateTime getTime)
+        public JObject NewWinChest(JObject p, string type, int order)
         {
-            return new JObject { ["FreeChestModelId"] = NewId(), ["Chest"] = new JObject { ["ChestId"] = NewId(), ["Cards"] = new JArray(), ["Chest"] = BaseChest(p, "Free") },
-                ["GetTime"] = getTime, ["Duration"] = Data["NewPlayer"]["FreeChestHours"], ["Opened"] = false };
+            var c = Unopened(p, type);
+            return new JObject { ["WinChestModelId"] = NewId(), ["Order"] = order, ["Chest"] = c,
+                ["StartTime"] = null, ["Duration"] = c["Chest"]["Duration"], ["Started"] = false, ["Opend"] = false };
+        }
+
+        /// <summary>A free chest got now, or (ready) one whose hours have already passed.</summary>
+        public JObject NewFreeChest(JObject p, bool ready)
+        {
+            var c = Unopened(p, "Free");
+            int hours = (int)c["Chest"]["Duration"];
+            return new JObject { ["FreeChestModelId"] = NewId(), ["Chest"] = c, ["GetTime"] = DateTime.Now.AddHours(ready ? -hours : 0), ["Duration"] = hours, ["Opened"] = false };
         }
 
         public JObject NewCrownChest(JObject p)
         {
-            return new JObject { ["CrownChestModelId"] = NewId(), ["Chest"] = new JObject { ["ChestId"] = NewId(), ["Cards"] = new JArray(), ["Chest"] = BaseChest(p, "Crown") },
-                ["CreatTime"] = Now, ["Duration"] = Data["NewPlayer"]["CrownChestHours"], ["CurrentCrown"] = 0, ["TotalCrown"] = 10, ["Opend"] = false };
+            var c = Unopened(p, "Crown");
+            return new JObject { ["CrownChestModelId"] = NewId(), ["Chest"] = c,
+                ["CreatTime"] = DateTime.Now, ["Duration"] = c["Chest"]["Duration"], ["CurrentCrown"] = 0, ["TotalCrown"] = 10, ["Opend"] = false };
         }
 
         /// <summary>Adds copies of a card: an owned card gains progress, a new card starts at level 1.</summary>
@@ -220,13 +228,13 @@ namespace GameServer
         /// <summary>The player's shop: unbought packages and three card offers renewed each day.</summary>
         public JObject Shop(JObject p)
         {
-            if (p["_cardOffers"] == null || (DateTime)p["_cardOffersDate"] < Now.AddDays(-1))
+            if (p["_cardOffers"] == null || (DateTime)p["_cardOffersDate"] < DateTime.Now.AddDays(-1))
             {
-                p["_cardOffersDate"] = Now;
+                p["_cardOffersDate"] = DateTime.Now;
                 p["_cardOffers"] = new JArray(new[] { "Common", "Rare", "Epic" }.Select(r => Data["Cards"]
                     .Where(c => (string)c["Rarity"] == r && (int)c["ArenaLevel"] <= Math.Max(1, (int)p["ArenaLevel"])).OrderBy(x => rng.Next()).FirstOrDefault())
                     .Where(c => c != null).Select(c => new JObject { ["ClientCardsOnSaleModelId"] = NewId(), ["Card"] = Template((string)c["CardName"], 1).DeepClone(),
-                        ["GetDate"] = Now, ["TotalPurchased"] = 0, ["Off"] = null }));
+                        ["GetDate"] = DateTime.Now, ["TotalPurchased"] = 0 }));
             }
             return new JObject
             {
@@ -246,7 +254,7 @@ namespace GameServer
             p["Gems"] = (int)p["Gems"] + (int)k["Gems"];
             var cards = RollCards(p, 99, new Dictionary<string, int> { { "Common", (int)k["CommonCardsCount"] }, { "Rare", (int)k["RareCardsCount"] },
                 { "Epic", (int)k["EpicCardsCount"] }, { "Legendary", (int)k["LegendaryCardsCount"] } });
-            return new JObject { ["ClientPackageModelId"] = packageId, ["Package"] = k.DeepClone(), ["Cards"] = cards, ["GetDate"] = Now };
+            return new JObject { ["ClientPackageModelId"] = packageId, ["Package"] = k.DeepClone(), ["Cards"] = cards, ["GetDate"] = DateTime.Now };
         }
 
         public JObject NewClan() { var c = new JObject { ["ClanId"] = ++nextClan }; Clans[(int)c["ClanId"]] = c; return c; }
