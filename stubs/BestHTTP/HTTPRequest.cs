@@ -16,8 +16,6 @@ namespace BestHTTP
         int generation;
         int sentEpoch;
 
-        public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, true, callback) { }
-
         public HTTPRequest(Uri uri, bool isKeepAlive, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, isKeepAlive, callback) { }
 
         public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback) : this(uri, methodType, true, callback) { }
@@ -61,12 +59,6 @@ namespace BestHTTP
             var token = abort.Token;
             Task.Run(() => Run(gen, token));
             return this;
-        }
-
-        public void Abort()
-        {
-            if (abort != null && (State == HTTPRequestStates.Queued || State == HTTPRequestStates.Processing))
-                abort.Cancel();
         }
 
         async Task Run(int gen, CancellationToken aborted)

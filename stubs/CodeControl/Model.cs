@@ -42,16 +42,6 @@ namespace CodeControl
             return ModelRegistry.All<T>().FirstOrDefault();
         }
 
-        public static List<T> GetAll<T>() where T : Model
-        {
-            return ModelRegistry.All<T>();
-        }
-
-        public static T Find<T>(string id) where T : Model
-        {
-            return ModelRegistry.All<T>().FirstOrDefault(m => m.Id == id);
-        }
-
         public static void DeleteAll()
         {
             DeleteAll<Model>();

@@ -10,13 +10,7 @@ namespace CodeControl
 
         public int Count { get { return items.Count; } }
 
-        public T this[int index] { get { return items[index]; } set { items[index] = value; } }
-
         public void Add(T model) { items.Add(model); model.Deleted += () => items.Remove(model); }
-
-        public bool Remove(T model) { return items.Remove(model); }
-
-        public void Clear() { items.Clear(); }
 
         public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
 

@@ -35,8 +35,6 @@ public static class ES2
 
     public static Queue<T> LoadQueue<T>(string path) { return Load<Queue<T>>(path, null); }
 
-    public static Queue<T> LoadQueue<T>(string path, ES2Settings settings) { return Load<Queue<T>>(path, settings); }
-
     public static void Save<T>(T value, string path) { Save(value, path, null); }
 
     public static void Save<T>(T value, string path, ES2Settings settings)

@@ -3,10 +3,7 @@ public class ES2Settings
 {
     public enum SaveLocation
     {
-        File,
-        PlayerPrefs,
-        Memory,
-        Resources
+        File
     }
 
     public SaveLocation saveLocation = SaveLocation.File;

@@ -25,8 +25,6 @@ namespace FyberPlugin
     {
         public AdFormat AdFormat { get; private set; }
 
-        public Ad(AdFormat format) { AdFormat = format; }
-
         public void Start() { }
     }
 

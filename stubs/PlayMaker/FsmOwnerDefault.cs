@@ -1,7 +1,7 @@
 // Stand-in for PlayMaker's FsmOwnerDefault (the FSM's own GameObject, or one specified).
 namespace HutongGames.PlayMaker
 {
-	public enum OwnerDefaultOption { UseOwner, SpecifyGameObject }
+	public enum OwnerDefaultOption { UseOwner }
 
 	public class FsmOwnerDefault
 	{

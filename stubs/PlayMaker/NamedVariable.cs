@@ -32,21 +32,18 @@ namespace HutongGames.PlayMaker
 	public class FsmInt : FsmValue<int>
 	{
 		public FsmInt() { }
-		public FsmInt(string name) : base(name) { }
 		public static implicit operator FsmInt(int value) { return new FsmInt { Value = value }; }
 	}
 
 	public class FsmFloat : FsmValue<float>
 	{
 		public FsmFloat() { }
-		public FsmFloat(string name) : base(name) { }
 		public static implicit operator FsmFloat(float value) { return new FsmFloat { Value = value }; }
 	}
 
 	public class FsmBool : FsmValue<bool>
 	{
 		public FsmBool() { }
-		public FsmBool(string name) : base(name) { }
 		public static implicit operator FsmBool(bool value) { return new FsmBool { Value = value }; }
 	}
 
@@ -61,44 +58,37 @@ namespace HutongGames.PlayMaker
 	public class FsmEnum : FsmValue<Enum>
 	{
 		public FsmEnum() { }
-		public FsmEnum(string name) : base(name) { }
 	}
 
 	public class FsmGameObject : FsmValue<GameObject>
 	{
 		public FsmGameObject() { }
-		public FsmGameObject(string name) : base(name) { }
 	}
 
 	public class FsmObject : FsmValue<UnityEngine.Object>
 	{
 		public FsmObject() { }
-		public FsmObject(string name) : base(name) { }
 	}
 
 	public class FsmVector2 : FsmValue<Vector2>
 	{
 		public FsmVector2() { }
-		public FsmVector2(string name) : base(name) { }
 	}
 
 	public class FsmVector3 : FsmValue<Vector3>
 	{
 		public FsmVector3() { }
-		public FsmVector3(string name) : base(name) { }
 		public static implicit operator FsmVector3(Vector3 value) { return new FsmVector3 { Value = value }; }
 	}
 
 	public class FsmQuaternion : FsmValue<Quaternion>
 	{
 		public FsmQuaternion() { Value = Quaternion.identity; }
-		public FsmQuaternion(string name) : base(name) { Value = Quaternion.identity; }
 	}
 
 	public class FsmArray : NamedVariable
 	{
 		public FsmArray() { Values = new object[0]; }
-		public FsmArray(string name) : base(name) { Values = new object[0]; }
 
 		public object[] Values { get; set; }
 		public override object RawValue { get { return Values; } set { Values = (object[])value; } }

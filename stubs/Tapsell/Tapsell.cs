@@ -51,7 +51,6 @@ namespace TapsellSDK
     public class TapsellError
     {
         public string error;
-        public string zoneId;
     }
 
     public class TapsellAdFinishedResult

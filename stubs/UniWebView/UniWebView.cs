@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum UniWebViewTransitionEdge { None, Top, Left, Bottom, Right }
+public enum UniWebViewTransitionEdge { None, Top }
 
 public class UniWebViewMessage
 {

@@ -7,40 +7,26 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Debug
 	{
 		static readonly object gate = new object();
-		public static bool isDebugBuild { get { return true; } }
 		static void Write(string level, object message)
 		{
 			lock (gate) Console.WriteLine("[" + level + "] " + (message == null ? "Null" : message.ToString()));
 		}
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
 		public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
 		public static void LogException(Exception exception)
 		{
 			lock (EngineLoop.Exceptions) EngineLoop.Exceptions.Add(exception);
 			Write("Exception", exception);
 		}
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) Write("Assert", "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("Assert", message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void Break() { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
 	public static class Application
 	{
@@ -49,29 +35,10 @@ namespace UnityEngine
 		public static int QuitCount;
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "game-data");
 		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static string dataPath { get; set; } = AppContext.BaseDirectory;
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor { get; set; }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isFocused { get { return true; } }
-		public static string version { get; set; } = "1.0";
-		public static string identifier { get; set; } = "com.example.game";
-		public static string productName { get; set; } = "Game";
-		public static string companyName { get; set; } = "Company";
-		public static string unityVersion { get { return "2017.4"; } }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
 		public static void OpenURL(string url) { OpenedURLs.Add(url); Console.WriteLine("open url: " + url); }
 		public static void Quit() { QuitCount++; Console.WriteLine("application quit"); }
-		[Obsolete] public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-		[Obsolete] public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-		[Obsolete] public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-		[Obsolete] public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		public static event LogCallback logMessageReceived;
 		internal static void ResetState() { OpenedURLs.Clear(); QuitCount = 0; }
 	}
 
@@ -92,7 +59,6 @@ namespace UnityEngine
 			}
 		}
 		internal static void ClearCache() { cache = null; }
-		static void Put(string key, object v) { lock (typeof(PlayerPrefs)) { Data[key] = v; Save(); } }
 		static T Get<T>(string key, T def)
 		{
 			lock (typeof(PlayerPrefs))
@@ -102,36 +68,16 @@ namespace UnityEngine
 				try { return (T)Convert.ChangeType(v, typeof(T)); } catch (Exception) { return def; }
 			}
 		}
-		public static void SetInt(string key, int value) { Put(key, value); }
-		public static void SetFloat(string key, float value) { Put(key, value); }
-		public static void SetString(string key, string value) { Put(key, value); }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-		public static bool HasKey(string key) { lock (typeof(PlayerPrefs)) return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { lock (typeof(PlayerPrefs)) { Data.Remove(key); Save(); } }
-		public static void DeleteAll() { lock (typeof(PlayerPrefs)) { Data.Clear(); Save(); } }
-		public static void Save()
-		{
-			lock (typeof(PlayerPrefs))
-			{
-				Directory.CreateDirectory(Application.persistentDataPath);
-				File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data));
-			}
-		}
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 	public sealed class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1920;
 		public static int height { get; set; } = 1080;
-		public static float dpi { get; set; } = 160f;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen { get; set; } = true;
 	}
 
 	public static class SystemInfo
@@ -148,10 +94,6 @@ namespace UnityEngine
 				return deviceId;
 			}
 		}
-		public static string deviceModel { get { return "PC"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 4096; } }
 	}
 
 
@@ -161,10 +103,8 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static bool[] MouseHeld = new bool[3], MouseDown = new bool[3], MouseUp = new bool[3];
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool GetMouseButton(int button) { return MouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return MouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return MouseUp[button]; }
-		public static float GetAxis(string axisName) { return 0f; }
 		// Down/Up last one frame, as in Unity.
 		internal static void EndFrame() { for (int i = 0; i < 3; i++) MouseDown[i] = MouseUp[i] = false; }
 		internal static void ResetState()

@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject g) { objects.Add(g); }
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToList(); }
-		internal static int RootIndex(Transform t) { return objects.Where(g => g.transform.parent == null).Select(g => g.transform).ToList().IndexOf(t); }
 
 		internal static IEnumerable<Object> FindObjects(Type type)
 		{
@@ -65,20 +64,6 @@ namespace UnityEngine
 			var r = Call(c, m, new object[0]);
 			var e = r as IEnumerator;
 			if (e != null && c is MonoBehaviour && !c.destroyed) StartCoroutine((MonoBehaviour)c, e, null);
-		}
-		internal static bool SendMessage(GameObject g, string method, object value)
-		{
-			bool any = false;
-			foreach (var c in g.components.ToList())
-			{
-				if (c.destroyed || !(c is MonoBehaviour)) continue;
-				var m = FindMethod(c.GetType(), method, 1);
-				if (m == null) continue;
-				any = true;
-				var r = Call(c, m, m.GetParameters().Length == 0 ? new object[0] : new[] { value });
-				if (r is IEnumerator && !c.destroyed) StartCoroutine((MonoBehaviour)c, (IEnumerator)r, null);
-			}
-			return any;
 		}
 
 		// ---- components and lifecycle
@@ -327,10 +312,6 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(owner, null)) return;
 			foreach (var c in coroutines.Where(x => ReferenceEquals(x.owner, owner) && which(x)).ToList()) { c.done = true; coroutines.Remove(c); }
-		}
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
-		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.timeD + time, rate = rate });
 		}
 
 		// ---- the frame

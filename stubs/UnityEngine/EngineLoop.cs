@@ -38,12 +38,6 @@ namespace UnityEngine
 			while (n-- > 0 && posted.TryDequeue(out a))
 				try { a(); } catch (Exception e) { Debug.LogException(e); }
 		}
-		public static void SendMessageToAll(string method, params object[] args)
-		{
-			foreach (var g in Engine.Live().Where(x => x.activeInHierarchy))
-				foreach (var c in g.components.OfType<MonoBehaviour>().ToList())
-					if (!c.destroyed) Engine.CallMethod(c, method, args ?? new object[0]);
-		}
 		public static void Reset()
 		{
 			Engine.ResetAll();
@@ -67,16 +61,8 @@ namespace UnityEngine
 		internal static double timeD, unscaledD, levelStart;
 		public const float Step = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static float time { get { return (float)timeD; } }
 		public static float deltaTime { get { return Step * timeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float unscaledDeltaTime { get { return Step; } }
-		public static float unscaledTime { get { return (float)unscaledD; } }
-		public static float realtimeSinceStartup { get { return (float)unscaledD; } }
 		public static float fixedDeltaTime { get; set; } = Step;
-		public static float fixedTime { get { return time; } }
-		public static float timeSinceLevelLoad { get { return (float)(timeD - levelStart); } }
-		public static int frameCount { get { return EngineLoop.FrameCount; } }
 		internal static void Advance() { timeD += Step * timeScale; unscaledD += Step; }
 		internal static void ResetClock() { timeD = unscaledD = levelStart = 0; timeScale = 1f; fixedDeltaTime = Step; }
 	}
@@ -166,9 +152,7 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : (allowSceneActivation ? 0f : 0.9f); } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 		internal void Complete()
 		{

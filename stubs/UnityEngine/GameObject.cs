@@ -33,9 +33,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
-		public UnityEngine.SceneManagement.Scene scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return !destroyed && activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
@@ -63,10 +60,7 @@ namespace UnityEngine
 			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(x => !x.destroyed && (x.GetType().Name == type || x.GetType().FullName == type)); }
-		public Component[] GetComponents(Type type) { return components.Where(x => Is(type, x)).ToArray(); }
 		public T[] GetComponents<T>() { return components.Where(x => Is(typeof(T), x)).Cast<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		IEnumerable<GameObject> Descendants(bool includeInactive)
 		{
@@ -82,17 +76,12 @@ namespace UnityEngine
 			if (c == null && IsPlaceholder && Engine.CanMakeUp(type)) c = AddComponent(type);
 			return c;
 		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Descendants(includeInactive).SelectMany(g => g.components).Where(x => Is(typeof(T), x)).Cast<T>().ToArray();
-		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Descendants(includeInactive).SelectMany(g => g.components).Where(x => Is(type, x)).ToArray();
 		}
 		public T GetComponentInParent<T>()
 		{
@@ -102,36 +91,6 @@ namespace UnityEngine
 				if (c != null) return (T)(object)c;
 			}
 			return IsPlaceholder && Engine.CanMakeUp(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T);
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (var t = tr; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (var g in Descendants(false).ToList()) any |= Engine.SendMessage(g, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (var t = tr; t != null; t = t.parent) any |= Engine.SendMessage(t.gameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)

@@ -7,26 +7,20 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+	public enum TextAnchor { LowerLeft = 6 }
+	public enum FontStyle { }
 
-	public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
+	public class GUIStyleState { public Color textColor { get; set; } }
 	public class GUIStyle
 	{
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { if (other != null) { alignment = other.alignment; fontSize = other.fontSize; fontStyle = other.fontStyle; normal.textColor = other.normal.textColor; } }
 		public TextAnchor alignment { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
-		public bool wordWrap { get; set; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 	}
 	// Immediate-mode GUI draws nothing here; buttons are never pressed.
 	public static class GUI
 	{
-		public static Color color { get; set; } = Color.white;
-		public static int depth { get; set; }
-		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 	}
 
@@ -39,7 +33,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public WWW(string url) : this(url, (byte[])null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -61,30 +54,19 @@ namespace UnityEngine
 		}
 		public bool isDone { get { return task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public byte[] bytes { get { task.Wait(); return data ?? new byte[0]; } }
 		public string text { get { var b = bytes; int s = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0; return System.Text.Encoding.UTF8.GetString(b, s, b.Length - s); } }
-		public Texture2D texture { get { return new Texture2D(2, 2); } }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 	}
 
 	// Legacy networking: no peers exist; the game stays Disconnected.
-	public enum NetworkPeerType { Disconnected = 0, Server = 1, Client = 2, Connecting = 3 }
-	public enum NetworkConnectionError { NoError = 0, CreateSocketOrThreadFailure = -1 }
-	public struct NetworkViewID { }
-	public struct NetworkPlayer { public string ipAddress { get { return "127.0.0.1"; } } }
+	public enum NetworkPeerType { Disconnected = 0 }
+	public enum NetworkConnectionError { CreateSocketOrThreadFailure = -1 }
 	public static class Network
 	{
 		public static NetworkPeerType peerType { get { return NetworkPeerType.Disconnected; } }
-		public static bool isServer { get { return false; } }
-		public static bool isClient { get { return false; } }
-		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
 		public static NetworkConnectionError Connect(string IP, int remotePort) { return NetworkConnectionError.CreateSocketOrThreadFailure; }
-		public static NetworkConnectionError Connect(string IP, int remotePort, string password) { return NetworkConnectionError.CreateSocketOrThreadFailure; }
 		public static void Disconnect() { }
-		public static void Disconnect(int timeout) { }
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat) { return NetworkConnectionError.CreateSocketOrThreadFailure; }
 		// Without a network this is a plain local Instantiate, as Unity does when not connected.
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group) { return Object.Instantiate(prefab, position, rotation); }
@@ -97,12 +79,8 @@ namespace UnityEngine
 		public string ClassName { get; private set; }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
-		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) { return default(T); }
-		public void SetStatic<T>(string fieldName, T val) { }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject
@@ -113,8 +91,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-	public enum Gender { Male = 0, Female = 1, Unknown = 2 }
-	public enum AnalyticsResult { Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2 }
+	public enum Gender { Male = 0 }
+	public enum AnalyticsResult { Ok = 0 }
 
 	// Records what would be sent; nothing leaves the machine.
 	public static class Analytics
@@ -122,10 +100,8 @@ namespace UnityEngine.Analytics
 		public static readonly List<string> Sent = new List<string>();
 		static AnalyticsResult Add(string s) { lock (Sent) Sent.Add(s); return AnalyticsResult.Ok; }
 		public static AnalyticsResult CustomEvent(string customEventName) { return Add("event " + customEventName); }
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) { return Add("event " + customEventName); }
 		public static AnalyticsResult SetUserId(string userId) { return Add("userId " + userId); }
 		public static AnalyticsResult SetUserGender(Gender gender) { return Add("gender " + gender); }
 		public static AnalyticsResult SetUserBirthYear(int birthYear) { return Add("birthYear " + birthYear); }
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency) { return Add("transaction " + productId); }
 	}
 }

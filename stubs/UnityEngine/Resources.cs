@@ -52,7 +52,6 @@ namespace UnityEngine
 			if (!Engine.IsOutsideType(type) || type.IsAbstract || typeof(Component).IsAssignableFrom(type)) return null;
 			return Engine.MakePlaceholder(type, name, null);
 		}
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		// Lists <Resources>/<path>/ when that folder exists: one blank object per file name; else the single object at path.
@@ -65,7 +64,6 @@ namespace UnityEngine
 			var one = Load(path, systemTypeInstance);
 			return one == null ? new Object[0] : new[] { one };
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).OfType<T>().ToArray(); }
 
 		public static ResourceRequest LoadAsync(string path, Type type)
@@ -74,10 +72,7 @@ namespace UnityEngine
 			r.Complete();
 			return r;
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 	}
 
 	public class TextAsset : Object
@@ -94,40 +89,26 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(data, skip, data.Length - skip);
 			}
 		}
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
 
 	public class Texture : Object
 	{
-		public int width { get; set; }
-		public int height { get; set; }
 	}
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		internal Texture2D() { }
 	}
 
 	public sealed class Sprite : Object
 	{
 		public Sprite() { }
-		public Texture2D texture { get; set; }
-		public Rect rect { get; set; }
 		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-		public Vector2 pivot { get; set; }
-		public float pixelsPerUnit { get; set; } = 100f;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit }; }
 	}
 
 	public sealed class AudioClip : Object
 	{
-		public float length { get; set; }
-		public int samples { get; set; }
-		public int channels { get; set; } = 1;
-		public int frequency { get; set; } = 44100;
 	}
 
 
@@ -135,15 +116,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		internal Material() { }
-		public Texture mainTexture { get; set; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string name, Color value) { props[name] = value; }
-		public Color GetColor(string name) { object v; return props.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
-		public void SetFloat(string name, float value) { props[name] = value; }
-		public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-		public void SetInt(string name, int value) { props[name] = (float)value; }
-		public void SetTexture(string name, Texture value) { props[name] = value; }
-		public bool HasProperty(string name) { return props.ContainsKey(name); }
 	}
 
 

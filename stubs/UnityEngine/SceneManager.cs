@@ -5,19 +5,14 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public struct Scene
 	{
 		internal string sceneName;
 		internal int index;
 		public string name { get { return sceneName ?? ""; } }
-		public int buildIndex { get { return index; } }
-		public string path { get { return name == "" ? "" : "Assets/Scenes/" + name + ".unity"; } }
-		public bool isLoaded { get { return true; } }
 		public bool IsValid() { return sceneName != null; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-		public GameObject[] GetRootGameObjects() { return Engine.Live().Where(g => g.transform.parent == null && !g.keep).ToArray(); }
 		public static bool operator ==(Scene a, Scene b) { return a.sceneName == b.sceneName && a.index == b.index; }
 		public static bool operator !=(Scene a, Scene b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Scene && this == (Scene)o; }
@@ -37,27 +32,14 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static event Action<Scene> sceneUnloaded;
 
-		public static int sceneCount { get { return 1; } }
-		public static int sceneCountInBuildSettings { get { return BuildScenes.Count; } }
 		public static Scene GetActiveScene() { return active; }
-		public static Scene GetSceneAt(int index) { return active; }
-		public static Scene GetSceneByName(string name) { return active.name == name ? active : new Scene(); }
-		public static bool SetActiveScene(Scene scene) { return scene == active; }
 		// Host/tests: names the scene the program starts in (no load, no events).
-		public static void SetStartScene(string name) { active = Make(name); }
 
 		static Scene Make(string name) { return new Scene { sceneName = name, index = BuildScenes.IndexOf(name) }; }
-		static Scene Make(int index) { return new Scene { sceneName = index >= 0 && index < BuildScenes.Count ? BuildScenes[index] : index.ToString(), index = index }; }
 
 		// As in Unity, the load completes at the start of the next frame.
 		public static void LoadScene(string sceneName) { Queue(Make(sceneName)); }
-		public static void LoadScene(int sceneBuildIndex) { Queue(Make(sceneBuildIndex)); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Make(sceneName)); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Make(sceneBuildIndex)); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(Make(sceneName)); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(Make(sceneBuildIndex)); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Make(sceneName)); }
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { var op = new AsyncOperation(); op.Complete(); return op; }
 
 		static AsyncOperation Queue(Scene s)
 		{

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 	{
 		protected readonly List<Delegate> listeners = new List<Delegate>();
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		public int ListenerCount { get { return listeners.Count; } }
 		protected IEnumerable<T> Snapshot<T>() where T : class { return listeners.ToList().Cast<T>(); }
 	}
 
@@ -31,14 +29,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { foreach (var l in Snapshot<UnityAction<T0>>()) l(arg0); }
-	}
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { foreach (var l in Snapshot<UnityAction<T0, T1>>()) l(arg0, arg1); }
 	}
 }
