@@ -1,6 +1,5 @@
 // Replaces CodeControl's Model: registered on creation (also when Newtonsoft builds one), notifies bound controllers.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using CodeControl.Internal;
 using Newtonsoft.Json;

@@ -2,12 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-
 	public static class Debug
 	{
 		static readonly object gate = new object();
@@ -96,7 +94,6 @@ namespace UnityEngine
 		}
 	}
 
-
 	// Settable by the host/tests; MouseDown/MouseUp are cleared after the next frame.
 	public static class Input
 	{
@@ -113,5 +110,4 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) MouseHeld[i] = MouseDown[i] = MouseUp[i] = false;
 		}
 	}
-
 }

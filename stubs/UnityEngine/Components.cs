@@ -22,7 +22,6 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 	}
 
-
 	public class Renderer : Component
 	{
 		Material mat;
@@ -57,8 +56,6 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 	}
-
-
 
 	// Blank: parameters are stored and read back; no animation plays.
 	public class Animator : Behaviour

@@ -11,12 +11,9 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
 		internal static bool inFrame, pastCoroutines;
 		[ThreadStatic] static int placeholderDepth;
-
-		internal class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float rate; }
 
 		internal static void Register(GameObject g) { objects.Add(g); }
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToList(); }
@@ -30,40 +27,30 @@ namespace UnityEngine
 
 		// ---- reflection calls (lifecycle methods are found private or public, in the class or its bases, as Unity does)
 		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
-		internal static MethodInfo FindMethod(Type type, string name, int argCount)
+		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			var key = type.AssemblyQualifiedName + "|" + name + "|" + argCount;
+			var key = type.AssemblyQualifiedName + "|" + name;
 			MethodInfo m;
 			lock (methodCache)
 			{
 				if (methodCache.TryGetValue(key, out m)) return m;
 				for (var t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition && (x.GetParameters().Length == argCount || (argCount == 1 && x.GetParameters().Length == 0)));
+						.FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length == 0);
 				methodCache[key] = m;
 			}
 			return m;
 		}
-		internal static object CallMethod(Component target, string name, object[] args, bool logMissing = false)
-		{
-			var m = FindMethod(target.GetType(), name, args.Length);
-			if (m == null) { if (logMissing) Debug.LogError("Method " + name + " not found on " + target.GetType().Name); return null; }
-			return Call(target, m, m.GetParameters().Length == 0 ? new object[0] : args);
-		}
-		internal static object Call(object target, MethodInfo m, object[] args)
-		{
-			try { return m.Invoke(target, args); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-			catch (Exception e) { Debug.LogException(e); }
-			return null;
-		}
 		internal static void Callback(Component c, string name)
 		{
-			var m = FindMethod(c.GetType(), name, 0);
-			if (m == null || m.GetParameters().Length != 0) return;
-			var r = Call(c, m, new object[0]);
-			var e = r as IEnumerator;
-			if (e != null && c is MonoBehaviour && !c.destroyed) StartCoroutine((MonoBehaviour)c, e, null);
+			var m = FindMethod(c.GetType(), name);
+			if (m == null) return;
+			object r = null;
+			try { r = m.Invoke(c, new object[0]); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			catch (Exception e) { Debug.LogException(e); }
+			var routine = r as IEnumerator;
+			if (routine != null && c is MonoBehaviour && !c.destroyed) StartCoroutine((MonoBehaviour)c, routine);
 		}
 
 		// ---- components and lifecycle
@@ -72,8 +59,7 @@ namespace UnityEngine
 			if (type == typeof(Transform) || type == typeof(RectTransform)) return g.transform;
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) { Debug.LogError("AddComponent: " + type + " is not a component"); return null; }
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (rt != null && !rt.IsAbstract && !g.components.Any(x => !x.destroyed && rt.IsInstanceOfType(x))) AddComponent(g, rt);
+				if (!r.m_Type0.IsAbstract && !g.components.Any(x => !x.destroyed && r.m_Type0.IsInstanceOfType(x))) AddComponent(g, r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = g;
 			g.components.Add(c);
@@ -105,7 +91,7 @@ namespace UnityEngine
 				if (d != g && !d.activeSelf) continue;
 				foreach (var c in d.components.ToList())
 					if (nowActive) Wake(c);
-					else { Sleep(c); StopCoroutines(c as MonoBehaviour, x => true); }
+					else { Sleep(c); StopCoroutines(c as MonoBehaviour); }
 			}
 		}
 		static List<GameObject> Subtree(GameObject g)
@@ -196,8 +182,7 @@ namespace UnityEngine
 			{
 				if (c is Transform) { DestroyNow(c.go); return; }
 				Sleep(c);
-				StopCoroutines(c as MonoBehaviour, x => true);
-				invokes.RemoveAll(i => ReferenceEquals(i.owner, c));
+				StopCoroutines(c as MonoBehaviour);
 				if (c.awoken) Callback(c, "OnDestroy");
 				c.go.components.Remove(c);
 				c.destroyed = true;
@@ -293,8 +278,8 @@ namespace UnityEngine
 				}
 		}
 
-		// ---- coroutines and Invoke
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		// ---- coroutines
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (owner.go == null || !owner.go.activeInHierarchy || owner.destroyed)
@@ -302,16 +287,16 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			c.Step();
 			return c;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			if (ReferenceEquals(owner, null)) return;
-			foreach (var c in coroutines.Where(x => ReferenceEquals(x.owner, owner) && which(x)).ToList()) { c.done = true; coroutines.Remove(c); }
+			foreach (var c in coroutines.Where(x => ReferenceEquals(x.owner, owner)).ToList()) { c.done = true; coroutines.Remove(c); }
 		}
 
 		// ---- the frame
@@ -327,7 +312,6 @@ namespace UnityEngine
 				RunStarts();
 				ForEachStarted("FixedUpdate");
 				ForEachStarted("Update");
-				RunInvokes();
 				foreach (var c in coroutines.ToList()) if (!c.done && !c.endOfFrame && c.Ready()) c.Step();
 				ForEachStarted("LateUpdate");
 				pastCoroutines = true;
@@ -352,24 +336,14 @@ namespace UnityEngine
 		static void ForEachStarted(string method)
 		{
 			foreach (var b in Behaviours())
-				if (b.started && !b.destroyed && b.isActiveAndEnabled && FindMethod(b.GetType(), method, 0) != null) Callback(b, method);
-		}
-		static void RunInvokes()
-		{
-			foreach (var i in invokes.Where(x => x.due <= Time.timeD + 1e-9).ToList())
-			{
-				if (!invokes.Contains(i)) continue;
-				if (i.rate >= 0) i.due += Math.Max(i.rate, 0.0001); else invokes.Remove(i);
-				if (i.owner.destroyed) { invokes.Remove(i); continue; }
-				CallMethod(i.owner, i.method, new object[0], true);
-			}
+				if (b.started && !b.destroyed && b.isActiveAndEnabled) Callback(b, method);
 		}
 
 		internal static void ResetAll()
 		{
 			foreach (var g in objects.Where(x => x.transform.parent == null).ToList())
 				try { DestroyNow(g); } catch (Exception e) { Debug.LogException(e); }
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+			objects.Clear(); coroutines.Clear(); destroyQueue.Clear();
 		}
 	}
 }

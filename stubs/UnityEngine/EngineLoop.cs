@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -58,13 +57,13 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double timeD, unscaledD, levelStart;
+		internal static double timeD, unscaledD;
 		public const float Step = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime { get { return Step * timeScale; } }
 		public static float fixedDeltaTime { get; set; } = Step;
 		internal static void Advance() { timeD += Step * timeScale; unscaledD += Step; }
-		internal static void ResetClock() { timeD = unscaledD = levelStart = 0; timeScale = 1f; fixedDeltaTime = Step; }
+		internal static void ResetClock() { timeD = unscaledD = 0; timeScale = 1f; fixedDeltaTime = Step; }
 	}
 
 	public class YieldInstruction { }
@@ -96,8 +95,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, endOfFrame;
 		internal int resumeFrame;

@@ -49,7 +49,6 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
-
 	public struct Quaternion : IEquatable<Quaternion>
 	{
 		public float x, y, z, w;

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object, Component, Behaviour and MonoBehaviour (engine not available here).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -82,6 +81,6 @@ namespace UnityEngine
 	{
 		public static void print(object message) { Debug.Log(message); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
 }

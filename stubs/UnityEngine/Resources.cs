@@ -92,7 +92,6 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-
 	public class Texture : Object
 	{
 	}
@@ -111,13 +110,9 @@ namespace UnityEngine
 	{
 	}
 
-
 	public class Material : Object
 	{
-		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		internal Material() { }
-		public void SetColor(string name, Color value) { props[name] = value; }
+		public void SetColor(string name, Color value) { }
 	}
-
-
 }

@@ -10,10 +10,9 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal string sceneName;
-		internal int index;
 		public string name { get { return sceneName ?? ""; } }
 		public bool IsValid() { return sceneName != null; }
-		public static bool operator ==(Scene a, Scene b) { return a.sceneName == b.sceneName && a.index == b.index; }
+		public static bool operator ==(Scene a, Scene b) { return a.sceneName == b.sceneName; }
 		public static bool operator !=(Scene a, Scene b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Scene && this == (Scene)o; }
 		public override int GetHashCode() { return name.GetHashCode(); }
@@ -21,11 +20,9 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		// Build order of scene names, for loads by index (settable by the host/tests); unknown indices load as "<index>".
-		public static List<string> BuildScenes = new List<string>();
 		// Every scene load that happened, in order.
 		public static readonly List<string> LoadedScenes = new List<string>();
-		static Scene active = new Scene { sceneName = "", index = -1 };
+		static Scene active = new Scene { sceneName = "" };
 		static readonly List<KeyValuePair<Scene, AsyncOperation>> pending = new List<KeyValuePair<Scene, AsyncOperation>>();
 
 		public static event Action<Scene, Scene> activeSceneChanged;
@@ -33,9 +30,7 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene> sceneUnloaded;
 
 		public static Scene GetActiveScene() { return active; }
-		// Host/tests: names the scene the program starts in (no load, no events).
-
-		static Scene Make(string name) { return new Scene { sceneName = name, index = BuildScenes.IndexOf(name) }; }
+		static Scene Make(string name) { return new Scene { sceneName = name }; }
 
 		// As in Unity, the load completes at the start of the next frame.
 		public static void LoadScene(string sceneName) { Queue(Make(sceneName)); }
@@ -75,7 +70,6 @@ namespace UnityEngine.SceneManagement
 				try { Engine.DestroyNow(g); } catch (Exception e) { Debug.LogException(e); }
 			var old = active;
 			active = s;
-			Time.levelStart = Time.timeD;
 			LoadedScenes.Add(s.name);
 			Console.WriteLine("scene loaded: " + s.name);
 			if (sceneUnloaded != null && old.IsValid()) Raise(sceneUnloaded, old);
@@ -90,6 +84,6 @@ namespace UnityEngine.SceneManagement
 				catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 		}
 
-		internal static void ResetState() { pending.Clear(); LoadedScenes.Clear(); active = new Scene { sceneName = "", index = -1 }; }
+		internal static void ResetState() { pending.Clear(); LoadedScenes.Clear(); active = new Scene { sceneName = "" }; }
 	}
 }

@@ -102,7 +102,6 @@ namespace UnityEngine.UI
 		[Serializable] public class ButtonClickedEvent : UnityEvent { }
 		ButtonClickedEvent clicked = new ButtonClickedEvent();
 		public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
-		// A click as Unity's pointer handler does it: only when active and interactable.
 	}
 
 	public class InputField : Selectable
@@ -127,27 +126,25 @@ namespace UnityEngine.UI
 		}
 		public int characterLimit { get; set; }
 		public Text textComponent { get; set; }
-		// Ends editing as the on-screen keyboard's Done would.
 	}
 
 	public class Slider : Selectable
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
-		float min, max = 1f, current;
+		float max = 1f, current;
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float maxValue { get { return max; } set { max = value; Set(current, true); } }
+		public float maxValue { get { return max; } set { max = value; Set(current); } }
 		public bool wholeNumbers { get; set; }
-		public float value { get { return wholeNumbers ? Mathf.Round(current) : current; } set { Set(value, true); } }
-		void Set(float v, bool send)
+		public float value { get { return wholeNumbers ? Mathf.Round(current) : current; } set { Set(value); } }
+		void Set(float v)
 		{
-			v = Mathf.Clamp(v, Math.Min(min, max), Math.Max(min, max));
+			v = Mathf.Clamp(v, Math.Min(0f, max), Math.Max(0f, max));
 			if (wholeNumbers) v = Mathf.Round(v);
 			if (current == v) return;
 			current = v;
-			if (send) onValueChanged.Invoke(v);
+			onValueChanged.Invoke(v);
 		}
 	}
-
 
 	public class Toggle : Selectable
 	{
@@ -196,7 +193,5 @@ namespace UnityEngine.UI
 		}
 		public float verticalNormalizedPosition { get { return pos.y; } set { normalizedPosition = new Vector2(pos.x, value); } }
 	}
-
-
 }
 
