@@ -1,6 +1,5 @@
 // Replaces CodeControl's Model: registered on creation (also when Newtonsoft builds one), notifies bound controllers.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using CodeControl.Internal;
 using Newtonsoft.Json;
@@ -40,16 +39,6 @@ namespace CodeControl
         public static T First<T>() where T : Model
         {
             return ModelRegistry.All<T>().FirstOrDefault();
-        }
-
-        public static List<T> GetAll<T>() where T : Model
-        {
-            return ModelRegistry.All<T>();
-        }
-
-        public static T Find<T>(string id) where T : Model
-        {
-            return ModelRegistry.All<T>().FirstOrDefault(m => m.Id == id);
         }
 
         public static void DeleteAll()
