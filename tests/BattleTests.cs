@@ -170,7 +170,11 @@ public class BattleTests : GameTest
         var level = StartAIBattle();
         var enemy = objects.enemyController;
         enemy.OpponentAction(CardName.knight, 5, 2, 0);
-        Drag(Object.FindObjectsOfType<LevelCardController>().First(c => c.getModel().Card.Model.Type == CardType.Troop), -0.5f, 0);
+        var card = Object.FindObjectsOfType<LevelCardController>().First();
+        card.getModel().Card.Model = ValueUtility.Instance.BattleCards().First(c => c.CardName == CardName.musketeer);
+        level.elixirValue = 10;
+        EngineLoop.RunFrames(3);
+        Drag(card, -0.5f, 0);
         EngineLoop.RunFrames(60);
         var knight = Units(CharacterType.ENEMY).Single();
         var attacker = Units(CharacterType.FRIEND).First();

@@ -67,9 +67,10 @@ public class ClanTests : GameTest
         CreateClan(NewPlayer(), "Knights", 0);
         ClanInfoController info = OpenClanTab();
         SearchCalnController search = Add<SearchCalnController>();
+        Until(() => !search.Loading.activeSelf); // the opening search on a random letter has answered
         search.SearchInputText.GetComponent<InputField>().text = "Knights";
         search.SearchClicked();
-        Until(() => All<SearchClanItemController>().Length == 1);
+        Until(() => !search.Loading.activeSelf && All<SearchClanItemController>().Length == 1);
         ClanProfileController profile = All<ClanProfileController>()[0];
         All<SearchClanItemController>()[0].ClanClicked();
         Until(() => All<ClanMemberController>().Length == 1);

@@ -74,7 +74,7 @@ public abstract class GameTest : IDisposable
         Add<AiChatManager>();
         EngineLoop.RunFrames(2);
         ValueUtility.Instance.StartValueUtility();
-        Until(() => ValueUtility.Instance.Loaded);
+        Until(() => ValueUtility.Instance.Loaded && PomeloScript.Instance.WinPercentage.Count > 0); // the data-server tables too
         return ValueUtility.Instance.GetPlayer;
     }
 }
