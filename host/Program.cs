@@ -220,7 +220,9 @@ public static class Program
                 variable = Activator.CreateInstance(memberType);
                 SetValue(info, instance, variable);
             }
-            fsmValue.SetValue(variable, Convert(text, fsmValue.PropertyType));
+            // An FsmEnum's value takes the enum named by the field's ObjectType, by member name or number.
+            Type valueType = fsmValue.PropertyType == typeof(Enum) ? info.GetCustomAttribute<ObjectTypeAttribute>().ObjectType : fsmValue.PropertyType;
+            fsmValue.SetValue(variable, Convert(text, valueType));
             return;
         }
         SetValue(info, instance, Convert(text, memberType));
@@ -271,7 +273,7 @@ public static class Program
         var action = target as FsmStateAction;
         if (action != null && member == "OnEnter")
         {
-            FsmRunner.Enter(action);
+            FsmRunner.Enter(action, argText.Length > 0 ? (GameObject)Convert(argText, typeof(GameObject)) : null);
             return;
         }
         Type type = target as Type ?? target.GetType();
