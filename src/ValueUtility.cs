@@ -426,7 +426,6 @@ public class ValueUtility : MonoBehaviour
             {
                 return;
             }
-            res.LastWins = player.LastWins;
             if (res.Shop == null)
             {
                 res.Shop = player.Shop;

@@ -201,6 +201,31 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TheEndOfBattleStateReportsTheCrownsAndTheReloadedPlayerShowsTheOutcome()
+    {
+        var level = StartAIBattle();
+        var hud = Add<HUDController>();
+        hud.clanImage = Add<ClanImageController>();
+        var crown = Add<CrownChestController>();
+        int coins = ValueUtility.Instance.GetPlayer.Coins;
+        level.EnemyTowerModel.Model.Hitpoint = 0;
+        level.EnemyTowerModel.Model.NotifyChange();
+        Assert.Equal("Success", Enter(new FinishBattle()).SentEvents.Single());
+        Until(() => ValueUtility.Instance.GetPlayer.Trophy == 30);
+        var p = ValueUtility.Instance.GetPlayer;
+        Assert.Equal(new[] { 30, 1, 1, 1, coins + 10, 3, 3 }, new[] { p.SeasonTrophy, p.ArenaLevel, p.Wins, p.LastWins, p.Coins, p.CurrentWinChests.Count, p.CrownChest.CurrentCrown });
+        EngineLoop.RunFrames(60);
+        Assert.Equal("30", hud.Trophy.text);
+        Assert.Equal(3, crown.CrownChestFsm.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value);
+
+        objects.PlayerStarsCount = 0;
+        objects.EnemyStarsCount = 3;
+        Enter(new FinishBattle());
+        Until(() => ValueUtility.Instance.GetPlayer.Trophy == 10);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void TheAIDeploysItsCardsOnItsHalf()
     {
         StartAIBattle();

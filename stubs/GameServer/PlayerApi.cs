@@ -138,6 +138,16 @@ namespace GameServer
             app.R(s, "api/clanapi/Get", r => { var p = s.Player(r.Q("playerId")); return p == null ? new JArray() : s.CardsOut(p); });
             app.R(s, "api/battle/GetOpponent", r => Opponent(s, s.Player(r.Q("playerId")), false));
             app.R(s, "api/battle/GetExtremeOpponent", r => Opponent(s, s.Player(r.Q("playerId")), true));
+            app.R(s, "api/battle/GameOver", r =>
+            {
+                var one = s.Player((string)r.Body["PlayerOneID"]);
+                if (one == null) return null;
+                int c1 = (int)r.Body["PlayerOneCrown"], c2 = (int)r.Body["PlayerTwoCrown"];
+                var result = new JObject();
+                result["POneTrophy"] = Finish(s, one, c1, c2, result);
+                result["PTwoTrophy"] = Finish(s, s.Player((string)r.Body["PlayerTwoID"]), c2, c1, new JObject());
+                return result;
+            });
             app.R(s, "api/Leaderboard/{id}", r =>
             {
                 var ranked = s.Players.Values.OrderByDescending(p => (int)p["Trophy"]).ThenBy(p => (int)p["PlayerId"]).ToList();
@@ -219,6 +229,36 @@ namespace GameServer
         {
             if (!(bool)chest["Started"]) return 0;
             return Math.Max(0, (double)chest["Duration"] - (DateTime.Now - (DateTime)chest["StartTime"]).TotalHours);
+        }
+
+        /// <summary>One side of a finished battle (null: a bot the server does not hold): trophies, arena, wins and recent wins, crowns;
+        /// a winner's gold and win chest (in a free slot) go into result. Returns the trophy change.</summary>
+        static int Finish(Store s, JObject p, int crowns, int against, JObject result)
+        {
+            var b = s.Data["Battle"];
+            int change = crowns > against ? (int)b["WinTrophies"] : crowns < against ? -(int)b["LossTrophies"] : 0;
+            if (p == null) return change;
+            p["Trophy"] = Math.Max(0, (int)p["Trophy"] + change);
+            p["SeasonTrophy"] = Math.Max(0, (int)p["SeasonTrophy"] + change);
+            p["HighestTrophy"] = Math.Max((int)p["HighestTrophy"], (int)p["Trophy"]);
+            p["ArenaLevel"] = s.Config["ArenaConfig"].Where(a => (int)a["Trophyrequired"] <= (int)p["Trophy"]).Max(a => (int)a["Level"]);
+            var recent = (JArray)(p["_recent"] ?? (p["_recent"] = new JArray()));
+            recent.Add(crowns > against);
+            if (recent.Count > (int)b["RecentBattles"]) recent.RemoveAt(0);
+            p["LastWins"] = recent.Count(w => (bool)w);
+            var crown = p["CrownChest"];
+            crown["CurrentCrown"] = Math.Min((int)crown["TotalCrown"], (int)crown["CurrentCrown"] + crowns);
+            if (crowns <= against) return change;
+            var chests = b["WinChests"];
+            string type = (string)chests[(int)p["Wins"] % chests.Count()];
+            p["Wins"] = (int)p["Wins"] + 1;
+            result["GoldCount"] = s.Arena((int)p["ArenaLevel"])["VictoryGold"];
+            p["Coins"] = (int)p["Coins"] + (int)result["GoldCount"];
+            var free = Enumerable.Range(0, 4).Except(p["CurrentWinChests"].Select(c => (int)c["Order"])).ToList();
+            if (free.Count == 0) return change;
+            result["WinChest"] = s.NewWinChest(p, type, free[0]);
+            ((JArray)p["CurrentWinChests"]).Add(result["WinChest"].DeepClone());
+            return change;
         }
 
         /// <summary>An RTViewModel for an AI battle: the held player closest in trophies (extreme: the strongest), else a bot with the player's own deck.</summary>
