@@ -97,6 +97,8 @@ public class ChestTests : GameTest
         var server = ServerPlayer(p.PlayerId);
         Assert.Equal((int)server["Coins"], ValueUtility.Instance.GetPlayer.Coins);
         Assert.Equal(new object[] { second, (int)server["FreeChests"][1]["FreeChestModelId"] }, Array(f.FreeChestFsm, "ChestIdArray"));
+        Assert.Equal(Array(f.FreeChestFsm, "FreeChestTimeStart").Select(t => (int)t / 3600), // the hours shown are the server's
+            ValueUtility.Instance.GetPlayer.FreeChests.Select(c => (int)System.Math.Round(System.TimeSpan.FromTicks(c.TimeRemaining).TotalHours)));
         Assert.Contains("open chest", co.GetComponent<PlayMakerFSM>().SentEvents);
 
         // Try: the opened chest again; the server refuses and nothing changes.

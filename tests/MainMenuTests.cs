@@ -220,14 +220,16 @@ public class MainMenuTests : GameTest
     [Fact]
     public void LeaderboardTabFillsTheTopRowsAndTheRowsAroundThePlayer()
     {
-        PlayerModel me = StartGame();
         int[] best = new[] { 900000, 800000 }.Select(t => { var o = Server.NewPlayer(); o["Trophy"] = t; return (int)o["PlayerId"]; }).ToArray();
+        PlayerModel me = StartGame();
         PlayerItemController[] top, mine;
         Leaderboard(out top, out mine);
 
         Assert.Equal(best, top.Take(2).Select(r => r.Model.PlayerId));
         Assert.Equal(new[] { 1, 2, 3 }, top.Select(r => r.Model.Rank));
         Assert.Equal(me.PlayerId, mine[2].Model.PlayerId);
+        int last = Server.Players.Count;
+        Assert.Equal(new[] { last - 2, last - 1, last }, mine.Take(3).Select(r => r.Model.Rank));
         Assert.False(mine[3].gameObject.activeSelf);
         Assert.Empty(EngineLoop.Exceptions);
     }

@@ -192,10 +192,13 @@ public class ShopTests : GameTest
         foreach (bool paid in new[] { false, true })
         {
             gems[0].Onclick();
-            var view = Object.FindObjectsOfType<UniWebView>().Last();
-            string invoice = Regex.Match(http.GetStringAsync(view.url).Result, "number=(\\d+)").Groups[1].Value;
-            if (paid) http.PostAsync(HttpBase + "test/payment/paid?invoiceId=" + invoice, null).Wait();
-            view.ReceiveMessage("callback", new Dictionary<string, string> { { "number", invoice } });
+            if (paid) // unpaid: the page left as it is answers by itself
+            {
+                var view = Object.FindObjectsOfType<UniWebView>().Last();
+                string invoice = Regex.Match(http.GetStringAsync(view.url).Result, "number=(\\d+)").Groups[1].Value;
+                http.PostAsync(HttpBase + "test/payment/paid?invoiceId=" + invoice, null).Wait();
+                view.ReceiveMessage("callback", new Dictionary<string, string> { { "number", invoice } });
+            }
             Until(() => gems[0].GetComponent<PlayMakerFSM>().SentEvents.Contains(paid ? "PurchaseSuccess" : "PurchaseFailed"));
             Assert.Equal(paid ? 180 : 100, player.Gems);
             Assert.Equal(paid ? 180 : 100, ServerInt("Gems"));
@@ -236,6 +239,7 @@ public class ShopTests : GameTest
             Assert.Equal(1500 + 10 * i, player.Coins);
         }
         Assert.Equal(1530, ServerInt("Coins"));
+        Assert.Equal(3, (int)ServerPlayer(player.PlayerId)["ExtraSettings"]["VidsGetCoinCount"]); // the count a new start loads
         Assert.Contains("EventDontShow", Enter(new DetectVideoProvider()).SentEvents);
         Assert.Empty(EngineLoop.Exceptions);
     }

@@ -36,7 +36,17 @@ namespace GameServer
                 if (!string.IsNullOrEmpty((string)r.Body["Name"])) p["Name"] = r.Body["Name"];
                 return true;
             });
-            app.R(s, "api/player/IncreaseCoin", r => Add(s.Player(r.Q("playerId")), "Coins", r.I("coinCount")));
+            app.R(s, "api/player/IncreaseCoin", r =>
+            {
+                // Coins for a rewarded video: counted in ExtraSettings as the client's IncreaseCoin counts it, a day after SeenDate from 1 again.
+                var p = s.Player(r.Q("playerId"));
+                if (p == null || r.I("coinCount") < 0) return -1;
+                var x = p["ExtraSettings"];
+                bool newDay = (DateTime.Now - (DateTime)x["SeenDate"]).TotalDays >= 1;
+                if (newDay) x["SeenDate"] = DateTime.Now;
+                x["VidsGetCoinCount"] = newDay ? 1 : ((int?)x["VidsGetCoinCount"] ?? 0) + 1;
+                return Add(p, "Coins", r.I("coinCount"));
+            });
             app.R(s, "api/player/IncreaseGem", r => Add(s.Player(r.Q("playerId")), "Gems", r.I("gemCount")));
             app.R(s, "api/player/ChangeSetting", r =>
             {
@@ -101,6 +111,7 @@ namespace GameServer
                 chest["Chest"] = s.OpenChest(p, (JObject)chest["Chest"]["Chest"]);
                 chest["Opened"] = true;
                 ((JArray)p["FreeChests"]).Add(s.NewFreeChest(p, false));
+                if (p["FreeChests"].Count() == 2) foreach (var c in p["FreeChests"]) c["GetTime"] = DateTime.Now; // two left: both timers restart, as FreeChestController shows them
                 return Http.Pair(new JArray(new[] { chest }.Concat(p["FreeChests"].Select(c => c.DeepClone()))), s.CardsOut(p));
             });
             app.R(s, "api/player/OpenCrownChest", r =>
@@ -140,7 +151,7 @@ namespace GameServer
             app.R(s, "api/battle/GetExtremeOpponent", r => Opponent(s, s.Player(r.Q("playerId")), true));
             app.R(s, "api/Leaderboard/{id}", r =>
             {
-                var ranked = s.Players.Values.OrderByDescending(p => (int)p["Trophy"]).ThenBy(p => (int)p["PlayerId"]).ToList();
+                var ranked = s.Ranked();
                 for (int i = 0; i < ranked.Count; i++) ranked[i]["Rank"] = i + 1;
                 int me = ranked.FindIndex(p => (string)p["PlayerId"] == (string)r.Ctx.Request.RouteValues["id"]);
                 var clans = ClanApi.Ranked(s);

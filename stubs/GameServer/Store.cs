@@ -206,8 +206,15 @@ namespace GameServer
             return s;
         }
 
+        /// <summary>Players as the leaderboard orders them: most trophies first, then the lower id.</summary>
+        public List<JObject> Ranked()
+        {
+            return Players.Values.OrderByDescending(p => (int)p["Trophy"]).ThenBy(p => (int)p["PlayerId"]).ToList();
+        }
+
         public JObject PlayerOut(JObject p)
         {
+            p["Rank"] = Ranked().IndexOf(p) + 1;
             var o = new JObject();
             foreach (var prop in p.Properties().Where(x => !x.Name.StartsWith("_"))) o[prop.Name] = prop.Value.DeepClone();
             o["CardsFound"] = CardsOut(p);

@@ -1,6 +1,9 @@
-// Stand-in for the UniWebView plug-in's web view: "loads" the url without fetching it; no page ever sends a message (no payment completes) unless a test calls ReceiveMessage.
+// Stand-in for the UniWebView plug-in's web view: fetches the page and leaves it unpaid, sending the page's uniwebview:// link as its message; a test may send the message first with ReceiveMessage.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using BestHTTP;
 using UnityEngine;
 
 public enum UniWebViewTransitionEdge { None, Top }
@@ -29,16 +32,23 @@ public class UniWebView : MonoBehaviour
     public bool autoShowWhenLoadComplete;
     public string urlEditorText;
     public bool shown;
+    bool messaged;
 
     public void Load()
     {
         string loading = url;
         if (OnLoadBegin != null) OnLoadBegin(this, loading);
-        EngineLoop.Post(() =>
+        new HTTPRequest(new Uri(loading), HTTPMethods.Get, (request, response) =>
         {
+            if (this == null) return; // a destroyed view raises nothing
+            bool success = response != null && response.IsSuccess;
             if (autoShowWhenLoadComplete) shown = true;
-            if (OnLoadComplete != null) OnLoadComplete(this, true, null);
-        });
+            if (OnLoadComplete != null) OnLoadComplete(this, success, success ? null : request.State.ToString());
+            // The person leaves the page unpaid: its link back to the game is followed, once per view.
+            var link = Regex.Match(success ? response.DataAsText : "", "uniwebview://([^?\"]*)\\?([^\"]*)");
+            if (link.Success && !messaged)
+                ReceiveMessage(link.Groups[1].Value, link.Groups[2].Value.Split('&').Select(a => a.Split('=')).ToDictionary(a => a[0], a => a.Length > 1 ? a[1] : ""));
+        }).Send();
     }
 
     public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction)
@@ -55,9 +65,10 @@ public class UniWebView : MonoBehaviour
 
     public void SetUrlEditorText(string text) { urlEditorText = text; }
 
-    /// <summary>Tests only: acts as the page sending a message (e.g. path "callback", args["number"] = invoice id).</summary>
+    /// <summary>Acts as the page sending a message (e.g. path "callback", args["number"] = invoice id); tests call it to answer first.</summary>
     public void ReceiveMessage(string path, Dictionary<string, string> args)
     {
+        messaged = true;
         var message = new UniWebViewMessage { path = path, args = args ?? new Dictionary<string, string>() };
         if (OnReceivedMessage != null) OnReceivedMessage(this, message);
     }
