@@ -193,7 +193,7 @@ namespace GameServer
                 if (p == null) return new Html { Text = "<html><body>unknown player</body></html>" };
                 int id = s.NewId();
                 s.Invoices[id] = new JObject { ["PlayerId"] = p["PlayerId"], ["ProductType"] = r.I("produtType"), ["ProductId"] = r.I("packId"), ["Paid"] = false, ["Checked"] = false };
-                return new Html { Text = "<html><body>invoice " + id + " <a href=\"uniwebview://callback?number=" + id + "\">pay</a></body></html>" };
+                return new Html { Text = "<html><body>invoice " + id + " <a href=\"uniwebview://callback?number=" + id + "\">back to the game</a></body></html>" };
             });
             app.R(s, "test/payment/paid", r =>
             {
