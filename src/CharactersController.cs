@@ -1593,7 +1593,7 @@ public class CharactersController :
       if (this.model.Target is CharacterModel)
       {
         CharacterModel target = this.model.Target as CharacterModel;
-        if (target.Card.Model != null && this.isInRange(target, rangTile))
+        if ((double) target.CurrentHitPoint > 0.0 && this.isInRange(target, rangTile))
           return;
       }
       if (object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))

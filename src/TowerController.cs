@@ -247,7 +247,7 @@ public class TowerController : Controller<TowerModel>, IPause
             if (model.Target.GetType() == typeof(CharacterModel))
             {
                 var target = model.Target as CharacterModel;
-                if (target.Card.Model != null)
+                if (target.CurrentHitPoint > 0)
                 {
                     if (isInRange(target, rangTile))
                     {
