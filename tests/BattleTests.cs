@@ -111,6 +111,10 @@ public class BattleTests : GameTest
         FindAIMatch();
         Assert.True(PomeloScript.Instance.isExtremeActive);
         Assert.Equal(8, PomeloScript.Instance.EnemyDeck.Count);
+        objects.enemyController.StartingResume();
+        objects.enemyController.elixirValue = 10;
+        Until(() => Units(CharacterType.ENEMY).Length > 0, 30);
+        Assert.True(Units(CharacterType.ENEMY).All(u => u.CurrentTile > 5));
     }
 
     [Fact]
@@ -169,7 +173,7 @@ public class BattleTests : GameTest
     {
         var level = StartAIBattle();
         var enemy = objects.enemyController;
-        enemy.OpponentAction(CardName.knight, 5, 2, 0);
+        enemy.OpponentAction(CardName.knight, 3, 2, 0); // tile 8: beyond the knight's reach, it does not target the musketeer back
         var card = Object.FindObjectsOfType<LevelCardController>().First();
         card.getModel().Card.Model = ValueUtility.Instance.BattleCards().First(c => c.CardName == CardName.musketeer);
         level.elixirValue = 10;
@@ -184,10 +188,16 @@ public class BattleTests : GameTest
         knight.Damaged = knight.Card.Model.Hitpoint;
         EngineLoop.RunFrames(3);
         Assert.Empty(Units(CharacterType.ENEMY));
+        typeof(CharactersController).GetField("attacking", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(attacker.CharacterObject.GetComponent<CharactersController>(), false); // the swing's "attack" event
+        EngineLoop.RunFrames(1);
+        Assert.NotSame(knight, attacker.Target);
+        Assert.NotSame(knight, level.PlayerTowerModel.Model.Target);
 
         var dark = objects.SpellPanel.GetComponent<DarkElixir>();
+        dark.AmountEnemy = dark.EnemyAttack.Cost;
         enemy.OpponentDarkElixirActive(EffectType.Attack);
-        Assert.True(dark.EnemyAttack.IsActive || dark.AmountEnemy < dark.EnemyAttack.Cost);
+        EngineLoop.RunFrames(10);
+        Assert.True(attacker.Damaged > 0);
 
         var tower = level.EnemyTowerModel.Model;
         tower.Hitpoint = 0;
