@@ -214,8 +214,9 @@ public class BattleTests : GameTest
     public void TheEndOfBattleStateReportsTheCrownsAndTheReloadedPlayerShowsTheOutcome()
     {
         var level = StartAIBattle();
+        var flag = Add<ClanImageController>();
         var hud = Add<HUDController>();
-        hud.clanImage = Add<ClanImageController>();
+        hud.clanImage = flag;
         var crown = Add<CrownChestController>();
         int coins = ValueUtility.Instance.GetPlayer.Coins;
         level.EnemyTowerModel.Model.Hitpoint = 0;
