@@ -162,7 +162,6 @@ namespace GameServer
             app.R(s, "api/Leaderboard/{id}", r =>
             {
                 var ranked = s.Ranked();
-                for (int i = 0; i < ranked.Count; i++) ranked[i]["Rank"] = i + 1;
                 int me = ranked.FindIndex(p => (string)p["PlayerId"] == (string)r.Ctx.Request.RouteValues["id"]);
                 var clans = ClanApi.Ranked(s);
                 return new JObject

@@ -206,15 +206,17 @@ namespace GameServer
             return s;
         }
 
-        /// <summary>Players as the leaderboard orders them: most trophies first, then the lower id.</summary>
+        /// <summary>Players as the leaderboard orders them (most trophies first, then the lower id), each given his Rank.</summary>
         public List<JObject> Ranked()
         {
-            return Players.Values.OrderByDescending(p => (int)p["Trophy"]).ThenBy(p => (int)p["PlayerId"]).ToList();
+            var list = Players.Values.OrderByDescending(p => (int)p["Trophy"]).ThenBy(p => (int)p["PlayerId"]).ToList();
+            for (int i = 0; i < list.Count; i++) list[i]["Rank"] = i + 1;
+            return list;
         }
 
         public JObject PlayerOut(JObject p)
         {
-            p["Rank"] = Ranked().IndexOf(p) + 1;
+            Ranked();
             var o = new JObject();
             foreach (var prop in p.Properties().Where(x => !x.Name.StartsWith("_"))) o[prop.Name] = prop.Value.DeepClone();
             o["CardsFound"] = CardsOut(p);
