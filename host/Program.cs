@@ -220,7 +220,7 @@ public static class Program
                 variable = Activator.CreateInstance(memberType);
                 SetValue(info, instance, variable);
             }
-            // An FsmEnum's value takes the enum named by the field's ObjectType, by member name or number.
+            // An FsmEnum's value takes the enum named by the field's ObjectType, by Member, Type.Member or number.
             Type valueType = fsmValue.PropertyType == typeof(Enum) ? info.GetCustomAttribute<ObjectTypeAttribute>().ObjectType : fsmValue.PropertyType;
             fsmValue.SetValue(variable, Convert(text, valueType));
             return;
@@ -238,7 +238,7 @@ public static class Program
     {
         if (text == "null") return null;
         if (type == typeof(string)) return text.Length > 1 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
-        if (type.IsEnum) return Enum.Parse(type, text, true);
+        if (type.IsEnum) return Enum.Parse(type, text.Substring(text.LastIndexOf('.') + 1), true);
         if (type == typeof(Uri)) return new Uri(text);
         if ((type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && text.StartsWith("["))
         {

@@ -2,8 +2,8 @@ using System;
 using CodeControl;
 
 /// <summary>
-/// The end-of-battle state: reports both players' crowns to the server, reloads the player and
-/// sends GameFinished with the crowns won.
+/// The end-of-battle state: ends the battle, reports both players' crowns to the server, reloads
+/// the player (a won chest is shown as new) and sends GameFinished with the crowns won.
 /// </summary>
 public class FinishBattle : MyFsmStateAction
 {
@@ -12,6 +12,7 @@ public class FinishBattle : MyFsmStateAction
         try
         {
             var stars = CharactersObjects.Instance;
+            PomeloScript.Instance.EndBattle();
             PlayerService.GameOver(new EndBattleModel
             {
                 PlayerOneID = ValueUtility.Instance.GetPlayer.PlayerId,
@@ -22,6 +23,7 @@ public class FinishBattle : MyFsmStateAction
             {
                 if (result != null)
                 {
+                    PomeloScript.Instance.ShowChestAnimation = result.WinChest != null;
                     ValueUtility.Instance.UpdatePlayer();
                     Message.Send(StaticValue.GameFinished, new WinMessage() { NumberOne = stars.PlayerStarsCount });
                     Fsm.Event(Success);

@@ -213,7 +213,9 @@ public class BattleTests : GameTest
     [Fact]
     public void TheEndOfBattleStateReportsTheCrownsAndTheReloadedPlayerShowsTheOutcome()
     {
+        NewPlayer(); // the AI plays a held player's deck
         var level = StartAIBattle();
+        int opponent = PomeloScript.Instance.GuestPlayerID, opponentTrophy = (int)ServerPlayer(opponent)["Trophy"];
         var flag = Add<ClanImageController>();
         var hud = Add<HUDController>();
         hud.clanImage = flag;
@@ -222,10 +224,13 @@ public class BattleTests : GameTest
         level.EnemyTowerModel.Model.Hitpoint = 0;
         level.EnemyTowerModel.Model.NotifyChange();
         Assert.Equal("Success", Enter(new FinishBattle()).SentEvents.Single());
+        Assert.False(PomeloScript.Instance.IsBattleStarted);
         Until(() => ValueUtility.Instance.GetPlayer.Trophy == 30);
         var p = ValueUtility.Instance.GetPlayer;
         Assert.Equal(new[] { 30, 1, 1, 1, coins + 10, 3, 3 }, new[] { p.SeasonTrophy, p.ArenaLevel, p.Wins, p.LastWins, p.Coins, p.CurrentWinChests.Count, p.CrownChest.CurrentCrown });
+        var chests = Add<WinChestController>(); // the menu's chest slots after the battle
         EngineLoop.RunFrames(60);
+        Assert.Equal(2, chests.WinChestFsm.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt(chests.NewWinchestIndexName).Value);
         Assert.Equal("30", hud.Trophy.text);
         Assert.Equal(3, crown.CrownChestFsm.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value);
 
@@ -233,6 +238,7 @@ public class BattleTests : GameTest
         objects.EnemyStarsCount = 3;
         Enter(new FinishBattle());
         Until(() => ValueUtility.Instance.GetPlayer.Trophy == 10);
+        Assert.Equal(opponentTrophy, (int)ServerPlayer(opponent)["Trophy"]); // the AI's win is not the held player's
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -156,7 +156,8 @@ namespace GameServer
                 int c1 = (int)r.Body["PlayerOneCrown"], c2 = (int)r.Body["PlayerTwoCrown"];
                 var result = new JObject();
                 result["POneTrophy"] = Finish(s, one, c1, c2, result);
-                result["PTwoTrophy"] = Finish(s, s.Player((string)r.Body["PlayerTwoID"]), c2, c1, new JObject());
+                // Each client reports its own battle: the other side's change is only computed for the reply.
+                result["PTwoTrophy"] = Finish(s, null, c2, c1, new JObject());
                 return result;
             });
             app.R(s, "api/Leaderboard/{id}", r =>
@@ -241,7 +242,7 @@ namespace GameServer
             return Math.Max(0, (double)chest["Duration"] - (DateTime.Now - (DateTime)chest["StartTime"]).TotalHours);
         }
 
-        /// <summary>One side of a finished battle (null: a bot the server does not hold): trophies, arena, wins and recent wins, crowns;
+        /// <summary>One side of a finished battle (null: the side that is not the reporting player): trophies, arena, wins and recent wins, crowns;
         /// a winner's gold and win chest (in a free slot) go into result. Returns the trophy change.</summary>
         static int Finish(Store s, JObject p, int crowns, int against, JObject result)
         {
