@@ -54,9 +54,9 @@ public class ClientChat : MonoBehaviour
 	//These are the button methods that are attached to the buttons.
 	public void on_Button_Click(string buttonName) 
 	{
-		// Buttons respond only while disconnected. Once connected or hosting, every case here,
-		// Disconnect included, is ignored.
-		if (Network.peerType == NetworkPeerType.Disconnected) 
+		// Buttons respond only while disconnected, except Disconnect. Once connected or hosting,
+		// every other case here is ignored.
+		if (Network.peerType == NetworkPeerType.Disconnected || buttonName == "DisconnectButton") 
 		{
 			// The button name has to match a scene object's name for Find to return it.
 			ClickedButton = GameObject.Find(buttonName);

@@ -28,6 +28,7 @@ public class FillTimer : FsmStateAction
     {
         targetFsm = Fsm.GetOwnerDefaultTarget(FsmTarget).GetComponent<PlayMakerFSM>();
         timeText = Fsm.GetOwnerDefaultTarget(TimeText).GetComponent<Text>();
+        eventSended = false;
         base.OnEnter();
     }
 

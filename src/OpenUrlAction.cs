@@ -15,6 +15,5 @@ public class OpenUrlAction : FsmStateAction
 
     public override void OnExit()
     {
-        url = null;
     }
 }

@@ -46,7 +46,8 @@ public class PersianTextScript : MonoBehaviour
 		}
 		else
 		{
-			// With delay, the component's current text is converted after 0.01 s.
+			// With delay, the new text is converted after 0.01 s.
+			txt.text = newText;
 			StartCoroutine(SetTextCoroutine());
 		}
 	}

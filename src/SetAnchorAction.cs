@@ -80,14 +80,14 @@ public class SetAnchorAction : FsmStateActionAdvanced
 
     private void DoSetAnchorMax()
     {
-        // When anchorMax is set, this also writes anchorMin, even if anchorMin is none.
+        // When anchorMax is set, this also writes anchorMin, unless anchorMin is none.
         // DoSetAnchorMin runs next and applies the same check again.
         var anchorV = _rt.anchorMax;
         var anchorZero = _rt.anchorMin;
         if (!anchorMax.IsNone)
         {
             anchorV = anchorMax.Value;
-            anchorZero = anchorMin.Value;
+            anchorZero = anchorMin.IsNone ? anchorZero : anchorMin.Value;
         }
 
         _rt.anchorMax = anchorV;

@@ -516,9 +516,9 @@ public class StaticValue
         int rest = text.Length;
         string result = string.Empty;
         int oldLength = 0;
-        while ((rest = rest - length) > 0)
+        while ((rest = rest - length) > -length)
         {
-            result += text.Substring(oldLength, Mathf.Clamp(length, 0, text.Length - oldLength)) + ((rest - length > 0) ? "\r\n" : string.Empty);
+            result += text.Substring(oldLength, Mathf.Clamp(length, 0, text.Length - oldLength)) + ((rest > 0) ? "\r\n" : string.Empty);
             oldLength += length;
         }
         return oldLength == 0 ? text : result;

@@ -45,8 +45,8 @@ public static class StringCompressor
             ms.Position = 0;
             using (GZipStream zip = new GZipStream(ms, CompressionMode.Decompress))
             {
-                // A single Read is relied on to fill the whole buffer.
-                zip.Read(buffer, 0, buffer.Length);
+                // The whole output is copied into the buffer, however many reads it takes.
+                zip.CopyTo(new MemoryStream(buffer));
             }
 
             return Encoding.UTF8.GetString(buffer);

@@ -12,10 +12,10 @@ public class TextLengthCutter : MonoBehaviour {
         int oldLength = 0;
         
         // Text no longer than Length is left unchanged. For 25 characters and Length 10 the result
-        // is the first 10, "\r\n", then the next 10.
-        while ((length = length - Length) > 0)
+        // is the first 10, "\r\n", the next 10, "\r\n", then the last 5.
+        while ((length = length - Length) > -Length)
         {
-            result += text.text.Substring(oldLength, (Mathf.Clamp(Length, 0, text.text.Length - oldLength))) + ((length - Length > 0) ? "\r\n" : string.Empty);
+            result += text.text.Substring(oldLength, (Mathf.Clamp(Length, 0, text.text.Length - oldLength))) + ((length > 0) ? "\r\n" : string.Empty);
             oldLength += Length ;
         }
         if (oldLength == 0)

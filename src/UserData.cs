@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holds only the user ID.
 /// </summary>
-class UserData
+class UserData : MonoBehaviour
 {
     public string  ID { get; set; }
 

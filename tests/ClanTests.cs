@@ -281,4 +281,16 @@ public class ClanTests : GameTest
         Assert.Equal(JTokenType.Null, Saved(asker)["ClanId"].Type);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void AChatLineLongerThanOneRowIsShownWhole()
+    {
+        PlayerModel me = StartGame();
+        int other = NewPlayer();
+        Join(me.PlayerId, CreateClan(other, "Traders", 0));
+        Say(other, 0, "Who wants to trade a knight card for two archers tonight?");
+        OpenClanTab();
+        Until(() => All<ChatMessageController>().Any(c => c.text.text.Contains("Who wants")));
+        Assert.Contains(All<ChatMessageController>(), c => c.text.text.Contains("archers tonight?"));
+    }
 }
