@@ -62,8 +62,7 @@ public class GemOnSalecontroller : Controller<ClientGemOnSaleModel>
             Price.text = "نﺎﻣﻮﺗ" + (model.GemConfig.Cost.Money / 10).ToString();
             Count.text = model.GemConfig.Count.ToString();
 
-            // The base store id depends on the publishing market. SamanKish sets nothing here, so
-            // _itemId keeps whatever it held before.
+            // The base store id depends on the publishing market.
             switch (InitMarketBehavior.Instance.PublishingMarket)
             {
                 case StoresName.GooglePlay:
@@ -79,6 +78,7 @@ public class GemOnSalecontroller : Controller<ClientGemOnSaleModel>
                     _itemId = model.GemConfig.MyketStoreId;
                     break;
                 case StoresName.SamanKish:
+                    _itemId = model.GemConfig.SamanKishId;
                     break;
             }
             // The discount badge stays hidden unless the model carries an active offer.
@@ -102,6 +102,7 @@ public class GemOnSalecontroller : Controller<ClientGemOnSaleModel>
                         _itemId += model.Gem.Off.MyketStoreId;
                         break;
                     case StoresName.SamanKish:
+                        _itemId += model.Gem.Off.SamanKishId;
                         break;
                 }
                 Badge.Off = model.Gem.Off;

@@ -75,28 +75,27 @@ public class GemPopUpController : Controller<ClientGemOnSaleModel>
         }
         else
         {
-            // With an offer, the postfix is appended to whatever _itemId already holds, and this
-            // branch never assigns a base id first. The shown price becomes the offer's
-            // FinalCount.
+            // With an offer, the market's postfix is appended to the base id, so the discounted
+            // product has its own store id. The shown price becomes the offer's FinalCount.
             switch (InitMarketBehavior.Instance.PublishingMarket)
             {
                 case StoresName.Cafebazaar:
-                    _itemId += model.Gem.Off.CafebazaarPostfixStoreId;
+                    _itemId = model.GemConfig.CafebazaarBaseStoreId + model.Gem.Off.CafebazaarPostfixStoreId;
                     break;
                 case StoresName.GooglePlay:
-                    _itemId += model.Gem.Off.GooglePostfixStoreId;
+                    _itemId = model.GemConfig.GoogleBaseStoreId + model.Gem.Off.GooglePostfixStoreId;
                     break;
                 case StoresName.AppStore:
-                    _itemId += model.Gem.Off.ApplePostfixStoreId;
+                    _itemId = model.GemConfig.AppleBaseStoreId + model.Gem.Off.ApplePostfixStoreId;
                     break;
                 case StoresName.SamanKish:
-                    _itemId += model.Gem.Off.SamanKishId;
+                    _itemId = model.GemConfig.SamanKishId + model.Gem.Off.SamanKishId;
                     break;
                 case StoresName.Myket:
-                    _itemId += model.Gem.Off.SamanKishId;
+                    _itemId = model.GemConfig.MyketStoreId + model.Gem.Off.MyketStoreId;
                     break;
                 case StoresName.Amazon:
-                    _itemId += string.Empty;
+                    _itemId = string.Empty;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

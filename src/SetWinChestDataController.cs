@@ -49,13 +49,12 @@ public class SetWinChestDataController : MonoBehaviour
 
         if (!countDown)
         {
-            // Duration is in hours; 1.5 gives 01 : 30 : 00. ts.Hours wraps at 24, so 25 hours
-            // shows as 01 : 00 : 00.
+            // Duration is in hours; 1.5 gives 01 : 30 : 00 and 25 gives 25 : 00 : 00.
             var ts = TimeSpan.FromHours((double)chest.Duration);
 
             if(Duration != null)
             {
-                Duration.text = string.Format("{0:D2}", ts.Hours) + " : " + 
+                Duration.text = string.Format("{0:D2}", (int)ts.TotalHours) + " : " + 
                     string.Format("{0:D2}", ts.Minutes) + " : " + 
                     string.Format("{0:D2}", ts.Seconds);
             }

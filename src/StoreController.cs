@@ -500,8 +500,8 @@ public class StoreController : Controller<ShopModel>
     {
         if (gameObject.active && t.ButtonClickedName == ButtonName.Shop)
         {
-            // IsGet is set before the request and never cleared, so a failed fetch leaves the shop
-            // unfilled until the object is created again.
+            // IsGet is set before the request and cleared again when it fails, so the next click
+            // fetches once more.
             if (!IsGet)
             {
                 IsGet = true;
@@ -533,6 +533,10 @@ public class StoreController : Controller<ShopModel>
                             Fade.GetComponentInChildren<Animator>().SetTrigger(HideTriggerName);
                             Fade.SetActive(false);
                         }
+                    }
+                    else
+                    {
+                        IsGet = false;
                     }
                 });
             }

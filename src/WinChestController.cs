@@ -102,10 +102,11 @@ public class WinChestController : MonoBehaviour {
             if (res < 0)
                 return;
             var winChest = ValueUtility.Instance.GetPlayer.CurrentWinChests.FirstOrDefault(t => t.WinChestModelId == ChestId);
-            if (winChest != null)
+            if (winChest != null) {
                 winChest.Started = true;
-            // The reminder fires when the full Duration in hours has passed from now.
-            OblanixLocalNotif.SendChestNotif(ChestId, TimeSpan.FromHours(winChest.Duration), "صندوق جایزه در انتظار توست", "نبرد اساطیر");
+                // The reminder fires when the full Duration in hours has passed from now.
+                OblanixLocalNotif.SendChestNotif(ChestId, TimeSpan.FromHours(winChest.Duration), "صندوق جایزه در انتظار توست", "نبرد اساطیر");
+            }
             MyReload();
         });
     }

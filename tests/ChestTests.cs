@@ -65,6 +65,10 @@ public class ChestTests : GameTest
 
         d.SetDetail(-5);
         Assert.Equal("08 : 00 : 00", d.Duration.text);
+
+        p.CurrentWinChests[1].Duration = 24;
+        d.SetDetail(p.CurrentWinChests[1].WinChestModelId);
+        Assert.Equal("24 : 00 : 00", d.Duration.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -144,6 +148,10 @@ public class ChestTests : GameTest
         Message.Send(StaticValue.GameFinished, new WinMessage { NumberOne = 3 });
         Assert.Equal(10, p.CrownChest.CurrentCrown);
         Assert.Equal(10, c.CrownChestFsm.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value);
+
+        p.CrownChest = null; // the open reply left none
+        Message.Send(StaticValue.GameFinished, new WinMessage { NumberOne = 2 });
+        Assert.Null(p.CrownChest);
     }
 
     static List<CardModel> Cards()

@@ -20,7 +20,7 @@ public class ShopTests : GameTest
     PackageOnSaleController pack;
 
     /// <summary>The shop panel as the scene wires it, then the Shop tab clicked.</summary>
-    void OpenShop(StoresName market = StoresName.GooglePlay)
+    void OpenShop(StoresName market = StoresName.GooglePlay, bool click = true)
     {
         player = StartGame();
         StoreInventory.Requested.Clear();
@@ -41,6 +41,7 @@ public class ShopTests : GameTest
         foreach (var g in gems) g.Badge = Add<OffController>();
         container.GemOnSaleControllers.AddRange(gems);
         EngineLoop.RunFrames(2);
+        if (!click) return;
         Add<MainMenuController>().Shopclick();
         Until(() => gems[1].Gem != null);
     }
@@ -89,6 +90,25 @@ public class ShopTests : GameTest
         Assert.Equal("gems_500", gems[1].GetComponent<PlayMakerFSM>().FsmVariables.GetFsmString("ItemID").Value);
         Assert.Equal(1, pack.Pack.ClientPackageModelId);
         Assert.Equal(new[] { "pack_starter", "gems_80", "gems_500" }, InitMarketBehavior.Instance.ConsumableItemIds);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AShopFetchThatFailedIsMadeAgainAtTheNextShopClick()
+    {
+        OpenShop(click: false);
+        var menu = Add<MainMenuController>();
+        bool failed = false;
+        System.Action<string> onError = e => failed = true;
+        CHTTPRequest.OnError += onError;
+        StaticValue.HostName = "http://127.0.0.1:1/"; // the network is down
+        menu.Shopclick();
+        Until(() => failed);
+        CHTTPRequest.OnError -= onError;
+        StaticValue.HostName = HttpBase;
+        menu.Shopclick();
+        Until(() => gems[1].Gem != null);
+        Assert.Equal("1000", coins[0].Count.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -184,9 +204,25 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void TheGemPopupAsksTheMarketForTheOfferedPackItShows()
+    {
+        OpenShop(StoresName.Myket);
+        var popup = Popup<GemPopUpController>();
+        foreach (var g in gems)
+        {
+            g.Gem.Gem = new ShopOffModel { Off = new OffModel { MyketStoreId = "_off", SamanKishId = "_sk" } };
+            CodeControl.Message.Send(StaticValue.PopUpInShop, new BuyGemMessage { Gem = g.Gem });
+        }
+        popup.BuyClick();
+        Assert.Equal(new[] { "gems_500_off" }, StoreInventory.Requested);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void WebCheckoutCreditsGemsOnlyForAPaidInvoice()
     {
         OpenShop(StoresName.SamanKish);
+        Assert.Equal("gems_80", gems[0].GetComponent<PlayMakerFSM>().FsmVariables.GetFsmString("ItemID").Value);
         SamanKishBuyAction.lastResult = null;
         var http = new HttpClient();
         foreach (bool paid in new[] { false, true })
