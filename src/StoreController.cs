@@ -494,7 +494,7 @@ public class StoreController : Controller<ShopModel>
 
     /// <summary>
     /// Fetches and draws the shop the first time the Shop button is clicked while this object is
-    /// active; any other click closes the fade overlay.
+    /// active, and again after a failed fetch; any other click closes the fade overlay.
     /// </summary>
     void ClickMessageReceived(ClickMessage t)
     {
