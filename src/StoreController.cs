@@ -494,14 +494,14 @@ public class StoreController : Controller<ShopModel>
 
     /// <summary>
     /// Fetches and draws the shop the first time the Shop button is clicked while this object is
-    /// active; any other click closes the fade overlay.
+    /// active, and again after a failed fetch; any other click closes the fade overlay.
     /// </summary>
     void ClickMessageReceived(ClickMessage t)
     {
         if (gameObject.active && t.ButtonClickedName == ButtonName.Shop)
         {
-            // IsGet is set before the request and never cleared, so a failed fetch leaves the shop
-            // unfilled until the object is created again.
+            // IsGet is set before the request and cleared again when it fails, so the next click
+            // fetches once more.
             if (!IsGet)
             {
                 IsGet = true;
@@ -533,6 +533,10 @@ public class StoreController : Controller<ShopModel>
                             Fade.GetComponentInChildren<Animator>().SetTrigger(HideTriggerName);
                             Fade.SetActive(false);
                         }
+                    }
+                    else
+                    {
+                        IsGet = false;
                     }
                 });
             }
