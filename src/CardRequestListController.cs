@@ -39,6 +39,9 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
         {
             try
             {
+                // A card gained after Start gets a new row cloned from the first.
+                if (i == CardRequestItem.Count)
+                    CardRequestItem.Add(Instantiate(CardRequestItem[0], CardRequestItem[0].transform.parent));
                 CardRequestItemController crd = CardRequestItem.ElementAt(i);
                 crd.CardModel = card;
                 objList.Add(crd.gameObject);
@@ -103,8 +106,10 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
         CardRequestItem = GetComponentsInChildren<CardRequestItemController>().ToList();
         CodeControl.Message.AddListener<CardMessage>(StaticValue.CardRequestChoice,
                                                      ReceivedMsg);
-        // OnEnable fills only after this is set, since rows don't exist before Start.
+        // OnEnable fills only after this is set, since rows don't exist before Start; the first
+        // enable ran before it, so the list is filled here.
         StartEnded = true;
+        OnEnable();
     }
 
     /// <summary>

@@ -15,8 +15,9 @@ public class ChatMessageController : CodeControl.Controller<MessageModel>
     {
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
     }
 
     protected override void OnInitialize()

@@ -197,6 +197,7 @@ public class ClanController : Controller<ClanModel>
     void OnDestroy()
     {
         Message.RemoveListener<CardMessage>(StaticValue.Donate, this.OnSelectCardDonat);
+        Message.RemoveListener<CardMessage>("Donat", this.OnSelectCardDonat);
         Message.RemoveListener("Leave", Callback);
         Message.RemoveListener<BoolMessage>(StaticValue.ShowClan, ReceivedMsg);
         Message.RemoveListener<ClickMessage>(ReceivedClickMsg);
@@ -284,7 +285,7 @@ public class ClanController : Controller<ClanModel>
         this.model.Messages = new List<MessageModel>();
         this.get = true;
         // A second listener on "Donat" means donations from either the "Donat" or the Donate
-        // channel are sent. This one is not removed in OnDestroy.
+        // channel are sent. Both are removed in OnDestroy.
         Message.AddListener<CardMessage>("Donat", this.OnSelectCardDonat);
     }
 

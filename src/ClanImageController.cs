@@ -63,9 +63,9 @@ public class ClanImageController : Controller<ClanImageModel>
             }
         }
 
-        // Every instance starts with a non-null empty model, so SetImage takes the non-null branch
-        // until a message or the Image setter replaces it.
-        model = new ClanImageModel();
+        // An instance not yet given an image starts with a non-null empty model, so SetImage takes
+        // the non-null branch until a message or the Image setter replaces it.
+        model = model ?? new ClanImageModel();
 
         // Each listener added here is removed in OnDestroy; a destroyed flag left registered would
         // still receive broadcasts.
@@ -452,10 +452,10 @@ public class ClanImageController : Controller<ClanImageModel>
                 name = "spr_no_clan";
                 break;
             case 'C':
-                name = "spr_pattern5";
+                name = "spr_color7";
                 break;
             case 'O':
-                name = "spr_color7";
+                name = "spr_pattern5";
                 break;
         }
         return AllImage[name];

@@ -79,8 +79,7 @@ public class ClanInfoController : Controller<ClanModel>
 
     protected override void OnInitialize()
     {
-        // Requests info with id 1 here, while clicks below use the player's own id.
-        ClanService.GetClanInfo(1, SetClanInfo);
+        ClanService.GetClanInfo(ValueUtility.Instance.GetPlayer.PlayerId, SetClanInfo);
     }
 
     #region Awake , Start , Update

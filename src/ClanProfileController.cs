@@ -119,10 +119,9 @@ public class ClanProfileController : Controller<ClanModel>
             {
                 case 0:
                     Message.Send(new ClickMessage {ButtonClickedName = ButtonName.Clan});
-                    // Clearing the cached clan first means later screens see the player as
-                    // clanless. Post is still set to Member here, not NoClan.
+                    // Clearing the cached clan means later screens see the player as clanless.
                     ValueUtility.Instance.ClanUpate(null);
-                    ValueUtility.Instance.GetPlayer.Post = PostInClan.Member;
+                    ValueUtility.Instance.GetPlayer.Post = PostInClan.NoClan;
                     Model.DeleteAll<MessageModel>();
                     Message.Send("Leave");
                     break;

@@ -380,8 +380,7 @@ public class ClanService : MonoBehaviour
                     // The request finished without any problem.
                     case HTTPRequestStates.Finished:
                         // Only the first clan of the returned list is used; the deserialized list
-                        // can be null for a body of "null", in which case the Count check below
-                        // throws.
+                        // can be null for a body of "null", which the check below treats as empty.
                         clanList = JsonConvert.DeserializeObject<List<ClanModel>>(response.DataAsText);
 
                         // Unlike the other calls this breaks instead of returning, so success and
@@ -402,7 +401,7 @@ public class ClanService : MonoBehaviour
                 }
                 // Reached on success and on every failure state; on failure clanList is still the
                 // empty list made above, so the caller gets null rather than an exception.
-                if (clanList.Count != 0)
+                if (clanList != null && clanList.Count != 0)
                 {
                     callBack(clanList[0]);
                 }
@@ -441,7 +440,7 @@ public class ClanService : MonoBehaviour
                 }
                 // Same shape as GetClanInfo: the first element on success, null on failure or an
                 // empty answer. The two differ only in the perOrNot value, 0 here and 1 there.
-                if (clanList.Count != 0)
+                if (clanList != null && clanList.Count != 0)
                 {
                     callBack(clanList[0]);
                 }
@@ -493,11 +492,9 @@ public class ClanService : MonoBehaviour
                 // Something went wrong
             });
 
-        // Fires before the request is sent, so when offline the caller gets 250 right away and
-        // again later from the response or fallback; callers must tolerate two calls.
+        // When offline the caller gets 250 right away and no request is sent.
         if (ValueUtility.Instance.GetOffline) callBack(250L);
-
-        request.Send(false, true);
+        else request.Send(false, true);
 
     }
 

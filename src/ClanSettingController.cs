@@ -185,6 +185,7 @@ public class ClanSettingController : Controller<ClanModel>
         // becomes single-space fields.
         CloneImage = new ClanImageModel
         {
+            ImageId = model.ClanImage == null ? 0 : model.ClanImage.ImageId,
             Border = model.ClanImage == null ? " " : model.ClanImage.Border,
             Color  = model.ClanImage== null ?  " " :model.ClanImage.Color, 
             Image  = model.ClanImage== null ?  " " :model.ClanImage.Image

@@ -134,15 +134,14 @@ public class DonateMessageController : Controller<MessageModel>
             Donate.SetActive(false);
         }
         string add = string.Empty;
-        // With no requested card a default image name is used; the card lookup further down still
-        // reads the requested card's name.
+        // With no requested card a default image name is used and the card lookup finds none.
         add = model.CardRequested == null ? "MiniPeka" : model.CardRequested.CardName.ToString();
         CardImage.sprite = Resources.Load<Sprite>(StaticValue.SprAddressCardImageDonate + add);
         NumberOfCard.maxValue = model.NumberOfReq ?? 0;
         NumberOfCard.value = model.CountOfDonat;
         NumberOfCard.GetComponentInChildren<Text>().text = model.CountOfDonat + " / " + model.NumberOfReq;
         SenderName.text = model.Sender.Name;
-        var card = ValueUtility.Instance.GetPlayer.CardsFound.FirstOrDefault(t => t.CardName == model.CardRequested.CardName);
+        var card = ValueUtility.Instance.GetPlayer.CardsFound.FirstOrDefault(t => model.CardRequested != null && t.CardName == model.CardRequested.CardName);
         if (card != null)
         {
             int current = card.UpgradeCurrentProgress;
@@ -181,8 +180,9 @@ public class DonateMessageController : Controller<MessageModel>
         SetDetaile();
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         Message.RemoveListener<DestroyMessage>(StaticValue.DestroyMessage, DestroyMessage);
     }
 

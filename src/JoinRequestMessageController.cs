@@ -37,8 +37,9 @@ public class JoinRequestMessageController : Controller<MessageModel>
         }
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         Message.RemoveListener<DestroyMessage>(StaticValue.DestroyMessage, DestroyMessage); 
     }
 

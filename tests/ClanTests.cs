@@ -83,8 +83,11 @@ public class ClanTests : GameTest
         profile.gameObject.SetActive(true);
         info.ProfileClanOnclick();
         Until(() => profile.LeaveButton.gameObject.activeSelf);
+        PostInClan? postOnLeave = null;
+        Message.AddListener("Leave", () => postOnLeave = me.Post);
         profile.LeaveClick();
         Until(() => Saved(me.PlayerId)["ClanId"].Type == JTokenType.Null && !info.ReqCard.gameObject.activeSelf);
+        Assert.Equal(PostInClan.NoClan, postOnLeave);
         Assert.Equal(PostInClan.NoClan, me.Post);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -129,6 +132,7 @@ public class ClanTests : GameTest
         JObject clan = Server.Clans[me.ClanId.Value];
         Assert.Equal("Lions", (string)clan["Title"]);
         Assert.Equal("spr_pattern5", (string)clan["ClanImage"]["Image"]);
+        int imageId = (int)clan["ClanImage"]["ImageId"];
 
         // Settings from the profile: only the border changes; name and description stay.
         ClanSettingController settings = Add<ClanSettingController>();
@@ -143,6 +147,7 @@ public class ClanTests : GameTest
         Until(() => (string)Server.Clans[me.ClanId.Value]["ClanImage"]["Border"] == "spr_color7");
         Assert.Equal("Friendly", (string)Server.Clans[me.ClanId.Value]["Description"]);
         Assert.Equal("Lions", (string)Server.Clans[me.ClanId.Value]["Title"]);
+        Assert.Equal(imageId, (int)Server.Clans[me.ClanId.Value]["ClanImage"]["ImageId"]);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -208,6 +213,48 @@ public class ClanTests : GameTest
         lock (Server.Gate)
             Assert.Equal(new[] { "archers" }, Server.Messages.Where(m => (int)m["Sender"]["PlayerId"] == me.PlayerId && (string)m["MessageType"] == "Donation")
                 .Select(m => (string)m["CardRequested"]["CardName"]));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ARequestWhoseCardIsGoneShowsWithoutADonateButton()
+    {
+        PlayerModel me = StartGame();
+        int other = NewPlayer();
+        int clan = CreateClan(other, "Askers", 0);
+        Join(me.PlayerId, clan);
+        lock (Server.Gate) // a request whose card the game data no longer holds
+            Server.Messages.Add(new JObject { ["MessageId"] = Server.NewId(), ["Title"] = "", ["MessageType"] = "Donation", ["Sender"] = Server.Summary(ServerPlayer(other)),
+                ["Clan"] = clan, ["SendMessageTime"] = System.DateTime.Now, ["Show"] = true, ["CountOfDonat"] = 0 });
+        OpenClanTab();
+        Until(() => All<DonateMessageController>().Length == 1);
+        DonateMessageController request = All<DonateMessageController>()[0];
+        Assert.Equal("Player" + other, request.SenderName.text);
+        Assert.False(request.Donate.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheRequestListIsFilledOnFirstOpenAndGetsARowForACardWonLater()
+    {
+        PlayerModel me = StartGame();
+        PlayMakerFSM panel = Add<PlayMakerFSM>("requests");
+        CardRequestListController list = Add<CardRequestListController>();
+        list.transform.SetParent(panel.transform);
+        list.ReqStats.gameObject.AddComponent<PersianTextScript>();
+        Add<CardRequestItemController>().transform.SetParent(list.transform);
+        EngineLoop.RunFrames(1);
+        int rows = me.CardsFound.Count(c => c.Rarity == CardRarity.Common || c.Rarity == CardRarity.Rare);
+        Assert.Contains(StaticValue.CardReqLoadingCompleteEvent, panel.SentEvents);
+        Assert.Equal(rows, panel.FsmVariables.GetFsmInt(StaticValue.CardReqCount).Value);
+
+        lock (Server.Gate) Server.AddCard(ServerPlayer(me.PlayerId), "inferno_tower", 1);
+        ValueUtility.Instance.Reload(error => { });
+        Until(() => ValueUtility.Instance.Loaded);
+        list.gameObject.SetActive(false);
+        list.gameObject.SetActive(true);
+        Assert.Equal(rows + 1, panel.FsmVariables.GetFsmInt(StaticValue.CardReqCount).Value);
+        Assert.Contains(All<CardRequestItemController>(), r => r.CardModel.CardName == CardName.inferno_tower);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

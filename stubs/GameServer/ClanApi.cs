@@ -113,6 +113,7 @@ namespace GameServer
                 if (p == null || title.Length < 3 || (int)p["Coins"] < cost || p["ClanId"].Type != JTokenType.Null) return -1;
                 var clan = s.NewClan();
                 Apply(clan, r.Body);
+                if (clan["ClanImage"] is JObject) clan["ClanImage"]["ImageId"] = s.NewId();
                 clan["Title"] = title;
                 p["Coins"] = (int)p["Coins"] - cost;
                 Join(s, clan, p, "Leader");
