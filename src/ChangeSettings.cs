@@ -33,10 +33,11 @@ public class ChangeSettings : FsmStateAction
                 {
                     Fsm.Event(Success);
                 }
+                else
+                {
+                    Fsm.Event(Faield);
+                }
             });
-            // Success fires at once, without waiting for the reply; a positive reply fires Success
-            // a second time.
-            Fsm.Event(Success);
         }
         catch (Exception)
         {

@@ -26,13 +26,10 @@ public class InitializeMarketAction : FsmStateAction {
     }
 
     /// <summary>
-    /// Exit clears both item id arrays and both events on this action instance.
+    /// Exit keeps both item id arrays and both events, so the state can be entered again.
     /// </summary>
     public override void OnExit()
     {
-        storeConsumableItemIds = storeUnconsumableItemIds = null;
-        onMarketInitialized = null;
-        onMarketInitializationFail = null;
     }
 
     /// <summary>

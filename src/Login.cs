@@ -35,11 +35,11 @@ public class Login : MyFsmStateAction
                     if (model != null)
                     {
                    
-                        Fsm.Event(Success);
-
                         ValueUtility.Instance.GetPlayer = model;
                         ES2.Save(model.PlayerId, StaticValue.PlayerSaveAddress);
                         ES2.Save<string>(Password.Value, StaticValue.PassSaveAddress);
+
+                        Fsm.Event(Success);
                     }
                     else
                     {

@@ -24,8 +24,8 @@ public class LoginPlayer : FsmStateAction
            
             var player = ObjectCopier.MyClone<PlayerModel>(ValueUtility.Instance.GetPlayer);
 
-            player.Phone = PlayerPhone.Value.Trim();
-            player.Password = PlayerPassword.Value.Trim();
+            player.Phone = string.IsNullOrEmpty(PlayerPhone.Value.Trim()) ? player.Phone : PlayerPhone.Value.Trim();
+            player.Password = string.IsNullOrEmpty(PlayerPassword.Value.Trim()) ? player.Password : PlayerPassword.Value.Trim();
 
             
 
@@ -33,8 +33,6 @@ public class LoginPlayer : FsmStateAction
             {
                 if (res)
                 {
-                    Fsm.Event(Success);
-
                     if (!string.IsNullOrEmpty(PlayerPhone.Value.Trim()))
                     {
                         ValueUtility.Instance.GetPlayer.Phone = PlayerPhone.Value;
@@ -43,7 +41,8 @@ public class LoginPlayer : FsmStateAction
                     {
                         ValueUtility.Instance.GetPlayer.Password = PlayerPassword.Value;
                     }
-                  
+
+                    Fsm.Event(Success);
                 }
                 else
                 {

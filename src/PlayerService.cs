@@ -56,8 +56,7 @@ public static class PlayerService
   {
     PlayerModel getPlayer = new PlayerModel();
     getPlayer.Name = string.Empty;
-    var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Player/Login/?phone=" + Uri.EscapeDataString(phone ?? string.Empty) + "&password=" + Uri.EscapeDataString(password ?? string.Empty) +
-      "&store=" + InitMarketBehavior.Instance.PublishingMarket), HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
+    var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Player/Login/?store=" + InitMarketBehavior.Instance.PublishingMarket), HTTPMethods.Post, delegate(HTTPRequest request, HTTPResponse response)
     {
       switch (request.State)
       {
@@ -94,6 +93,8 @@ public static class PlayerService
     {
       callback(OfflineData.Player);
     }
+    r.SetHeader("Content-Type", "application/json");
+    r.RawData = JsonConvert.SerializeObject(new { Phone = phone ?? string.Empty, Password = password ?? string.Empty });
     r.Send();
   }
   internal static void Update(PlayerModel getPlayer, Action<bool> callBack)
@@ -302,7 +303,7 @@ public static class PlayerService
         case HTTPRequestStates.Finished:
           player = JsonConvert.DeserializeObject<int>(response.DataAsText);
           callBack(player);
-          break;
+          return;
         case HTTPRequestStates.Error:
           break;
         case HTTPRequestStates.Aborted:
@@ -312,7 +313,7 @@ public static class PlayerService
         case HTTPRequestStates.TimedOut:
           break;
       }
-
+      callBack(player);
     });
     r.Send();
   }

@@ -276,8 +276,6 @@ public class StaticValue
                        // file.
                        AdminID.Add(temp[0].Trim(), temp[1].Trim());
                    }
-                   // Only the Finished state calls the callback; every failure state falls through
-                   // and the callback is never invoked.
                    callBack(AdminID);
                    return;
                case BestHTTP.HTTPRequestStates.Error:
@@ -287,9 +285,9 @@ public class StaticValue
                default:
                    break;
            }
-           // On failure "AdminID" is set to empty, so the cache is not empty and later calls
-           // return it at once.
-           AdminID["AdminID"] = string.Empty;
+           // On failure the callback gets an empty "AdminID" that is not cached, so a later call
+           // reads the file again.
+           callBack(new Dictionary<string, string> { { "AdminID", string.Empty } });
        });
         req.Send();
     }

@@ -227,17 +227,6 @@ public class ValueUtility : MonoBehaviour
                 {
                     player.PlayerId = ES2.Load<int>(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
 
-                    // Checked on the freshly created model, before any server reply has arrived.
-                    if (player.ArenaLevel <= 0)
-                    {
-                        OblanixLocalNotif.SendCompleteTraining("مراحل تمرینی را تکمیل کن تا وارد رقابت آنلاین شوی",
-                            "نبرد اساطیر");
-                    }
-                    else
-                    {
-                        OblanixLocalNotif.CancelCompleteTraining();
-                    }
-
 
                     PlayerService.GetConfig(player.PlayerId, conf =>
                     {
@@ -249,6 +238,15 @@ public class ValueUtility : MonoBehaviour
                         {
                             ServerTime = new DateTime(conf.Config.ServerTime);
                             player = conf.Player;
+                            if (player.ArenaLevel <= 0)
+                            {
+                                OblanixLocalNotif.SendCompleteTraining("مراحل تمرینی را تکمیل کن تا وارد رقابت آنلاین شوی",
+                                    "نبرد اساطیر");
+                            }
+                            else
+                            {
+                                OblanixLocalNotif.CancelCompleteTraining();
+                            }
                             PomeloScript.Instance.HostPlayerID = player.PlayerId;
                             ES2.Save(player.PlayerId, StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
                             player.LastWins = conf.LastWins;
@@ -443,18 +441,18 @@ public class ValueUtility : MonoBehaviour
     }
 
     /// <summary>
-    /// The stored record is overwritten only when it and the argument share the same positive
-    /// player id.
+    /// The player is replaced only when the saved player id and the argument's are the same
+    /// positive id.
     /// </summary>
     public void UpdatePlayer(PlayerModel playerArg)
     {
         PlayerModel _player = new PlayerModel();
         if (ES2.Exists(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File)))
         {
-            _player = JsonConvert.DeserializeObject<PlayerModel>(ES2.Load<string>(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File)));
+            _player.PlayerId = ES2.Load<int>(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
             if (_player.PlayerId > 0 && playerArg.PlayerId > 0 && playerArg.PlayerId == _player.PlayerId)
             {
-                ES2.Save(JsonConvert.SerializeObject(playerArg), StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
+                ES2.Save(playerArg.PlayerId, StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
 
                 print("Update" + playerArg.PlayerId);
                 player = playerArg;

@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using Assets.SimpleAndroidNotifications;
 using BestHTTP;
 using EazyTools.SoundManager;
+using FyberPlugin;
 using HutongGames.PlayMaker;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -12,6 +16,10 @@ using Xunit;
 public class StartUpTests : GameTest
 {
     static GameObject Canvas() { return new GameObject("Canvas") { tag = "Canvas" }; }
+
+    // The player as the next state finds it: the state is left when the action sends its event.
+    class WatchedLogin : Login { public PlayerModel Seen; public override void OnExit() { Seen = ValueUtility.Instance.GetPlayer; } }
+    class WatchedLoginPlayer : LoginPlayer { public string PhoneSeen; public override void OnExit() { PhoneSeen = ValueUtility.Instance.GetPlayer.Phone; } }
 
     [Fact]
     public void IntroIsShownTwiceThenSkippedToLoading()
@@ -43,6 +51,33 @@ public class StartUpTests : GameTest
     }
 
     [Fact]
+    public void NewPlayerIsCreatedWhenTheAdminSettingCannotBeRead()
+    {
+        string assets = Application.streamingAssetsPath;
+        StaticValue.AdminID = new Dictionary<string, string>();
+        Application.streamingAssetsPath = Path.Combine(Application.persistentDataPath, "none");
+        try
+        {
+            Assert.True(StartGame().PlayerId > 0);
+        }
+        finally
+        {
+            Application.streamingAssetsPath = assets;
+        }
+    }
+
+    [Fact]
+    public void VeteranStartCancelsTheTrainingNotification()
+    {
+        PlayerModel player = StartGame();
+        lock (Server.Gate) ServerPlayer(player.PlayerId)["ArenaLevel"] = 1;
+        EngineLoop.Reset();
+        int logged = NotificationManager.Log.Count;
+        StartGame();
+        Assert.Equal(new[] { "cancel -1" }, NotificationManager.Log.GetRange(logged, NotificationManager.Log.Count - logged));
+    }
+
+    [Fact]
     public void LogInWithPhoneAndPasswordSavesTheAccount()
     {
         PlayerModel player = StartGame();
@@ -54,6 +89,21 @@ public class StartUpTests : GameTest
         Assert.Equal("Success", Enter(new Login { Phone = "09120000031", Password = "pw31" }).SentEvents[0]);
         Assert.Equal("pw31", ES2.Load<string>(StaticValue.PassSaveAddress));
         Assert.Equal(player.PlayerId, ES2.Load<int>(StaticValue.PlayerSaveAddress));
+    }
+
+    [Fact]
+    public void LogInSetsThePlayerBeforeTheNextState()
+    {
+        PlayerModel player = StartGame();
+        lock (Server.Gate)
+        {
+            ServerPlayer(player.PlayerId)["Phone"] = "09120000033";
+            ServerPlayer(player.PlayerId)["Password"] = "pw33";
+            ServerPlayer(player.PlayerId)["Coins"] = 33;
+        }
+        var login = new WatchedLogin { Phone = "09120000033", Password = "pw33" };
+        Enter(login);
+        Assert.Equal(33, login.Seen.Coins);
     }
 
     [Fact]
@@ -78,6 +128,17 @@ public class StartUpTests : GameTest
     }
 
     [Fact]
+    public void ChangingThePhoneAloneKeepsThePassword()
+    {
+        PlayerModel player = StartGame();
+        Enter(new LoginPlayer { PlayerPhone = "09120000051", PlayerPassword = "pw51" });
+        var change = new WatchedLoginPlayer { PlayerPhone = "09120000052", PlayerPassword = " " };
+        Assert.Equal("Success", Enter(change).SentEvents[0]);
+        Assert.Equal("09120000052", change.PhoneSeen);
+        Assert.Equal("pw51", (string)ServerPlayer(player.PlayerId)["Password"]);
+    }
+
+    [Fact]
     public void SettingsAreToggledAndSavedOnTheServer()
     {
         PlayerModel player = StartGame();
@@ -95,6 +156,16 @@ public class StartUpTests : GameTest
         Until(() => (bool)ServerPlayer(player.PlayerId)["Setting"]["Music"]);
         Assert.False((bool)ServerPlayer(player.PlayerId)["Setting"]["SFX"]);
         Assert.True((bool)ServerPlayer(player.PlayerId)["Setting"]["Notifications"]);
+    }
+
+    [Fact]
+    public void SettingsChangeThatFailsIsReportedOnce()
+    {
+        StartGame();
+        StaticValue.HostName = "http://127.0.0.1:1/";
+        PlayMakerFSM fsm = Enter(new ChangeSettings { Music = true, SFX = true, Notifications = true, LinkToAcccount = false });
+        EngineLoop.RunFrames(10);
+        Assert.Equal(new[] { "Faield" }, fsm.SentEvents);
     }
 
     [Fact]
@@ -183,6 +254,15 @@ public class StartUpTests : GameTest
     }
 
     [Fact]
+    public void MarketStateEnteredAgainSendsItsEvent()
+    {
+        StartGame();
+        var market = new InitializeMarketAction { onMarketInitialized = new FsmEvent("MarketReady") };
+        Enter(market);
+        Assert.Equal("MarketReady", Enter(market).SentEvents[0]);
+    }
+
+    [Fact]
     public void AnalyticsPushDeepLinksAndAdsStart()
     {
         PlayerModel player = StartGame();
@@ -193,6 +273,7 @@ public class StartUpTests : GameTest
         Add<BranchBehaviorScript>();
         Add<FyberHandler>();
         EngineLoop.RunFrames(1);
+        Assert.Equal(player.PlayerId.ToString(), Fyber.StartedUserId);
         var owner = new GameObject("Analytics");
         var ga = new GameObject("GA");
         ga.transform.SetParent(owner.transform);

@@ -4,6 +4,7 @@ namespace FyberPlugin
     public class Fyber
     {
         public static bool Started;
+        public static string StartedUserId;
         public string AppId { get; private set; }
         public string UserId { get; private set; }
 
@@ -21,6 +22,7 @@ namespace FyberPlugin
         public Settings Start()
         {
             Started = true;
+            StartedUserId = UserId;
             return new Settings();
         }
     }

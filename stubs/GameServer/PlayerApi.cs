@@ -21,7 +21,7 @@ namespace GameServer
             app.R(s, "api/Player/GetPlayer", r => { var p = s.Player(r.Q("PlayerId")); return p == null ? null : s.PlayerOut(p); });
             app.R(s, "api/Player/Login", r =>
             {
-                string phone = r.Q("phone"), pass = r.Q("password");
+                string phone = (string)r.Body["Phone"] ?? "", pass = (string)r.Body["Password"] ?? "";
                 if (phone == "" || pass == "") return null;
                 var p = s.Players.Values.FirstOrDefault(x => (string)x["Phone"] == phone && (string)x["Password"] == pass);
                 return p == null ? null : s.PlayerOut(p);
