@@ -10,6 +10,11 @@ public class ErrorUIHandler : MonoBehaviour
 		CHTTPRequest.OnError += OnHttpError;
 	}
 
+	private void OnDestroy()
+	{
+		CHTTPRequest.OnError -= OnHttpError;
+	}
+
 	private void OnHttpError(string error)
 	{
 	}
