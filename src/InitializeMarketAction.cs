@@ -26,10 +26,14 @@ public class InitializeMarketAction : FsmStateAction {
     }
 
     /// <summary>
-    /// Exit keeps both item id arrays and both events, so the state can be entered again.
+    /// Reset clears both item id arrays and both events on this action instance; exit keeps
+    /// them, so the state can be entered again.
     /// </summary>
-    public override void OnExit()
+    public override void Reset()
     {
+        storeConsumableItemIds = storeUnconsumableItemIds = null;
+        onMarketInitialized = null;
+        onMarketInitializationFail = null;
     }
 
     /// <summary>

@@ -13,7 +13,8 @@ public class OpenUrlAction : FsmStateAction
             Application.OpenURL (url.Value);
     }
 
-    public override void OnExit()
+    public override void Reset()
     {
+        url = null;
     }
 }
