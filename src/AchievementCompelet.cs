@@ -56,16 +56,15 @@ public class AchievementCompelet : FsmStateAction
                         Gem.Value = achi.Config.Gem;
                         var newExp = ValueUtility.Instance.GetPlayer.CurrentExperience + achi.Config.Experience;
                         ValueUtility.Instance.GetPlayer.Gems += achi.Config.Gem;
-                        // First throws if no experience config exists for the current level. The
-                        // exception happens inside the callback, where the catch below cannot
-                        // reach it.
-                        var config = ValueUtility.Instance.Config.ExprienceConfigs.First(
+                        // With no experience config for the current level (the top level), the
+                        // experience is kept and no level is gained.
+                        var config = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(
                             t => t.Level == ValueUtility.Instance.GetPlayer.Level);
-                        TotalExp.Value = config.Total;
+                        TotalExp.Value = config == null ? 0 : config.Total;
                         // At most one level is gained per completion. For example, with total 100,
                         // current 90 and +30, the player reaches the next level with 20 left over,
                         // even if 20 already passes that level's total.
-                        if (newExp >= config.Total)
+                        if (config != null && newExp >= config.Total)
                         {
                             newExp -= config.Total;
                             ValueUtility.Instance.GetPlayer.Level = ValueUtility.Instance.GetPlayer.Level + 1;

@@ -138,8 +138,8 @@ public class AchievmentItemController : UnityEngine.MonoBehaviour
     }
 
     /// <summary>
-    /// Claims the reward for the lowest finished, unclaimed level. The button is disabled before
-    /// the request so it cannot be sent twice.
+    /// Claims the reward for the lowest finished, unclaimed level. The button is disabled until
+    /// the server answers so the request cannot be sent twice.
     /// </summary>
     public void CompleteCick()
     {
@@ -156,8 +156,9 @@ public class AchievmentItemController : UnityEngine.MonoBehaviour
                 AwardButton.enabled = false;
                 AchievementService.Complete(ValueUtility.Instance.GetPlayer.PlayerId, t.AchievementsModelId, res =>
                 {
-                    // A negative result means the server refused; local state and the button stay
-                    // unchanged.
+                    AwardButton.enabled = true;
+                    // A negative result means the server refused; local state stays unchanged and
+                    // the claim can be tried again.
                     if (res < 0)
                     {
                         return;
@@ -187,6 +188,7 @@ public class AchievmentItemController : UnityEngine.MonoBehaviour
                 AwardButton.enabled = false;
                 AchievementService.Complete(ValueUtility.Instance.GetPlayer.PlayerId, t.AchievementsModelId, res =>
                 {
+                    AwardButton.enabled = true;
                     if (res < 0)
                     {
                         return;

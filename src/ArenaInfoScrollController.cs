@@ -35,7 +35,7 @@ public class ArenaInfoScrollController : MonoBehaviour
         var x = pos.x;
         var Count = (Arenas.Count - 1);
         float tempPos = x * Count;
-        int currentPos = (int)tempPos;
+        int currentPos = Mathf.Clamp((int)tempPos, 0, Count);
         // With four or fewer arenas nothing is hidden, and an unchanged index skips the rework on
         // every scroll event.
         if (Count <= 3 || currentPos == lasArenaVew)

@@ -188,7 +188,7 @@ public static class CardModleUtil
             Level = int.Parse(dicObject["Level"]),
             Rarity = dicObject["Rarity"].ParseToEnum<CardRarity>(),
             Target = dicObject["Target"].ParseToEnum<CardTarget>(),
-            Type = dicObject["Target"].ParseToEnum<CardType>(),
+            Type = dicObject["Type"].ParseToEnum<CardType>(),
             UpgradeCurrentProgress = int.Parse(dicObject["UpgradeCurrentProgress"]),
             UpgradeMaxProgress = int.Parse(dicObject["UpgradeMaxProgress"]),
             Usage = int.Parse(dicObject["Usage"]),

@@ -69,8 +69,12 @@ public class CardPanelPopUpController : MonoBehaviour
             CurrentModel = model.Card;
             try
             {
-                // A card the player doesn't own gets the gray sprite, a disabled Use button and,
-                // if its arena is above the player's, the unlock notice.
+                if (Notif != null)
+                {
+                    Notif.text = string.Empty;
+                }
+                // A card the player doesn't own gets the gray sprite, a disabled Use button, Info
+                // without Upgrade and, if its arena is above the player's, the unlock notice.
                 if (!model.IsOwner)
                 {
                     CardImage.sprite =
@@ -80,8 +84,10 @@ public class CardPanelPopUpController : MonoBehaviour
                     {
                         UseButton.enabled = false;
                     }
+                    UpgradeButton.gameObject.SetActive(false);
+                    InfoButton.gameObject.SetActive(true);
                     // Only a card from a higher arena gets the notice; an unowned card the
-                    // player's arena already allows leaves Notif unchanged.
+                    // player's arena already allows leaves Notif empty.
                     if (model.Card.ArenaLevel > ValueUtility.Instance.GetPlayer.ArenaLevel && Notif != null)
                     {
                         Notif.GetComponent<PersianTextScript>().SetText(Prefix + " " + model.Card.ArenaLevel +

@@ -65,6 +65,7 @@ public class HUDController : Controller<PlayerModel>
         {
             return;
         }
+        model = player.Player;
         ClanName.text = player.Player.ClanName ?? string.Empty;
         PlayerName.text = player.Player.Name ?? "پروفایل";
 
@@ -80,15 +81,15 @@ public class HUDController : Controller<PlayerModel>
 
     /// <summary>
     /// This mutates the shared player. If experience reaches the level total, it subtracts that
-    /// total and adds one level, only once per call. A level with no config counts as total 0, so
-    /// any experience levels the player up again.
+    /// total and adds one level, only once per call. A level with no config shows a total of 0 and
+    /// gains no level.
     /// </summary>
     void SetExp()
     {
 
         var ex = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
         var maxEx = ex == null ? 0 : ex.Total;
-        if (ValueUtility.Instance.GetPlayer.CurrentExperience >= maxEx)
+        if (ex != null && ValueUtility.Instance.GetPlayer.CurrentExperience >= maxEx)
         {
             ValueUtility.Instance.GetPlayer.CurrentExperience -= maxEx;
             ValueUtility.Instance.GetPlayer.Level += 1;

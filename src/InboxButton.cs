@@ -24,8 +24,8 @@ public class InboxButton : MonoBehaviour
             long last = ES2.Load<long>(inboxData, s2Settings);
             if (ValueUtility.Instance.GetPlayer != null && ValueUtility.Instance.GetPlayer.InboxMessages != null)
             {
-                // Max throws on an empty message list.
-                if (ValueUtility.Instance.GetPlayer.InboxMessages.Max(t => t.MessageId) > last)
+                // An empty message list counts as id 0.
+                if (ValueUtility.Instance.GetPlayer.InboxMessages.Select(t => t.MessageId).DefaultIfEmpty().Max() > last)
                 {
                     if (NotifIcon != null)
                     {
@@ -42,7 +42,7 @@ public class InboxButton : MonoBehaviour
 
             if (ValueUtility.Instance.GetPlayer != null && ValueUtility.Instance.GetPlayer.InboxMessages != null)
             {
-                ES2.Save(ValueUtility.Instance.GetPlayer.InboxMessages.Max(t => t.MessageId), inboxData, s2Settings);
+                ES2.Save(ValueUtility.Instance.GetPlayer.InboxMessages.Select(t => t.MessageId).DefaultIfEmpty().Max(), inboxData, s2Settings);
             }
         }
     }

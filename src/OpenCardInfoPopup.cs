@@ -64,6 +64,7 @@ public class OpenCardInfoPopup : FsmStateAction
         }
         catch (Exception e)
         {
+            Debug.LogError("Error Message Is : " + e.Message + " In " + Fsm.GameObject.name + " Stack Is : " + e.StackTrace);
             var targetFsm = Fsm.GetOwnerDefaultTarget(PopUpInfoFsm).GetComponent<PlayMakerFSM>();
 
             targetFsm.SendEvent(FailedEventName.Value);

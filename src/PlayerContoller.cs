@@ -79,14 +79,17 @@ public class PlayerContoller : Controller<PlayerModel>
             }
             else
             {
-                // If the cards are not loaded yet they are fetched, stored on the model and drawn
-                // when the callback arrives. A null list leaves the favourite card and count
-                // fields unchanged.
+                // If the cards are not loaded yet they are fetched, stored on this model and drawn
+                // when the callback arrives, if the screen still shows it. A null list leaves the
+                // favourite card and count fields unchanged.
+                var player = model;
                 PlayerService.GetCards(model.PlayerId, list =>
                     {
                         if (list == null)
                             return;
-                        model.CardsFound = list;
+                        player.CardsFound = list;
+                        if (player != model)
+                            return;
 
                         var mostUsed =
                             model.CardsFound.FirstOrDefault(t => t.Usage == model.CardsFound.Max(t1 => t1.Usage));

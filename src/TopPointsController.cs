@@ -101,7 +101,7 @@ public class TopPointsController : MonoBehaviour
                 return;
             }
             Fade.SetActive(false);
-            Fade.GetComponentInChildren<Animator>().SetTrigger(HideTriggerName);
+            Fade.GetComponentInChildren<Animator>(true).SetTrigger(HideTriggerName);
         }
     }
     #endregion
@@ -215,7 +215,7 @@ public class TopPointsController : MonoBehaviour
             return;
         }
         Fade.SetActive(false);
-        Fade.GetComponentInChildren<Animator>().SetTrigger(HideTriggerName);
+        Fade.GetComponentInChildren<Animator>(true).SetTrigger(HideTriggerName);
     }
     #endregion
 }

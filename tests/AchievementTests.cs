@@ -33,6 +33,24 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
+    public void AFinishedHigherLevelIsClaimableRightAfterTheLowerOne()
+    {
+        PlayerModel player = StartGame();
+        int gems = player.Gems;
+        Progress(5, "Successd");
+        var panel = Add<AchievementPanelController>();
+        panel.AchievementPref = Add<AchievmentItemController>("pref");
+        panel.AchievementClick();
+        Until(() => panel.Parent.childCount == 2);
+        var row = panel.Parent.GetChild(0).GetComponent<AchievmentItemController>();
+
+        row.CompleteCick();
+        Until(() => player.Gems == gems + 10);
+        Assert.Equal("5 / 5", row.Progresstext.text);
+        Assert.True(row.AwardButton.gameObject.activeSelf && row.AwardButton.enabled);
+    }
+
+    [Fact]
     public void CompletingFromTheFsmLevelsUpOnceAndRefusesUnfinishedOrClaimedOnes()
     {
         PlayerModel player = StartGame();
@@ -44,6 +62,10 @@ public class AchievementTests : GameTest
         Assert.Equal(new[] { 2, 8, 50, 120 }, new[] { player.Level, player.CurrentExperience, done.ExpNeedForNextLevel.Value, player.Gems });
         foreach (int id in new[] { 2, 3 })
             Assert.Equal("Failed", Enter(new AchievementCompelet { AchievementId = id }).SentEvents.Single());
+
+        player.Level = 6; // the top level: no experience row
+        Assert.Equal("Successd", Enter(new AchievementCompelet { AchievementId = 1 }).SentEvents.Single());
+        Assert.Equal(new[] { 6, 13, 130 }, new[] { player.Level, player.CurrentExperience, player.Gems });
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

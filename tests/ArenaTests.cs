@@ -33,6 +33,11 @@ public class ArenaTests : GameTest
         Object.FindObjectOfType<ArenaInfoScrollController>().ChangeArenaActivate(new Vector2(0.7f, 0));
         Assert.Equal(new[] { false, false, true, true, true, false }, arenas.Select(a => a.activeSelf));
         Assert.Equal("400 +", labels.ArenaTrophyTexts[2].text);
+        // Elastic overscroll past either end keeps the end arena in view.
+        Object.FindObjectOfType<ArenaInfoScrollController>().ChangeArenaActivate(new Vector2(1.25f, 0));
+        Assert.Equal(new[] { true, false, false, false, true, true }, arenas.Select(a => a.activeSelf));
+        Object.FindObjectOfType<ArenaInfoScrollController>().ChangeArenaActivate(new Vector2(-0.25f, 0));
+        Assert.Equal(new[] { true, true, false, false, false, true }, arenas.Select(a => a.activeSelf));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -52,6 +53,18 @@ public class InboxTests : GameTest
         Assert.Equal(new[] { "Hello", "Again" }, rows.Take(2).Select(r => r.Title.text));
         Assert.False(rows[2].gameObject.activeSelf);
         Assert.False(panel.EmptyMessage.gameObject.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AnEmptyMessageListIsRememberedSoTheFirstMessageLightsTheBadge()
+    {
+        PlayerModel player = StartGame();
+        player.InboxMessages = new List<InboxMessagModel>();
+        Assert.False(Badge());
+        Post(player, "Hello");
+        Restart();
+        Assert.True(Badge());
         Assert.Empty(EngineLoop.Exceptions);
     }
 

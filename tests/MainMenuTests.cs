@@ -77,6 +77,30 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void TheHudGainsNoLevelWithoutItsRowAndFollowsTheReloadedPlayer()
+    {
+        PlayerModel p = StartGame();
+        p.Level = 6; // the top level: no experience row
+        var flag = Add<ClanImageController>();
+        var hud = Add<HUDController>();
+        hud.clanImage = flag;
+        EngineLoop.RunFrames(2);
+        Message.Send(StaticValue.PlayerChanged, new PlayerChangeMessage { Player = p });
+        Assert.Equal(new[] { "6", "0/0" }, new[] { hud.Level.text, hud.Exp.text });
+        Assert.Equal(6, p.Level);
+
+        // Taken into a clan meanwhile; a reload (as after a chest) brings it.
+        lock (Server.Gate) ServerPlayer(p.PlayerId)["ClanId"] = Server.NewClan()["ClanId"];
+        ValueUtility.Instance.UpdatePlayer();
+        Until(() => ValueUtility.Instance.GetPlayer != p);
+        ClanProfileMessage opened = null;
+        Message.AddListener<ClanProfileMessage>(StaticValue.ClanProfileClicked, m => opened = m);
+        hud.ClanProfileOnClick();
+        Assert.Equal(ValueUtility.Instance.GetPlayer.ClanId, opened.Clan.ClanId);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void CardTabLaysOutDeckAndCollectionAndTapsOpenThePopups()
     {
         StartGame();
@@ -91,10 +115,15 @@ public class MainMenuTests : GameTest
         Assert.True(deck.All(d => d.Card.IsBattelCard && d.Card.IsOwner));
         Assert.Equal(new[] { true, true, true, false, false }, others.Select(c => c.Card.IsOwner));
 
+        others[0].OnClick();
+        Assert.True(popup.UpgradeButton.gameObject.activeSelf);
         others[3].OnClick();
         Assert.Same(others[3].Card, CardPanelPopUpController.Model);
-        Assert.False(popup.UseButton.enabled);
+        Assert.False(popup.UseButton.enabled || popup.UpgradeButton.gameObject.activeSelf);
+        Assert.True(popup.InfoButton.gameObject.activeSelf);
         Assert.Contains(" 1 ", popup.Notif.text);
+        others[0].OnClick();
+        Assert.Equal("", popup.Notif.text);
         deck[2].OnClick();
         Assert.Equal(deck[2].Card.ElixirCost.ToString(), deckPopup.ElixirCost.text);
         Assert.Empty(EngineLoop.Exceptions);
@@ -211,6 +240,7 @@ public class MainMenuTests : GameTest
         top = Rows(3, out board.PlayerPanel);
         mine = Rows(5, out board.MyScorePanel);
         board.ClanPanel = new GameObject("clans");
+        board.Fade = new GameObject("fade", typeof(Animator));
         EngineLoop.RunFrames(2);
         Add<MainMenuController>().LeaderBordClick();
         Until(() => ValueUtility.Instance.MyScore != null);
@@ -231,6 +261,7 @@ public class MainMenuTests : GameTest
         int last = Server.Players.Count;
         Assert.Equal(new[] { last - 2, last - 1, last }, mine.Take(3).Select(r => r.Model.Rank));
         Assert.False(mine[3].gameObject.activeSelf);
+        Add<MainMenuController>().Shopclick();
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -258,6 +289,25 @@ public class MainMenuTests : GameTest
         me.Wins = 5;
         PlayMakerFSM wins = Enter(new GetCountOfWins());
         Assert.Equal(5, wins.FsmVariables.GetFsmInt("Wins").Value);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void CardsFetchedForAPlayerLeftAtOnceStayHis()
+    {
+        PlayerModel me = StartGame();
+        Server.NewPlayer()["Trophy"] = 1000000;
+        var profile = Add<PlayerContoller>();
+        profile.ClanImage = Add<ClanImageController>();
+        PlayerItemController[] top, mine;
+        Leaderboard(out top, out mine);
+        var myCards = me.CardsFound;
+
+        top[0].OnItemClick();
+        Add<MainMenuController>().ProfileClick();
+        Until(() => top[0].Model.CardsFound != null || me.CardsFound != myCards);
+        Assert.Same(myCards, me.CardsFound);
+        Assert.Equal(me.PlayerId.ToString(), profile.Id.text);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

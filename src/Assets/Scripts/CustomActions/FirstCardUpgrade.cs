@@ -37,7 +37,7 @@ namespace Assets.Scripts.CustomActions
             {
                 if (CardPanelController.objCards.Any(t => t.Key.IsOwner && t.Key.UpgradeCurrentProgress >= t.Key.UpgradeMaxProgress && t.Key.IsBattelCard))
                 {
-                    var res = CardPanelController.objCards.First(t => t.Key.UpgradeCurrentProgress >= t.Key.UpgradeMaxProgress && t.Key.IsBattelCard);
+                    var res = CardPanelController.objCards.First(t => t.Key.IsOwner && t.Key.UpgradeCurrentProgress >= t.Key.UpgradeMaxProgress && t.Key.IsBattelCard);
 
                     Postion.Value = res.Value.transform.position;
                     CardObject.Value = res.Value;
