@@ -11,7 +11,8 @@ public class ArenaSceneDetect : MonoBehaviour
     private void Awake()
     {
         PomeloScript.Instance.IsArenaScene = isArenaScene;
-        PomeloScript.Instance.actions.Clear();
+        lock (PomeloScript.Instance.actions)
+            PomeloScript.Instance.actions.Clear();
     }
 
 }

@@ -571,6 +571,8 @@ public class CharactersController :
                   else
                   {
                     Debug.Log((object) ((object) this.model.Card.Model.CardName + " have not animation " + attackAnimationName));
+                    // No clip, so no "attack" event will clear the flag.
+                    this.attacking = false;
                   }
                   this.DashTimer = 0.0f;
                 }
@@ -689,7 +691,7 @@ public class CharactersController :
                       this.skeletonAnimation.timeScale = animationEnd / this.model.Card.Model.HitSpeed;
                     }
                   }
-                  this.attacking = true;
+                  this.attacking = this.hasAnimation(str + "attack_ground") || this.hasAnimation(str + "attack");
                   this.DashTimer = 0.0f;
                 }
               }
@@ -1604,7 +1606,7 @@ public class CharactersController :
     {
       // Candidates are opposing units in the same row, in range, alive and valid to target.
       // Because of the ordering, ties favour higher Damage. A candidate replaces the current pick
-      // when it is closer to this unit than the pick and candidate are to each other.
+      // when it is closer to this unit than the pick is.
       foreach (CharacterModel characterModel2 in Enumerable.OrderByDescending<CharacterModel, int>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) this.characterModellist, (Func<CharacterModel, bool>) (x => x.CurrentTileRow == this.model.CurrentTileRow)), (Func<CharacterModel, int>) (x => x.Card.Model.Damage)))
       {
         if (characterModel2 != null && characterModel2.Card.Model != null && characterModel2.CharacterType != this.model.CharacterType && this.isInTarget(characterModel2))
@@ -1618,7 +1620,7 @@ public class CharactersController :
             }
             else
             {
-              float x = this.distinateX(characterModel1.Position, characterModel2.Position);
+              float x = this.distinateX(this.model.Position, characterModel1.Position);
               if ((double) num < (double) x)
                 characterModel1 = characterModel2;
             }

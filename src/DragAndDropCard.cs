@@ -411,11 +411,12 @@ public class DragAndDropCard : MonoBehaviour, IPause
 						var rowNum = hoverTarget.RowNum;
 						if (tempCard.Card.Model.Type == CardType.Building)
 						{
+							// On the enemy half the drop lands on tile 5, so that tile is checked.
 							buildingOnPosition = CharactersList.GetList()
 								.Where(t => t.CharacterType == CharacterType.FRIEND
 								       && t.Card.Model.Type == CardType.Building
 								       && t.CurrentTileRow == rowNum
-								       && t.CurrentTile == tileNum
+								       && t.CurrentTile == Math.Min(tileNum, 5)
 								       && t.isActive).FirstOrDefault();
 						}
 						// The tile is green when the card may go there: the player's half, or any

@@ -1299,12 +1299,12 @@ public class EnemyController : Controller<LevelModel>, IPause
         }).FirstOrDefault();
 
         // About 8 times in 20 this overrides the ranked choice with the card at index RandInt, as
-        // long as it is a ready troop. Indexing assumes selectedCardList holds at least 8 cards.
+        // long as it is a ready troop and the deck holds a card at that index.
         int RandInt = UnityEngine.Random.Range(0, 20);
 
-        // The RandInt < 8 test must come first, because && short-circuits and keeps
+        // The RandInt tests must come first, because && short-circuits and keeps
         // selectedCardList from being indexed past its end.
-        if (RandInt < 8 && selectedCardList[RandInt].Type != CardType.Spell
+        if (RandInt < 8 && RandInt < selectedCardList.Count && selectedCardList[RandInt].Type != CardType.Spell
             && (selectCardCounter - selectListCounter[selectedCardList[RandInt].CardName] >= 4))
         {
             charModel = selectedCardList[RandInt];
@@ -1425,9 +1425,9 @@ public class EnemyController : Controller<LevelModel>, IPause
             }
         }
 
-        // Ordered by card name key, not by the smallest opponent index stored as the value, so the
-        // enum order decides which counter is tried first.
-        var sortedBalanceList = matchBalanceScore.OrderBy(x => x.Key);
+        // Ordered by the smallest opponent index stored as the value, so the best counter is tried
+        // first.
+        var sortedBalanceList = matchBalanceScore.OrderBy(x => x.Value);
 
         foreach (var match in sortedBalanceList)
         {

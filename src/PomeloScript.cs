@@ -49,6 +49,7 @@ public class PomeloScript : MonoBehaviour
     public float GameTimer;
 
     private bool startSearch;
+    private bool reconnect;
     private bool loadArena;
     private bool enableLevelController;
     private Queue<bool> extermeQueue = new Queue<bool>();
@@ -150,9 +151,9 @@ public class PomeloScript : MonoBehaviour
             {
                 if (IsBattleStarted)
                 {
-                    // retry
+                    // retry, started by Update on the main thread
                     resumeConnection = true;
-                    StartCoroutine(PomeloCoroutine());
+                    reconnect = true;
                 }
                 Debug.LogError(string.Format("Pomelo State: {0}", state));
             }
@@ -256,6 +257,7 @@ public class PomeloScript : MonoBehaviour
     {
         // Handles at most one queued opponent action per frame, oldest first, and only once the
         // arena scene is active.
+        lock (actions)
         if (actions.Count > 0 && IsArenaScene)
         {
 
@@ -293,6 +295,11 @@ public class PomeloScript : MonoBehaviour
                 resumeConnection = false;
                 StartCoroutine(PomeloCoroutine());
             }
+        }
+        if (reconnect)
+        {
+            reconnect = false;
+            StartCoroutine(PomeloCoroutine());
         }
         if (loadArena)
         {
@@ -348,9 +355,12 @@ public class PomeloScript : MonoBehaviour
     {
         pclient.initClient(StaticValue.RtServerAddress, StaticValue.RtServerPort, () =>
         {
-            // Every new connection resets the battle flags before matchmaking.
-            IsBattleStarted = false;
-            ShowChestAnimation = false;
+            // Every new connection but a resumed battle's resets the battle flags before matchmaking.
+            if (!resumeConnection)
+            {
+                IsBattleStarted = false;
+                ShowChestAnimation = false;
+            }
             var connProp = new JsonObject();
             connProp.Add("admin", "admin");
 
@@ -531,7 +541,8 @@ public class PomeloScript : MonoBehaviour
                 action.row = row;
                 action.LocalTime = localTime;
                 // Queued here and applied in Update, because this runs on the socket callback.
-                actions.Add(action);
+                lock (actions)
+                    actions.Add(action);
             }
         }
         catch (Exception e)
@@ -557,7 +568,8 @@ public class PomeloScript : MonoBehaviour
                 action.actionType = ActionType.DarkElixirActive;
                 action.effect = effect;
 
-                actions.Add(action);
+                lock (actions)
+                    actions.Add(action);
             }
         }
         catch (Exception e)
@@ -581,7 +593,8 @@ public class PomeloScript : MonoBehaviour
                 action.actionType = ActionType.Chat;
                 action.chat = chat;
 
-                actions.Add(action);
+                lock (actions)
+                    actions.Add(action);
             }
         }
         catch (Exception e)

@@ -298,6 +298,7 @@ public class SpellController : Controller<CharacterModel>, IPause
                         CharactersList.characters.Where(t => t.Value.Card.Model.Type != CardType.Spell)
                             .Select(v => v.Value)
                             .ToList();
+                timer += Time.deltaTime;
                 foreach (var characterModel in characters)
                 {
                     // Units not yet placed in a row are skipped. Otherwise CurrentTileRow could
@@ -319,14 +320,10 @@ public class SpellController : Controller<CharacterModel>, IPause
                             switch (model.Card.Model.CardName)
                             {
                                 case CardName.poison:
-                                    // The timer is shared by all units in range and is advanced
-                                    // once per matching unit. With two units in reach it fills
-                                    // about twice as fast, and only the unit that crosses 1 second
-                                    // takes that tick.
-                                    timer += Time.deltaTime;
+                                    // The timer advances once per frame and is shared by all
+                                    // units in range, so each of them takes a tick every second.
                                     if (timer >= 1)
                                     {
-                                        timer = 0;
                                         // Damage is absorbed in a fixed order: halo first, then
                                         // shield, then hit points. A single tick hits only one of
                                         // these layers, even if it exceeds the halo's remaining
@@ -409,6 +406,8 @@ public class SpellController : Controller<CharacterModel>, IPause
                         }
                     }
                 }
+                if (timer >= 1)
+                    timer = 0;
             }
         }
     }

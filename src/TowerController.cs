@@ -261,9 +261,10 @@ public class TowerController : Controller<TowerModel>, IPause
             }
         }
         CharacterModel selected = null;
+        var selectedDist = 0f;
 
-        // Spell cards are never targets.
-        characterModellist = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
+        // Spell cards are never targets, nor units without a card.
+        characterModellist = CharactersList.GetList().Where(t => t.Card.Model != null && t.Card.Model.Type != CardType.Spell).ToList();
 
         if (characterModellist != null && characterModellist.Count > 0)
         {
@@ -300,15 +301,15 @@ public class TowerController : Controller<TowerModel>, IPause
                         if (selected == null)
                         {
                             selected = characterModel;
+                            selectedDist = dist;
                         }
                         else
                         {
-                            // dist is measured from the tower but compared to the gap between
-                            // candidates, not the selected unit's own distance.
-                            var currentDist = distinateX(selected.Position, characterModel.Position);
-                            if (dist < currentDist)
+                            // Both distances are measured from the tower.
+                            if (dist < selectedDist)
                             {
                                 selected = characterModel;
+                                selectedDist = dist;
                             }
                         }
                     }

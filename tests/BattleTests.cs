@@ -188,8 +188,7 @@ public class BattleTests : GameTest
         knight.Damaged = knight.Card.Model.Hitpoint;
         EngineLoop.RunFrames(3);
         Assert.Empty(Units(CharacterType.ENEMY));
-        typeof(CharactersController).GetField("attacking", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(attacker.CharacterObject.GetComponent<CharactersController>(), false); // the swing's "attack" event
-        EngineLoop.RunFrames(1);
+        EngineLoop.RunFrames(1); // a blank skeleton has no attack clip, so no "attack" event ends the swing
         Assert.NotSame(knight, attacker.Target);
         Assert.NotSame(knight, level.PlayerTowerModel.Model.Target);
 
@@ -321,5 +320,101 @@ public class BattleTests : GameTest
         Assert.Equal(fireBall.AreaDamage, knight.Damaged);
         Assert.Equal(towerHp - fireBall.CrownTowerDamage, level.EnemyTowerModel.Model.Hitpoint);
         Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheAIPlaysADeckOfFewerThanEightCards()
+    {
+        int held = NewPlayer();
+        int self = StartGame().PlayerId;
+        lock (Server.Gate)
+        {
+            ServerPlayer(held)["Trophy"] = ServerPlayer(self)["Trophy"] = 4321; // the nearest in trophies is the held player
+            foreach (var c in ServerPlayer(held)["CardsFound"].Where(c => (bool)c["IsBattelCard"]).Skip(4)) c["IsBattelCard"] = false;
+        }
+        BuildArena();
+        FindAIMatch();
+        lock (Server.Gate) ServerPlayer(held)["Trophy"] = ServerPlayer(self)["Trophy"] = 0;
+        Assert.Equal(4, PomeloScript.Instance.EnemyDeck.Count);
+        objects.enemyController.StartingResume();
+        EngineLoop.RunFrames(6000);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheTowerShootsTheNearerOfTwoUnits()
+    {
+        var level = StartAIBattle();
+        objects.enemyController.elixirValue = 10;
+        objects.enemyController.OpponentAction(CardName.musketeer, 3, 2, 0); // tile 8, fewer hitpoints: weighed first
+        objects.enemyController.OpponentAction(CardName.knight, 4, 2, 0); // tile 7
+        Until(() => level.PlayerTowerModel.Model.Target != null);
+        Assert.Equal(CardName.knight, ((CharacterModel)level.PlayerTowerModel.Model.Target).Card.Model.CardName);
+    }
+
+    [Fact]
+    public void PoisonHurtsEachUnitInReachOnceASecond()
+    {
+        var level = StartAIBattle();
+        objects.enemyController.OpponentAction(CardName.knight, 3, 2, 0);
+        objects.enemyController.OpponentAction(CardName.knight, 3, 2, 0);
+        EngineLoop.RunFrames(60);
+        var card = Object.FindObjectsOfType<LevelCardController>().First();
+        var poison = card.getModel().Card.Model = ValueUtility.Instance.GetCard(CardName.poison);
+        level.elixirValue = 10;
+        EngineLoop.RunFrames(3);
+        Drag(card, 2.5f, 0);
+        Until(() => Units(CharacterType.ENEMY).Any(u => u.Damaged > 0));
+        Assert.All(Units(CharacterType.ENEMY), u => Assert.Equal(poison.AreaDamage, u.Damaged));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ABuildingDroppedOnTheEnemyHalfDoesNotStackOnTileFive()
+    {
+        var level = StartAIBattle();
+        var cards = Object.FindObjectsOfType<LevelCardController>().Take(2).ToArray();
+        foreach (var card in cards)
+        {
+            card.getModel().Card.Model = ValueUtility.Instance.GetCard(CardName.cannon);
+            level.elixirValue = 10;
+            EngineLoop.RunFrames(3);
+            Drag(card, 2.5f, 0);
+            EngineLoop.RunFrames(3);
+        }
+        Assert.Single(Units(CharacterType.FRIEND));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ALiveBattleResumesAfterTheConnectionDrops()
+    {
+        StartGame();
+        BuildArena();
+        StaticValue.UseRealTime = true;
+        try
+        {
+            PomeloScript.Instance.StartSearch();
+            EngineLoop.RunFrames(20);
+            var other = new Pomelo.DotNetClient.PomeloClient();
+            other.initClient("127.0.0.1", RtPort, () => other.connect(new SimpleJson.JsonObject(), _ =>
+                other.notify("realtime.matchMaker.findMatch", new RTViewModel { userId = 987655, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) }.ToJSONOnject())));
+            Until(() => objects.levelControllerGO.activeSelf);
+            var client = PomeloScript.Instance.pclient;
+            var states = new System.Collections.Concurrent.ConcurrentQueue<Pomelo.DotNetClient.NetWorkState>();
+            client.NetWorkStateChangedEvent += states.Enqueue;
+            ((System.Net.Sockets.TcpClient)typeof(Pomelo.DotNetClient.PomeloClient).GetField("socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client)).Close(); // the network drops
+            Until(() => states.Contains(Pomelo.DotNetClient.NetWorkState.DISCONNECTED) && PomeloScript.Instance.netState == Pomelo.DotNetClient.NetWorkState.CONNECTED);
+            var body = new SimpleJson.JsonObject { { "hpid", 987655 }, { "gpid", ValueUtility.Instance.GetPlayer.PlayerId }, { "characterName", "knight" }, { "tileNum", 3 }, { "tileRowNum", 2 }, { "localTime", 0 } };
+            Until(() =>
+            {
+                if (EngineLoop.FrameCount % 50 == 0) other.request("realtime.actionHandler.onCharacterDeploy", body, _ => { });
+                return Units(CharacterType.ENEMY).Length > 0; // the resumed session relays again
+            });
+            Assert.True(PomeloScript.Instance.IsBattleStarted);
+            other.disconnect();
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+        finally { StaticValue.UseRealTime = false; }
     }
 }
