@@ -188,7 +188,7 @@ public class BattleTests : GameTest
         knight.Damaged = knight.Card.Model.Hitpoint;
         EngineLoop.RunFrames(3);
         Assert.Empty(Units(CharacterType.ENEMY));
-        EngineLoop.RunFrames(1); // a blank skeleton has no attack clip, so no "attack" event ends the swing
+        EngineLoop.RunFrames(1); // a blank skeleton has no attack clip: the swing ends without an "attack" event
         Assert.NotSame(knight, attacker.Target);
         Assert.NotSame(knight, level.PlayerTowerModel.Model.Target);
 
