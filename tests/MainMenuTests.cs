@@ -90,7 +90,12 @@ public class MainMenuTests : GameTest
         Assert.Equal(6, p.Level);
 
         // Taken into a clan meanwhile; a reload (as after a chest) brings it.
-        lock (Server.Gate) ServerPlayer(p.PlayerId)["ClanId"] = Server.NewClan()["ClanId"];
+        lock (Server.Gate)
+        {
+            JObject clan = Server.NewClan();
+            clan["Title"] = "Keepers"; // a clan the search route can read
+            ServerPlayer(p.PlayerId)["ClanId"] = clan["ClanId"];
+        }
         ValueUtility.Instance.UpdatePlayer();
         Until(() => ValueUtility.Instance.GetPlayer != p);
         ClanProfileMessage opened = null;
