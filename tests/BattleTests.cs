@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using CodeControl;
 using UnityEngine;
 using UnityEngine.UI;
@@ -406,11 +407,23 @@ public class BattleTests : GameTest
             ((System.Net.Sockets.TcpClient)typeof(Pomelo.DotNetClient.PomeloClient).GetField("socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client)).Close(); // the network drops
             Until(() => states.Contains(Pomelo.DotNetClient.NetWorkState.DISCONNECTED) && PomeloScript.Instance.netState == Pomelo.DotNetClient.NetWorkState.CONNECTED);
             var body = new SimpleJson.JsonObject { { "hpid", 987655 }, { "gpid", ValueUtility.Instance.GetPlayer.PlayerId }, { "characterName", "knight" }, { "tileNum", 3 }, { "tileRowNum", 2 }, { "localTime", 0 } };
+            int sent = 0, answered = 0, relayed = 0;
             Until(() =>
             {
-                if (EngineLoop.FrameCount % 50 == 0) other.request("realtime.actionHandler.onCharacterDeploy", body, _ => { });
+                if (EngineLoop.FrameCount % 50 == 0)
+                {
+                    sent++;
+                    other.request("realtime.actionHandler.onCharacterDeploy", body, r =>
+                    {
+                        if (System.Convert.ToInt32(r["code"]) == 200) Interlocked.Increment(ref relayed);
+                        Interlocked.Increment(ref answered);
+                    });
+                }
                 return Units(CharacterType.ENEMY).Length > 0; // the resumed session relays again
             });
+            Until(() => answered == sent && Units(CharacterType.ENEMY).Length >= relayed);
+            EngineLoop.RunFrames(10);
+            Assert.Equal(relayed, Units(CharacterType.ENEMY).Length); // each deploy replayed once
             Assert.True(PomeloScript.Instance.IsBattleStarted);
             other.disconnect();
             Assert.Empty(EngineLoop.Exceptions);

@@ -22,10 +22,12 @@ namespace Pomelo.DotNetClient
 
         public event Action<NetWorkState> NetWorkStateChangedEvent;
 
-        // Opens the socket in the background; the callback runs once it is connected.
+        // Opens the socket in the background; the callback runs once it is connected. Push handlers
+        // belong to one connection: the callback registers them anew.
         public void initClient(string host, int port, Action callback)
         {
             closing = false;
+            lock (pushHandlers) pushHandlers.Clear();
             ChangeState(NetWorkState.CONNECTING);
             new Thread(() =>
             {
