@@ -45,6 +45,25 @@ public class BattleTests : GameTest
         objects.levelControllerGO = level;
     }
 
+    /// <summary>
+    /// A live match: this player searches, another realtime client (set up by its caller first)
+    /// asks for a match with the same deck, until the level controller's object is active.
+    /// </summary>
+    static Pomelo.DotNetClient.PomeloClient FindLiveMatch(int userId, System.Action<Pomelo.DotNetClient.PomeloClient> setUp)
+    {
+        PomeloScript.Instance.StartSearch();
+        EngineLoop.RunFrames(20);
+        var other = new Pomelo.DotNetClient.PomeloClient();
+        other.initClient("127.0.0.1", RtPort, () => other.connect(new SimpleJson.JsonObject(), _ =>
+        {
+            setUp(other);
+            var me = new RTViewModel { userId = userId, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) };
+            other.notify("realtime.matchMaker.findMatch", me.ToJSONOnject());
+        }));
+        Until(() => objects.levelControllerGO.activeSelf);
+        return other;
+    }
+
     /// <summary>The AI match asked for, until the level controller's object is active.</summary>
     static void FindAIMatch()
     {
@@ -261,17 +280,8 @@ public class BattleTests : GameTest
         StaticValue.UseRealTime = true;
         try
         {
-            PomeloScript.Instance.StartSearch();
-            EngineLoop.RunFrames(20);
-            var other = new Pomelo.DotNetClient.PomeloClient();
             var received = new System.Collections.Concurrent.ConcurrentQueue<SimpleJson.JsonObject>();
-            other.initClient("127.0.0.1", RtPort, () => other.connect(new SimpleJson.JsonObject(), _ =>
-            {
-                other.on("onCharacterDeploy", received.Enqueue);
-                var me = new RTViewModel { userId = 987654, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) };
-                other.notify("realtime.matchMaker.findMatch", me.ToJSONOnject());
-            }));
-            Until(() => objects.levelControllerGO.activeSelf);
+            var other = FindLiveMatch(987654, client => client.on("onCharacterDeploy", received.Enqueue));
             Assert.False(PomeloScript.Instance.IsAIActive);
             var self = ValueUtility.Instance.GetPlayer.PlayerId;
             var emoji = objects.gameChat.GetComponentInChildren<PlayMakerFSM>();
@@ -395,12 +405,7 @@ public class BattleTests : GameTest
         StaticValue.UseRealTime = true;
         try
         {
-            PomeloScript.Instance.StartSearch();
-            EngineLoop.RunFrames(20);
-            var other = new Pomelo.DotNetClient.PomeloClient();
-            other.initClient("127.0.0.1", RtPort, () => other.connect(new SimpleJson.JsonObject(), _ =>
-                other.notify("realtime.matchMaker.findMatch", new RTViewModel { userId = 987655, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) }.ToJSONOnject())));
-            Until(() => objects.levelControllerGO.activeSelf);
+            var other = FindLiveMatch(987655, _ => { });
             var client = PomeloScript.Instance.pclient;
             var states = new System.Collections.Concurrent.ConcurrentQueue<Pomelo.DotNetClient.NetWorkState>();
             client.NetWorkStateChangedEvent += states.Enqueue;
