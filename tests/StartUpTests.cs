@@ -85,25 +85,13 @@ public class StartUpTests : GameTest
         {
             ServerPlayer(player.PlayerId)["Phone"] = "09120000031";
             ServerPlayer(player.PlayerId)["Password"] = "pw31";
+            ServerPlayer(player.PlayerId)["Coins"] = 31;
         }
-        Assert.Equal("Success", Enter(new Login { Phone = "09120000031", Password = "pw31" }).SentEvents[0]);
+        var login = new WatchedLogin { Phone = "09120000031", Password = "pw31" };
+        Assert.Equal("Success", Enter(login).SentEvents[0]);
+        Assert.Equal(31, login.Seen.Coins); // the next state finds the logged-in player
         Assert.Equal("pw31", ES2.Load<string>(StaticValue.PassSaveAddress));
         Assert.Equal(player.PlayerId, ES2.Load<int>(StaticValue.PlayerSaveAddress));
-    }
-
-    [Fact]
-    public void LogInSetsThePlayerBeforeTheNextState()
-    {
-        PlayerModel player = StartGame();
-        lock (Server.Gate)
-        {
-            ServerPlayer(player.PlayerId)["Phone"] = "09120000033";
-            ServerPlayer(player.PlayerId)["Password"] = "pw33";
-            ServerPlayer(player.PlayerId)["Coins"] = 33;
-        }
-        var login = new WatchedLogin { Phone = "09120000033", Password = "pw33" };
-        Enter(login);
-        Assert.Equal(33, login.Seen.Coins);
     }
 
     [Fact]
