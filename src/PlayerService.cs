@@ -97,7 +97,7 @@ public static class PlayerService
     r.RawData = JsonConvert.SerializeObject(new { Phone = phone ?? string.Empty, Password = password ?? string.Empty });
     r.Send();
   }
-  internal static void Update(PlayerModel getPlayer, Action<bool> callBack)
+  internal static void Update(PlayerModel player, Action<bool> callBack)
   {
 
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/UpdatePlayer/"), HTTPMethods.Put, delegate(HTTPRequest request, HTTPResponse response)
@@ -113,8 +113,8 @@ public static class PlayerService
         case HTTPRequestStates.Finished:
           if (response.IsSuccess)
           {
-            var result2 = JsonConvert.DeserializeObject<bool>(response.DataAsText);
-            callBack(result2);
+            var result = JsonConvert.DeserializeObject<bool>(response.DataAsText);
+            callBack(result);
           }
           else
           {
@@ -133,7 +133,7 @@ public static class PlayerService
       callBack(false);
     });
     r.SetHeader("Content-Type", "application/json");
-    r.RawData = JsonConvert.SerializeObject(getPlayer);
+    r.RawData = JsonConvert.SerializeObject(player);
     r.Send();
   }
   internal static void IncreaseCoin(int coinCount, Action<int> callBack)
@@ -152,8 +152,8 @@ public static class PlayerService
           break;
         case HTTPRequestStates.Finished:
 
-          var result2 = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(result2);
+          var result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -186,8 +186,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          var result2 = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(result2);
+          var result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -266,8 +266,8 @@ public static class PlayerService
         case HTTPRequestStates.Finished:
           if (response.IsSuccess)
           {
-            var result2 = JsonConvert.DeserializeObject<ConfigViewModel>(response.DataAsText);
-            callBack(result2);
+            var result = JsonConvert.DeserializeObject<ConfigViewModel>(response.DataAsText);
+            callBack(result);
           }
           else
           {
@@ -319,7 +319,7 @@ public static class PlayerService
   }
   public static void CanSendInboxMessage(int playerId, int clanId, Action<int> callBack)
   {
-    int player = -1;
+    int result = -1;
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/CanSendInboxMessage/?playerId=" + playerId + "&clanId=" + clanId), HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
       switch (request.State)
@@ -331,8 +331,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(player);
+          result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -489,8 +489,8 @@ public static class PlayerService
 
             if (response.IsSuccess)
             {
-              var result2 = JsonConvert.DeserializeObject<int>(response.DataAsText);
-              callBack(result2);
+              var result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+              callBack(result);
             }
             else
             {
@@ -514,7 +514,7 @@ public static class PlayerService
   }
   public static void OpenCrownChest(int playerId, Action<Tuple<List<CrownChestModel>, List<CardModel>>> callBack)
   {
-    var player = new Tuple<List<CrownChestModel>, List<CardModel>>(new List<CrownChestModel>(), new List<CardModel>());
+    var chests = new Tuple<List<CrownChestModel>, List<CardModel>>(new List<CrownChestModel>(), new List<CardModel>());
 
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/OpenCrownChest/?playerId=" + playerId), HTTPMethods.Put, delegate(HTTPRequest request, HTTPResponse response)
     {
@@ -527,8 +527,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<Tuple<List<CrownChestModel>, List<CardModel>>>(response.DataAsText);
-          callBack(player);
+          chests = JsonConvert.DeserializeObject<Tuple<List<CrownChestModel>, List<CardModel>>>(response.DataAsText);
+          callBack(chests);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -552,7 +552,7 @@ public static class PlayerService
 
   public static void IncreaseCrown(int playerId, int countCrown, Action<int> callBack)
   {
-    int player = -1;
+    int result = -1;
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/IncreaseCrown/?playerId=" + playerId + "&countCrown=" + countCrown), HTTPMethods.Put, delegate(HTTPRequest request, HTTPResponse response)
     {
       switch (request.State)
@@ -564,8 +564,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(player);
+          result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -584,7 +584,7 @@ public static class PlayerService
 
   public static void StartWinChest(int chestId, Action<int> callBack)
   {
-    int player = -1;
+    int result = -1;
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/StartChest/?id=" + chestId), HTTPMethods.Put, delegate(HTTPRequest request, HTTPResponse response)
     {
       switch (request.State)
@@ -596,8 +596,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(player);
+          result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -616,7 +616,7 @@ public static class PlayerService
 
   public static void ChangeBattelDeck(int oldId,int newId, Action<int> callBack)
   {
-    int player = -1;
+    int result = -1;
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/ChangeBattleDeck/?oldId=" + oldId + "&newId=" + newId),
       HTTPMethods.Put, delegate(HTTPRequest request, HTTPResponse response)
     {
@@ -629,8 +629,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(player);
+          result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -649,7 +649,7 @@ public static class PlayerService
 
   public static void GetOpponent(int playerId, Action<RTViewModel> callBack)
   {
-    var player = new RTViewModel();
+    var opponent = new RTViewModel();
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/battle/GetOpponent/?playerId=" + playerId), HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
       switch (request.State)
@@ -661,8 +661,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<RTViewModel>(response.DataAsText);
-          callBack(player);
+          opponent = JsonConvert.DeserializeObject<RTViewModel>(response.DataAsText);
+          callBack(opponent);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -679,7 +679,7 @@ public static class PlayerService
   }
   public static void GetExtremeOpponent(int playerId, Action<RTViewModel> callBack)
   {
-    var player = new RTViewModel();
+    var opponent = new RTViewModel();
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/battle/GetExtremeOpponent/?playerId=" + playerId), HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
       switch (request.State)
@@ -691,8 +691,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          player = JsonConvert.DeserializeObject<RTViewModel>(response.DataAsText);
-          callBack(player);
+          opponent = JsonConvert.DeserializeObject<RTViewModel>(response.DataAsText);
+          callBack(opponent);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -709,7 +709,7 @@ public static class PlayerService
   }
   public static void UpgradeCard(int playerId, CardName cardName, Action<int> callBack)
   {
-    int chest = 0;
+    int result = 0;
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/player/UpgradeCard/?playerId=" + playerId + "&cardName=" + cardName),
       HTTPMethods.Put, delegate(HTTPRequest request, HTTPResponse response)
     {
@@ -722,8 +722,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          chest = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(chest);
+          result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(result);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -741,7 +741,7 @@ public static class PlayerService
   }
   public static void GetLastWins(int domain, Action<int> callBack)
   {
-    int chest = 0;
+    int lastWins = 0;
     var r = new CHTTPRequest(new Uri(StaticValue.HostName + "api/Battle/LastWins/?playerId=" + ValueUtility.Instance.GetPlayer.PlayerId +
       "&domain=" + domain), HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
@@ -754,8 +754,8 @@ public static class PlayerService
         case HTTPRequestStates.Processing:
           break;
         case HTTPRequestStates.Finished:
-          chest = JsonConvert.DeserializeObject<int>(response.DataAsText);
-          callBack(chest);
+          lastWins = JsonConvert.DeserializeObject<int>(response.DataAsText);
+          callBack(lastWins);
           return;
         case HTTPRequestStates.Error:
           break;
@@ -1042,8 +1042,8 @@ public static class PlayerService
           case HTTPRequestStates.Processing:
             break;
           case HTTPRequestStates.Finished:
-            var result2 = JsonConvert.DeserializeObject<bool>(response.DataAsText);
-            callBack(result2);
+            var result = JsonConvert.DeserializeObject<bool>(response.DataAsText);
+            callBack(result);
             return;
           case HTTPRequestStates.Error:
             break;
@@ -1076,8 +1076,8 @@ public static class PlayerService
           case HTTPRequestStates.Finished:
             if (response.IsSuccess)
             {
-              var result2 = JsonConvert.DeserializeObject<int>(response.DataAsText);
-              callBack(result2);
+              var result = JsonConvert.DeserializeObject<int>(response.DataAsText);
+              callBack(result);
             }
             else
             {
@@ -1115,8 +1115,8 @@ public static class PlayerService
           case HTTPRequestStates.Finished:
             if (response.IsSuccess)
             {
-              var result2 = JsonConvert.DeserializeObject<bool>(response.DataAsText);
-              callBack(result2);
+              var result = JsonConvert.DeserializeObject<bool>(response.DataAsText);
+              callBack(result);
             }
             else
             {
