@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 using BestHTTP;
-using System.Globalization;
 
 public static class PlayerService
 {
@@ -886,7 +885,6 @@ public static class PlayerService
     var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "update.json"),
       HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
-      CultureInfo provider = CultureInfo.InvariantCulture;
       switch (request.State)
       {
         case HTTPRequestStates.Initial:
@@ -897,8 +895,7 @@ public static class PlayerService
           break;
         case HTTPRequestStates.Finished:
           var content = JsonConvert.DeserializeObject<AutoUpdateModel>(response.DataAsText);
-          DateTime result = DateTime.Now;
-          callBack(new Tuple<AutoUpdateModel, DateTime>(content, result));
+          callBack(new Tuple<AutoUpdateModel, DateTime>(content, DateTime.Now));
 
           return;
         case HTTPRequestStates.Error:
@@ -919,7 +916,6 @@ public static class PlayerService
     var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "ExtermeOpp.json"),
       HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
-      CultureInfo provider = CultureInfo.InvariantCulture;
       switch (request.State)
       {
         case HTTPRequestStates.Initial:
@@ -957,7 +953,6 @@ public static class PlayerService
     var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "AttackOpp.json"),
       HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
     {
-      CultureInfo provider = CultureInfo.InvariantCulture;
       switch (request.State)
       {
         case HTTPRequestStates.Initial:
@@ -995,7 +990,6 @@ public static class PlayerService
     var r = new CHTTPRequest(new Uri(StaticValue.DataServerAddress + "ExtrasJson.json"),
      HTTPMethods.Get, delegate(HTTPRequest request, HTTPResponse response)
      {
-       CultureInfo provider = CultureInfo.InvariantCulture;
        switch (request.State)
        {
          case HTTPRequestStates.Initial:
