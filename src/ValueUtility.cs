@@ -294,7 +294,7 @@ public class ValueUtility : MonoBehaviour
                         // The id stays null when the dictionary has no AdminID key.
                         dict.TryGetValue("AdminID", out id);
 
-                        string nikHash = SystemInfo.deviceUniqueIdentifier;
+                        string deviceId = SystemInfo.deviceUniqueIdentifier;
 
                         PlayerService.GetConfig(0, conf =>
                         {
@@ -330,7 +330,7 @@ public class ValueUtility : MonoBehaviour
                                 }
 
                             }
-                        }, 10, id, nikHash);
+                        }, 10, id, deviceId);
                     });
                 }
             }
@@ -446,11 +446,11 @@ public class ValueUtility : MonoBehaviour
     /// </summary>
     public void UpdatePlayer(PlayerModel playerArg)
     {
-        PlayerModel _player = new PlayerModel();
+        PlayerModel savedPlayer = new PlayerModel();
         if (ES2.Exists(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File)))
         {
-            _player.PlayerId = ES2.Load<int>(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
-            if (_player.PlayerId > 0 && playerArg.PlayerId > 0 && playerArg.PlayerId == _player.PlayerId)
+            savedPlayer.PlayerId = ES2.Load<int>(StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
+            if (savedPlayer.PlayerId > 0 && playerArg.PlayerId > 0 && playerArg.PlayerId == savedPlayer.PlayerId)
             {
                 ES2.Save(playerArg.PlayerId, StaticValue.PlayerSaveAddress, new ES2Settings(ES2Settings.SaveLocation.File));
 
@@ -601,9 +601,8 @@ public class ValueUtility : MonoBehaviour
     /// </summary>
     public void OpenPackageInClient(ClientPackageModel res, List<CardModel> cardModels)
     {
-        ClientPackageModel model = res;
-        player.Coins += model.Package.Coins;
-        player.Gems += model.Package.Gems;
+        player.Coins += res.Package.Coins;
+        player.Gems += res.Package.Gems;
         player.CardsFound = cardModels;
         player.CardsFound =
                 player.CardsFound.Select(t => GetCard(t.CardName, t.Level, t))
@@ -645,19 +644,19 @@ public class ValueUtility : MonoBehaviour
     public TowerModel GetTowerByLevel(int level)
     {
         TowerModel tower=new TowerModel();
-        ExperienceModel destinationTower = config.ExprienceConfigs.FirstOrDefault(t => t.Level == level);
+        ExperienceModel levelConfig = config.ExprienceConfigs.FirstOrDefault(t => t.Level == level);
 
-        tower.TowerId = destinationTower.KingeTower.TowerId;
-        tower.HitSpeed = destinationTower.KingeTower.HitSpeed;
-        tower.RangeTile = destinationTower.KingeTower.RangeTile;
-        tower.Damage = destinationTower.KingeTower.Damage;
-        tower.Target = destinationTower.KingeTower.Target;
-        tower.Hitpoint = destinationTower.KingeTower.Hitpoint;
-        tower.Position = destinationTower.KingeTower.Position;
-        tower.Type = destinationTower.KingeTower.Type;
-        tower.Pos1 = destinationTower.KingeTower.Pos1;
-        tower.Pos2 = destinationTower.KingeTower.Pos2;
-        tower.Pos3 = destinationTower.KingeTower.Pos3;
+        tower.TowerId = levelConfig.KingeTower.TowerId;
+        tower.HitSpeed = levelConfig.KingeTower.HitSpeed;
+        tower.RangeTile = levelConfig.KingeTower.RangeTile;
+        tower.Damage = levelConfig.KingeTower.Damage;
+        tower.Target = levelConfig.KingeTower.Target;
+        tower.Hitpoint = levelConfig.KingeTower.Hitpoint;
+        tower.Position = levelConfig.KingeTower.Position;
+        tower.Type = levelConfig.KingeTower.Type;
+        tower.Pos1 = levelConfig.KingeTower.Pos1;
+        tower.Pos2 = levelConfig.KingeTower.Pos2;
+        tower.Pos3 = levelConfig.KingeTower.Pos3;
 
         return tower;
     }
@@ -667,7 +666,7 @@ public class ValueUtility : MonoBehaviour
     /// </summary>
     public List<DarkElixirModel> GetDarkElixirByLevel(int level)
     {
-        ExperienceModel destinationTower = config.ExprienceConfigs.FirstOrDefault(t => t.Level == level);
-        return destinationTower.DarkElixirs;
+        ExperienceModel levelConfig = config.ExprienceConfigs.FirstOrDefault(t => t.Level == level);
+        return levelConfig.DarkElixirs;
     }
 }
