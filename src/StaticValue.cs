@@ -238,12 +238,12 @@ public class StaticValue
             return;
         }
 
-        var loacalID = PlayerPrefs.GetString("AdminID", null);
+        var savedAdminId = PlayerPrefs.GetString("AdminID", null);
 
         // A stored PlayerPrefs value wins over the file and is kept under the key "AdminID".
-        if (!string.IsNullOrEmpty(loacalID))
+        if (!string.IsNullOrEmpty(savedAdminId))
         {
-            AdminID.Add("AdminID", loacalID);
+            AdminID.Add("AdminID", savedAdminId);
             callBack(AdminID);
             return;
         }
@@ -264,17 +264,17 @@ public class StaticValue
                case BestHTTP.HTTPRequestStates.Finished:
                    // The file holds one key=value pair per line; lines without exactly one '=' are
                    // skipped.
-                   var res = response.DataAsText.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
-                   foreach (var item in res)
+                   var lines = response.DataAsText.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+                   foreach (var line in lines)
                    {
-                       var temp = item.Split(new char[] { '=' });
-                       if (temp.Length != 2)
+                       var pair = line.Split(new char[] { '=' });
+                       if (pair.Length != 2)
                        {
                            continue;
                        }
                        // Add throws on a duplicate key, so each key may appear only once in the
                        // file.
-                       AdminID.Add(temp[0].Trim(), temp[1].Trim());
+                       AdminID.Add(pair[0].Trim(), pair[1].Trim());
                    }
                    callBack(AdminID);
                    return;
@@ -486,12 +486,10 @@ public class StaticValue
     /// </summary>
     public static int PriceFormola(int count, int unitPrice)
     {
-        var skipCount = count;
-        var temp = skipCount / 2.0f;
+        var half = count / 2.0f;
         // The half step is done in float and then truncated; large counts can lose precision or
         // overflow int.
-        var price = (int)(temp * (2 * unitPrice + (skipCount - 1) * unitPrice));
-        return price;
+        return (int)(half * (2 * unitPrice + (count - 1) * unitPrice));
     }
 
     /// <summary>
