@@ -60,7 +60,7 @@ public class StaticValue
     /// <summary>
     /// Url for Internet Connection Checker
     /// </summary>
-    private static string internetCheckerUrl = "http://google.com";
+    private static string internetCheckerUrl = GoogleUrl;
 
     /// <summary>
     /// Number of Off Percent or Custom Text in Offer
@@ -70,22 +70,22 @@ public class StaticValue
     /// <summary>
     /// Address of Realtime Server
     /// </summary>
-    private static string rtServerAddress = "203.0.113.20";
+    private static string rtServerAddress = PomeloUrl;
 
     /// <summary>
     /// Port of Realtime Server
     /// </summary>
-    private static int rtServerPort = 3011;
+    private static int rtServerPort = PomeloPort;
 
     /// <summary>
     /// Link of Support Page
     /// </summary>
-    private static string supportLink = "https://t.me/ExampleSupport";
+    private static string supportLink = DefaultSupportLink;
 
     /// <summary>
     /// Link of Game Channel
     /// </summary>
-    private static string gameChannel = "https://t.me/ExampleGameChannel";
+    private static string gameChannel = DefaultGameChannel;
 
     #endregion
 
