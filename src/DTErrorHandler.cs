@@ -59,8 +59,8 @@ public class DTErrorHandler : MonoBehaviour
                 // The prefab is loaded once and cached for later popups.
                 NotConnected = Resources.Load<GameObject>("Prefabs/etc/DTChecker");
             }
-            GameObject Can = GameObject.FindGameObjectWithTag("Canvas");
-            NotConnectedPanel = Instantiate(NotConnected, Can.transform);
+            GameObject canvas = GameObject.FindGameObjectWithTag("Canvas");
+            NotConnectedPanel = Instantiate(NotConnected, canvas.transform);
             NotConnectedPanel.transform.SetAsLastSibling();
             RectTransform rt = NotConnectedPanel.GetComponent<RectTransform>();
 

@@ -139,10 +139,10 @@ public class InternetChecker : MonoBehaviour
 
     private void PauseGame()
     {
-        PauseComponent[] a = FindObjectsOfType<PauseComponent>();
-        foreach (PauseComponent x in a)
+        PauseComponent[] pauseComponents = FindObjectsOfType<PauseComponent>();
+        foreach (PauseComponent pauseComponent in pauseComponents)
         {
-            x.PauseObject();
+            pauseComponent.PauseObject();
         }
     }
 
@@ -150,10 +150,10 @@ public class InternetChecker : MonoBehaviour
     {
         Destroy(NotConnectedPanel);
         isPopupShown = false;
-        PauseComponent[] a = FindObjectsOfType<PauseComponent>();
-        foreach (PauseComponent x in a)
+        PauseComponent[] pauseComponents = FindObjectsOfType<PauseComponent>();
+        foreach (PauseComponent pauseComponent in pauseComponents)
         {
-            x.ResumeObject();
+            pauseComponent.ResumeObject();
         }
 
         PomeloScript.Instance.SetArenaName("scn_main");
