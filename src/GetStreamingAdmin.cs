@@ -10,14 +10,14 @@ public class GetStreamingAdmin : MonoBehaviour
 
 	private IEnumerator Start()
 	{
-		Dictionary<string, string> AdminID = new Dictionary<string, string>();
+		Dictionary<string, string> adminSettings = new Dictionary<string, string>();
 		// A saved AdminID is used instead of the file. Only the file path removes this component,
 		// one second after the callback.
-		string versionCode = PlayerPrefs.GetString("AdminID", null);
-		if (!string.IsNullOrEmpty(versionCode))
+		string savedAdminId = PlayerPrefs.GetString("AdminID", null);
+		if (!string.IsNullOrEmpty(savedAdminId))
 		{
-			AdminID.Add("AdminID", versionCode);
-			callBack.Invoke(AdminID);
+			adminSettings.Add("AdminID", savedAdminId);
+			callBack.Invoke(adminSettings);
 		}
 		else
 		{
@@ -29,18 +29,18 @@ public class GetStreamingAdmin : MonoBehaviour
 				string result = www.text;
 				// Splits on the platform newline. Lines without exactly one '=' are skipped, and a
 				// repeated key throws from Add.
-				string[] tempResult = result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
-				foreach (string arg in tempResult)
+				string[] lines = result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+				foreach (string line in lines)
 				{
-					string[] item = arg.Split('=');
-					if (item.Length != 2)
+					string[] pair = line.Split('=');
+					if (pair.Length != 2)
 						continue;
-					AdminID.Add(item[0].Trim(), item[1].Trim());
+					adminSettings.Add(pair[0].Trim(), pair[1].Trim());
 				}
 			}
 
 			// On a read error the callback still runs, with an empty dictionary.
-			callBack.Invoke(AdminID);
+			callBack.Invoke(adminSettings);
 			yield return new WaitForSeconds(1f);
 			Destroy(this);
 		}
