@@ -123,9 +123,9 @@ public class FyberHandler : MonoBehaviour {
 	/// <summary>
 	/// Only "offerWall" and "video" are handled; any other string is ignored.
 	/// </summary>
-	public void OnAdClicked(string _Type)
+	public void OnAdClicked(string adType)
 	{
-		switch (_Type) {
+		switch (adType) {
 		case "offerWall":
 			OfferWallRequester.Create ().Request();
 			break;

@@ -12,7 +12,7 @@ public class QuitApplication : MonoBehaviour
 	{
 		ScheduleLocalPushes();
 		// The app quits one second after this component starts.
-		StartCoroutine(DestroyAll());
+		StartCoroutine(QuitAfterDelay());
 	}
 
 	void ScheduleLocalPushes()
@@ -31,7 +31,7 @@ public class QuitApplication : MonoBehaviour
 		}
 	}
 
-	IEnumerator DestroyAll()
+	IEnumerator QuitAfterDelay()
 	{
 		yield return new WaitForSeconds(1);
 		Application.Quit();
