@@ -56,9 +56,7 @@ public class PlayMusic : FsmStateAction
 
         // Plays through the sound manager, not an AudioSource on this object. The returned id goes
         // to clipID so other actions can refer to this audio.
-        var _clipID = EazyTools.SoundManager.SoundManager.PlayMusic(aClip, volume.Value, loop.Value, false);
-
-        clipID.Value = _clipID;
+        clipID.Value = EazyTools.SoundManager.SoundManager.PlayMusic(aClip, volume.Value, loop.Value, false);
     }
   
 }

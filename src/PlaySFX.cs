@@ -54,7 +54,6 @@ public class PlaySFX : FsmStateAction
 
         // loop defaults to false, so the clip plays once. If it is set true, the clip repeats
         // until stopped through the stored id.
-        var _clipID = EazyTools.SoundManager.SoundManager.PlaySound(aClip, volume.Value, loop.Value);
-        clipID.Value = _clipID;
+        clipID.Value = EazyTools.SoundManager.SoundManager.PlaySound(aClip, volume.Value, loop.Value);
     }
 }

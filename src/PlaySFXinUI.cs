@@ -52,7 +52,6 @@ public class PlaySFXinUI : FsmStateAction
 
         // UI sounds take no loop flag, so the clip plays once. The returned id is stored in
         // clipID.
-        var _clipID = EazyTools.SoundManager.SoundManager.PlayUISound(aClip, volume.Value);
-        clipID.Value = _clipID;
+        clipID.Value = EazyTools.SoundManager.SoundManager.PlayUISound(aClip, volume.Value);
     }
 }
