@@ -24,7 +24,7 @@ public class AdsInitializer : FsmStateAction
     /// </summary>
     public override void OnEnter()
     {
-        Settings s = Fyber.With(AppId.Value).WithUserId(PlayerId).Start();
+        Fyber.With(AppId.Value).WithUserId(PlayerId).Start();
         Finish();
     }
 

@@ -19,7 +19,7 @@ public class FyberHandler : MonoBehaviour {
 		string appId = "YOUR_FYBER_APP_ID";
 
 		//app starting
-		Settings s = Fyber.With ( appId ).WithUserId ( ValueUtility.Instance.GetPlayer.PlayerId.ToString() ).Start();
+		Fyber.With ( appId ).WithUserId ( ValueUtility.Instance.GetPlayer.PlayerId.ToString() ).Start();
     }
    
 
