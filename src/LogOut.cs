@@ -5,8 +5,6 @@ using UnityEngine;
 
 
 
-using HutongGames.PlayMaker;
-using System;
 using System.Collections;
 using CodeControl;
 

@@ -6,8 +6,6 @@ using UnityEngine;
 
 
 
-using HutongGames.PlayMaker;
-using System;
 using System.Collections;
 using CodeControl;
 
