@@ -23,7 +23,7 @@ public class TopPointsController : MonoBehaviour
     /// Set once the first GetTops reply arrives, even a null one, so later Leaderboard clicks never
     /// fetch again.
     /// </summary>
-    bool sets = false;
+    bool fetched = false;
     public string ShowTriggerName = "Show";
     public string HideTriggerName = "Hide";
 
@@ -70,7 +70,7 @@ public class TopPointsController : MonoBehaviour
         {
             // Only the first click fetches; a "Reload" message is what refreshes the rows after
             // that.
-            if (!sets)
+            if (!fetched)
             {
                 if (Fade != null)
                 {
@@ -82,7 +82,7 @@ public class TopPointsController : MonoBehaviour
                 // reply leaves it showing.
                 LeaderboardService.GetTops((tops) =>
                 {
-                    sets = true;
+                    fetched = true;
                     if (tops != null)
                     {
                         ValueUtility.Instance.TopClans = tops.TopClans;
@@ -114,9 +114,9 @@ public class TopPointsController : MonoBehaviour
     /// </summary>
     void SetDetail()
     {
-        var index = 0;
-        var index1 = 0;
-        var indez2 = 0;
+        var playerIndex = 0;
+        var clanIndex = 0;
+        var myRankingIndex = 0;
 
         if (ValueUtility.Instance.TopClans.Count > 0)
         {
@@ -126,11 +126,11 @@ public class TopPointsController : MonoBehaviour
             {
                 try
                 {
-                    top.Rank = index1 + 1;
-                    var s = _clans.ElementAt(index1);
-                    s.Model = top;
-                    s.SetDetail();
-                    index1++;
+                    top.Rank = clanIndex + 1;
+                    var row = _clans.ElementAt(clanIndex);
+                    row.Model = top;
+                    row.SetDetail();
+                    clanIndex++;
                 }
                 catch (System.Exception e)
                 {
@@ -144,13 +144,13 @@ public class TopPointsController : MonoBehaviour
             {
                 try
                 {
-                    top.Rank = index + 1;
+                    top.Rank = playerIndex + 1;
 
-                    var s = _players.ElementAt(index);
+                    var row = _players.ElementAt(playerIndex);
 
-                    s.Model = top;
-                    s.SetDetail();
-                    index++;
+                    row.Model = top;
+                    row.SetDetail();
+                    playerIndex++;
                 }
                 catch (System.Exception e)
                 {
@@ -160,15 +160,15 @@ public class TopPointsController : MonoBehaviour
 
         }
 
-        // index21 is the player's position in MyScore, or -1 when absent since IndexOf(null) finds
+        // myIndex is the player's position in MyScore, or -1 when absent since IndexOf(null) finds
         // nothing.
-        var rnk = ValueUtility.Instance.GetPlayer.Rank;
-        var index21 = ValueUtility.Instance.MyScore.IndexOf(ValueUtility.Instance.MyScore.FirstOrDefault(t => t.PlayerId == ValueUtility.Instance.GetPlayer.PlayerId));
+        var myRank = ValueUtility.Instance.GetPlayer.Rank;
+        var myIndex = ValueUtility.Instance.MyScore.IndexOf(ValueUtility.Instance.MyScore.FirstOrDefault(t => t.PlayerId == ValueUtility.Instance.GetPlayer.PlayerId));
 
         // The player's rank is at least their position plus one, so rank and list order agree.
-        if (rnk < index21 + 1)
+        if (myRank < myIndex + 1)
         {
-            rnk = index21 + 1;
+            myRank = myIndex + 1;
         }
         if (ValueUtility.Instance.MyScore.Count > 0)
         {
@@ -176,17 +176,17 @@ public class TopPointsController : MonoBehaviour
             {
                 try
                 {
-                    if (indez2 >= _myRanking.Count)
+                    if (myRankingIndex >= _myRanking.Count)
                     {
                         break;
                     }
-                    // Ranks are counted from the player's entry: with rnk 40 and index21 2,
+                    // Ranks are counted from the player's entry: with myRank 40 and myIndex 2,
                     // entries 0..4 get 38..42.
-                    top.Rank = indez2 - (index21) + rnk;
-                    var s = _myRanking.ElementAt(indez2);
-                    s.Model = top;
-                    s.SetDetail();
-                    indez2++;
+                    top.Rank = myRankingIndex - (myIndex) + myRank;
+                    var row = _myRanking.ElementAt(myRankingIndex);
+                    row.Model = top;
+                    row.SetDetail();
+                    myRankingIndex++;
                 }
                 catch (System.Exception e)
                 {
@@ -195,17 +195,17 @@ public class TopPointsController : MonoBehaviour
             }
         }
 
-        for (int i = index; i < _players.Count; i++)
+        for (int i = playerIndex; i < _players.Count; i++)
         {
             _players.ElementAt(i).gameObject.SetActive(false);
         }
 
-        for (int i = index1; i < _clans.Count; i++)
+        for (int i = clanIndex; i < _clans.Count; i++)
         {
             _clans.ElementAt(i).gameObject.SetActive(false);
         }
 
-        for (int i = indez2; i < _myRanking.Count; i++)
+        for (int i = myRankingIndex; i < _myRanking.Count; i++)
         {
             _myRanking.ElementAt(i).gameObject.SetActive(false);
         }
