@@ -64,14 +64,13 @@ public class CardPanelController : Controller<CardModel>
                     {
                         // With more battle cards than deck slots, ElementAt throws. The extra card
                         // is logged and gets no slot.
-                        var deckcontroll = DeckCards.ElementAt(SlotCounter);
+                        var deckSlot = DeckCards.ElementAt(SlotCounter);
 
-                        deckcontroll.Card = card;
-                        deckcontroll.SetDetail(true);
-                        var gameController = deckcontroll.gameObject;
+                        deckSlot.Card = card;
+                        deckSlot.SetDetail(true);
                         // A second Add of the same card throws. The catch logs it, and SlotCounter
                         // does not advance, so the slot is reused.
-                        objCards.Add(card, gameController.gameObject);
+                        objCards.Add(card, deckSlot.gameObject);
                         SlotCounter++;
                     }
                     catch (Exception e)
@@ -84,12 +83,11 @@ public class CardPanelController : Controller<CardModel>
                 {
                     try
                     {
-                        var ccontroll = OtherCards.ElementAt(CardCounter);
-                        ccontroll.IsOwner = card.IsOwner;
-                        ccontroll.Card = card;
-                        ccontroll.SetDetail(true);
-                        var gameController = ccontroll.gameObject;
-                        objCards.Add(card, gameController.gameObject);
+                        var cardSlot = OtherCards.ElementAt(CardCounter);
+                        cardSlot.IsOwner = card.IsOwner;
+                        cardSlot.Card = card;
+                        cardSlot.SetDetail(true);
+                        objCards.Add(card, cardSlot.gameObject);
                         CardCounter++;
                     }
                     catch (Exception e)
@@ -99,7 +97,6 @@ public class CardPanelController : Controller<CardModel>
                     }
                 }
 
-            var OtherCopyCard = new List<CardModel>();
             // These level-1 configs are the cards the player has not found. IsBattelCard and
             // CardId are written on these entries below, and Pup cards are left out to match the
             // found count.
@@ -116,18 +113,17 @@ public class CardPanelController : Controller<CardModel>
                     // are not shown at all.
                     if (CardCounter >= OtherCards.Count)
                         break;
-                    var ccontroll = OtherCards.ElementAt(CardCounter);
+                    var cardSlot = OtherCards.ElementAt(CardCounter);
                     card.IsBattelCard = false;
-                    ccontroll.IsOwner = false;
+                    cardSlot.IsOwner = false;
                     // Ids for cards not yet found continue past the highest owned id, so they
                     // cannot clash with owned ids in the FSM id arrays. With a highest owned id of
                     // 40 and three cards not found, they get 41, 42 and 43.
                     MaxId++;
                     card.CardId = MaxId;
-                    ccontroll.Card = card;
-                    ccontroll.SetDetail(true);
-                    var gameController = ccontroll.gameObject;
-                    objCards.Add(card, gameController.gameObject);
+                    cardSlot.Card = card;
+                    cardSlot.SetDetail(true);
+                    objCards.Add(card, cardSlot.gameObject);
 
                     CardCounter++;
                 }
@@ -272,8 +268,7 @@ public class CardPanelController : Controller<CardModel>
     /// </summary>
     private object IntToObject(int value)
     {
-        object obj = value;
-        return obj;
+        return value;
     }
 
     private void ElixirSort()
@@ -290,8 +285,7 @@ public class CardPanelController : Controller<CardModel>
             .OrderBy(t => t.ElixirCost).ToList();
 
         orderCards.AddRange(orderCards2);
-        var orderCards3 = orderCards;
-        InitializCards(orderCards3, StaticValue.CardPanelOtherCardIdsByElixir, false);
+        InitializCards(orderCards, StaticValue.CardPanelOtherCardIdsByElixir, false);
         fsm.SendEvent(StaticValue.CardPanelElixirSort);
     }
 
@@ -309,8 +303,7 @@ public class CardPanelController : Controller<CardModel>
             .OrderBy(t => t.ArenaLevel).ToList();
 
         orderCards.AddRange(orderCards2);
-        var orderCards3 = orderCards;
-        InitializCards(orderCards3, StaticValue.CardPanelOtherCardIdsByArena, false);
+        InitializCards(orderCards, StaticValue.CardPanelOtherCardIdsByArena, false);
         fsm.SendEvent(StaticValue.CardPanelArenaSort);
     }
 
@@ -330,9 +323,7 @@ public class CardPanelController : Controller<CardModel>
             .OrderBy(t => t.Rarity).ToList();
 
         orderCards.AddRange(orderCards2);
-        var orderCards3 = orderCards;
-        var AA = orderCards3.Select(t => t.Rarity).ToList();
-        InitializCards(orderCards3, StaticValue.CardPanelOtherCardIdsByRarity, false);
+        InitializCards(orderCards, StaticValue.CardPanelOtherCardIdsByRarity, false);
         fsm.SendEvent(StaticValue.CardPanelRaritySort);
     }
 
@@ -344,9 +335,8 @@ public class CardPanelController : Controller<CardModel>
     {
         #region Moving To Card
 
-        var cell = cardObject;
         // Forcing a canvas update afterwards makes the layout reflect the new scroll position.
-        CenterToItem(GetComponentInParent<RectTransform>(), cell.GetComponent<RectTransform>());
+        CenterToItem(GetComponentInParent<RectTransform>(), cardObject.GetComponent<RectTransform>());
         Canvas.ForceUpdateCanvases();
 
         #endregion
