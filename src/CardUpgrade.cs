@@ -379,60 +379,59 @@ public class CardUpgrade : FsmStateAction
             }
             // Looks up the same owned card as ownerCard, so the level raise in the callback
             // changes the player's own card entry.
-            CardModel lCard = ValueUtility.Instance.GetPlayer.CardsFound.First(t => t.CardName == name);
+            CardModel playerCard = ValueUtility.Instance.GetPlayer.CardsFound.First(t => t.CardName == name);
 
             // The cost row is for the level being reached: at Level 3 it is the Level 4 row for
             // this rarity. If no row matches, First throws and the failed event is sent.
-            CardUpgradeConfigsModel cardconf = ValueUtility.Instance.Config.CardsUpgrade.First(t => t.Rarity == lCard.Rarity && t.Level == lCard.Level+1);
+            CardUpgradeConfigsModel upgradeConfig = ValueUtility.Instance.Config.CardsUpgrade.First(t => t.Rarity == playerCard.Rarity && t.Level == playerCard.Level+1);
 
-            fsm.FsmVariables.GetFsmInt(cardGold.Value).Value = cardconf.Gold;
+            fsm.FsmVariables.GetFsmInt(cardGold.Value).Value = upgradeConfig.Gold;
             // Shows the balance before deduction; this step never checks that Coins covers the
             // cost.
             fsm.FsmVariables.GetFsmInt(PlayerGold.Value).Value = ValueUtility.Instance.GetPlayer.Coins;
-            fsm.FsmVariables.GetFsmInt(AddExp.Value).Value = cardconf.Exprience;
+            fsm.FsmVariables.GetFsmInt(AddExp.Value).Value = upgradeConfig.Exprience;
             
             // Sent before the server call, so listeners get the card even if the upgrade later
             // fails.
             CodeControl.Message.Send<CardMessage>(StaticValue.CardUpgradeMessage, new CardMessage() { Card = currentCard });
             if (UpgradInServer.Value)
             {
-                // The callback may run after OnEnter returns. It reuses cardconf and lCard from
-                // this entry, and exceptions inside it are not caught by the catch below.
+                // The callback may run after OnEnter returns. It reuses upgradeConfig and playerCard
+                // from this entry, and exceptions inside it are not caught by the catch below.
                 PlayerService.UpgradeCard(ValueUtility.Instance.GetPlayer.PlayerId, name, (int i) =>
                {
                    // A negative result means refused: no local state changes, only the failed
                    // event.
                    if (i >= 0)
                    {
-                       ValueUtility.Instance.GetPlayer.Coins -= cardconf.Gold;
-                       lCard.Level++;
+                       ValueUtility.Instance.GetPlayer.Coins -= upgradeConfig.Gold;
+                       playerCard.Level++;
                        // Any surplus progress carries over; e.g. 12 of max 10 leaves 2 toward the
                        // new level's max.
-                       lCard.UpgradeCurrentProgress -= lCard.UpgradeMaxProgress;
-                       int maxPro = ValueUtility.Instance.GetCard(lCard.CardName, lCard.Level, lCard).UpgradeMaxProgress;
-                       lCard.UpgradeMaxProgress = maxPro;
+                       playerCard.UpgradeCurrentProgress -= playerCard.UpgradeMaxProgress;
+                       playerCard.UpgradeMaxProgress = ValueUtility.Instance.GetCard(playerCard.CardName, playerCard.Level, playerCard).UpgradeMaxProgress;
 
 
                        int currentExp = 0;
                        // Level was already raised, so Level is the row whose cost was just paid,
-                       // the same row as cardconf.
-                       var card = ValueUtility.Instance.Config.CardsUpgrade.FirstOrDefault(t => t.Rarity == lCard.Rarity && t.Level == lCard.Level);
-                       if (card != null)
+                       // the same row as upgradeConfig.
+                       var paidConfig = ValueUtility.Instance.Config.CardsUpgrade.FirstOrDefault(t => t.Rarity == playerCard.Rarity && t.Level == playerCard.Level);
+                       if (paidConfig != null)
                        {
-                           currentExp = ValueUtility.Instance.GetPlayer.CurrentExperience + card.Exprience;
+                           currentExp = ValueUtility.Instance.GetPlayer.CurrentExperience + paidConfig.Exprience;
                        }
-                       var level = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
-                       fsm.FsmVariables.GetFsmInt(TotalExp.Value).Value = (level == null) ? 0 : level.Total;
+                       var levelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+                       fsm.FsmVariables.GetFsmInt(TotalExp.Value).Value = (levelConfig == null) ? 0 : levelConfig.Total;
                        // At most one player level is gained per upgrade; e.g. total 100, 90 + 30 =
                        // 120 gives a level-up with 20 kept.
-                       if (level != null && currentExp >= level.Total)
+                       if (levelConfig != null && currentExp >= levelConfig.Total)
                        {
-                           currentExp -= level.Total;
+                           currentExp -= levelConfig.Total;
                            ValueUtility.Instance.GetPlayer.Level++;
                        }
                        ValueUtility.Instance.GetPlayer.CurrentExperience = currentExp;
-                       level = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
-                       fsm.FsmVariables.GetFsmInt(NextExp.Value).Value = (level == null) ? 0 : level.Total;
+                       levelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+                       fsm.FsmVariables.GetFsmInt(NextExp.Value).Value = (levelConfig == null) ? 0 : levelConfig.Total;
 
                        CodeControl.Message.Send<ClickMessage>(new ClickMessage() { ButtonClickedName = ButtonName.Card });
                        CodeControl.Message.Send<PlayerChangeMessage>(StaticValue.PlayerChanged, new PlayerChangeMessage() { Player = ValueUtility.Instance.GetPlayer });
