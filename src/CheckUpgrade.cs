@@ -1,9 +1,5 @@
 using HutongGames.PlayMaker;
 using UnityEngine;
-
-
-
-using HutongGames.PlayMaker;
 using CodeControl;
 
 public class CheckUpgrade : MyFsmStateAction
