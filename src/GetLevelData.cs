@@ -30,26 +30,26 @@ public class GetLevelData : FsmStateAction
     {
         try
         {
-            var result = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == OLevel.Value);
-            if (result != null)
+            var oldLevelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == OLevel.Value);
+            if (oldLevelConfig != null)
             {
-                if (result.KingeTower != null)
+                if (oldLevelConfig.KingeTower != null)
                 {
-                    OTotalExp.Value = result.Total;
-                    ODamage.Value = result.KingeTower.Damage;
-                    OHp.Value = (int)result.KingeTower.Hitpoint;
+                    OTotalExp.Value = oldLevelConfig.Total;
+                    ODamage.Value = oldLevelConfig.KingeTower.Damage;
+                    OHp.Value = (int)oldLevelConfig.KingeTower.Hitpoint;
                     OExp.Value = ValueUtility.Instance.GetPlayer.OldExperience;
 
 
-                    var novin = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == CLevel.Value);
-                    if (novin != null)
+                    var newLevelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == CLevel.Value);
+                    if (newLevelConfig != null)
                     {
-                        CTotalExp.Value = novin.Total;
+                        CTotalExp.Value = newLevelConfig.Total;
                         CExp.Value = ValueUtility.Instance.GetPlayer.CurrentExperience;
-                        if (novin.KingeTower != null)
+                        if (newLevelConfig.KingeTower != null)
                         {
-                            AddDamage.Value = novin.KingeTower.Damage - result.KingeTower.Damage;
-                            AddHp.Value = (int)novin.KingeTower.Hitpoint - (int)result.KingeTower.Hitpoint;
+                            AddDamage.Value = newLevelConfig.KingeTower.Damage - oldLevelConfig.KingeTower.Damage;
+                            AddHp.Value = (int)newLevelConfig.KingeTower.Hitpoint - (int)oldLevelConfig.KingeTower.Hitpoint;
                         }
 
                     }

@@ -62,11 +62,11 @@ public class GetPlayerDetail : FsmStateAction
                     StringResult.Value = ValueUtility.Instance.GetPlayer.OpenedWinChestCount.ToString();
                     break;
                 case PlayerDetail.TotalExp:
-                    var res = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
-                    if (res != null)
+                    var levelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+                    if (levelConfig != null)
                     {
-                        Result.Value = res.Total;
-                        StringResult.Value = res.Total.ToString();
+                        Result.Value = levelConfig.Total;
+                        StringResult.Value = levelConfig.Total.ToString();
                     }
 
                     break;
