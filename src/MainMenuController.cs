@@ -9,7 +9,7 @@ public class MainMenuController : Controller<MainMenuModel>
 {
 	void Start ()
 	{
-		ConfigModel sdas = ValueUtility.Instance.Config;
+		ConfigModel config = ValueUtility.Instance.Config;
 	}
 
 	protected override void OnInitialize()
