@@ -111,26 +111,26 @@ public class PlayerContoller : Controller<PlayerModel>
             Sprite[] sprites = Resources.LoadAll<Sprite>(StaticValue.SprAddressArenaImage);
             if (sprites != null)
             {
-                var focusimage =
+                var arenaSprite =
                     sprites.FirstOrDefault(t => t.name == "spr_arena" + model.ArenaLevel + "_preview");
-                if (focusimage != null)
+                if (arenaSprite != null)
                 {
-                    this.Arena.sprite = focusimage;
+                    this.Arena.sprite = arenaSprite;
                 }
             }
             // The XP bar uses the experience config row for the player's level. With no matching
             // row the bar, the XP text and the tower fields are left untouched.
-            var prience = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == model.Level);
-            if (prience != null)
+            var levelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == model.Level);
+            if (levelConfig != null)
             {
-                this.XP.maxValue = prience.Total;
+                this.XP.maxValue = levelConfig.Total;
                 this.XP.value = model.CurrentExperience;
-                this.XpText.text = model.CurrentExperience + " / " + prience.Total;
+                this.XpText.text = model.CurrentExperience + " / " + levelConfig.Total;
                 // Hitpoint is written into Towerdamage and Damage into ArenaLevel.
-                if (prience.KingeTower != null)
+                if (levelConfig.KingeTower != null)
                 {
-                    this.Towerdamage.text = prience.KingeTower.Hitpoint.ToString();
-                    this.ArenaLevel.text = prience.KingeTower.Damage.ToString();
+                    this.Towerdamage.text = levelConfig.KingeTower.Hitpoint.ToString();
+                    this.ArenaLevel.text = levelConfig.KingeTower.Damage.ToString();
                 }
 
             }
@@ -178,13 +178,13 @@ public class PlayerContoller : Controller<PlayerModel>
     void ShowButton()
     {
         var player = ValueUtility.Instance.GetPlayer;
-        var user = player.Post;
+        var userPost = player.Post;
         if (Kick != null)
-            Kick.gameObject.SetActive(PreCheck() && CanKick(user, model.Post));
+            Kick.gameObject.SetActive(PreCheck() && CanKick(userPost, model.Post));
         if (Promote != null)
-            Promote.gameObject.SetActive(PreCheck() && CanPromote(user, model.Post));
+            Promote.gameObject.SetActive(PreCheck() && CanPromote(userPost, model.Post));
         if (Demote != null)
-            Demote.gameObject.SetActive(PreCheck() && CanDemote(user, model.Post));
+            Demote.gameObject.SetActive(PreCheck() && CanDemote(userPost, model.Post));
     }
     /// <summary>
     /// Actions are allowed only on another player in the same clan whose post differs from the
@@ -193,29 +193,29 @@ public class PlayerContoller : Controller<PlayerModel>
     bool PreCheck()
     {
         var player = ValueUtility.Instance.GetPlayer;
-        var user = player.Post;
+        var userPost = player.Post;
         var userId = player.PlayerId;
         var userClanId = player.ClanId;
-        return model.PlayerId != userId && model.ClanId == userClanId && model.Post != user;
+        return model.PlayerId != userId && model.ClanId == userClanId && model.Post != userPost;
     }
     /// <summary>
     /// Leader may kick anyone in a clan except a leader. CoLeader may kick members and elders.
     /// Elder may kick members only.
     /// </summary>
-    static bool CanKick(PostInClan req, PostInClan res)
+    static bool CanKick(PostInClan userPost, PostInClan targetPost)
     {
-        switch (req)
+        switch (userPost)
         {
             case PostInClan.Leader:
-                return res != PostInClan.Leader && res != PostInClan.NoClan;
+                return targetPost != PostInClan.Leader && targetPost != PostInClan.NoClan;
             case PostInClan.CoLeader:
-                return (res == PostInClan.Member || res == PostInClan.Elder);
+                return (targetPost == PostInClan.Member || targetPost == PostInClan.Elder);
             case PostInClan.Member:
                 return false;
             case PostInClan.NoClan:
                 return false;
             case PostInClan.Elder:
-                return (res == PostInClan.Member);
+                return (targetPost == PostInClan.Member);
             default:
                 return false;
         }
@@ -225,14 +225,14 @@ public class PlayerContoller : Controller<PlayerModel>
     /// Only Leader and CoLeader can promote. A leader can promote a CoLeader, and GetPromote turns
     /// that into Leader.
     /// </summary>
-    bool CanPromote(PostInClan req, PostInClan res)
+    bool CanPromote(PostInClan userPost, PostInClan targetPost)
     {
-        switch (req)
+        switch (userPost)
         {
             case PostInClan.Leader:
-                return res != PostInClan.Leader && res != PostInClan.NoClan;
+                return targetPost != PostInClan.Leader && targetPost != PostInClan.NoClan;
             case PostInClan.CoLeader:
-                return (res == PostInClan.Member || res == PostInClan.Elder);
+                return (targetPost == PostInClan.Member || targetPost == PostInClan.Elder);
             case PostInClan.Member:
                 return false;
             case PostInClan.NoClan:
@@ -247,14 +247,14 @@ public class PlayerContoller : Controller<PlayerModel>
     /// <summary>
     /// Leader may demote CoLeader or Elder. CoLeader may demote only Elder.
     /// </summary>
-    bool CanDemote(PostInClan req, PostInClan res)
+    bool CanDemote(PostInClan userPost, PostInClan targetPost)
     {
-        switch (req)
+        switch (userPost)
         {
             case PostInClan.Leader:
-                return (res == PostInClan.CoLeader || res == PostInClan.Elder);
+                return (targetPost == PostInClan.CoLeader || targetPost == PostInClan.Elder);
             case PostInClan.CoLeader:
-                return res == PostInClan.Elder;
+                return targetPost == PostInClan.Elder;
             case PostInClan.Member:
                 return false;
             case PostInClan.NoClan:
