@@ -43,39 +43,39 @@ public class HUDController : Controller<PlayerModel>
         // The clan profile opens only for a player with an id above 0. A null ClanId is sent as 0.
         if (model.PlayerId > 0)
         {
-            Message.Send(StaticValue.ClanProfileClicked, new ClanProfileMessage { Clan = new ClanModel() { ClanId = model.ClanId ?? 0, ClanImage = model.ClanImage } }); ;
+            Message.Send(StaticValue.ClanProfileClicked, new ClanProfileMessage { Clan = new ClanModel() { ClanId = model.ClanId ?? 0, ClanImage = model.ClanImage } });
         }
     }
 
-    IEnumerator SetHUDE(PlayerChangeMessage player)
+    IEnumerator SetGemAndGold(PlayerChangeMessage message)
     {
         // Gems and gold update one second after the other fields.
         yield return new WaitForSeconds(1f);
-        Gem.text = player.Player.Gems.ToString();
-        Gold.text = player.Player.Coins.ToString();
+        Gem.text = message.Player.Gems.ToString();
+        Gold.text = message.Player.Coins.ToString();
 
     }
-    void SetHUD(PlayerChangeMessage player)
+    void SetHUD(PlayerChangeMessage message)
     {
-        if (player == null)
+        if (message == null)
         {
             return;
         }
-        if (player.Player == null)
+        if (message.Player == null)
         {
             return;
         }
-        model = player.Player;
-        ClanName.text = player.Player.ClanName ?? string.Empty;
-        PlayerName.text = player.Player.Name ?? "پروفایل";
+        model = message.Player;
+        ClanName.text = message.Player.ClanName ?? string.Empty;
+        PlayerName.text = message.Player.Name ?? "پروفایل";
 
-        Trophy.text = (player.Player.Trophy).ToString();
-        clanImage.Image = player.Player.ClanImage;
+        Trophy.text = (message.Player.Trophy).ToString();
+        clanImage.Image = message.Player.ClanImage;
 
         SetExp();
 
 
-        StartCoroutine(SetHUDE(player));
+        StartCoroutine(SetGemAndGold(message));
     }
 
 
@@ -87,14 +87,14 @@ public class HUDController : Controller<PlayerModel>
     void SetExp()
     {
 
-        var ex = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
-        var maxEx = ex == null ? 0 : ex.Total;
-        if (ex != null && ValueUtility.Instance.GetPlayer.CurrentExperience >= maxEx)
+        var levelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+        var maxEx = levelConfig == null ? 0 : levelConfig.Total;
+        if (levelConfig != null && ValueUtility.Instance.GetPlayer.CurrentExperience >= maxEx)
         {
             ValueUtility.Instance.GetPlayer.CurrentExperience -= maxEx;
             ValueUtility.Instance.GetPlayer.Level += 1;
-            ex = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
-            maxEx = ex == null ? 0 : ex.Total;
+            levelConfig = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
+            maxEx = levelConfig == null ? 0 : levelConfig.Total;
         }
 
         Exp.text = ValueUtility.Instance.GetPlayer.CurrentExperience + "/" + maxEx;
