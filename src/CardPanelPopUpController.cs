@@ -58,15 +58,15 @@ public class CardPanelPopUpController : MonoBehaviour
     /// the suffix, and every later popup reuses it.
     /// </summary>
     private static string DefLevel = null;
-    private void MsgCardMessage(CardMessage model)
+    private void MsgCardMessage(CardMessage message)
     {
         try
         {
             // The ownership flag has to be set before the info popup opens through Infoclick.
-            CardInfoPopupController.IsOwner = model.IsOwner;
-            CardObject = model.CardObjet;
-            Model = model.Card;
-            CurrentModel = model.Card;
+            CardInfoPopupController.IsOwner = message.IsOwner;
+            CardObject = message.CardObjet;
+            Model = message.Card;
+            CurrentModel = message.Card;
             try
             {
                 if (Notif != null)
@@ -75,11 +75,11 @@ public class CardPanelPopUpController : MonoBehaviour
                 }
                 // A card the player doesn't own gets the gray sprite, a disabled Use button, Info
                 // without Upgrade and, if its arena is above the player's, the unlock notice.
-                if (!model.IsOwner)
+                if (!message.IsOwner)
                 {
                     CardImage.sprite =
                         Resources.Load<Sprite>(StaticValue.
-                                               SprAddressDisableCardImage + model.Card.CardName + "_gray");
+                                               SprAddressDisableCardImage + message.Card.CardName + "_gray");
                     if (UseButton != null)
                     {
                         UseButton.enabled = false;
@@ -88,9 +88,9 @@ public class CardPanelPopUpController : MonoBehaviour
                     InfoButton.gameObject.SetActive(true);
                     // Only a card from a higher arena gets the notice; an unowned card the
                     // player's arena already allows leaves Notif empty.
-                    if (model.Card.ArenaLevel > ValueUtility.Instance.GetPlayer.ArenaLevel && Notif != null)
+                    if (message.Card.ArenaLevel > ValueUtility.Instance.GetPlayer.ArenaLevel && Notif != null)
                     {
-                        Notif.GetComponent<PersianTextScript>().SetText(Prefix + " " + model.Card.ArenaLevel +
+                        Notif.GetComponent<PersianTextScript>().SetText(Prefix + " " + message.Card.ArenaLevel +
                                                              " " + Postfix);
                     }
 
@@ -106,10 +106,10 @@ public class CardPanelPopUpController : MonoBehaviour
                         }
                         CardImage.sprite =
                         Resources.Load<Sprite>(StaticValue.
-                                                   SprAddressCardImage + model.Card.CardName);
+                                                   SprAddressCardImage + message.Card.CardName);
                         // Upgrade replaces Info once progress reaches the max, e.g. 10 of 10; at 9
                         // of 10 Info shows instead.
-                        if (model.Card.UpgradeCurrentProgress >= model.Card.UpgradeMaxProgress)
+                        if (message.Card.UpgradeCurrentProgress >= message.Card.UpgradeMaxProgress)
                         {
                             print("CanDo It");
                             UpgradeButton.gameObject.SetActive(true);
@@ -135,8 +135,8 @@ public class CardPanelPopUpController : MonoBehaviour
                 DefLevel =CardLevel.text;
             }
             // The level goes in front of the captured suffix, e.g. 3 + the original label text.
-            CardLevel.text = (model.Card.Level) + DefLevel;
-            ElixirCost.text = model.Card.ElixirCost + "";
+            CardLevel.text = (message.Card.Level) + DefLevel;
+            ElixirCost.text = message.Card.ElixirCost + "";
         }
         catch (Exception ex)
         {

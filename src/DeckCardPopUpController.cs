@@ -31,7 +31,7 @@ public class DeckCardPopUpController : MonoBehaviour
     {
         Message.RemoveListener<CardMessage>(StaticValue.DeckCardPanelPopupMessage, DeckCardPanelPopupMessage);
     }
-    void DeckCardPanelPopupMessage(CardMessage model)
+    void DeckCardPanelPopupMessage(CardMessage message)
     {
         // A failure in the button choice is logged separately, and the model and image are still
         // updated after it.
@@ -39,7 +39,7 @@ public class DeckCardPopUpController : MonoBehaviour
         {
             try
             {
-                if (model.Card.UpgradeCurrentProgress >= model.Card.UpgradeMaxProgress)
+                if (message.Card.UpgradeCurrentProgress >= message.Card.UpgradeMaxProgress)
                 {
                     print("CanDo It");
                     UpgradeButton.gameObject.SetActive(true);
@@ -59,12 +59,12 @@ public class DeckCardPopUpController : MonoBehaviour
                 Debug.LogError("Error Message Is : " + e.Message + " In " + gameObject.name + " Stack Is : " + e.StackTrace);
             }
             // Kept so Infoclick can hand the last shown card to the info panel.
-            Model = model.Card;
-            CardImage.sprite = Resources.Load<Sprite>(StaticValue.SprAddressCardImage + model.Card.CardName.ToString());
+            Model = message.Card;
+            CardImage.sprite = Resources.Load<Sprite>(StaticValue.SprAddressCardImage + message.Card.CardName.ToString());
             if (DefLevel == null)
                 DefLevel = CardLevel.text;
-            CardLevel.text = model.Card.Level + DefLevel;
-            ElixirCost.text = model.Card.ElixirCost.ToString();
+            CardLevel.text = message.Card.Level + DefLevel;
+            ElixirCost.text = message.Card.ElixirCost.ToString();
         }
         catch (Exception)
         {
