@@ -61,9 +61,9 @@ public class AchievmentItemController : UnityEngine.MonoBehaviour
 
     public void SetDetail()
     {
-        var temp = GetShowAchi();
+        var shown = GetShowAchi();
         // With nothing to show, the row is left as it was and not activated.
-        if (temp == null)
+        if (shown == null)
         {
             return;
         }
@@ -72,19 +72,19 @@ public class AchievmentItemController : UnityEngine.MonoBehaviour
 
         // Single-level achievements use the bare title as the text key; chains append the level,
         // e.g. title "X" at level 2 gives "X_2".
-        Titile.text = ValueUtility.Instance.PersianCardName(temp.Config.Title.ToString() + (this.model.Count == 1 ? string.Empty : "_" + temp.Config.Level));
+        Titile.text = ValueUtility.Instance.PersianCardName(shown.Config.Title.ToString() + (this.model.Count == 1 ? string.Empty : "_" + shown.Config.Level));
         Description.text =
-            ValueUtility.Instance.PersianCardName("De_" + temp.Config.Title.ToString() + (this.model.Count == 1 ? string.Empty : "_" + temp.Config.Level));
+            ValueUtility.Instance.PersianCardName("De_" + shown.Config.Title.ToString() + (this.model.Count == 1 ? string.Empty : "_" + shown.Config.Level));
 
-        Gem.text = temp.Config.Gem.ToString();
-        Experience.text = temp.Config.Experience.ToString();
-        Progresstext.text = temp.CurrentProgress + " / " + temp.Config.TotalProgress;
-        AchievementProgress.valueMax = temp.Config.TotalProgress;
-        AchievementProgress.valueCurrent = temp.CurrentProgress;
+        Gem.text = shown.Config.Gem.ToString();
+        Experience.text = shown.Config.Experience.ToString();
+        Progresstext.text = shown.CurrentProgress + " / " + shown.Config.TotalProgress;
+        AchievementProgress.valueMax = shown.Config.TotalProgress;
+        AchievementProgress.valueCurrent = shown.CurrentProgress;
 
         // The claim button is shown only when the displayed level has reached its target and has
         // not been claimed.
-        if (temp.CurrentProgress >= temp.Config.TotalProgress && !temp.GetAward)
+        if (shown.CurrentProgress >= shown.Config.TotalProgress && !shown.GetAward)
         {
             if (AwardButton != null)
                 AwardButton.gameObject.SetActive(true);
@@ -105,7 +105,7 @@ public class AchievmentItemController : UnityEngine.MonoBehaviour
         {
             // A single achievement shows either three stars or none; it needs exactly equal
             // progress, not more.
-            SetStar(temp.CurrentProgress == temp.Config.TotalProgress ? 3 : 0);
+            SetStar(shown.CurrentProgress == shown.Config.TotalProgress ? 3 : 0);
         }
         else if (model.Count > 1)
         {
