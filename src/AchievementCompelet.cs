@@ -47,15 +47,15 @@ public class AchievementCompelet : FsmStateAction
                 }
                 else if (i > 0)
                 {
-                    var achi =
+                    var achievement =
                         ValueUtility.Instance.GetPlayer.Achievements.FirstOrDefault(
                             t => (t.AchievementsModelId == AchievementId.Value));
-                    if (achi != null)
+                    if (achievement != null)
                     {
-                        Exp.Value = achi.Config.Experience;
-                        Gem.Value = achi.Config.Gem;
-                        var newExp = ValueUtility.Instance.GetPlayer.CurrentExperience + achi.Config.Experience;
-                        ValueUtility.Instance.GetPlayer.Gems += achi.Config.Gem;
+                        Exp.Value = achievement.Config.Experience;
+                        Gem.Value = achievement.Config.Gem;
+                        var newExp = ValueUtility.Instance.GetPlayer.CurrentExperience + achievement.Config.Experience;
+                        ValueUtility.Instance.GetPlayer.Gems += achievement.Config.Gem;
                         // With no experience config for the current level (the top level), the
                         // experience is kept and no level is gained.
                         var config = ValueUtility.Instance.Config.ExprienceConfigs.FirstOrDefault(

@@ -31,13 +31,11 @@ public class AchievementPanelController : MonoBehaviour
             // The list is stored on the player. One item is created per Config.Title, holding all
             // achievements with that title; a null list creates nothing.
             var achievements = ValueUtility.Instance.GetPlayer.Achievements = list;
-            var i = 0;
             if (achievements != null)
                 foreach (var item in achievements.GroupBy(t => t.Config.Title))
                 {
-                    var obj = Instantiate(AchievementPref, Parent).GetComponent<AchievmentItemController>();
-                    obj.model = item.ToList();
-                    i++;
+                    var row = Instantiate(AchievementPref, Parent).GetComponent<AchievmentItemController>();
+                    row.model = item.ToList();
                 }
         });
     }
