@@ -26,7 +26,7 @@ public class BalloonInfoPopUpcontroller : MyCodeContorolController<CardModel>
         HitPoint.text = model.Hitpoint.ToString();
         Damage.text = model.Damage.ToString();
         // Damage per second is floored before display, e.g. 123.7 shows as 123.
-        DamagePerSecond.text = Math.Floor((double)model.DamagePerSecond).ToString();
+        DamagePerSecond.text = Math.Floor(model.DamagePerSecond).ToString();
         Range.text = model.RangeTile.ToString();
         DeployTime.text = model.DeployTime.ToString();
         HitSpeed.text = model.HitSpeed.ToString();
@@ -34,7 +34,7 @@ public class BalloonInfoPopUpcontroller : MyCodeContorolController<CardModel>
         DeathDamage.text = model.DeathDamage.ToString();
         // The asset is read right away, before the async load has finished, so the sprite may come
         // back null.
-        var T = Resources.LoadAsync<Sprite>(StaticValue.SprAddressCardImage + model.CardName.ToString());
-        CardImage.sprite = (Sprite)T.asset;
+        var request = Resources.LoadAsync<Sprite>(StaticValue.SprAddressCardImage + model.CardName.ToString());
+        CardImage.sprite = (Sprite)request.asset;
     }
 }

@@ -26,7 +26,7 @@ public class BuildingCardInfoPopUpController : MyCodeContorolController<CardMode
         HitPoint.text = model.Hitpoint.ToString();
         Damage.text = model.Damage.ToString();
         // Floored for display, e.g. 45.9 shows as 45.
-        DamagePerSecond.text = Math.Floor((double)model.DamagePerSecond).ToString();
+        DamagePerSecond.text = Math.Floor(model.DamagePerSecond).ToString();
         Range.text = model.RangeTile.ToString();
         DeployTime.text = model.DeployTime.ToString();
         HitSpeed.text = model.HitSpeed.ToString();

@@ -27,7 +27,7 @@ public class WitchInfoPopUpController : MyCodeContorolController<CardModel> {
         Damage.text = model.Damage.ToString();
         Halo.text = model.HaloHitpoint.ToString();
         // Damage per second is shown rounded down to a whole number.
-        DamagePerSecond.text = Math.Floor((double)model.DamagePerSecond).ToString();
+        DamagePerSecond.text = Math.Floor(model.DamagePerSecond).ToString();
         Range.text = model.RangeTile.ToString();
         DeployTime.text = model.DeployTime.ToString();
         HitSpeed.text = model.HitSpeed.ToString();
