@@ -42,7 +42,6 @@ public class ChangeTabController : MonoBehaviour
             }
         }
         lastButtonName = message.ButtonClickedName;
-        float delta = 0;
 
     }
 
@@ -51,7 +50,7 @@ public class ChangeTabController : MonoBehaviour
     {
         for (int i = 0; i < 5; i++)
         {
-            if (i == 2)
+            if (i == (int) ButtonName.Battle)
             {
                 Tabs[i].SetActive(true);
             }
