@@ -10,20 +10,20 @@ using UnityEngine.UI;
 public class ArenaInfoScrollController : MonoBehaviour
 {
     public List<GameObject> Arenas;
-    int lasArenaVew = -1;
+    int lastArenaIndex = -1;
     void Start()
     {
         var level = ValueUtility.Instance.GetPlayer.ArenaLevel;
         // Maps the arena level onto 0..1 for the scroll rect, e.g. level 2 with 5 arenas gives 2 /
         // 4 = 0.5.
-        float temp = (float)level / (Arenas.Count - 1);
+        float position = (float)level / (Arenas.Count - 1);
         #pragma warning disable 618
         // Need For click work
-        ChangeArenaActivate(new Vector2(temp, 0));
+        ChangeArenaActivate(new Vector2(position, 0));
         // Forces layout before setting normalizedPosition; otherwise the scroll rect has no
         // content size yet and the position is lost.
         Canvas.ForceUpdateCanvases();
-        GetComponent<ScrollRect>().normalizedPosition = new Vector2(temp, 0);
+        GetComponent<ScrollRect>().normalizedPosition = new Vector2(position, 0);
         #pragma warning restore 618
     }
     /// <summary>
@@ -38,7 +38,7 @@ public class ArenaInfoScrollController : MonoBehaviour
         int currentPos = Mathf.Clamp((int)tempPos, 0, Count);
         // With four or fewer arenas nothing is hidden, and an unchanged index skips the rework on
         // every scroll event.
-        if (Count <= 3 || currentPos == lasArenaVew)
+        if (Count <= 3 || currentPos == lastArenaIndex)
         {
             return;
         }
@@ -89,7 +89,7 @@ public class ArenaInfoScrollController : MonoBehaviour
             }
             // Remembered so the next call with the same index returns early; it starts at -1 so
             // the first call always runs.
-            lasArenaVew = currentPos;
+            lastArenaIndex = currentPos;
         }
         
     }
