@@ -9,8 +9,8 @@ public class GemAndGoldStatsController : BaseController<GemAndGoldModel> {
     public static bool Gem;
     public Text Count;
     protected override void OnInitialize() {
-        var gemCount = Gem ? ValueUtility.Instance.GetPlayer.Gems :ValueUtility.Instance.GetPlayer.Coins ;
-        Count.text = gemCount.ToString();
+        var count = Gem ? ValueUtility.Instance.GetPlayer.Gems :ValueUtility.Instance.GetPlayer.Coins ;
+        Count.text = count.ToString();
         // The count is set, then the object is hidden.
         gameObject.SetActive(false);
     }
