@@ -20,10 +20,10 @@ public class ResetTrophyPopupController : MonoBehaviour
         {
             // The displayed award comes from the "GemAward" config value. If that value is
             // missing, the text keeps its default.
-            var ruby = ValueUtility.Instance.Config.StaticValues.FirstOrDefault(t => t.Name == "GemAward");
-            if (ruby != null)
+            var gemAward = ValueUtility.Instance.Config.StaticValues.FirstOrDefault(t => t.Name == "GemAward");
+            if (gemAward != null)
             {
-                AwardText.text = ruby.Value;
+                AwardText.text = gemAward.Value;
             }
         }
     }
@@ -47,12 +47,12 @@ public class ResetTrophyPopupController : MonoBehaviour
                         // The player drops out of the cached top list and is moved to the bottom
                         // of MyScore: one past the highest rank. Max throws if MyScore is empty.
                         ValueUtility.Instance.TopPlayers.RemoveAll(t => t.PlayerId == ValueUtility.Instance.GetPlayer.PlayerId);
-                        int topLevel = ValueUtility.Instance.MyScore.Max(t => t.Rank);
+                        int lastRank = ValueUtility.Instance.MyScore.Max(t => t.Rank);
                         var me = ValueUtility.Instance.MyScore.FirstOrDefault(
                             t => t.PlayerId == ValueUtility.Instance.GetPlayer.PlayerId);
                         if (me != null)
                         {
-                            me.Rank = topLevel + 1;
+                            me.Rank = lastRank + 1;
                             me.SeasonTrophy -= 15000;
                         }
                         ValueUtility.Instance.GetPlayer.SeasonTrophy -= 15000;
