@@ -89,7 +89,7 @@ public class CardModel : Model, ICloneable, IComparable
     /// </summary>
     public virtual CardModel Clone()
     {
-        CardModel cloneCard = new CardModel()
+        return new CardModel()
         {
             ArenaLevel = ArenaLevel,
             CardName = CardName,
@@ -130,7 +130,6 @@ public class CardModel : Model, ICloneable, IComparable
             Boost = Boost,
             ImpactRange = ImpactRange
         };
-        return cloneCard;
     }
 
     object ICloneable.Clone()
@@ -168,8 +167,7 @@ public static class CardModleUtil
     /// </summary>
     public static TModel ParseToEnum<TModel>(this string e) where TModel : struct
     {
-        object enumType = Enum.Parse(typeof(TModel), e);
-        return (TModel)enumType;
+        return (TModel)Enum.Parse(typeof(TModel), e);
     }
 
     /// <summary>
