@@ -39,18 +39,18 @@ public class OpenCardInfoPopup : FsmStateAction
     {
         try
         {
-            var res = (CardName)cardName.Value;
+            var name = (CardName)cardName.Value;
             var model = new CardModel();
             if (IsOwner.Value)
             {
-                var findedModel = ValueUtility.Instance.GetPlayer.CardsFound.First(t => t.CardName == res);
+                var ownedCard = ValueUtility.Instance.GetPlayer.CardsFound.First(t => t.CardName == name);
 
 
-                model = ValueUtility.Instance.GetCard(res, findedModel.Level, findedModel);
+                model = ValueUtility.Instance.GetCard(name, ownedCard.Level, ownedCard);
             }
             else
             {
-                model = ValueUtility.Instance.GetCard(res, 1, null);
+                model = ValueUtility.Instance.GetCard(name, 1, null);
             }
             CardInfoPopupController.IsOwner = IsOwner.Value;
 
