@@ -2,12 +2,6 @@ using HutongGames.PlayMaker;
 using System;
 using System.Linq;
 using UnityEngine;
-
-
-
-using HutongGames.PlayMaker;
-using System;
-using System.Linq;
 using CodeControl;
 
 

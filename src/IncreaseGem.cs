@@ -1,11 +1,6 @@
 using HutongGames.PlayMaker;
 using System;
 using UnityEngine;
-
-
-
-using HutongGames.PlayMaker;
-using System;
 using CodeControl;
 
 public class IncreaseGem : MyFsmStateAction
