@@ -96,14 +96,14 @@ public class ChestOpeningController : MonoBehaviour
 
     void CreateCard(CardModel card)
     {
-        GameObject obj =
+        GameObject cardObject =
             BaseController<CardModel>.InitializeObject<ChestCardController>(
         StaticValue.PrefAddressCardChest, card);
-        this.fSM.FsmVariables.GetFsmGameObject(CurrentCard).Value = obj;
-        GameObject obj2 =
+        this.fSM.FsmVariables.GetFsmGameObject(CurrentCard).Value = cardObject;
+        GameObject cardStat =
             BaseController<CardModel>.InitializeObject<CardsStatsController>(
         StaticValue.PrefAddressCardStats, card);
-        this.fSM.FsmVariables.GetFsmGameObject(CurrentStat).Value = obj2;
+        this.fSM.FsmVariables.GetFsmGameObject(CurrentStat).Value = cardStat;
         this.fSM.SendEvent(ReadyEvent);
     }
 
@@ -112,21 +112,21 @@ public class ChestOpeningController : MonoBehaviour
         switch (type)
         {
             case GemOrGold.Gem:
-                GemAndGoldModel m = new GemAndGoldModel()
+                GemAndGoldModel gemModel = new GemAndGoldModel()
                 {
                     Count = count,
                     TotalCount = ValueUtility.Instance.GetPlayer.Gems,
                     Type = GemOrGold.Gem
                 };
                 GemAndGoldStatsController.Gem = true;
-                GameObject obj =
+                GameObject gemObject =
                     BaseController<GemAndGoldModel>.InitializeObject<GemAndGoldController>(
-                StaticValue.PrefAddressGemGoldChest, m);
-                this.fSM.FsmVariables.GetFsmGameObject(CurrentCard).Value = obj;
-                GameObject obj2 =
+                StaticValue.PrefAddressGemGoldChest, gemModel);
+                this.fSM.FsmVariables.GetFsmGameObject(CurrentCard).Value = gemObject;
+                GameObject gemStat =
                     BaseController<GemAndGoldModel>.InitializeObject<GemAndGoldStatsController>(
-                StaticValue.PrefAddressGemStats, m);
-                this.fSM.FsmVariables.GetFsmGameObject(CurrentStat).Value = obj2;
+                StaticValue.PrefAddressGemStats, gemModel);
+                this.fSM.FsmVariables.GetFsmGameObject(CurrentStat).Value = gemStat;
                 this.fSM.SendEvent(ReadyEvent);
                 break;
             case GemOrGold.Gold:
