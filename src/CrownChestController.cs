@@ -57,15 +57,15 @@ public class CrownChestController : MonoBehaviour
     /// Adds the crowns from a win and clamps the total at 10, so 8 plus 3 gives 10, not 11;
     /// nothing is added while the player has no crown chest.
     /// </summary>
-    public void IncreaseCrown(WinMessage crowmCount)
+    public void IncreaseCrown(WinMessage win)
     {
         var fsm = CrownChestFsm.GetComponent<PlayMakerFSM>();
-        var p = ValueUtility.Instance.GetPlayer;
-        if (p.CrownChest == null)
+        var player = ValueUtility.Instance.GetPlayer;
+        if (player.CrownChest == null)
             return;
-        p.CrownChest.CurrentCrown += crowmCount.NumberOne;
-        p.CrownChest.CurrentCrown=p.CrownChest.CurrentCrown>10?10: p.CrownChest.CurrentCrown;
-        fsm.FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value = p.CrownChest.CurrentCrown;
+        player.CrownChest.CurrentCrown += win.NumberOne;
+        player.CrownChest.CurrentCrown=player.CrownChest.CurrentCrown>10?10: player.CrownChest.CurrentCrown;
+        fsm.FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value = player.CrownChest.CurrentCrown;
         fsm.SendEvent(StaticValue.CrownChestIncreseCrownEvent);
     }
 

@@ -95,9 +95,9 @@ public class FreeChestController:MonoBehaviour {
             triggertime.Add(time);
         }
 
-        var demand = freemodels.FreeChests.OrderBy(t => t.TimeRemaining).FirstOrDefault();
+        var soonest = freemodels.FreeChests.OrderBy(t => t.TimeRemaining).FirstOrDefault();
         // The Persian texts are the notification body and title.
-        if(demand!=null)OblanixLocalNotif.SendChestNotif(demand.FreeChestModelId, TimeSpan.FromTicks(demand.TimeRemaining), "صندوق رایگان در انتظار توست","نبرد اساطیر");
+        if(soonest!=null)OblanixLocalNotif.SendChestNotif(soonest.FreeChestModelId, TimeSpan.FromTicks(soonest.TimeRemaining), "صندوق رایگان در انتظار توست","نبرد اساطیر");
         
         PlayMakerFSM fsm = FreeChestFsm.GetComponent<PlayMakerFSM>();
         fsm.FsmVariables.GetFsmArray(StaticValue.FreeChestTimeStart).Values = triggertime.Select(t=>IntToObject(t)).ToArray();
