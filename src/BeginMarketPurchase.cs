@@ -39,9 +39,9 @@ public class BeginMarketPurchase : FsmStateAction {
 
     void printDebug(string error, bool append = false) {
         if (errorText != null && errorText.Value != null) {
-            var ttt = errorText.Value.GetComponent<Text>();
+            var label = errorText.Value.GetComponent<Text>();
             // With append set, messages pile up in the same Text instead of replacing it.
-            ttt.text = append ? ttt.text + error : error;
+            label.text = append ? label.text + error : error;
         }
         Debug.LogError(error);
     }

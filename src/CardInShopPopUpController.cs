@@ -40,9 +40,9 @@ public class CardInShopPopUpController : Controller<ClientCardsOnSaleModel>
     /// Runs on each PopUpInShop message and again on ReloadStoreCard, recomputing every price and
     /// count from the current player state.
     /// </summary>
-    void SetDetaile(BuyCardMesaage re)
+    void SetDetaile(BuyCardMesaage message)
     {
-        _lastMessage = re;
+        _lastMessage = message;
         // The FSM is found lazily, first on this object and then on its children; the item id is
         // written to it for the purchase flow.
         if (TargetFsm == null)
@@ -53,13 +53,13 @@ public class CardInShopPopUpController : Controller<ClientCardsOnSaleModel>
                 TargetFsm = GetComponentInChildren<PlayMakerFSM>();
             }
         }
-        TargetFsm.FsmVariables.GetFsmInt(ItemIdName).Value = re.Card.ClientCardsOnSaleModelId;
+        TargetFsm.FsmVariables.GetFsmInt(ItemIdName).Value = message.Card.ClientCardsOnSaleModelId;
         // First throws if the shop no longer lists this card.
-        model = ValueUtility.Instance.GetPlayer.Shop.Cards.First(t => t.ClientCardsOnSaleModelId == re.Card.ClientCardsOnSaleModelId);
+        model = ValueUtility.Instance.GetPlayer.Shop.Cards.First(t => t.ClientCardsOnSaleModelId == message.Card.ClientCardsOnSaleModelId);
         var ShopConfigModel = ValueUtility.Instance.Config.ShopCardConfig.First(t => t.Rarity == model.Card.Rarity);
         // Falls back to the base card when the player has not found this card yet, so the progress
         // bar still has values.
-        var co = ValueUtility.Instance.GetPlayer.CardsFound.FirstOrDefault(t => t.CardName == model.Card.CardName) ??
+        var card = ValueUtility.Instance.GetPlayer.CardsFound.FirstOrDefault(t => t.CardName == model.Card.CardName) ??
                  ValueUtility.Instance.GetCard(model.Card.CardName);
         CardNameText.GetComponent<PersianTextScript>().SetText(ValueUtility.Instance.PersianCardName(model.Card.CardName.ToString()), false);
         var clientCardsOnSale = model;
@@ -147,9 +147,9 @@ public class CardInShopPopUpController : Controller<ClientCardsOnSaleModel>
         // Shows how many more copies may still be bought.
         MaxCount.text = "X " + (ShopConfigModel.StepTwoCount - clientCardsOnSale.TotalPurchased);
         
-        Progress.valueMax = co.UpgradeMaxProgress;
-        Progress.valueCurrent = co.UpgradeCurrentProgress;
-        ProgressText.text = co.UpgradeCurrentProgress + " / " + co.UpgradeMaxProgress;
+        Progress.valueMax = card.UpgradeMaxProgress;
+        Progress.valueCurrent = card.UpgradeCurrentProgress;
+        ProgressText.text = card.UpgradeCurrentProgress + " / " + card.UpgradeMaxProgress;
         CardImage.sprite = Resources.Load<Sprite>(StaticValue.CardUpgradeImageAddress + model.Card.CardName);
     }
     #region Action Buy Card OrStp
@@ -249,16 +249,16 @@ public class CardInShopPopUpController : Controller<ClientCardsOnSaleModel>
     private void NotEnough(int gems, int coins, int coinsNeeded, int gemsNeeded = 0)
     {
         // No coin pack is large enough, so nothing happens.
-        var Coins = ValueUtility.Instance.Config.ShopCoinConfig.OrderBy(x => x.Count).FirstOrDefault(x => x.Count >= (coinsNeeded - coins));
-        if (Coins != null)
+        var coinPack = ValueUtility.Instance.Config.ShopCoinConfig.OrderBy(x => x.Count).FirstOrDefault(x => x.Count >= (coinsNeeded - coins));
+        if (coinPack != null)
         {
-            gemsNeeded = Coins.Cost.Gem;
+            gemsNeeded = coinPack.Cost.Gem;
             if (gemsNeeded > gems)
             {
-                var Gems = MainSceneContainer.Instance.GemOnSaleControllers.OrderBy(x => x.CountInt).FirstOrDefault(x => x.CountInt >= (gemsNeeded - gems));
-                if (Gems != null)
+                var gemOffer = MainSceneContainer.Instance.GemOnSaleControllers.OrderBy(x => x.CountInt).FirstOrDefault(x => x.CountInt >= (gemsNeeded - gems));
+                if (gemOffer != null)
                 {
-                    Gems.Onclick();
+                    gemOffer.Onclick();
                 }
                 else
                 {

@@ -42,10 +42,10 @@ public class ChestOnSalecontroller : Controller<ClientChestOnSaleModel>
             this.Badge.gameObject.SetActive(false);
         }
 
-        string aa = this.model.ChestConfig.Type.ToString();
+        string chestType = this.model.ChestConfig.Type.ToString();
 
 
-        this.Title.gameObject.GetComponent<PersianTextScript>().SetText(ValueUtility.Instance.PersianCardName(aa + "_ch"), false);
+        this.Title.gameObject.GetComponent<PersianTextScript>().SetText(ValueUtility.Instance.PersianCardName(chestType + "_ch"), false);
 
 
         // Every call appends another entry to ShopPrices; calling SetDetail twice for one chest

@@ -105,11 +105,11 @@ public class ChestPopUpController : Controller<ClientChestOnSaleModel>
     {
         // Picks the smallest gem offer that covers the shortfall. For example, needing 120 with 50
         // owned picks the first offer of at least 70; if none exists, nothing opens.
-        var obj = MainSceneContainer.Instance.GemOnSaleControllers.OrderBy(x => x.CountInt).FirstOrDefault(x => x.CountInt >= (gemsNeeded - gems));
+        var gemOffer = MainSceneContainer.Instance.GemOnSaleControllers.OrderBy(x => x.CountInt).FirstOrDefault(x => x.CountInt >= (gemsNeeded - gems));
 
-        if (obj != null)
+        if (gemOffer != null)
         {
-           obj.Onclick();
+           gemOffer.Onclick();
         }
     }
 

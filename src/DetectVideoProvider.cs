@@ -25,13 +25,13 @@ public class DetectVideoProvider : FsmStateAction {
 
     public override void OnEnter()
     {
-        var now = ValueUtility.Instance.GetPlayer.ExtraSettings;
-        if (now != null)
+        var setting = ValueUtility.Instance.GetPlayer.ExtraSettings;
+        if (setting != null)
         {
             
                 // After a full day since SeenDate, the record resets with a count of 1. Otherwise,
                 // reaching DailyVideoAdsViews blocks the video.
-                if ((ValueUtility.Instance.TimeNow - now.SeenDate).TotalDays >= 1)
+                if ((ValueUtility.Instance.TimeNow - setting.SeenDate).TotalDays >= 1)
                 {
                     ValueUtility.Instance.GetPlayer.ExtraSettings = new ExtraSetting()
                     {
@@ -39,7 +39,7 @@ public class DetectVideoProvider : FsmStateAction {
                                 VidsGetCoinCount = 1
                     };
                 }
-                else if (now.VidsGetCoinCount >= ValueUtility.Instance.GetPlayer.DailyVideoAdsViews)
+                else if (setting.VidsGetCoinCount >= ValueUtility.Instance.GetPlayer.DailyVideoAdsViews)
                 {
 
                     Fsm.Event(EventDontShow);

@@ -24,11 +24,11 @@ public class GetShopData : FsmStateAction
             var card = ValueUtility.Instance.GetPlayer.Shop.Cards.First(t => t.ClientCardsOnSaleModelId == CardId.Value);
             var realCard = ValueUtility.Instance.Config.CardsConfig.AllCards.First(c => c.CardName == card.Card.CardName);
 
-            var price = ValueUtility.Instance.Config.ShopCardConfig.First(t => t.Rarity == realCard.Rarity);
+            var priceModel = ValueUtility.Instance.Config.ShopCardConfig.First(t => t.Rarity == realCard.Rarity);
 
-            UnitPrice.Value = price.UnitPrice.Coin + (card.TotalPurchased * price.UnitPrice.Coin);
+            UnitPrice.Value = priceModel.UnitPrice.Coin + (card.TotalPurchased * priceModel.UnitPrice.Coin);
 
-            if (card.TotalPurchased >= price.StepTwoCount)
+            if (card.TotalPurchased >= priceModel.StepTwoCount)
             {
                 StepOneCount.Value = 0;
                 StepTowCount.Value = 0;
@@ -39,20 +39,20 @@ public class GetShopData : FsmStateAction
             else
             {
 
-                if (price.StepOneCount >= price.StepTwoCount - card.TotalPurchased)
+                if (priceModel.StepOneCount >= priceModel.StepTwoCount - card.TotalPurchased)
                 {
-                    StepOnePrice.Value = StaticValue.PriceFormola(price.StepTwoCount - card.TotalPurchased, price.UnitPrice.Coin, card.TotalPurchased);
-                    StepOneCount.Value = price.StepTwoCount - card.TotalPurchased;
-                    StepTowCount.Value = price.StepTwoCount - card.TotalPurchased;
-                    StepTwoPrice.Value = StaticValue.PriceFormola(price.StepTwoCount - card.TotalPurchased, price.UnitPrice.Coin, card.TotalPurchased);
+                    StepOnePrice.Value = StaticValue.PriceFormola(priceModel.StepTwoCount - card.TotalPurchased, priceModel.UnitPrice.Coin, card.TotalPurchased);
+                    StepOneCount.Value = priceModel.StepTwoCount - card.TotalPurchased;
+                    StepTowCount.Value = priceModel.StepTwoCount - card.TotalPurchased;
+                    StepTwoPrice.Value = StaticValue.PriceFormola(priceModel.StepTwoCount - card.TotalPurchased, priceModel.UnitPrice.Coin, card.TotalPurchased);
                 }
                 else
                 {
 
-                    StepOnePrice.Value = StaticValue.PriceFormola(price.StepOneCount, price.UnitPrice.Coin, card.TotalPurchased);
-                    StepOneCount.Value = price.StepOneCount;
-                    StepTowCount.Value = price.StepTwoCount - card.TotalPurchased;
-                    StepTwoPrice.Value = StaticValue.PriceFormola(price.StepTwoCount - card.TotalPurchased, price.UnitPrice.Coin, card.TotalPurchased);
+                    StepOnePrice.Value = StaticValue.PriceFormola(priceModel.StepOneCount, priceModel.UnitPrice.Coin, card.TotalPurchased);
+                    StepOneCount.Value = priceModel.StepOneCount;
+                    StepTowCount.Value = priceModel.StepTwoCount - card.TotalPurchased;
+                    StepTwoPrice.Value = StaticValue.PriceFormola(priceModel.StepTwoCount - card.TotalPurchased, priceModel.UnitPrice.Coin, card.TotalPurchased);
                 }
 
 

@@ -21,9 +21,9 @@ public class IncreaseCoin : MyFsmStateAction
                     var setting = ValueUtility.Instance.GetPlayer.ExtraSettings;
                     if (setting != null)
                     {
-                        var res = ValueUtility.Instance.TimeNow - setting.SeenDate;
+                        var elapsed = ValueUtility.Instance.TimeNow - setting.SeenDate;
 
-                        if (res.TotalDays >= 1)
+                        if (elapsed.TotalDays >= 1)
                         {
                             ValueUtility.Instance.GetPlayer.ExtraSettings = new ExtraSetting()
                             { SeenDate = ValueUtility.Instance.TimeNow, VidsGetCoinCount = 1 };

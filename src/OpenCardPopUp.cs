@@ -27,10 +27,10 @@ public class OpenCardPopUp : FsmStateAction
     {
         try
         {
-            var res = ValueUtility.Instance.GetPlayer.Shop.Cards.First(t => t.ClientCardsOnSaleModelId == Id.Value);
+            var card = ValueUtility.Instance.GetPlayer.Shop.Cards.First(t => t.ClientCardsOnSaleModelId == Id.Value);
 
             var targetFsm = Fsm.GetOwnerDefaultTarget(PopUpInfoFsm).GetComponent<PlayMakerFSM>();
-            Message.Send(StaticValue.PopUpInShop, new BuyCardMesaage() { Card = res });
+            Message.Send(StaticValue.PopUpInShop, new BuyCardMesaage() { Card = card });
 
             targetFsm.SendEvent(SuccessEventName.Value);
             base.OnEnter();

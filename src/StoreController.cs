@@ -253,10 +253,10 @@ public class StoreController : Controller<ShopModel>
         {
             try
             {
-                var cest = Chests.ElementAt(i);
-                cest.Chest = chest;
-                cest.SetDetail();
-                GameObject temp = cest.gameObject;
+                var chestSlot = Chests.ElementAt(i);
+                chestSlot.Chest = chest;
+                chestSlot.SetDetail();
+                GameObject temp = chestSlot.gameObject;
                 i++;
 
                 // TimeRemaining is recomputed on the shared offer object even though the matching
@@ -496,9 +496,9 @@ public class StoreController : Controller<ShopModel>
     /// Fetches and draws the shop the first time the Shop button is clicked while this object is
     /// active, and again after a failed fetch; any other click closes the fade overlay.
     /// </summary>
-    void ClickMessageReceived(ClickMessage t)
+    void ClickMessageReceived(ClickMessage message)
     {
-        if (gameObject.active && t.ButtonClickedName == ButtonName.Shop)
+        if (gameObject.active && message.ButtonClickedName == ButtonName.Shop)
         {
             // IsGet is set before the request and cleared again when it fails, so the next click
             // fetches once more.
