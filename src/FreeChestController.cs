@@ -110,8 +110,7 @@ public class FreeChestController:MonoBehaviour {
     /// </summary>
     private object IntToObject(int value)
     {
-        object obj = value;
-        return obj;
+        return value;
     }
 
     private bool IsSet;

@@ -50,7 +50,7 @@ public class SetWinChestDataController : MonoBehaviour
         if (!countDown)
         {
             // Duration is in hours; 1.5 gives 01 : 30 : 00 and 25 gives 25 : 00 : 00.
-            var ts = TimeSpan.FromHours((double)chest.Duration);
+            var ts = TimeSpan.FromHours(chest.Duration);
 
             if(Duration != null)
             {

@@ -127,7 +127,6 @@ public class WinChestController : MonoBehaviour {
         List<int> lstWinChestTimeRemainings = new List<int>();
         List<int> lstWinChestIds = new List<int>();
 
-        var tmpArray = new object[4];
         for (int i = 0; i < 4; i++) {
             var isEmpty = true;
             foreach (var item in winChests) {
@@ -137,8 +136,7 @@ public class WinChestController : MonoBehaviour {
                     // Wooden and the type whose value is 1 both map to name index 0; any other
                     // type maps to its value minus 1.
                     lstWinChestNames.Add(((item.Chest.Chest.ChestType == ChestType.Wooden) ? 1 : (int)item.Chest.Chest.ChestType) - 1);
-                    tmpArray = lstWinChestNames.Select(IntToObject).ToArray();
-                    fsm.FsmVariables.GetFsmArray(StaticValue.WinChestNames).Values = tmpArray;
+                    fsm.FsmVariables.GetFsmArray(StaticValue.WinChestNames).Values = lstWinChestNames.Select(IntToObject).ToArray();
                     lstWinChestIds.Add(item.WinChestModelId);
                     fsm.FsmVariables.GetFsmArray(StaticValue.WinChestIds).Values = lstWinChestIds.Select(IntToObject).ToArray();
                     if (item.Started == false) {
@@ -189,8 +187,7 @@ public class WinChestController : MonoBehaviour {
     }
 
     private static object IntToObject(int value) {
-        object obj = value;
-        return obj;
+        return value;
     }
 
     void Update() {
