@@ -61,14 +61,14 @@ public class CardOnSaleController : Controller<ClientCardsOnSaleModel>
                 {
                     ActiveProgress(true);
                     ProgressFull.maxValue = cardModelOwner.UpgradeMaxProgress;
-                    ProgressFull.value = (float)cardModelOwner.UpgradeCurrentProgress;
+                    ProgressFull.value = cardModelOwner.UpgradeCurrentProgress;
                     ProgressTextFull.text = cardModelOwner.UpgradeCurrentProgress + " / " + cardModelOwner.UpgradeMaxProgress;
                 }
                 else
                 {
                     ActiveProgress(false);
                     Progress.maxValue = cardModelOwner.UpgradeMaxProgress;
-                    Progress.value = (float)cardModelOwner.UpgradeCurrentProgress;
+                    Progress.value = cardModelOwner.UpgradeCurrentProgress;
                     ProgrerssText.text = cardModelOwner.UpgradeCurrentProgress + " / " + cardModelOwner.UpgradeMaxProgress;
                 }
             }
@@ -79,7 +79,7 @@ public class CardOnSaleController : Controller<ClientCardsOnSaleModel>
                 ActiveProgress(false);
 
                 Progress.maxValue = model.Card.UpgradeMaxProgress;
-                Progress.value = (float)model.Card.UpgradeCurrentProgress;
+                Progress.value = model.Card.UpgradeCurrentProgress;
                 ProgrerssText.text = model.Card.UpgradeCurrentProgress + " / " + model.Card.UpgradeMaxProgress;
             }
 

@@ -256,7 +256,6 @@ public class StoreController : Controller<ShopModel>
                 var chestSlot = Chests.ElementAt(i);
                 chestSlot.Chest = chest;
                 chestSlot.SetDetail();
-                GameObject temp = chestSlot.gameObject;
                 i++;
 
                 // TimeRemaining is recomputed on the shared offer object even though the matching
