@@ -32,21 +32,21 @@ public class ClanSettingController : Controller<ClanModel>
     {
     }
 
-    public void OnEndEditNameInput(InputField value)
+    public void OnEndEditNameInput(InputField input)
     {
-        clanName = value.text.Trim();
+        clanName = input.text.Trim();
     }
 
-    public void OnEndEditDescriotionInput(InputField value)
+    public void OnEndEditDescriotionInput(InputField input)
     {
-        clanDescription = value.text.Trim();
+        clanDescription = input.text.Trim();
     }
 
-    public void OnEndEditMinTrophyInput(InputField value)
+    public void OnEndEditMinTrophyInput(InputField input)
     {
         // Text that does not parse leaves clanMinTrophy at 0, which fails the check below when the
         // minimum is enabled.
-        Int32.TryParse(value.text.Trim(), out clanMinTrophy);
+        Int32.TryParse(input.text.Trim(), out clanMinTrophy);
     }
 
     public void OnSaveChangeButtomClicked()
@@ -170,17 +170,17 @@ public class ClanSettingController : Controller<ClanModel>
         Message.RemoveListener<FlagMessage>(StaticValue.ClanImageChangeInCreateClan, ClanImageChangeInCreateClan);
     }
 
-    void ClanImageChangeInCreateClan(FlagMessage t)
+    void ClanImageChangeInCreateClan(FlagMessage msg)
     {
-        flag = t;
+        flag = msg;
     }
 
     //********************* Set Model Detail *********************
-    void SetDetail(ClanProfileMessage clan)
+    void SetDetail(ClanProfileMessage msg)
     {
         this.transform.SetAsLastSibling();
         model = new ClanModel();
-        model = clan.Clan;
+        model = msg.Clan;
         // This snapshot of the current image is restored if the update fails. A missing image
         // becomes single-space fields.
         CloneImage = new ClanImageModel
@@ -214,7 +214,7 @@ public class ClanSettingController : Controller<ClanModel>
         clanDescription                             = model.Description;
         // Name editing is off in settings, so the title cannot be changed here.
         Name.GetComponent<InputField>().enabled     = false;
-        flag.ClanImage                              = clan.Clan.ClanImage;
+        flag.ClanImage                              = msg.Clan.ClanImage;
     }
 
     void Update()

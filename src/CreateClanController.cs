@@ -33,20 +33,20 @@ public class CreateClanController : Controller<ClanModel>
     {
     }
 
-    public void OnEndEditNameInput(InputField value)
+    public void OnEndEditNameInput(InputField input)
     {
-        clanName = value.text.Trim();
+        clanName = input.text.Trim();
     }
 
-    public void OnEndEditDescriotionInput(InputField value)
+    public void OnEndEditDescriotionInput(InputField input)
     {
-        clanDescription = value.text.Trim();
+        clanDescription = input.text.Trim();
     }
 
-    public void OnEndEditMinTrophyInput(InputField value)
+    public void OnEndEditMinTrophyInput(InputField input)
     {
         // Text that does not parse leaves clanMinTrophy at 0.
-        Int32.TryParse(value.text.Trim(), out clanMinTrophy);
+        Int32.TryParse(input.text.Trim(), out clanMinTrophy);
     }
 
     public void OnCreateButtomClicked()
@@ -187,9 +187,9 @@ public class CreateClanController : Controller<ClanModel>
         Message.RemoveListener(StaticValue.CreateClan, CreateClan);
     }
 
-    void ClanImageChangeInCreateClan(FlagMessage t)
+    void ClanImageChangeInCreateClan(FlagMessage msg)
     {
-        flag = t;
+        flag = msg;
     }
 
 
