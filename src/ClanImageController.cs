@@ -247,15 +247,15 @@ public class ClanImageController : Controller<ClanImageModel>
             {
                 return;
             }
-            string Parent = transform.parent.name;
-            if (Parent == "ClanImageClanInfo" || Parent == "ClanIcon" || Parent == "ClanLogoImage" || Parent == "ProfilePlayericon")
+            string parent = transform.parent.name;
+            if (parent == "ClanImageClanInfo" || parent == "ClanIcon" || parent == "ClanLogoImage" || parent == "ProfilePlayericon")
             {
                 model = flag.ClanImage;
                 OnModelChanged();
             }
             // Search list items share a parent name, so only the item whose clan Id matches is
             // changed; the others keep their own clans.
-            if (Parent == "SearchClanItemClanImage" && flag.ClanImage.Id == model.Id)
+            if (parent == "SearchClanItemClanImage" && flag.ClanImage.Id == model.Id)
             {
                 model = flag.ClanImage;
                 OnModelChanged();
@@ -274,9 +274,9 @@ public class ClanImageController : Controller<ClanImageModel>
         {
             // Unlike SetClanImage, there is no parent check here; a flag with no parent throws,
             // and the catch logs it.
-            string Parent = transform.parent.name;
+            string parent = transform.parent.name;
 
-            if (Parent == "ClanLogoImage")
+            if (parent == "ClanLogoImage")
             {
                 model = flag.ClanImage;
                 OnModelChanged();
@@ -291,7 +291,7 @@ public class ClanImageController : Controller<ClanImageModel>
     }
 
 
-    void ClanImageChangeInCreateClan(FlagMessage t)
+    void ClanImageChangeInCreateClan(FlagMessage flag)
     {
         try
         {
@@ -299,7 +299,7 @@ public class ClanImageController : Controller<ClanImageModel>
 
             if (parent == "FlagBorder")
             {
-                Image = t.ClanImage;
+                Image = flag.ClanImage;
                 OnModelChanged();
             }
 
@@ -311,7 +311,7 @@ public class ClanImageController : Controller<ClanImageModel>
         }
     }
 
-    private void ClanSetImageInSetting(FlagMessage img)
+    private void ClanSetImageInSetting(FlagMessage flag)
     {
         try
         {
@@ -322,7 +322,7 @@ public class ClanImageController : Controller<ClanImageModel>
                 // The empty model is replaced on the next line; each assignment redraws through
                 // the setter, so the flag is drawn twice.
                 Image = new ClanImageModel();
-                Image = img.ClanImage;
+                Image = flag.ClanImage;
                 OnModelChanged();
             }
         }
@@ -333,7 +333,7 @@ public class ClanImageController : Controller<ClanImageModel>
         }
     }
 
-    void PlayerProfileClanImageSet(FlagMessage t)
+    void PlayerProfileClanImageSet(FlagMessage flag)
     {
         try
         {
@@ -341,7 +341,7 @@ public class ClanImageController : Controller<ClanImageModel>
             if (parent == "PlayerProfileClanImage")
             {
                 // The Image setter redraws by itself, so no OnModelChanged call follows.
-                Image = t.ClanImage;
+                Image = flag.ClanImage;
             }
         }
         catch (Exception Ex)
@@ -375,59 +375,59 @@ public class ClanImageController : Controller<ClanImageModel>
         if (model == null)
         {
             // The pattern sprite is replaced, but alpha 0 is what hides it.
-            Sprite Empty = new Sprite();
-            var FI = FlagImage.GetComponent<Image>();
-            if (FI != null)
+            Sprite sprite = new Sprite();
+            var pattern = FlagImage.GetComponent<Image>();
+            if (pattern != null)
             {
-                FI.sprite = Empty;
+                pattern.sprite = sprite;
                 // Color takes 0 to 1 channels, so 255 clamps to full white; only the alpha of 0
                 // matters here.
-                FI.color = new Color(255, 255, 255, 0);
+                pattern.color = new Color(255, 255, 255, 0);
             }
             // Throws KeyNotFoundException if the sheet holds no sprite with this name.
-            Empty = AllImage["spr_no_clan"];
-            var Borim = BorderImage.GetComponent<Image>();
-            if (Borim != null)
+            sprite = AllImage["spr_no_clan"];
+            var border = BorderImage.GetComponent<Image>();
+            if (border != null)
             {
-                Borim.sprite = Empty;
-                Borim.color = new Color(255, 255, 255, 255);
+                border.sprite = sprite;
+                border.color = new Color(255, 255, 255, 255);
             }
-            var BG = Backgroundcolor.GetComponent<Image>();
-            if (BG != null)
+            var background = Backgroundcolor.GetComponent<Image>();
+            if (background != null)
             {
-                BG.sprite = null;
-                BG.color = new Color(255, 255, 255, 0);
+                background.sprite = null;
+                background.color = new Color(255, 255, 255, 0);
             }
         }
         else
         {
-            var FI = FlagImage.GetComponent<Image>();
-            if (FI != null)
+            var pattern = FlagImage.GetComponent<Image>();
+            if (pattern != null)
             {
                 // An empty name keeps the sprite already showing but still makes the layer opaque.
                 if (!string.IsNullOrEmpty(model.Image))
                 {
-                    FI.sprite = GetSprite(model.Image, 'O');
+                    pattern.sprite = GetSprite(model.Image, 'O');
                 }
-                FI.color = new Color(255, 255, 255, 255);
+                pattern.color = new Color(255, 255, 255, 255);
             }
-            var Borim = BorderImage.GetComponent<Image>();
-            if (Borim != null)
+            var border = BorderImage.GetComponent<Image>();
+            if (border != null)
             {
                 if (!string.IsNullOrEmpty(model.Border))
                 {
-                    Borim.sprite = GetSprite(model.Border, 'B');
+                    border.sprite = GetSprite(model.Border, 'B');
                 }
-                Borim.color = new Color(255, 255, 255, 255);
+                border.color = new Color(255, 255, 255, 255);
             }
-            var BG = Backgroundcolor.GetComponent<Image>();
-            if (BG != null)
+            var background = Backgroundcolor.GetComponent<Image>();
+            if (background != null)
             {
                 if (!string.IsNullOrEmpty(model.Color))
                 {
-                    BG.sprite = GetSprite(model.Color, 'C');
+                    background.sprite = GetSprite(model.Color, 'C');
                 }
-                BG.color = new Color(255, 255, 255, 255);
+                background.color = new Color(255, 255, 255, 255);
             }
         }
         // Forces layout so the new sprites are sized in the same frame.
@@ -440,10 +440,10 @@ public class ClanImageController : Controller<ClanImageModel>
     /// </summary>
     private Sprite GetSprite(string name, char type)
     {
-        Sprite Toz;
-        if (AllImage.TryGetValue(name, out Toz))
+        Sprite sprite;
+        if (AllImage.TryGetValue(name, out sprite))
         {
-            return Toz;
+            return sprite;
         }
         // A type other than B, C or O keeps the unknown name, and the lookup below throws.
         switch (type)
