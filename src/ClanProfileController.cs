@@ -28,7 +28,7 @@ public class ClanProfileController : Controller<ClanModel>
     public Button        MessageButton;
     public Button        LeaveButton;
     List<GameObject>     gameObjectList;
-    ClanProfileMessage   _lsatMessage;
+    ClanProfileMessage   _lastMessage;
 
     //********************* Start *********************
     void Start()
@@ -42,11 +42,11 @@ public class ClanProfileController : Controller<ClanModel>
 
     /// <summary>
     /// This replays the last profile message. The message must have arrived before any ClamReload,
-    /// or SetDetail receives null and fails on clan.Clan.
+    /// or SetDetail receives null and fails on msg.Clan.
     /// </summary>
     void Reload()
     {
-        SetDetail(_lsatMessage);
+        SetDetail(_lastMessage);
     }
 
     void OnDestroy()
@@ -59,7 +59,7 @@ public class ClanProfileController : Controller<ClanModel>
     /// Hides the panel and its fade after a 0.1s delay. The delay lets the click that started this
     /// finish before the objects are deactivated.
     /// </summary>
-    IEnumerator SetPanelSibiSibling()
+    IEnumerator HidePanel()
     {
         yield return new
             WaitForSeconds(.1f);
@@ -88,7 +88,7 @@ public class ClanProfileController : Controller<ClanModel>
     {
         // The panel closes right away, before the server answers. Only a result of 0 updates local
         // state; -1 and -2 change nothing.
-        StartCoroutine(SetPanelSibiSibling());
+        StartCoroutine(HidePanel());
         ShowRequestNotif();
         ClanService.Join(model.ClanId, ValueUtility.Instance.GetPlayer.PlayerId, res =>
         {
@@ -112,7 +112,7 @@ public class ClanProfileController : Controller<ClanModel>
 
     public void LeaveClick()
     {
-        StartCoroutine(SetPanelSibiSibling());
+        StartCoroutine(HidePanel());
         ClanService.Leave(ValueUtility.Instance.GetPlayer.PlayerId, res =>
         {
             switch (res)
@@ -171,7 +171,7 @@ public class ClanProfileController : Controller<ClanModel>
 
     //********************* Set Model Detail *********************
 
-    void SetDetail(ClanProfileMessage clan)
+    void SetDetail(ClanProfileMessage msg)
     {
         // The loading indicator is shown now and hidden in the GetAllInfo callback. OnEnable's 2s
         // coroutine hides it too.
@@ -180,22 +180,22 @@ public class ClanProfileController : Controller<ClanModel>
             MainSceneContainer.Instance.ClanProfileLoading.SetActive(true);
         }
         // The message is kept so Reload can rebuild the view later.
-        _lsatMessage = clan;
-        model        = clan.Clan;
-        var a = ValueUtility.Instance.GetPlayer;
+        _lastMessage = msg;
+        model        = msg.Clan;
+        var player = ValueUtility.Instance.GetPlayer;
         // Join is offered only to players with no clan.
         Join.gameObject.SetActive(
-            a.Post ==
+            player.Post ==
             PostInClan
                 .NoClan);
         // Settings and messaging are only for the leader of this clan. The send button is enabled
         // only if the server returns 1.
-        if (a.Post == PostInClan.Leader &&  a.ClanId == clan.Clan.ClanId)
+        if (player.Post == PostInClan.Leader &&  player.ClanId == msg.Clan.ClanId)
         {
             SettingButton.gameObject.SetActive(true);
             MessageButton.gameObject.SetActive(true);
             // A player with no clan id is sent as 0.
-            PlayerService.CanSendInboxMessage(a.PlayerId,a.ClanId==null?0:a.ClanId.Value,
+            PlayerService.CanSendInboxMessage(player.PlayerId,player.ClanId==null?0:player.ClanId.Value,
                 res =>
                 {
                     if (res == 1)
@@ -210,7 +210,7 @@ public class ClanProfileController : Controller<ClanModel>
             MessageButton.gameObject.SetActive(false);
         }
         // Leave is shown to members of this clan other than the leader.
-        if (a.Post != PostInClan.NoClan && a.Post!=PostInClan.Leader && a.ClanId == clan.Clan.ClanId)
+        if (player.Post != PostInClan.NoClan && player.Post!=PostInClan.Leader && player.ClanId == msg.Clan.ClanId)
         {
             LeaveButton.gameObject.SetActive(true);
         }
@@ -219,10 +219,10 @@ public class ClanProfileController : Controller<ClanModel>
             LeaveButton.gameObject.SetActive(false);
         }
         model = new ClanModel();
-        model = clan.Clan;
+        model = msg.Clan;
         // Moving the panel to last sibling draws it above the other panels.
         this.transform.SetAsLastSibling();
-        ClanService.GetAllInfo(model.ClanId, cln =>
+        ClanService.GetAllInfo(model.ClanId, clan =>
         {
             if (MainSceneContainer.Instance.ClanProfileLoading != null)
             {
@@ -230,7 +230,7 @@ public class ClanProfileController : Controller<ClanModel>
             }
             // The server copy replaces the model passed in the message. All fields below come from
             // this fresh data.
-            model                                   = cln;
+            model                                   = clan;
                   // The displayed limit is 50. For example, 12 members shows as "12 / 50".
                   CountOfMembers.GetComponent<Text>().text  = model.CountOfMemebers + " / 50";
                   Description.GetComponent<RtlText>().text  = model.Description;
@@ -246,8 +246,8 @@ public class ClanProfileController : Controller<ClanModel>
             int count   = 0;
             // Old member rows are destroyed before new ones are added, so repeated loads do not
             // stack duplicates.
-            foreach (Transform transform in MembersParent.transform)
-                Destroy(transform.gameObject);
+            foreach (Transform child in MembersParent.transform)
+                Destroy(child.gameObject);
             foreach (var member in members)
             {
                 count++;
