@@ -67,7 +67,7 @@ public class ClanController : Controller<ClanModel>
             Canvas.ForceUpdateCanvases();
         }
         // Polling resumes only after a response, which keeps at most one fetch in progress.
-        this.get = true;
+        this.canPoll = true;
     }
 
     void SetJoinRequestMessage(MessageModel messageModel)
@@ -107,7 +107,7 @@ public class ClanController : Controller<ClanModel>
         }
     }
 
-    private bool get = false;
+    private bool canPoll = false;
     private bool _fadeActived = false;
     public GameObject Fade;
     private PlayerModel _me;
@@ -118,11 +118,11 @@ public class ClanController : Controller<ClanModel>
 
         this.model.Messages = new List<MessageModel>();
         
-        this.get = true;
+        this.canPoll = true;
 
         Message.AddListener<CardMessage>(StaticValue.Donate, this.OnSelectCardDonat);
         // A "Leave" message clears the stored messages, so the next fetch starts again from ID 0.
-        Message.AddListener("Leave", Callback);
+        Message.AddListener("Leave", ClearMessages);
         Message.AddListener<BoolMessage>(StaticValue.ShowClan, ReceivedMsg);
         Message.AddListener<ClickMessage>(ReceivedClickMsg);
 
@@ -155,10 +155,10 @@ public class ClanController : Controller<ClanModel>
         Fade.SetActive(false);
     }
 
-    void ReceivedClickMsg(ClickMessage clk)
+    void ReceivedClickMsg(ClickMessage click)
     {
 
-        if (clk.ButtonClickedName == ButtonName.Clan)
+        if (click.ButtonClickedName == ButtonName.Clan)
         {
 
             this.StartCoroutine(this.ShowFade());
@@ -169,20 +169,20 @@ public class ClanController : Controller<ClanModel>
             this.FadeDeactive();
         }
         // Clicking any button other than ChatClan stops polling.
-        if (clk.ButtonClickedName != ButtonName.ChatClan)
+        if (click.ButtonClickedName != ButtonName.ChatClan)
         {
             ClanController.view = false;
         }
     }
 
-    void ReceivedMsg(BoolMessage m)
+    void ReceivedMsg(BoolMessage msg)
     {
-        if (m.Bool)
+        if (msg.Bool)
         {
             // SecondBool clears the stored messages before the clan view opens.
-            if( m.SecondBool)
+            if( msg.SecondBool)
             {
-                this.Callback();
+                this.ClearMessages();
             }
             ClanController.view = true;
             GetComponent<RectTransform>().SetAsLastSibling();
@@ -198,13 +198,13 @@ public class ClanController : Controller<ClanModel>
     {
         Message.RemoveListener<CardMessage>(StaticValue.Donate, this.OnSelectCardDonat);
         Message.RemoveListener<CardMessage>("Donat", this.OnSelectCardDonat);
-        Message.RemoveListener("Leave", Callback);
+        Message.RemoveListener("Leave", ClearMessages);
         Message.RemoveListener<BoolMessage>(StaticValue.ShowClan, ReceivedMsg);
         Message.RemoveListener<ClickMessage>(ReceivedClickMsg);
 
     }
 
-    void Callback()
+    void ClearMessages()
     {
         this.model.Messages = new List<MessageModel>();
     }
@@ -238,19 +238,19 @@ public class ClanController : Controller<ClanModel>
     /// <summary>
     /// Starting at 5 makes the first poll happen right away, without waiting 3 seconds.
     /// </summary>
-    private float deltaTime = 5f;
+    private float pollTimer = 5f;
 
     void Update()
     {
-        deltaTime += Time.deltaTime;
+        pollTimer += Time.deltaTime;
 
         // Polls every 3 seconds only while the clan view is open and no request is pending.
-        if (get && view)
+        if (canPoll && view)
         {
-            if (deltaTime > 3f)
+            if (pollTimer > 3f)
             {
-                deltaTime = 0;
-                this.get = false;
+                pollTimer = 0;
+                this.canPoll = false;
                 this.GetNewMessge();
             }
         }
@@ -264,7 +264,7 @@ public class ClanController : Controller<ClanModel>
             return;
         }
 
-        MessageModel m1 = new MessageModel()
+        MessageModel message = new MessageModel()
         {
             MessageType = MessageEnum.ChatMessage,
             Title = this.InputText.text,
@@ -274,7 +274,7 @@ public class ClanController : Controller<ClanModel>
         };
 
         // The sent message appears only when the next poll returns it.
-        ClanService.SendMessageClan(m1, null);
+        ClanService.SendMessageClan(message, null);
         this.InputText.text = string.Empty;
         mustBeDelete = true;
     }
@@ -283,7 +283,7 @@ public class ClanController : Controller<ClanModel>
     protected override void OnInitialize()
     {
         this.model.Messages = new List<MessageModel>();
-        this.get = true;
+        this.canPoll = true;
         // A second listener on "Donat" means donations from either the "Donat" or the Donate
         // channel are sent. Both are removed in OnDestroy.
         Message.AddListener<CardMessage>("Donat", this.OnSelectCardDonat);
