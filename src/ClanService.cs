@@ -70,12 +70,12 @@ public class ClanService : MonoBehaviour
                     // The request finished without any problem.
                     case HTTPRequestStates.Finished:
                         string txt = response.DataAsText;
-                        int i = 0;
+                        int result = 0;
                         // TryParse accepts surrounding whitespace and a sign but not a JSON-quoted
                         // number, so a body such as "\"5\"" gives -1.
-                        if (int.TryParse(txt, out i))
+                        if (int.TryParse(txt, out result))
                         {
-                            callback(i);
+                            callback(result);
                         }
                         else
                             callback(-1);
@@ -118,10 +118,10 @@ public class ClanService : MonoBehaviour
                    // The request finished without any problem.
                    case HTTPRequestStates.Finished:
                        string txt = response.DataAsText;
-                       int i = 0;
-                       if (int.TryParse(txt, out i))
+                       int result = 0;
+                       if (int.TryParse(txt, out result))
                        {
-                           callBack(i);
+                           callBack(result);
                        }
                        else
                            callBack(-1);
@@ -152,7 +152,7 @@ public class ClanService : MonoBehaviour
         // A null clan id is sent as 0; without this the concatenation would write an empty value
         // into the query string.
         clanId = (clanId == null) ? 0 : clanId;
-        List<MessageModel> Message = new List<MessageModel>();
+        List<MessageModel> messages = new List<MessageModel>();
         CHTTPRequest request = new CHTTPRequest(new Uri(StaticValue.HostName + "api/ClanApi/GetLastMessages/?messageId=" + messageId + "&clanId=" + clanId + "&playerId=" + playerId), HTTPMethods.Get,
             (originalRequest, response) =>
             {
@@ -162,8 +162,8 @@ public class ClanService : MonoBehaviour
                     case HTTPRequestStates.Finished:
                         // Every '$' is removed from the text before parsing, including any inside
                         // message contents, so a '$' typed in chat never comes back.
-                        Message = JsonConvert.DeserializeObject<List<MessageModel>>(response.DataAsText.Replace("$", string.Empty));
-                        callback(Message);
+                        messages = JsonConvert.DeserializeObject<List<MessageModel>>(response.DataAsText.Replace("$", string.Empty));
+                        callback(messages);
                         return;
                     // The request finished with an unexpected error. The request's Exception property may contain more info about the error.
                     case HTTPRequestStates.Error:
@@ -201,12 +201,12 @@ public class ClanService : MonoBehaviour
                 {
                     // The request finished without any problem.
                     case HTTPRequestStates.Finished:
-                        int i = 0;
+                        int result = 0;
                         string txt = response.DataAsText;
 
-                        if (int.TryParse(txt, out i))
+                        if (int.TryParse(txt, out result))
                         {
-                            callBack(i);
+                            callBack(result);
                         }
                         else
                             callBack(-1);
@@ -248,11 +248,11 @@ public class ClanService : MonoBehaviour
                {
                    // The request finished without any problem.
                    case HTTPRequestStates.Finished:
-                       int i = 0;
+                       int result = 0;
                        string txt = response.DataAsText;
-                       if (int.TryParse(txt, out i))
+                       if (int.TryParse(txt, out result))
                        {
-                           callBack(i);
+                           callBack(result);
                        }
                        else
                            callBack(-1);
@@ -296,10 +296,10 @@ public class ClanService : MonoBehaviour
                     // The request finished without any problem.
                     case HTTPRequestStates.Finished:
                         string txt = response.DataAsText;
-                        int i = 0;
-                        if (int.TryParse(txt, out i))
+                        int result = 0;
+                        if (int.TryParse(txt, out result))
                         {
-                            callBack(i);
+                            callBack(result);
                         }
                         else
                             callBack(-1);
@@ -467,9 +467,9 @@ public class ClanService : MonoBehaviour
                         // The body must be a bare JSON number; a malformed body makes
                         // DeserializeObject throw inside the callback and no fallback value is
                         // delivered.
-                        long dateJoin = JsonConvert.DeserializeObject<long>(response.DataAsText);
+                        long ticks = JsonConvert.DeserializeObject<long>(response.DataAsText);
 
-                        callBack(dateJoin);
+                        callBack(ticks);
 
                         return;
                     // The request finished with an unexpected error. The request's Exception property may contain more info about the error.
@@ -513,10 +513,10 @@ public class ClanService : MonoBehaviour
                         // The request finished without any problem.
                         case HTTPRequestStates.Finished:
                             string txt = response.DataAsText;
-                            int i = 0;
-                            if (int.TryParse(txt, out i))
+                            int result = 0;
+                            if (int.TryParse(txt, out result))
                             {
-                                callBack(i);
+                                callBack(result);
                             }
                             else
                                 callBack(-1);
@@ -550,21 +550,21 @@ public class ClanService : MonoBehaviour
     /// clanId is a nullable long; when null it is written as an empty value in the query string
     /// rather than as 0, unlike GetClanMessage.
     /// </summary>
-    public static void AcceptJoin(long? clanId, int MemberId, int AdminId, Action<int> callBack)
+    public static void AcceptJoin(long? clanId, int memberId, int adminId, Action<int> callBack)
     {
 
-        CHTTPRequest request = new CHTTPRequest(new Uri(StaticValue.HostName + "api/ClanApi/AcceptJoin/?clanId=" + clanId + "&MemberId=" + MemberId + "&AdminId=" + AdminId), HTTPMethods.Post,
+        CHTTPRequest request = new CHTTPRequest(new Uri(StaticValue.HostName + "api/ClanApi/AcceptJoin/?clanId=" + clanId + "&MemberId=" + memberId + "&AdminId=" + adminId), HTTPMethods.Post,
             (originalRequest, response) =>
             {
                 switch (originalRequest.State)
                 {
                     // The request finished without any problem.
                     case HTTPRequestStates.Finished:
-                        int i = 0;
+                        int result = 0;
                         string txt = response.DataAsText;
-                        if (int.TryParse(txt, out i))
+                        if (int.TryParse(txt, out result))
                         {
-                            callBack(i);
+                            callBack(result);
                         }
                         else
                             callBack(-1);
@@ -604,11 +604,11 @@ public class ClanService : MonoBehaviour
                 {
                     // The request finished without any problem.
                     case HTTPRequestStates.Finished:
-                        int i = 0;
+                        int result = 0;
                         string txt = response.DataAsText;
-                        if (int.TryParse(txt, out i))
+                        if (int.TryParse(txt, out result))
                         {
-                            callBack(i);
+                            callBack(result);
                         }
                         else
                             callBack(-1);
@@ -649,11 +649,11 @@ public class ClanService : MonoBehaviour
                        {
                            // The request finished without any problem.
                            case HTTPRequestStates.Finished:
-                               int i = 0;
+                               int result = 0;
                                string txt = response.DataAsText;
-                               if (int.TryParse(txt, out i))
+                               if (int.TryParse(txt, out result))
                                {
-                                   callBack(i);
+                                   callBack(result);
                                }
                                else
                                    callBack(-1);
@@ -689,11 +689,11 @@ public class ClanService : MonoBehaviour
                        {
                            // The request finished without any problem.
                            case HTTPRequestStates.Finished:
-                               int i = 0;
+                               int result = 0;
                                string txt = response.DataAsText;
-                               if (int.TryParse(txt, out i))
+                               if (int.TryParse(txt, out result))
                                {
-                                   callBack(i);
+                                   callBack(result);
                                }
                                else
                                    callBack(-1);
@@ -734,11 +734,11 @@ public class ClanService : MonoBehaviour
                       {
                           // The request finished without any problem.
                           case HTTPRequestStates.Finished:
-                              int i = 0;
+                              int result = 0;
                               string txt = response.DataAsText;
-                              if (int.TryParse(txt, out i))
+                              if (int.TryParse(txt, out result))
                               {
-                                  callBack(i);
+                                  callBack(result);
                               }
                               else
                                   callBack(-1);
