@@ -38,7 +38,7 @@ public class DonateMessageController : Controller<MessageModel>
                  if (result > 0)
                  {
                      int xp = 0;
-                     int ca = 0;
+                     int rewardXp = 0;
                      var statics = ValueUtility.Instance.Config.StaticValues;
                      // Rewards come from named config values; a value that cannot be parsed leaves
                      // the reward at 0.
@@ -53,18 +53,18 @@ public class DonateMessageController : Controller<MessageModel>
                      {
                          case CardRarity.Common:
                              ValueUtility.Instance.GetPlayer.Coins += ComonToGold;
-                             ca = ComonXpToCard;
+                             rewardXp = ComonXpToCard;
                              break;
                          case CardRarity.Rare:
                              ValueUtility.Instance.GetPlayer.Coins += RareToGold;
-                             ca = RareXpToCard;
+                             rewardXp = RareXpToCard;
                              break;
                          default:
                              break;
                      }
                      // At most one level up per donation; the extra experience carries over, e.g.
                      // 95 plus 10 against a total of 100 leaves 5 at the next level.
-                     xp = ValueUtility.Instance.GetPlayer.CurrentExperience + ca;
+                     xp = ValueUtility.Instance.GetPlayer.CurrentExperience + rewardXp;
                      var exper = ValueUtility.Instance.Config.ExprienceConfigs
                      .FirstOrDefault(t => t.Level == ValueUtility.Instance.GetPlayer.Level);
                      if (exper != null && xp >= exper.Total)
@@ -133,10 +133,9 @@ public class DonateMessageController : Controller<MessageModel>
         {
             Donate.SetActive(false);
         }
-        string add = string.Empty;
         // With no requested card a default image name is used and the card lookup finds none.
-        add = model.CardRequested == null ? "MiniPeka" : model.CardRequested.CardName.ToString();
-        CardImage.sprite = Resources.Load<Sprite>(StaticValue.SprAddressCardImageDonate + add);
+        string cardName = model.CardRequested == null ? "MiniPeka" : model.CardRequested.CardName.ToString();
+        CardImage.sprite = Resources.Load<Sprite>(StaticValue.SprAddressCardImageDonate + cardName);
         NumberOfCard.maxValue = model.NumberOfReq ?? 0;
         NumberOfCard.value = model.CountOfDonat;
         NumberOfCard.GetComponentInChildren<Text>().text = model.CountOfDonat + " / " + model.NumberOfReq;
@@ -145,7 +144,6 @@ public class DonateMessageController : Controller<MessageModel>
         if (card != null)
         {
             int current = card.UpgradeCurrentProgress;
-            int max = card.UpgradeMaxProgress;
             if (CountOfCard != null)
             {
                 CountOfCard.text = current.ToString();
@@ -162,9 +160,9 @@ public class DonateMessageController : Controller<MessageModel>
     /// Clears an older donation request from the same sender once a newer one arrives, while
     /// keeping the newer message itself.
     /// </summary>
-    IEnumerator waiting(DestroyMessage m)
+    IEnumerator waiting(DestroyMessage msg)
     {
-        if (m.MessageSender.Sender.PlayerId == model.Sender.PlayerId && m.MessageSender.MessageId != model.MessageId && m.MessageSender.MessageType == MessageEnum.Donation)
+        if (msg.MessageSender.Sender.PlayerId == model.Sender.PlayerId && msg.MessageSender.MessageId != model.MessageId && msg.MessageSender.MessageType == MessageEnum.Donation)
         {
             GetComponent<Animator>().SetTrigger(OutAnimName);
             Donate.SetActive(false);
@@ -186,11 +184,11 @@ public class DonateMessageController : Controller<MessageModel>
         Message.RemoveListener<DestroyMessage>(StaticValue.DestroyMessage, DestroyMessage);
     }
 
-    private void DestroyMessage(DestroyMessage m)
+    private void DestroyMessage(DestroyMessage msg)
     {
         try
         {
-            StartCoroutine(waiting(m));
+            StartCoroutine(waiting(msg));
         }
         catch (Exception e)
         {
@@ -209,9 +207,9 @@ public class DonateMessageController : Controller<MessageModel>
             if (delta > 60)
             {
                 delta = 0;
-                var res = ValueUtility.Instance.TimeNow - model.SendMessageTime;
+                var elapsed = ValueUtility.Instance.TimeNow - model.SendMessageTime;
                 // Only hours and minutes show, so elapsed times of a day or more wrap back round.
-                LeftTime.text = string.Format("{0:D2} : {1:D2}", res.Value.Hours, res.Value.Minutes);
+                LeftTime.text = string.Format("{0:D2} : {1:D2}", elapsed.Value.Hours, elapsed.Value.Minutes);
             }
         }
         catch (Exception e)
