@@ -21,7 +21,7 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
     public RectTransform ListTransform;
     public List<CardModel> Cards { get; set; }
     private int i;
-    private bool set;
+    private bool filled;
     
     protected override void OnInitialize()
     {
@@ -34,7 +34,7 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
     public void SetDetaitle(List<CardModel> listCard)
     {
         int i = 0;
-        List<GameObject> objList = new List<GameObject>();
+        List<GameObject> rowObjects = new List<GameObject>();
         foreach (CardModel card in listCard)
         {
             try
@@ -42,9 +42,9 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
                 // A card gained after Start gets a new row cloned from the first.
                 if (i == CardRequestItem.Count)
                     CardRequestItem.Add(Instantiate(CardRequestItem[0], CardRequestItem[0].transform.parent));
-                CardRequestItemController crd = CardRequestItem.ElementAt(i);
-                crd.CardModel = card;
-                objList.Add(crd.gameObject);
+                CardRequestItemController row = CardRequestItem.ElementAt(i);
+                row.CardModel = card;
+                rowObjects.Add(row.gameObject);
                 i++;
             }
             catch (Exception ex)
@@ -59,16 +59,16 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
             CardRequestItem.ElementAt(j).gameObject.SetActive(false);
         }
         // First throws if no arena config matches the player's arena level.
-        ArenaModel crdQuery = ValueUtility.Instance.Config.ArenaConfig.
+        ArenaModel arena = ValueUtility.Instance.Config.ArenaConfig.
                                                      First(t => t.Level == ValueUtility.Instance.GetPlayer.ArenaLevel);
-        ReqStats.GetComponent<PersianTextScript>().SetText(PrefixText + crdQuery.CommonRequestCount + "  " + BetweenText +
-                                            crdQuery.RareRequestCount + "  " +
+        ReqStats.GetComponent<PersianTextScript>().SetText(PrefixText + arena.CommonRequestCount + "  " + BetweenText +
+                                            arena.RareRequestCount + "  " +
                                             PostfixText);
         PlayMakerFSM fsm = GetComponentInParent<PlayMakerFSM>();
         // The parent FSM receives the filled row objects and their count, then the
         // loading-complete event.
-        fsm.FsmVariables.GetFsmArray(StaticValue.CardRequestObjectList).Values = objList.ToArray();
-        fsm.FsmVariables.GetFsmInt(StaticValue.CardReqCount).Value = objList.Count;
+        fsm.FsmVariables.GetFsmArray(StaticValue.CardRequestObjectList).Values = rowObjects.ToArray();
+        fsm.FsmVariables.GetFsmInt(StaticValue.CardReqCount).Value = rowObjects.Count;
         fsm.SendEvent(StaticValue.CardReqLoadingCompleteEvent);
     }
 
@@ -124,13 +124,13 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
     {
         ScrollRect scroll = gameObject.GetComponent<ScrollRect>();
         float localPosY = item.localPosition.y - item.rect.height / 2;
-        float partentHeight = parent.rect.height;
+        float parentHeight = parent.rect.height;
 
         // Computed but unused; only h drives the scroll.
-        float progress = (localPosY * 1.0f) / partentHeight;
+        float progress = (localPosY * 1.0f) / parentHeight;
         // Target position from the item's distance to the top, e.g. parent 1000 high and item at y
         // -250 gives 0.75, tweened over 0.2s.
-        float h = (partentHeight - Math.Abs(item.localPosition.y))/partentHeight;
+        float h = (parentHeight - Math.Abs(item.localPosition.y))/parentHeight;
         DOTween.To((() => scroll.verticalNormalizedPosition)
                    , x => scroll.verticalNormalizedPosition = x, h, 0.2f);
     }
@@ -147,9 +147,9 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
     {
         // Fills once per enable, only after the player data is loaded and Start has made the rows;
         // OnDisable resets this so reopening refreshes.
-        if (ValueUtility.Instance.Loaded && !set && StartEnded)
+        if (ValueUtility.Instance.Loaded && !filled && StartEnded)
         {
-            set = true;
+            filled = true;
             SetDetaitle(ValueUtility.Instance.GetPlayer.CardsFound
                                     .Where(t => t.Rarity == CardRarity.Rare || t.Rarity == CardRarity.Common).ToList());
         }
@@ -157,6 +157,6 @@ public class CardRequestListController : CodeControl.Controller<CardModel>
 
     void OnDisable()
     {
-        set = false;
+        filled = false;
     }
 }
