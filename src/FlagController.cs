@@ -53,15 +53,14 @@ public class FlagController : Controller<ClanImageModel>
 	{ 
 		// The sprite name is stored as the colour key, so swatch sprites must be named like the
 		// clan image keys.
-		var str = color.GetComponent<Image>().sprite.name;
-		model.Color = str;
+		model.Color = color.GetComponent<Image>().sprite.name;
 		
 		ChangeImage();
 
 	}
-	public void OnFlagClicked(GameObject flagr)
+	public void OnFlagClicked(GameObject flag)
 	{
-		model.Image = flagr.GetComponent<Image>().sprite.name;
+		model.Image = flag.GetComponent<Image>().sprite.name;
 		
 		ChangeImage();
 
@@ -83,7 +82,7 @@ public class FlagController : Controller<ClanImageModel>
 
 	public void ChangeImage()
 	{
-		var clan = ValueUtility.Instance.GetPlayer.ClanImage;
+		var playerImage = ValueUtility.Instance.GetPlayer.ClanImage;
 		if (model==null)
 		{
 			model=new ClanImageModel();
@@ -91,13 +90,13 @@ public class FlagController : Controller<ClanImageModel>
 		// Without a clan the defaults are spr_no_clan, spr_pattern1 and spr_color1.
 		if (string.IsNullOrEmpty(model.Border)||_reset)
 			
-		model.Border = clan==null?"spr_no_clan":clan.Border;
+		model.Border = playerImage==null?"spr_no_clan":playerImage.Border;
 		if (string.IsNullOrEmpty(model.Image)||_reset)
 			
-		model.Image = clan==null?"spr_pattern1":clan.Image;
+		model.Image = playerImage==null?"spr_pattern1":playerImage.Image;
 		if (string.IsNullOrEmpty(model.Color)||_reset)
 		
-		model.Color = clan==null?"spr_color1":clan.Color;
+		model.Color = playerImage==null?"spr_color1":playerImage.Color;
 		// All three previews get the same model instance.
 		ClanImage.Image = model;
         CreateClanImage.Image = model;
