@@ -158,7 +158,7 @@ public class ClanInfoController : Controller<ClanModel>
                 ReqCard.enabled = false;
                 NextReqBtnTime.gameObject.SetActive(true);
                 NextReqBtnText.gameObject.SetActive(false);
-                NextReq = TimeSpan.FromTicks(Convert.ToInt64(ticks)).TotalSeconds;
+                NextReq = TimeSpan.FromTicks(ticks).TotalSeconds;
                 startTimer = true;
                 NextRequestTime.transform.SetAsLastSibling();
             }
