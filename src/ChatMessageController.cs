@@ -30,11 +30,9 @@ public class ChatMessageController : CodeControl.Controller<MessageModel>
                 this.text.text = this.model.Title;
                 break;
             case MessageEnum.ChatMessage:
-                var text = this.model.Title;
-
                 // Chat entries show the sender's name on its own line, then the body passed
                 // through StaticValue.TextCutter with 40 as the limit.
-                this.text.text = this.model.Sender.Name + " : \n" + StaticValue.TextCutter(text, 40) + "\n\r";
+                this.text.text = this.model.Sender.Name + " : \n" + StaticValue.TextCutter(this.model.Title, 40) + "\n\r";
 
                 break;
             case MessageEnum.OutMember:
