@@ -21,17 +21,17 @@ public class CardReqPopupController : CodeControl.Controller<CardModel>
                                                      StaticValue.CardReqPopupMessage, MsgCardMessage);
     }
 
-    private void MsgCardMessage(CardMessage crd)
+    private void MsgCardMessage(CardMessage msg)
     {
         try
         {
             // A fresh model holding just the id, so SelectReqCard sends no other fields of the
             // shown card.
             model = new CardModel();
-            CardLevel.text = crd.Card.Level + "";
-            model.CardId = crd.Card.CardId;
+            CardLevel.text = msg.Card.Level + "";
+            model.CardId = msg.Card.CardId;
             CardImage.GetComponent<Image>().sprite =
-                Resources.Load<Sprite>(StaticValue.SprAddressCardImage + crd.Card.CardName);
+                Resources.Load<Sprite>(StaticValue.SprAddressCardImage + msg.Card.CardName);
         }
         catch (Exception ex)
         {

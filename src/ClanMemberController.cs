@@ -32,12 +32,12 @@ public class ClanMemberController : Controller<PlayerModel> {
         Post.GetComponent<RtlText>().text = ValueUtility.Instance.PersianCardName(model.Post.ToString());
         Number.GetComponent<Text>().text = model.Number.ToString();       
         Donated.GetComponent<Text>().text = model.DonationPerWeek.ToString();
-        var cli = Name.GetComponent<RtlText>();
+        var nameText = Name.GetComponent<RtlText>();
         // Only Name is checked for a missing component; a missing one is logged and the name left
         // blank.
-        if (cli != null)
+        if (nameText != null)
         {
-            cli.text = (model.Name);
+            nameText.text = model.Name;
         }
         else
         {

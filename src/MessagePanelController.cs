@@ -24,9 +24,9 @@ public class MessagePanelController : Controller<InboxMessagModel>
         model.Title = TitleInput.text;
         model.MessageText = MessageInput.text;
 
-        ClanService.SendInboxMessage(model,ClanId,i =>
+        ClanService.SendInboxMessage(model,ClanId,result =>
         {
-            switch ((OptionResult)i)
+            switch ((OptionResult)result)
             {
                 case OptionResult.TaskDone:
                     // Inputs are cleared only on success so a failed send keeps the typed text for

@@ -36,7 +36,7 @@ public class SearchClanItemController : Controller<ClanModel>
 
     public void ClanClicked()
     {
-        Message.Send(StaticValue.ClanProfileClicked, new ClanProfileMessage { Clan = model }); ;
+        Message.Send(StaticValue.ClanProfileClicked, new ClanProfileMessage { Clan = model });
     }
 
     public void SetDetail()
@@ -55,10 +55,10 @@ public class SearchClanItemController : Controller<ClanModel>
 
         // The emblem controller is looked up on a child, and the image is skipped if none is
         // found.
-        var Imagecontroller = ClanImage.GetComponentInChildren<ClanImageController>();
-        if (Imagecontroller != null)
+        var imageController = ClanImage.GetComponentInChildren<ClanImageController>();
+        if (imageController != null)
         {
-            Imagecontroller.Image = model.ClanImage;
+            imageController.Image = model.ClanImage;
         }
     }
 }
