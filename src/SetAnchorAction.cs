@@ -82,16 +82,16 @@ public class SetAnchorAction : FsmStateActionAdvanced
     {
         // When anchorMax is set, this also writes anchorMin, unless anchorMin is none.
         // DoSetAnchorMin runs next and applies the same check again.
-        var anchorV = _rt.anchorMax;
-        var anchorZero = _rt.anchorMin;
+        var finalAnchorMax = _rt.anchorMax;
+        var finalAnchorMin = _rt.anchorMin;
         if (!anchorMax.IsNone)
         {
-            anchorV = anchorMax.Value;
-            anchorZero = anchorMin.IsNone ? anchorZero : anchorMin.Value;
+            finalAnchorMax = anchorMax.Value;
+            finalAnchorMin = anchorMin.IsNone ? finalAnchorMin : anchorMin.Value;
         }
 
-        _rt.anchorMax = anchorV;
-        _rt.anchorMin = anchorZero;
+        _rt.anchorMax = finalAnchorMax;
+        _rt.anchorMin = finalAnchorMin;
     }
 
     private void DoSetOffsetMax()
@@ -120,13 +120,13 @@ public class SetAnchorAction : FsmStateActionAdvanced
 
     private void DoSetAnchorMin()
     {
-        var anchorZero = _rt.anchorMin;
+        var finalAnchorMin = _rt.anchorMin;
 
         if (!anchorMin.IsNone)
         {
-            anchorZero = anchorMin.Value;
+            finalAnchorMin = anchorMin.Value;
         }
 
-        _rt.anchorMin = anchorZero;
+        _rt.anchorMin = finalAnchorMin;
     }
 }
