@@ -30,10 +30,10 @@ namespace UnityEngine.UI {
 					var startIndex = lines[i].startCharIdx;
 					// A length, not an index: starts 0 and 12 give 12 characters. A '\n' is added
 					// unless the slice already ends in a line break.
-					var endIndex = lines[i + 1].startCharIdx - lines[i].startCharIdx;
-					result += baseText.Substring(startIndex, endIndex);
+					var length = lines[i + 1].startCharIdx - lines[i].startCharIdx;
+					result += baseText.Substring(startIndex, length);
 					if (result.Length > 0 && result[result.Length - 1] != '\n' && result[result.Length - 1] != '\r')
-						result += '\n';
+						result += LineEnding;
 				} else {
 					result += baseText.Substring(lines[i].startCharIdx);
 				}
