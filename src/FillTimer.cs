@@ -62,28 +62,28 @@ public class FillTimer : FsmStateAction
 
                     var time = TimeSpan.FromSeconds(SecondsRemainig.Value);
 
-                    var resulr = string.Empty;
+                    var result = string.Empty;
 
                     if (ShowHours.Value)
                     {
-                        resulr += string.Format("{0:D2}", time.Hours);
+                        result += string.Format("{0:D2}", time.Hours);
 
 
                     }
 
                     if (ShowMinutes.Value)
                     {
-                        resulr += string.Format(" : {0:D2}", time.Minutes);
+                        result += string.Format(" : {0:D2}", time.Minutes);
                     }
 
                     if (ShowSeconds.Value)
                     {
-                        resulr += string.Format(" : {0:D2}", time.Seconds);
+                        result += string.Format(" : {0:D2}", time.Seconds);
                     }
 
 
 
-                    timeText.text = resulr;
+                    timeText.text = result;
                 }
             }
         }
