@@ -74,17 +74,17 @@ public class CreateAndSetParent : FsmStateAction {
             }
             // The object is created before it is parented. With default settings, the parent keeps
             // its world position rather than its local position.
-            var go2 = networkInstantiate.Value ? (GameObject)Network.Instantiate(go, pos, Quaternion.Euler(rot), networkGroup.Value) : Object.Instantiate(go, pos, Quaternion.Euler(rot)) as GameObject;
+            var newObject = networkInstantiate.Value ? (GameObject)Network.Instantiate(go, pos, Quaternion.Euler(rot), networkGroup.Value) : Object.Instantiate(go, pos, Quaternion.Euler(rot));
             if (parent != null && parent.Value != null) {
-                go2.transform.parent = parent.Value.transform;
+                newObject.transform.parent = parent.Value.transform;
             }
             // When scale is unset, it is replaced with one, so the object is forced to unit scale
             // rather than keeping the prefab's scale.
             if (scale == null || scale.IsNone)
                 scale = Vector3.one;
 
-            go2.transform.localScale = scale.Value;
-            storeObject.Value = go2;
+            newObject.transform.localScale = scale.Value;
+            storeObject.Value = newObject;
         }
 
         // Finish runs even when no prefab was given, so the state never stalls here.
