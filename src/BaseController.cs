@@ -10,9 +10,9 @@ public class BaseController<T> : Controller<T> where T : Model
     /// <summary>
     /// The model must be assigned before OnInitialize, which reads it.
     /// </summary>
-    public virtual GameObject SetData(T card)
+    public virtual GameObject SetData(T data)
     {
-        model = card;
+        model = data;
         OnInitialize();
         return gameObject;
     }
@@ -24,7 +24,7 @@ public class BaseController<T> : Controller<T> where T : Model
     {
         var prefObj = Resources.Load<GameObject>(prefAddress);
         GameObject obj = Instantiate(prefObj);
-        var temp = obj.GetComponent<C>().SetData(data);
+        obj.GetComponent<C>().SetData(data);
         return obj;
     }
     protected override void OnInitialize()
