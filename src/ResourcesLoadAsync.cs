@@ -76,15 +76,15 @@ public class ResourcesLoadAsync : MonoBehaviour
         }
         // Joins the path segments with '/', so ["Prefabs","Shop"] becomes "Prefabs/Shop".
         var res = string.Join("/", path);
-        LoadResAsync<GameObject>(res, (obj) =>
+        LoadResAsync<GameObject>(res, (prefab) =>
         {
-            var obj1 = Instantiate(obj, Parent.transform);
+            var instance = Instantiate(prefab, Parent.transform);
             // Moving the instance to last sibling draws it on top of the other canvas children.
             if (LoadInCanvas)
             {
-                obj1.transform.SetAsLastSibling();
+                instance.transform.SetAsLastSibling();
             }
-            obj1.SetActive(true);
+            instance.SetActive(true);
             // The parent is activated too, since a hidden parent would keep the new instance
             // invisible.
             Parent.SetActive(true);
