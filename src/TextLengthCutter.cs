@@ -9,16 +9,16 @@ public class TextLengthCutter : MonoBehaviour {
         text = GetComponent<Text>();
         int length = text.text.Length;
         string result = string.Empty;
-        int oldLength = 0;
+        int offset = 0;
         
         // Text no longer than Length is left unchanged. For 25 characters and Length 10 the result
         // is the first 10, "\r\n", the next 10, "\r\n", then the last 5.
         while ((length = length - Length) > -Length)
         {
-            result += text.text.Substring(oldLength, (Mathf.Clamp(Length, 0, text.text.Length - oldLength))) + ((length > 0) ? "\r\n" : string.Empty);
-            oldLength += Length ;
+            result += text.text.Substring(offset, (Mathf.Clamp(Length, 0, text.text.Length - offset))) + ((length > 0) ? "\r\n" : string.Empty);
+            offset += Length ;
         }
-        if (oldLength == 0)
+        if (offset == 0)
         {
             text.text = text.text;
         }
