@@ -128,8 +128,8 @@ public class ClientChat : MonoBehaviour
 				// Lobby chat stuff
 				case "Button_Send":
 					messageToSend = string.Empty;
-					Text coms = GameObject.Find("Text_Chat").GetComponent<Text>();
-					string s = GameObject.Find("Text_UserInput").GetComponent<Text>().text;
+					Text chatText = GameObject.Find("Text_Chat").GetComponent<Text>();
+					string userInput = GameObject.Find("Text_UserInput").GetComponent<Text>().text;
 					break;
 			}
 		}
