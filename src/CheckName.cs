@@ -4,8 +4,6 @@ using UnityEngine;
 
 
 
-using HutongGames.PlayMaker;
-using System;
 using CodeControl;
 
 public class CheckName : MyFsmStateAction

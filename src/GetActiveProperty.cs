@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 
 
-using HutongGames.PlayMaker;
-using System;
 using CodeControl;
 
 public class GetActiveProperty : MyFsmStateAction
