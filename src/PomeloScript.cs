@@ -176,22 +176,22 @@ public class PomeloScript : MonoBehaviour
 
         if (extermeQueue.Count == 0)
         {
-            int per = 0;
+            int winPercent = 0;
             // Without win percentages loaded, nothing is enqueued, and the queue stays empty.
             if (WinPercentage.Count > 0)
             {
                 // A missing or non-positive percentage for the arena falls back to 51.
-                if (!WinPercentage.TryGetValue(ValueUtility.Instance.GetPlayer.ArenaLevel, out per) || per <= 0)
-                    per = 51;
+                if (!WinPercentage.TryGetValue(ValueUtility.Instance.GetPlayer.ArenaLevel, out winPercent) || winPercent <= 0)
+                    winPercent = 51;
 
-                int extremeCount = CheckForExtreme(per, ValueUtility.Instance.GetPlayer.LastWins);
-                // Picks extremeCount distinct slots from 0 to 9 in random order; those slots
-                // become false. With per 51 and 3 wins, the count is round(10.2 - 3) = 7, so 7
+                int normalCount = CheckForExtreme(winPercent, ValueUtility.Instance.GetPlayer.LastWins);
+                // Picks normalCount distinct slots from 0 to 9 in random order; those slots
+                // become false. With winPercent 51 and 3 wins, the count is round(10.2 - 3) = 7, so 7
                 // false and 3 true.
-                List<int> arr = numsList.OrderBy(x => Guid.NewGuid()).Take(extremeCount).ToList();
+                List<int> normalSlots = numsList.OrderBy(x => Guid.NewGuid()).Take(normalCount).ToList();
                 for (int i = 0; i < 10; i++)
                 {
-                    extermeQueue.Enqueue(!arr.Contains(i));
+                    extermeQueue.Enqueue(!normalSlots.Contains(i));
                 }
                 // Saved right away so a restart resumes the same sequence.
                 ES2.Save(extermeQueue, StaticValue.ExtermeQueue);
@@ -269,7 +269,7 @@ public class PomeloScript : MonoBehaviour
             switch (actions[0].actionType)
             {
                 case ActionType.CharacterDeploy:
-                    enemy.OpponentAction(actions[0].name, actions[0].num, actions[0].row, actions[0].LocalTime);
+                    enemy.OpponentAction(actions[0].name, actions[0].tileNum, actions[0].tileRowNum, actions[0].LocalTime);
                     break;
                 case ActionType.DarkElixirActive:
                     enemy.OpponentDarkElixirActive(actions[0].effect);
@@ -380,10 +380,10 @@ public class PomeloScript : MonoBehaviour
                 model.deck = JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards());
                 if (resumeConnection)
                 {
-                    pclient.notify("realtime.matchMaker.resumeMatch", model.ToJSONOnject());
+                    pclient.notify("realtime.matchMaker.resumeMatch", model.ToJSONObject());
                 }
                 else {
-                    pclient.notify("realtime.matchMaker.findMatch", model.ToJSONOnject());
+                    pclient.notify("realtime.matchMaker.findMatch", model.ToJSONObject());
                 }
             }));
             // Invoked when the server sends transact infomation! 
@@ -405,20 +405,20 @@ public class PomeloScript : MonoBehaviour
         // Repeated start notices are ignored once a battle is running.
         if (IsBattleStarted == false)
         {
-            RTViewModel model1 = JsonConvert.DeserializeObject<RTViewModel>((string)data["playerOne"]);
-            RTViewModel model2 = JsonConvert.DeserializeObject<RTViewModel>((string)data["playerTwo"]);
+            RTViewModel playerOne = JsonConvert.DeserializeObject<RTViewModel>((string)data["playerOne"]);
+            RTViewModel playerTwo = JsonConvert.DeserializeObject<RTViewModel>((string)data["playerTwo"]);
             RTViewModel model = null;
 
             // The opponent is whichever entry is not the local player.
-            if (model1.userId == HostPlayerID)
+            if (playerOne.userId == HostPlayerID)
             {
-                model = model2;
-                GuestPlayerID = (int)model2.userId;
+                model = playerTwo;
+                GuestPlayerID = (int)playerTwo.userId;
             }
             else
             {
-                model = model1;
-                GuestPlayerID = (int)model1.userId;
+                model = playerOne;
+                GuestPlayerID = (int)playerOne.userId;
             }
             if (model.isFake == true)
             {
@@ -530,15 +530,15 @@ public class PomeloScript : MonoBehaviour
                 )
             {
                 CardName name = ParseEnum<CardName>(data["characterName"].ToString());
-                int num = int.Parse(data["tileNum"].ToString());
-                int row = int.Parse(data["tileRowNum"].ToString());
+                int tileNum = int.Parse(data["tileNum"].ToString());
+                int tileRowNum = int.Parse(data["tileRowNum"].ToString());
                 float localTime = float.Parse(data["localTime"].ToString());
 
                 ActionModel action = new ActionModel();
                 action.actionType = ActionType.CharacterDeploy;
                 action.name = name;
-                action.num = num;
-                action.row = row;
+                action.tileNum = tileNum;
+                action.tileRowNum = tileRowNum;
                 action.LocalTime = localTime;
                 // Queued here and applied in Update, because this runs on the socket callback.
                 lock (actions)
@@ -680,8 +680,8 @@ public class PomeloScript : MonoBehaviour
     {
         public ActionType actionType { get; set; }
         public CardName name { get; set; }
-        public int num { get; set; }
-        public int row { get; set; }
+        public int tileNum { get; set; }
+        public int tileRowNum { get; set; }
         public float LocalTime { get; set; }
         public EffectType effect { get; set; }
         public GameChat.Chat chat { get; set; }

@@ -23,7 +23,7 @@ public class RTViewModel
     /// </summary>
     public string deck { get; set; }
 
-    public JsonObject ToJSONOnject()
+    public JsonObject ToJSONObject()
     {
         JsonObject obj = new JsonObject();
         obj.Add("userId", userId);

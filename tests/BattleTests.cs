@@ -58,7 +58,7 @@ public class BattleTests : GameTest
         {
             setUp(other);
             var me = new RTViewModel { userId = userId, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) };
-            other.notify("realtime.matchMaker.findMatch", me.ToJSONOnject());
+            other.notify("realtime.matchMaker.findMatch", me.ToJSONObject());
         }));
         Until(() => objects.levelControllerGO.activeSelf);
         return other;
