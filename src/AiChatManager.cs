@@ -902,9 +902,9 @@ public class AiChatManager : MonoBehaviour
     /// <summary>
     /// Returns null when no reaction should happen; otherwise returns one entry per emoji to send.
     /// </summary>
-    private List<GameChat.Chat> RandomEmoji(ChatTypesModel dt)
+    private List<GameChat.Chat> RandomEmoji(ChatTypesModel chatData)
     {
-        // The opponent never reacts in the Arena0 scene. This check comes before dt is used.
+        // The opponent never reacts in the Arena0 scene. This check comes before chatData is used.
         if (SceneManager.GetActiveScene().name == "Arena0")
         {
             return null;
@@ -913,31 +913,31 @@ public class AiChatManager : MonoBehaviour
         List<GameChat.Chat> emojiList = new List<GameChat.Chat>();
         // Example: with OccurChance 250, rolls of 0 to 250 react and rolls of 251 to 999 return
         // null.
-        int random1 = Random.Range(0, 1000);
-        if (dt.OccurChance < random1)
+        int occurRoll = Random.Range(0, 1000);
+        if (chatData.OccurChance < occurRoll)
         {
             return null;
         }
-        int random2 = Random.Range(0, 100);
+        int countRoll = Random.Range(0, 100);
 
-        // The smallest SendChance above random2 decides the count. With random2 = 10, the lookup
+        // The smallest SendChance above countRoll decides the count. With countRoll = 10, the lookup
         // skips 2 and 6 and stops at 13, which is key 3, so three emojis are sent.
-        var t = dt.ChatList.OrderBy(x => x.Value.SendChance).FirstOrDefault(x => x.Value.SendChance > random2);
+        var countEntry = chatData.ChatList.OrderBy(x => x.Value.SendChance).FirstOrDefault(x => x.Value.SendChance > countRoll);
         // If no entry matched, the default pair has key 0, so the loop never runs and an empty
         // list is returned rather than null.
-        int c = t.Key;
+        int emojiCount = countEntry.Key;
         string log = string.Empty;
-        for (int i = 0; i < c; i++)
+        for (int i = 0; i < emojiCount; i++)
         {
-            int random3 = Random.Range(0, 100);
-            // Same threshold lookup on the emoji table. With GameStartDic and random3 = 20, the
+            int emojiRoll = Random.Range(0, 100);
+            // Same threshold lookup on the emoji table. With GameStartDic and emojiRoll = 20, the
             // values above 20 in sorted order are 30, 60 and 100, so Angry is picked. Each emoji
             // is rolled separately, so repeats are possible.
-            var h = t.Value.Emoji.OrderBy(x => x.Value).FirstOrDefault(x => x.Value > random3).Key;
-            emojiList.Add(h);
-            log = string.Format("{0} {1}({2})", log, h, random3);
+            var emoji = countEntry.Value.Emoji.OrderBy(x => x.Value).FirstOrDefault(x => x.Value > emojiRoll).Key;
+            emojiList.Add(emoji);
+            log = string.Format("{0} {1}({2})", log, emoji, emojiRoll);
         }
-        Debug.LogFormat("Chat: {0}({1}) SendCount: {2}({3}) Emojis: {4}", dt.Type, random1, c, random2, log);
+        Debug.LogFormat("Chat: {0}({1}) SendCount: {2}({3}) Emojis: {4}", chatData.Type, occurRoll, emojiCount, countRoll, log);
         return emojiList;
     }
 
