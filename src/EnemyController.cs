@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 
 public class EnemyController : Controller<LevelModel>, IPause
 {
-    private Stopwatch sw;
+    private Stopwatch attackStopwatch;
     public float elixirIncreaseTime = 2.5f;
     private float elixirTimer;
     public float elixirValue = 6;
@@ -471,9 +471,9 @@ public class EnemyController : Controller<LevelModel>, IPause
         {
             if (card == null)
                 continue;
-            var chrct = CharactersObjects.Instance.GetCharacter(card.CardName);
-            if (!chrct.activeSelf && card.Type != CardType.Spell)
-                chrct.SetActive(true);
+            var character = CharactersObjects.Instance.GetCharacter(card.CardName);
+            if (!character.activeSelf && card.Type != CardType.Spell)
+                character.SetActive(true);
             yield return new WaitForSeconds(0.13f);
         }
     }
@@ -527,18 +527,18 @@ public class EnemyController : Controller<LevelModel>, IPause
         // Difficulty comes from the arena and whether the player's LastWins is over 4, e.g. Arena2
         // with 5 wins gives 4. Unknown scenes stay at 0. When no config entry matches, the field
         // defaults are kept.
-        AIDifficultyLevelModel diffic = ValueUtility.Instance.Config.GamePlayVariables.AIDifficultyLevels.Where(d => d.DifficultyLevel == Difficulty).FirstOrDefault();
-        if (diffic != null)
+        AIDifficultyLevelModel difficultyModel = ValueUtility.Instance.Config.GamePlayVariables.AIDifficultyLevels.Where(d => d.DifficultyLevel == Difficulty).FirstOrDefault();
+        if (difficultyModel != null)
         {
-            elixirIncreaseTime = diffic.EnemyController_elixirIncreaseTime;
-            darkElixirIncreaseTime = diffic.EnemyController_darkElixirIncreaseTime;
+            elixirIncreaseTime = difficultyModel.EnemyController_elixirIncreaseTime;
+            darkElixirIncreaseTime = difficultyModel.EnemyController_darkElixirIncreaseTime;
             // The timers start at one tick (the increase time divided by 100), not at zero, so the
             // first increment comes after one full tick.
             darkElixirTimer = darkElixirIncreaseTime / 100;
             elixirTimer = elixirIncreaseTime / 100;
-            DecisionMinDelay = diffic.EnemyController_DecisionMinDelay;
-            DecisionMaxDelay = diffic.EnemyController_DecisionMaxDelay;
-            DeckCount = diffic.EnemyController_DeckCount;
+            DecisionMinDelay = difficultyModel.EnemyController_DecisionMinDelay;
+            DecisionMaxDelay = difficultyModel.EnemyController_DecisionMaxDelay;
+            DeckCount = difficultyModel.EnemyController_DeckCount;
         }
     }
 
@@ -563,7 +563,7 @@ public class EnemyController : Controller<LevelModel>, IPause
             {
                 if (humanDragTimeSimulate >= 1)
                     humanDragTimeSimulate -= UnityEngine.Time.fixedDeltaTime;
-                enemyExir();
+                ElixirIncrease();
                 // Once elixir reaches 9.5, one delayed attack window is armed. The delayAttack
                 // flag stops more than one waiter from starting.
                 if (elixirValue >= 9.5 && !delayAttack)
@@ -600,7 +600,7 @@ public class EnemyController : Controller<LevelModel>, IPause
         }
     }
 
-    private void enemyExir()
+    private void ElixirIncrease()
     {
         if ((elixirTimer -= Time.deltaTime) <= 0)
         {
@@ -763,7 +763,7 @@ public class EnemyController : Controller<LevelModel>, IPause
         {
             extermeOppStack.Dequeue();
         }
-        sw = Stopwatch.StartNew();
+        attackStopwatch = Stopwatch.StartNew();
         StartCoroutine(AttackCharacterSpawn(attackChar, 0, attackTile, spTile, false));
         if (escortModel != null)
         {
@@ -844,8 +844,8 @@ public class EnemyController : Controller<LevelModel>, IPause
 
         if (isEscort)
         {
-            sw.Stop();
-            UnityEngine.Debug.Log(" Time:(" + sw.ElapsedMilliseconds / 1000 + ")");
+            attackStopwatch.Stop();
+            UnityEngine.Debug.Log(" Time:(" + attackStopwatch.ElapsedMilliseconds / 1000 + ")");
         }
 
         while (true)
@@ -1336,11 +1336,11 @@ public class EnemyController : Controller<LevelModel>, IPause
                 int counter = 0;
                 // Adds up to 2 ready affiliate cards from the Balans entry, all in the attacker's
                 // row. The counter breaks both loops once 2 are queued.
-                foreach (var c in levelController.BalansList[characterModel.Card.Model.CardName].Affiliates)
+                foreach (var affiliate in levelController.BalansList[characterModel.Card.Model.CardName].Affiliates)
                 {
                     foreach (var card in selectedCardList)
                     {
-                        if (card.Type != CardType.Spell && card.CardName == c && (selectCardCounter - selectListCounter[card.CardName] >= 4))
+                        if (card.Type != CardType.Spell && card.CardName == affiliate && (selectCardCounter - selectListCounter[card.CardName] >= 4))
                         {
                             CharacterModel characterModel2 = new CharacterModel();
                             if (card.CardName == CardName.miner)
@@ -1472,9 +1472,9 @@ public class EnemyController : Controller<LevelModel>, IPause
         if (bestMatchCardModel == null)
         {
             // Fallback: a random ready troop, used only if it can be afforded now.
-            CardModel c = randomCard(selectedCardList.Where(s => s.Type != CardType.Spell && (selectCardCounter - selectListCounter[s.CardName] >= 4)).ToList());
-            if (c != null && elixirValue >= c.ElixirCost)
-                bestMatchCardModel = c;
+            CardModel randomTroop = randomCard(selectedCardList.Where(s => s.Type != CardType.Spell && (selectCardCounter - selectListCounter[s.CardName] >= 4)).ToList());
+            if (randomTroop != null && elixirValue >= randomTroop.ElixirCost)
+                bestMatchCardModel = randomTroop;
         }
         if (bestMatchCardModel != null)
         {
@@ -1492,13 +1492,13 @@ public class EnemyController : Controller<LevelModel>, IPause
             if (tasks.Count > 0 && tasks.First.Value.Character.Card.Model.Type == CardType.Spell)
                 return;
             tasks.AddFirst(new AITask() { Character = characterModel, Delay = 1 });
-            var a = new AiDebug
+            var taskDebug = new AiDebug
             {
                 Name = characterModel.Card.Model.CardName.ToString(),
                 Counter = selectCardCounter,
                 CardNum = selectListCounter[characterModel.Card.Model.CardName]
             };
-            AiTasks.Add(a);
+            AiTasks.Add(taskDebug);
             // Each queued card stamps its own entry with the new counter value. The "4 since last
             // pick" readiness checks use this stamp. The indexer throws if the card name was never
             // given an entry at init.
@@ -1512,13 +1512,13 @@ public class EnemyController : Controller<LevelModel>, IPause
             if (tasks.Count >= 10)
                 return;
             tasks.AddLast(new AITask() { Character = characterModel, Delay = alternatives ? 1 : UnityEngine.Random.Range(3, 6) });
-            var a = new AiDebug
+            var taskDebug = new AiDebug
             {
                 Name = characterModel.Card.Model.CardName.ToString(),
                 Counter = selectCardCounter,
                 CardNum = selectListCounter[characterModel.Card.Model.CardName]
             };
-            AiTasks.Add(a);
+            AiTasks.Add(taskDebug);
             selectCardCounter++;
             selectListCounter[characterModel.Card.Model.CardName] = selectCardCounter;
         }
@@ -1592,13 +1592,13 @@ public class EnemyController : Controller<LevelModel>, IPause
 
             SpawnedCount[characterModel.Card.Model.CardName] = SpawnedCount.ContainsKey(characterModel.Card.Model.CardName) ? SpawnedCount[characterModel.Card.Model.CardName] + 1 : 1;
 
-            var a = new AiDebug
+            var spawnDebug = new AiDebug
             {
                 Name = characterModel.Card.Model.CardName.ToString(),
                 Counter = selectCardCounter,
                 CardNum = selectListCounter[characterModel.Card.Model.CardName]
             };
-            SpawnedCards.Add(a);
+            SpawnedCards.Add(spawnDebug);
             List<CharacterModel> characterModels = new List<CharacterModel>();
             // A card with Count n spawns n separate characters on the same tile, each with its own
             // clone of the card model, and the offsets below spread them out.
@@ -1623,26 +1623,26 @@ public class EnemyController : Controller<LevelModel>, IPause
                 newChar.Direction = Direction.LEFT;
             }
 
-            Vector2[] tmp = new Vector2[] { new Vector2(0, 0) };
-            // The offset order is set so the index in tmp matches the character index. For 4 units
+            Vector2[] offsets = new Vector2[] { new Vector2(0, 0) };
+            // The offset order is set so the index in offsets matches the character index. For 4 units
             // a second pair is shifted 0.5 in x, and the shift is flipped on tile 10 so it stays
             // inside the board.
             if (characterModels.Count == 2)
-                tmp = new Vector2[] { TwoPositions[1], TwoPositions[0] };
+                offsets = new Vector2[] { TwoPositions[1], TwoPositions[0] };
             else if (characterModels.Count == 3)
-                tmp = new Vector2[] { ThreePositions[1], ThreePositions[0], ThreePositions[2] };
+                offsets = new Vector2[] { ThreePositions[1], ThreePositions[0], ThreePositions[2] };
             else if (characterModels.Count == 4)
             {
-                float t = 0.5f;
+                float shift = 0.5f;
                 if (SpawnTileNum == 10)
-                    t *= -1;
-                Vector2[] TwoTmpPositions = new Vector2[2];
-                TwoPositions.CopyTo(TwoTmpPositions, 0);
+                    shift *= -1;
+                Vector2[] shiftedTwoPositions = new Vector2[2];
+                TwoPositions.CopyTo(shiftedTwoPositions, 0);
                 // Vector2 is a struct, so CopyTo gives independent copies and changing them leaves
                 // TwoPositions as it was.
-                TwoTmpPositions[0].x += t;
-                TwoTmpPositions[1].x += t;
-                tmp = new Vector2[] { TwoPositions[1], TwoTmpPositions[1], TwoPositions[0], TwoTmpPositions[0] };
+                shiftedTwoPositions[0].x += shift;
+                shiftedTwoPositions[1].x += shift;
+                offsets = new Vector2[] { TwoPositions[1], shiftedTwoPositions[1], TwoPositions[0], shiftedTwoPositions[0] };
             }
 
             for (int i = 0; i < characterModels.Count; i++)
@@ -1658,11 +1658,11 @@ public class EnemyController : Controller<LevelModel>, IPause
                 }
                 // PosInTile is derived from the y offset: below 0 gives 3, above 0.22 gives 1, and
                 // anything else gives 2. For example, ThreePositions[1].y of 0.25 gives 1.
-                if (tmp[i].y < 0)
+                if (offsets[i].y < 0)
                 {
                     characterModels[i].PosInTile = 3;
                 }
-                else if (tmp[i].y > 0.22f)
+                else if (offsets[i].y > 0.22f)
                 {
                     characterModels[i].PosInTile = 1;
                 }
@@ -1672,7 +1672,7 @@ public class EnemyController : Controller<LevelModel>, IPause
                 }
                 // Vector3 is a value type. Calling Set on the Position returned by a property
                 // changes only a copy, unless Position is a field.
-                characterModels[i].Position.Set(characterModels[i].Position.x + tmp[i].x, characterModels[i].Position.y + tmp[i].y, characterModels[i].Position.z);
+                characterModels[i].Position.Set(characterModels[i].Position.x + offsets[i].x, characterModels[i].Position.y + offsets[i].y, characterModels[i].Position.z);
                 characterModels[i].Damaged = 0;
                 characterModels[i].Start = true;
                 // Set just before an attacker is spawned, so the first unit instantiated stores
@@ -1727,14 +1727,14 @@ public class EnemyController : Controller<LevelModel>, IPause
 
         // Incoming tile numbers are mirrored for this side: 11 - tileNum, so 1 becomes 10 and 10
         // becomes 1.
-        int tileCount = 11 - tileNum;
+        int mirroredTileNum = 11 - tileNum;
 
-        GameObject tile = TilesObjects.Instance.GetTile(tileRowNum, tileCount);
+        GameObject tile = TilesObjects.Instance.GetTile(tileRowNum, mirroredTileNum);
 
         CharacterModel characterModel = new CharacterModel();
         characterModel.Position = CharactersController.getPositionOnTile(tile);
         characterModel.Tile = tile;
-        SpawnTileNum = tileCount;
+        SpawnTileNum = mirroredTileNum;
         characterModel.Card = new CodeControl.ModelRef<CardModel>(selectedCardList.FirstOrDefault(n => n.CardName == charName));
         characterModel.CharacterType = CharacterType.ENEMY;
         characterModel.LocalTime = localTime;
