@@ -85,7 +85,7 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
     private DarkElixir darkElixir;
     private GameObject SpellPanel;
 
-    private PlayMakerFSM playMaker;
+    private PlayMakerFSM shakeElixirFsm;
     private bool isShaking;
 
     /// <summary>
@@ -584,24 +584,24 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
         SelectedCardList.AddRange(ValueUtility.Instance.BattleCards());
 
         // The deal draws from a copy, so SelectedCardList stays whole for later NextCard draws.
-        var tmpList = new List<CardModel>(SelectedCardList);
+        var dealPile = new List<CardModel>(SelectedCardList);
 
         // A player with no wins yet is dealt no spell cards in the opening hand.
         if (ValueUtility.Instance.GetPlayer.Wins <= 0) //Spell kilidi
-            tmpList.RemoveAll(c => c.Type == CardType.Spell);
+            dealPile.RemoveAll(c => c.Type == CardType.Spell);
         // Deals four distinct cards into slots 1 to 4 and removes each one from the copy, so the
         // same entry is never dealt twice. The copy needs at least four cards: Random.Range(0, 0)
         // returns 0, and indexing an empty list throws.
         for (int i = 1; i <= 4; i++)
         {
-            int rand = UnityEngine.Random.Range(0, tmpList.Count);
+            int rand = UnityEngine.Random.Range(0, dealPile.Count);
             var levelCard = new LevelCardModel();
             levelCard.Card = new CodeControl.ModelRef<CardModel>();
-            levelCard.Card.Model = tmpList[rand];
+            levelCard.Card.Model = dealPile[rand];
             levelCard.CardNumber = i;
 
             model.LevelCards.Add(levelCard);
-            tmpList.RemoveAt(rand);
+            dealPile.RemoveAt(rand);
         }
         chatPanel = GameObject.Find("ChatPanel");
         elixirPanel = GameObject.Find("ElixirPanel");
@@ -629,10 +629,10 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
         SpellPanel.transform.FindChild("Attack").GetChild(0).GetComponent<Button>().onClick.AddListener(() => { ActiveSpell(EffectType.Attack, darkElixir.PlayerAttack.Level); });
         SpellPanel.transform.FindChild("Defence").GetChild(0).GetComponent<Button>().onClick.AddListener(() => { ActiveSpell(EffectType.Defence, darkElixir.PlayerDefence.Level); });
 
-        var list = CharactersObjects.Instance.BattleHUD.GetComponentsInChildren<PlayMakerFSM>();
+        var hudFsms = CharactersObjects.Instance.BattleHUD.GetComponentsInChildren<PlayMakerFSM>();
         // This is null when the HUD has no FSM named ShakeElixir, and changeElixirValue would then
         // throw on its first use.
-        playMaker = list.FirstOrDefault(n => n.FsmName == "ShakeElixir");
+        shakeElixirFsm = hudFsms.FirstOrDefault(n => n.FsmName == "ShakeElixir");
     }
 
     protected override void OnInitialize()
@@ -740,7 +740,7 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
         {
             return;
         }
-        elixir();
+        ElixirIncrease();
         DarkElixirIncrease();
     }
 
@@ -761,7 +761,7 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
     /// Only this timer is scaled by LastMinModifier, and the new value takes effect from the next
     /// tick.
     /// </summary>
-    private void elixir()
+    private void ElixirIncrease()
     {
         if ((elixirTimer -= Time.deltaTime) <= 0)
         {
@@ -788,8 +788,8 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
         // The preview is drawn only after all four hand names are recorded, so it cannot repeat a
         // card in the hand.
         previewLevelCardModel.Card = new CodeControl.ModelRef<CardModel>(NextCard());
-        var pre_card = Controller.Instantiate<PreviewLevelCardController>("Prefabs/HUD/perf_preview_card", previewLevelCardModel, transform);
-        pre_card.transform.localScale = new Vector3(1, 1, 1);
+        var previewCard = Controller.Instantiate<PreviewLevelCardController>("Prefabs/HUD/perf_preview_card", previewLevelCardModel, transform);
+        previewCard.transform.localScale = new Vector3(1, 1, 1);
     }
 
     /// <summary>
@@ -805,7 +805,7 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
             {
 
                 isShaking = true;
-                playMaker.SendEvent("StartShake");
+                shakeElixirFsm.SendEvent("StartShake");
             }
         }
         else if (elixirValue < 10)
@@ -813,7 +813,7 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
             if (isShaking)
             {
                 isShaking = false;
-                playMaker.SendEvent("StopShake");
+                shakeElixirFsm.SendEvent("StopShake");
             }
         }
         // Clamps elixir to the range 0 to 10 so that both the counter and the slider stay in
@@ -882,9 +882,9 @@ public class LevelController : CodeControl.Controller<LevelModel>, IPause
     /// </summary>
     public void KillThemAll()
     {
-        foreach (var key in CharactersList.characters.Values)
+        foreach (var character in CharactersList.characters.Values)
         {
-            Destroy(key.CharacterObject);
+            Destroy(character.CharacterObject);
         }
         Destroy(BulletsParent.gameObject);
     }
