@@ -63,7 +63,7 @@ public class CrownChestController : MonoBehaviour
         var p = ValueUtility.Instance.GetPlayer;
         if (p.CrownChest == null)
             return;
-        p.CrownChest.CurrentCrown += crowmCount.NumberOne;
+        p.CrownChest.CurrentCrown += crowmCount.Crowns;
         p.CrownChest.CurrentCrown=p.CrownChest.CurrentCrown>10?10: p.CrownChest.CurrentCrown;
         fsm.FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value = p.CrownChest.CurrentCrown;
         fsm.SendEvent(StaticValue.CrownChestIncreseCrownEvent);

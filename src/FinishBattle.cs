@@ -25,7 +25,7 @@ public class FinishBattle : MyFsmStateAction
                 {
                     PomeloScript.Instance.ShowChestAnimation = result.WinChest != null;
                     ValueUtility.Instance.UpdatePlayer();
-                    Message.Send(StaticValue.GameFinished, new WinMessage() { NumberOne = stars.PlayerStarsCount });
+                    Message.Send(StaticValue.GameFinished, new WinMessage() { Crowns = stars.PlayerStarsCount });
                     Fsm.Event(Success);
                 }
                 else

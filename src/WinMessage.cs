@@ -1,9 +1,9 @@
 using CodeControl;
 
 /// <summary>
-/// A battle ended; NumberOne is the crowns won.
+/// A battle ended; Crowns is the number of crowns won.
 /// </summary>
 public class WinMessage : Message
 {
-    public int NumberOne;
+    public int Crowns;
 }

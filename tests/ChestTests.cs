@@ -144,13 +144,13 @@ public class ChestTests : GameTest
         PlayerModel p = StartGame();
         var c = Add<CrownChestController>();
         EngineLoop.RunFrames(2);
-        Message.Send(StaticValue.GameFinished, new WinMessage { NumberOne = 8 });
-        Message.Send(StaticValue.GameFinished, new WinMessage { NumberOne = 3 });
+        Message.Send(StaticValue.GameFinished, new WinMessage { Crowns = 8 });
+        Message.Send(StaticValue.GameFinished, new WinMessage { Crowns = 3 });
         Assert.Equal(10, p.CrownChest.CurrentCrown);
         Assert.Equal(10, c.CrownChestFsm.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value);
 
         p.CrownChest = null; // the open reply left none
-        Message.Send(StaticValue.GameFinished, new WinMessage { NumberOne = 2 });
+        Message.Send(StaticValue.GameFinished, new WinMessage { Crowns = 2 });
         Assert.Null(p.CrownChest);
     }
 
