@@ -14,8 +14,7 @@ public class GetLevelControlerAction : FsmStateAction
     /// </summary>
     public override void OnEnter()
     {
-        CharactersObjects tempComponent = Camera.main.GetComponent<CharactersObjects>();
-        storeComponent.Value = tempComponent;
+        storeComponent.Value = Camera.main.GetComponent<CharactersObjects>();
         Finish();
     }
 }

@@ -14,13 +14,12 @@ public class LevelCardModel : Model, System.ICloneable
     /// </summary>
     public LevelCardModel Clone()
     {
-        LevelCardModel model = new LevelCardModel()
+        return new LevelCardModel()
         {
             CardNumber = CardNumber,
             active = active,
             Card = new ModelRef<CardModel>(Card.Model.Clone())
         };
-        return model;
     }
 
     object System.ICloneable.Clone()

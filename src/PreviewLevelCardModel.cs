@@ -13,11 +13,10 @@ public class PreviewLevelCardModel : Model, System.ICloneable
     /// </summary>
     public PreviewLevelCardModel Clone()
     {
-        PreviewLevelCardModel model = new PreviewLevelCardModel()
+        return new PreviewLevelCardModel()
         {
             Card = new ModelRef<CardModel>(Card.Model.Clone())
         };
-        return model;
     }
 
     object System.ICloneable.Clone()
