@@ -12,7 +12,7 @@ public class FakeLoading : MonoBehaviour {
 	/// Ten seconds is replaced in Start by a random 10 to 13 s.
 	/// </summary>
 	private float waitTime = 10;
-	private float deltaTime;
+	private float stepTimer;
 
     public FakeLoading() {}
 
@@ -29,17 +29,17 @@ public class FakeLoading : MonoBehaviour {
 		TipText.text = PomeloScript.Instance.TipText;
         waitTime = Random.Range(10f,13f);
         // One step per fiftieth of the wait, so 50 steps end the run; 12 s gives 0.24 s per step.
-        deltaTime = waitTime / 50;
+        stepTimer = waitTime / 50;
     }
 	
 	// Update is called once per frame
 	void Update()
 	{
-		deltaTime -= Time.deltaTime;
-		if (deltaTime <= 0) {
+		stepTimer -= Time.deltaTime;
+		if (stepTimer <= 0) {
 			// Progress only stops at the slider's own max; CompleteLoading jumps straight there.
 			Slider.value += 1;
-			deltaTime = waitTime / 50;
+			stepTimer = waitTime / 50;
 		}
 
 		if (SliderText != null) {

@@ -30,10 +30,10 @@ public class GameController : Controller<GameModel>
         // A fresh level model with empty card collections is created, then its controller is
         // instantiated at the end.
         model = new GameModel();
-        var lelModel = new LevelModel();
-        lelModel.LevelCards = new ModelRefs<LevelCardModel>();
-        lelModel.Cards = new ModelRefs<CardModel>();
-        model.Level = new ModelRef<LevelModel>(lelModel);
+        var levelModel = new LevelModel();
+        levelModel.LevelCards = new ModelRefs<LevelCardModel>();
+        levelModel.Cards = new ModelRefs<CardModel>();
+        model.Level = new ModelRef<LevelModel>(levelModel);
         // Cannon is the only entry, so adding BuildingList to Opponents adds cannon.
         BuildingList.Add(CardName.cannon);
 

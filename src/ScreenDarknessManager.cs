@@ -18,11 +18,11 @@ public class ScreenDarknessManager : MonoBehaviour {
 		SceneManager.activeSceneChanged += SceneChange;
 	}
 
-	private void SceneChange(Scene scn1, Scene scn2)
+	private void SceneChange(Scene previousScene, Scene newScene)
 	{
 		// Arena, loading and intro scenes, matched case-insensitively by prefix, keep the screen
 		// on; others use the device setting.
-		if (scn2.name.StartsWith("Arena", StringComparison.OrdinalIgnoreCase) || scn2.name.StartsWith("scn_loading", StringComparison.OrdinalIgnoreCase) || scn2.name.StartsWith("scn_intro", StringComparison.OrdinalIgnoreCase))
+		if (newScene.name.StartsWith("Arena", StringComparison.OrdinalIgnoreCase) || newScene.name.StartsWith("scn_loading", StringComparison.OrdinalIgnoreCase) || newScene.name.StartsWith("scn_intro", StringComparison.OrdinalIgnoreCase))
 		{
 			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		}
