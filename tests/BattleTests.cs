@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle (J37-J42): the arena scene's objects as the scene holds them, then the match.</summary>
+/// <summary>The battle: the arena scene's objects as the scene holds them, then the match.</summary>
 public class BattleTests : GameTest
 {
     static CharactersObjects objects;
