@@ -63,7 +63,7 @@ public class CrownChestController : MonoBehaviour
         var player = ValueUtility.Instance.GetPlayer;
         if (player.CrownChest == null)
             return;
-        player.CrownChest.CurrentCrown += win.NumberOne;
+        player.CrownChest.CurrentCrown += win.Crowns;
         player.CrownChest.CurrentCrown=player.CrownChest.CurrentCrown>10?10: player.CrownChest.CurrentCrown;
         fsm.FsmVariables.GetFsmInt(StaticValue.CountCrownAdd).Value = player.CrownChest.CurrentCrown;
         fsm.SendEvent(StaticValue.CrownChestIncreseCrownEvent);

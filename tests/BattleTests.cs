@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle (J37-J42): the arena scene's objects as the scene holds them, then the match.</summary>
+/// <summary>The battle: the arena scene's objects as the scene holds them, then the match.</summary>
 public class BattleTests : GameTest
 {
     static CharactersObjects objects;
@@ -58,7 +58,7 @@ public class BattleTests : GameTest
         {
             setUp(other);
             var me = new RTViewModel { userId = userId, userName = "Other", userLevel = 1, deck = Newtonsoft.Json.JsonConvert.SerializeObject(ValueUtility.Instance.BattleCards()) };
-            other.notify("realtime.matchMaker.findMatch", me.ToJSONOnject());
+            other.notify("realtime.matchMaker.findMatch", me.ToJSONObject());
         }));
         Until(() => objects.levelControllerGO.activeSelf);
         return other;
