@@ -150,7 +150,7 @@ public class CharactersController :
         x = towerModel.Position.x;
         break;
     }
-    float num2 = this.distinateX(new Vector3(x, ((Component) this).transform.position.y, 0.0f), ((Component) this).transform.position) / this.tileWidth;
+    float num2 = this.distanceX(new Vector3(x, ((Component) this).transform.position.y, 0.0f), ((Component) this).transform.position) / this.tileWidth;
     return (float) ((double) num1 / (double) num2 * (double) this.model.CurrentHitPoint * (double) this.model.Card.Model.RangeTile * (double) this.model.Card.Model.Damage / (double) this.model.Card.Model.HitSpeed);
   }
 
@@ -1222,7 +1222,7 @@ public class CharactersController :
       {
         if ((object) target1 == null || (object) this.model == null)
           continue;
-        if (target1.CurrentTileRow == this.model.CurrentTileRow && (double) this.distinateX(target1.Position, this.model.Position) <= 1.5)
+        if (target1.CurrentTileRow == this.model.CurrentTileRow && (double) this.distanceX(target1.Position, this.model.Position) <= 1.5)
         {
           if ((double) target1.CurrentHalo > 0.0)
           {
@@ -1587,15 +1587,15 @@ public class CharactersController :
   /// Otherwise it searches for a new target. Melee range 1 is widened to 2 tiles for acquiring
   /// targets only.
   /// </summary>
-  private void selectTarget(int rangTile)
+  private void selectTarget(int rangeTile)
   {
-    rangTile = rangTile != 1 ? rangTile : 2;
+    rangeTile = rangeTile != 1 ? rangeTile : 2;
     if (this.model.Target != null)
     {
       if (this.model.Target is CharacterModel)
       {
         CharacterModel target = this.model.Target as CharacterModel;
-        if ((double) target.CurrentHitPoint > 0.0 && this.isInRange(target, rangTile))
+        if ((double) target.CurrentHitPoint > 0.0 && this.isInRange(target, rangeTile))
           return;
       }
       if (object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
@@ -1611,8 +1611,8 @@ public class CharactersController :
       {
         if (characterModel2 != null && characterModel2.Card.Model != null && characterModel2.CharacterType != this.model.CharacterType && this.isInTarget(characterModel2))
         {
-          float num = this.distinateX(this.model.Position, characterModel2.Position);
-          if (this.isInRange(characterModel2, (float) rangTile) && (double) characterModel2.CurrentHitPoint > 0.0)
+          float num = this.distanceX(this.model.Position, characterModel2.Position);
+          if (this.isInRange(characterModel2, (float) rangeTile) && (double) characterModel2.CurrentHitPoint > 0.0)
           {
             if (characterModel1 == null)
             {
@@ -1620,7 +1620,7 @@ public class CharactersController :
             }
             else
             {
-              float x = this.distinateX(this.model.Position, characterModel1.Position);
+              float x = this.distanceX(this.model.Position, characterModel1.Position);
               if ((double) num < (double) x)
                 characterModel1 = characterModel2;
             }
@@ -1636,7 +1636,7 @@ public class CharactersController :
       this.isInfernoAttack = false;
     }
     // Falls back to the opposing tower only when no unit was found and the tower is in range.
-    if (!object.ReferenceEquals((object) this.model.Target, (object) null) || !this.isTowerInRange((float) rangTile))
+    if (!object.ReferenceEquals((object) this.model.Target, (object) null) || !this.isTowerInRange((float) rangeTile))
       return;
     if (this.model.CharacterType == CharacterType.PLAYER)
       this.model.Target = this.enemyTowerModel;
@@ -1646,7 +1646,7 @@ public class CharactersController :
     this.isInfernoAttack = false;
   }
 
-  private float distinateX(Vector3 position1, Vector3 position2)
+  private float distanceX(Vector3 position1, Vector3 position2)
   {
     return Mathf.Abs(position1.x - position2.x);
   }
@@ -1655,14 +1655,14 @@ public class CharactersController :
   /// Range test in tiles of this row's width. Units that have not started, or that are in other
   /// rows, are never in range.
   /// </summary>
-  private bool isInRange(CharacterModel characterModel, float rangTile)
+  private bool isInRange(CharacterModel characterModel, float rangeTile)
   {
     if (!this.model.Start || !characterModel.Start)
       return false;
     if (this.model.TileRow.name != characterModel.TileRow.name)
       return false;
-    float num = rangTile * this.tileWidth;
-    return (double) this.distinateX(this.model.Position, characterModel.Position) <= (double) num;
+    float num = rangeTile * this.tileWidth;
+    return (double) this.distanceX(this.model.Position, characterModel.Position) <= (double) num;
   }
 
   /// <summary>
@@ -1675,17 +1675,17 @@ public class CharactersController :
       return false;
     if (this.model.TileRow.name != characterModel.TileRow.name)
       return false;
-    float num = this.distinateX(this.AttackPos.transform.position, this.model.Position);
-    return (double) this.distinateX(this.AttackPos.transform.position, characterModel.Position) <= (double) num;
+    float num = this.distanceX(this.AttackPos.transform.position, this.model.Position);
+    return (double) this.distanceX(this.AttackPos.transform.position, characterModel.Position) <= (double) num;
   }
 
   private bool isInImpactDamage(
     CharacterModel targetCharacterModel,
-    Vector3 areaDamageposition,
+    Vector3 areaDamagePosition,
     float rangeTile)
   {
     float num = rangeTile * this.tileWidth;
-    return (double) this.distinateX(targetCharacterModel.Position, areaDamageposition) <= (double) num;
+    return (double) this.distanceX(targetCharacterModel.Position, areaDamagePosition) <= (double) num;
   }
 
   /// <summary>
@@ -1775,18 +1775,18 @@ public class CharactersController :
   /// </summary>
   private bool isTowerInRange(Vector3 towerPosition, int rangeTile)
   {
-    return (double) this.distinateX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
+    return (double) this.distanceX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
   }
 
   /// <summary>
   /// Building-only attackers skip non-buildings. Ground-only attackers skip flying units. Units
   /// that have not started are never targeted.
   /// </summary>
-  private bool isInTarget(CharacterModel targetCharachteModel)
+  private bool isInTarget(CharacterModel targetCharacterModel)
   {
-    if (!targetCharachteModel.Start || this.model.Card.Model.Target == CardTarget.Building && targetCharachteModel.Card.Model.Type != CardType.Building)
+    if (!targetCharacterModel.Start || this.model.Card.Model.Target == CardTarget.Building && targetCharacterModel.Card.Model.Type != CardType.Building)
       return false;
-    return this.model.Card.Model.Target != CardTarget.Ground || !targetCharachteModel.Card.Model.Flight;
+    return this.model.Card.Model.Target != CardTarget.Ground || !targetCharacterModel.Card.Model.Flight;
   }
 
   /// <summary>
@@ -1812,7 +1812,7 @@ public class CharactersController :
         towerPosition = towerModel.Position;
         break;
     }
-    return (double) this.distinateX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
+    return (double) this.distanceX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
   }
 
   private string getAttackAnimationName()
@@ -1837,7 +1837,7 @@ public class CharactersController :
         CharacterModel target = this.model.Target as CharacterModel;
         if (target.Card.Model.Flight)
         {
-          float num = this.distinateX(this.model.Position, target.Position);
+          float num = this.distanceX(this.model.Position, target.Position);
           if ((double) num > (double) (this.model.Card.Model.RangeTile / 2))
           {
             animationName = str + "attack_air_far";

@@ -441,7 +441,7 @@ public class SpellController : Controller<CharacterModel>, IPause
                     {
                         // Range is measured on the x axis only, because the units being compared
                         // already share this lane row.
-                        var distance = distinateX(characterModel.Position, model.Tile.transform.position);
+                        var distance = distanceX(characterModel.Position, model.Tile.transform.position);
                         // A unit at exactly Radius is still hit.
                         if (distance <= model.Card.Model.Radius)
                         {
@@ -522,7 +522,7 @@ public class SpellController : Controller<CharacterModel>, IPause
         }
         // Distance here is taken from this spell object's position, while units are measured from
         // the tapped tile.
-        var distance = distinateX(towerPos, transform.position);
+        var distance = distanceX(towerPos, transform.position);
         if (distance <= range)
             return towerModel;
         else
@@ -642,7 +642,7 @@ public class SpellController : Controller<CharacterModel>, IPause
     /// <summary>
     /// Returns the horizontal distance only, as a non-negative value.
     /// </summary>
-    private float distinateX(Vector3 position1, Vector3 position2)
+    private float distanceX(Vector3 position1, Vector3 position2)
     {
         return Mathf.Abs(position1.x - position2.x);
     }

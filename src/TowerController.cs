@@ -240,7 +240,7 @@ public class TowerController : Controller<TowerModel>, IPause
     /// Keeps a live unit target still in range, or any tower target; otherwise picks anew or sets
     /// null.
     /// </summary>
-    void selectTarget(int rangTile)
+    void selectTarget(int rangeTile)
     {
         if (model.Target != null)
         {
@@ -249,7 +249,7 @@ public class TowerController : Controller<TowerModel>, IPause
                 var target = model.Target as CharacterModel;
                 if (target.CurrentHitPoint > 0)
                 {
-                    if (isInRange(target, rangTile))
+                    if (isInRange(target, rangeTile))
                     {
                         return;
                     }
@@ -286,17 +286,17 @@ public class TowerController : Controller<TowerModel>, IPause
                     switch (characterModel.CurrentTileRow)
                     {
                         case 1:
-                            dist = distinateX(model.Pos1, characterModel.Position);
+                            dist = distanceX(model.Pos1, characterModel.Position);
                             break;
                         case 2:
-                            dist = distinateX(model.Pos2, characterModel.Position);
+                            dist = distanceX(model.Pos2, characterModel.Position);
                             break;
                         case 3:
-                            dist = distinateX(model.Pos3, characterModel.Position);
+                            dist = distanceX(model.Pos3, characterModel.Position);
                             break;
                     }
 
-                    if (isInRange(characterModel, rangTile) && characterModel.CurrentHitPoint > 0)
+                    if (isInRange(characterModel, rangeTile) && characterModel.CurrentHitPoint > 0)
                     {
                         if (selected == null)
                         {
@@ -327,28 +327,28 @@ public class TowerController : Controller<TowerModel>, IPause
     /// Range covers half a tile past the range count: range 3 with width 0.96 reaches 3.5 × 0.96 =
     /// 3.36.
     /// </summary>
-    bool isInRange(CharacterModel characterModel, float rangTile)
+    bool isInRange(CharacterModel characterModel, float rangeTile)
     {
         switch (characterModel.CurrentTileRow)
         {
             case 1:
-                return distinateX(model.Pos1, characterModel.Position) <= (rangTile + 0.5) * tile1Width;
+                return distanceX(model.Pos1, characterModel.Position) <= (rangeTile + 0.5) * tile1Width;
             case 2:
-                return distinateX(model.Pos2, characterModel.Position) <= (rangTile + 0.5) * tile2Width;
+                return distanceX(model.Pos2, characterModel.Position) <= (rangeTile + 0.5) * tile2Width;
             case 3:
-                return distinateX(model.Pos3, characterModel.Position) <= (rangTile + 0.5) * tile3Width;
+                return distanceX(model.Pos3, characterModel.Position) <= (rangeTile + 0.5) * tile3Width;
             // Unknown rows measure from the tower centre with the middle row's width.
             default:
-                return distinateX(model.Position, characterModel.Position) <= (rangTile + 0.5) * tile2Width;
+                return distanceX(model.Position, characterModel.Position) <= (rangeTile + 0.5) * tile2Width;
         }
     }
     #endregion
 
     #region isInTarget
 
-    bool isInTarget(CharacterModel targetCharachteModel)
+    bool isInTarget(CharacterModel targetCharacterModel)
     {
-        if (!targetCharachteModel.Start)
+        if (!targetCharacterModel.Start)
         {
             return false;
         }
@@ -356,12 +356,12 @@ public class TowerController : Controller<TowerModel>, IPause
     }
     #endregion
 
-    #region distinateX
+    #region distanceX
 
     /// <summary>
     /// Only x counts; lanes are apart along other axes.
     /// </summary>
-    float distinateX(Vector3 position1, Vector3 position2)
+    float distanceX(Vector3 position1, Vector3 position2)
     {
         return Mathf.Abs(position1.x - position2.x);
     }
