@@ -98,7 +98,7 @@ public class CharactersController :
     {
       if (this.direction == value)
         return;
-      ((Component) this).transform.RotateAround(((Component) this).transform.position, ((Component) this).transform.up, 180f);
+      this.transform.RotateAround(this.transform.position, this.transform.up, 180f);
       this.direction = value;
       this.model.Direction = value;
     }
@@ -150,7 +150,7 @@ public class CharactersController :
         x = towerModel.Position.x;
         break;
     }
-    float num2 = this.distanceX(new Vector3(x, ((Component) this).transform.position.y, 0.0f), ((Component) this).transform.position) / this.tileWidth;
+    float num2 = this.distanceX(new Vector3(x, this.transform.position.y, 0.0f), this.transform.position) / this.tileWidth;
     return (float) ((double) num1 / (double) num2 * (double) this.model.CurrentHitPoint * (double) this.model.Card.Model.RangeTile * (double) this.model.Card.Model.Damage / (double) this.model.Card.Model.HitSpeed);
   }
 
@@ -165,38 +165,38 @@ public class CharactersController :
     this.infernoMaxMin = ValueUtility.Instance.Config.GamePlayVariables.CharactersController_infernoMaxMin;
     this.smoothValue = ValueUtility.Instance.Config.GamePlayVariables.CharactersController_smoothValue;
     this.timeFactor = ValueUtility.Instance.Config.GamePlayVariables.CharactersController_timeFactor;
-    ((Component) this).gameObject.SetActive(true);
-    this.model.CharacterObject = ((Component) this).gameObject;
-    if ((UnityEngine.Object) this.DeployTimeEnergybar == (UnityEngine.Object) null)
+    this.gameObject.SetActive(true);
+    this.model.CharacterObject = this.gameObject;
+    if (this.DeployTimeEnergybar == null)
       this.DeployTimeEnergybar = CharactersObjects.Instance.DeployEnergyBar;
     if (this.model.CharacterType == CharacterType.ENEMY)
     {
-      if ((UnityEngine.Object) this.EnemyHitPoint == (UnityEngine.Object) null)
+      if (this.EnemyHitPoint == null)
         this.EnemyHitPoint = CharactersObjects.Instance.EnemyEnergyBar;
     }
-    else if ((UnityEngine.Object) this.PlayerHitPoint == (UnityEngine.Object) null)
+    else if (this.PlayerHitPoint == null)
       this.PlayerHitPoint = CharactersObjects.Instance.PlayerEnergyBar;
     // An attack anchor child is optional per prefab. A missing one leaves the field null, and code
     // that later reads it relies on the prefab having it.
     try
     {
-      this.AttackPos = ((Component) ((Component) this).transform.FindChild("AttackPos")).gameObject;
+      this.AttackPos = this.transform.FindChild("AttackPos").gameObject;
     }
-    catch (Exception ex)
+    catch (Exception)
     {
     }
     try
     {
-      this.AttackPosAirFar = ((Component) ((Component) this).transform.FindChild("AttackPosAirFar")).gameObject;
+      this.AttackPosAirFar = this.transform.FindChild("AttackPosAirFar").gameObject;
     }
-    catch (Exception ex)
+    catch (Exception)
     {
     }
     try
     {
-      this.AttackPosAirClose = ((Component) ((Component) this).transform.FindChild("AttackPosAirClose")).gameObject;
+      this.AttackPosAirClose = this.transform.FindChild("AttackPosAirClose").gameObject;
     }
-    catch (Exception ex)
+    catch (Exception)
     {
     }
     this.battleMenu = CharactersObjects.Instance.BattleMenu;
@@ -212,11 +212,11 @@ public class CharactersController :
     if (!PomeloScript.Instance.IsAIActive && this.model.CharacterType == CharacterType.ENEMY)
     {
       this.deployTimer = this.model.Card.Model.DeployTime - (PomeloScript.Instance.GameTimer - this.model.LocalTime);
-      Debug.LogWarning((object) ("Char: " + (object) this.model.Card.Model.CardName + " DP Time:" + (object) this.model.Card.Model.DeployTime + " G Time:" + (object) PomeloScript.Instance.GameTimer + " LC Time:" + (object) this.model.LocalTime + " NDP Time:" + (object) this.deployTimer));
+      Debug.LogWarning("Char: " + this.model.Card.Model.CardName + " DP Time:" + this.model.Card.Model.DeployTime + " G Time:" + PomeloScript.Instance.GameTimer + " LC Time:" + this.model.LocalTime + " NDP Time:" + this.deployTimer);
     }
     else
       this.deployTimer = this.model.Card.Model.DeployTime;
-    this.skeletonAnimation = (SkeletonAnimation) ((Component) this).GetComponent<SkeletonAnimation>();
+    this.skeletonAnimation = this.GetComponent<SkeletonAnimation>();
     // Units appear half transparent until deployment ends, and alpha is set back to 1 when the
     // deploy bar is destroyed.
     this.skeletonAnimation.skeleton.a = 0.5f;
@@ -225,13 +225,13 @@ public class CharactersController :
     this.skeletonAnimation.state.Event += new Spine.AnimationState.TrackEntryEventDelegate(this.HandleEvent);
     this.skeletonAnimation.timeScale = 1f;
     this.DashTimer = 0.0f;
-    ((Component) this).transform.position = this.model.Position;
-    this.meshRenderer = (MeshRenderer) ((Component) ((Component) this).transform).GetComponent<MeshRenderer>();
-    ((Renderer) this.meshRenderer).sortingOrder = 10000;
-    this.model.Height = ((Renderer) this.meshRenderer).bounds.size.y;
+    this.transform.position = this.model.Position;
+    this.meshRenderer = this.transform.GetComponent<MeshRenderer>();
+    this.meshRenderer.sortingOrder = 10000;
+    this.model.Height = this.meshRenderer.bounds.size.y;
     // Keyed by GameObject instance id. The same id is removed in OnDestroy; a second Add with the
     // same id would throw.
-    CharactersList.characters.Add(((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID(), this.model);
+    CharactersList.characters.Add(this.gameObject.GetInstanceID(), this.model);
     // Sets a shared flag once the live unit count reaches the configured limit while extreme mode
     // is on. Enemy units created after this get their stats raised below.
     if (CharactersList.characters.Count >= PomeloScript.Instance.CharactersCount && PomeloScript.Instance.isExtremeActive)
@@ -251,8 +251,8 @@ public class CharactersController :
     }
     // Units shrink by 9% per row further from row 1. Row 1 keeps scale ×1, row 2 gets ×0.91, and
     // row 3 gets ×0.8281.
-    this.scaleByRow = (float) ((double) ((Component) this).transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
-    ((Component) this).transform.localScale = new Vector3(this.scaleByRow, this.scaleByRow, this.scaleByRow);
+    this.scaleByRow = (float) ((double) this.transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
+    this.transform.localScale = new Vector3(this.scaleByRow, this.scaleByRow, this.scaleByRow);
     if (this.model.CharacterType == CharacterType.ENEMY)
     {
       // Enemy units take tile 1 of their row as their reference tile, player units take tile 10.
@@ -262,9 +262,9 @@ public class CharactersController :
       {
         // Adds 10% to hit points and damage, rounded down: 257 HP becomes 282. This changes the
         // shared card model object this unit holds.
-        int num2 = Mathf.FloorToInt((float) this.model.Card.Model.Hitpoint * 0.1f);
+        int num2 = Mathf.FloorToInt(this.model.Card.Model.Hitpoint * 0.1f);
         this.model.Card.Model.Hitpoint += num2;
-        int num3 = Mathf.FloorToInt((float) this.model.Card.Model.Damage * 0.1f);
+        int num3 = Mathf.FloorToInt(this.model.Card.Model.Damage * 0.1f);
         this.model.Card.Model.Damage += num3;
       }
     }
@@ -273,33 +273,33 @@ public class CharactersController :
     this.tileWidth = this.model.CurrentTileRow != 1 ? (this.model.CurrentTileRow != 2 ? CharactersObjects.Instance.levelController.row3TileWidth : CharactersObjects.Instance.levelController.row2TileWidth) : CharactersObjects.Instance.levelController.row1TileWidth;
     // Computed from the already rescaled transform, so the row factor is applied twice in this
     // value. It is recomputed in OnModelChanged and is used only for the health bar offset.
-    this.scaleByRow = (float) ((double) ((Component) this).transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
+    this.scaleByRow = (float) ((double) this.transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
     if (this.model.CharacterType == CharacterType.PLAYER)
     {
       GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.PlayerHitPoint);
-      this.energyBar = (ProEnergyBar) instance.GetComponent<ProEnergyBar>();
+      this.energyBar = instance.GetComponent<ProEnergyBar>();
       // The level sprite loads asynchronously. Until the callback runs, the bar shows whatever
       // sprite the prefab had.
-      AsyncUtils.LoadResAsync<Sprite>((MonoBehaviour) this, "Sprites/CardLevels/spr_blue_level" + this.model.Card.Model.Level, (Action<Sprite>) (spr => this.energyBar.LevelSprite.sprite = spr));
+      AsyncUtils.LoadResAsync<Sprite>(this, "Sprites/CardLevels/spr_blue_level" + this.model.Card.Model.Level, spr => this.energyBar.LevelSprite.sprite = spr);
     }
     else
     {
       GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.EnemyHitPoint);
-      this.energyBar = (ProEnergyBar) instance.GetComponent<ProEnergyBar>();
-      AsyncUtils.LoadResAsync<Sprite>((MonoBehaviour) this, "Sprites/CardLevels/spr_red_level" + this.model.Card.Model.Level, (Action<Sprite>) (spr => this.energyBar.LevelSprite.sprite = spr));
+      this.energyBar = instance.GetComponent<ProEnergyBar>();
+      AsyncUtils.LoadResAsync<Sprite>(this, "Sprites/CardLevels/spr_red_level" + this.model.Card.Model.Level, spr => this.energyBar.LevelSprite.sprite = spr);
     }
     this.ShowEnergybar = true;
     this.energyBar.MinValue = 0.0f;
     // Max health comes from card Hitpoint, which includes the 10% increase when it was applied
     // above.
-    this.energyBar.MaxValue = (float) this.model.Card.Model.Hitpoint;
+    this.energyBar.MaxValue = this.model.Card.Model.Hitpoint;
     // The deploy bar is parented under the battle menu and follows this unit on screen through the
     // main camera.
     GameObject instance1 = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.DeployTimeEnergybar, this.battleMenu.transform);
-    this.deployEnergyBar = (EnergyBar) instance1.GetComponent<EnergyBar>();
-    EnergyBarFollowObject component = (EnergyBarFollowObject) ((Component) this.deployEnergyBar).GetComponent<EnergyBarFollowObject>();
-    component.followObject = ((Component) this).gameObject;
-    component.worldCamera.reference = ((Component) UnityEngine.Camera.main).gameObject;
+    this.deployEnergyBar = instance1.GetComponent<EnergyBar>();
+    EnergyBarFollowObject component = this.deployEnergyBar.GetComponent<EnergyBarFollowObject>();
+    component.followObject = this.gameObject;
+    component.worldCamera.reference = UnityEngine.Camera.main.gameObject;
     this.deployEnergyBar.valueMin = 0.0f;
     // Whole-number bar capacity. Update adds deltaTime × timeFactor each frame until the deploy
     // timer runs out.
@@ -344,10 +344,10 @@ public class CharactersController :
       {
         // Buildings take slot 1 of the row band. Example: row 2 gives ((3-2)*3+1)*2000+23 = 8023.
         num1 = ((3 - this.model.CurrentTileRow) * 3 + 1) * 2000 + 23;
-        ((Renderer) this.meshRenderer).sortingOrder = num1;
-        ((Renderer) this.energyBar.BackgroundSprite).sortingOrder = num1;
-        ((Renderer) this.energyBar.SliderSprite).sortingOrder = num1 + 1;
-        ((Renderer) this.energyBar.LevelSprite).sortingOrder = num1 + 2;
+        this.meshRenderer.sortingOrder = num1;
+        this.energyBar.BackgroundSprite.sortingOrder = num1;
+        this.energyBar.SliderSprite.sortingOrder = num1 + 1;
+        this.energyBar.LevelSprite.sortingOrder = num1 + 2;
       }
       else
       {
@@ -357,14 +357,14 @@ public class CharactersController :
         int counterIndex = (this.model.CurrentTileRow - 1) * 3 + this.model.PosInTile - 1;
         CharactersObjects.Instance.levelController.characterCounter[counterIndex]++;
         num1 = ((3 - this.model.CurrentTileRow) * 3 + this.model.PosInTile) * 2000 + CharactersObjects.Instance.levelController.characterCounter[counterIndex] * 50 + 25;
-        ((Renderer) this.meshRenderer).sortingOrder = num1;
-        ((Renderer) this.energyBar.BackgroundSprite).sortingOrder = num1;
-        ((Renderer) this.energyBar.SliderSprite).sortingOrder = num1 + 1;
-        ((Renderer) this.energyBar.LevelSprite).sortingOrder = num1 + 2;
+        this.meshRenderer.sortingOrder = num1;
+        this.energyBar.BackgroundSprite.sortingOrder = num1;
+        this.energyBar.SliderSprite.sortingOrder = num1 + 1;
+        this.energyBar.LevelSprite.sortingOrder = num1 + 2;
       }
       // Child sprites draw 20 below the body so they sit behind it but above lower bands.
-      foreach (SpriteRenderer componentsInChild in ((Component) this).gameObject.GetComponentsInChildren<SpriteRenderer>())
-        ((Renderer) componentsInChild).sortingOrder = num1 - 20;
+      foreach (SpriteRenderer componentsInChild in this.gameObject.GetComponentsInChildren<SpriteRenderer>())
+        componentsInChild.sortingOrder = num1 - 20;
       this.isCharacterReOrdered = true;
     }
     if (this.pause)
@@ -391,9 +391,9 @@ public class CharactersController :
       {
         // Runs on the first frame after deployment. Once Unity destroys the bar, the destroyed
         // object compares equal to null and this block stops firing.
-        if ((UnityEngine.Object) this.deployEnergyBar != (UnityEngine.Object) null)
+        if (this.deployEnergyBar != null)
         {
-          UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.deployEnergyBar).gameObject);
+          UnityEngine.Object.Destroy(this.deployEnergyBar.gameObject);
           this.skeletonAnimation.skeleton.a = 1f;
         }
         this.attackTimer -= Time.deltaTime;
@@ -418,9 +418,9 @@ public class CharactersController :
             if (this.skeletonAnimation.AnimationName == "death")
               return;
             // Clears the victim's own target when this unit is targeting a unit.
-            if (this.model.Target != null && object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+            if (this.model.Target != null && this.model.Target.GetType() == typeof(CharacterModel))
               (this.model.Target as CharacterModel).Target = null;
-            if ((UnityEngine.Object) ((Component) this).gameObject != (UnityEngine.Object) null)
+            if (this.gameObject != null)
             {
               try
               {
@@ -428,12 +428,12 @@ public class CharactersController :
                 // level above the unit.
                 Vector3 position = new Vector3(this.model.Position.x, this.model.Position.y + this.model.Height / 2f, this.model.Position.z);
                 GameObject eCetera = CharactersObjects.Instance.GetEtCetera(this.model.Card.Model.Structure == CharacterStructure.Blood ? EtCeteras.DeathBlood : EtCeteras.DeathMechanical);
-                ((Renderer) eCetera.GetComponent<Renderer>()).sortingOrder = ((Renderer) this.meshRenderer).sortingOrder + 1;
+                eCetera.GetComponent<Renderer>().sortingOrder = this.meshRenderer.sortingOrder + 1;
                 GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) eCetera, position, Quaternion.identity);
                 instance.SetActive(true);
-                ((PlayMakerFSM) instance.GetComponent<PlayMakerFSM>()).SendEvent("Destroy");
+                instance.GetComponent<PlayMakerFSM>().SendEvent("Destroy");
               }
-              catch (Exception ex)
+              catch (Exception)
               {
               }
             }
@@ -445,7 +445,7 @@ public class CharactersController :
             // Clone would then throw.
             if (this.model.Card.Model.CardName == CardName.lava_hound)
             {
-              CardModel cardModel = Enumerable.FirstOrDefault<CardModel>(Enumerable.Where<CardModel>((IEnumerable<CardModel>) ValueUtility.Instance.Config.CardsConfig.AllCards, (Func<CardModel, bool>) (c => c.CardName == CardName.lava_pup && c.Level == this.model.Card.Model.Level)));
+              CardModel cardModel = ValueUtility.Instance.Config.CardsConfig.AllCards.Where(c => c.CardName == CardName.lava_pup && c.Level == this.model.Card.Model.Level).FirstOrDefault();
               CharacterModel model = new CharacterModel();
               model.Card = new ModelRef<CardModel>(cardModel.Clone());
               model.CharacterType = this.model.CharacterType;
@@ -480,7 +480,7 @@ public class CharactersController :
             this.model.Danger = this.Danger();
             // Snapshot of all non-spell units. It is used by selectTarget and by area damage in
             // Hit.
-            this.characterModellist = Enumerable.ToList<CharacterModel>((IEnumerable<CharacterModel>) Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) CharactersList.GetList(), (Func<CharacterModel, bool>) (t => t.Card.Model.Type != CardType.Spell)));
+            this.characterModellist = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
             // A new attack is chosen only when the previous swing has released its "attack" event,
             // which clears the attacking flag.
             if (!this.attacking)
@@ -492,7 +492,7 @@ public class CharactersController :
                 bool flag = false;
                 if (this.model.Target != null)
                 {
-                  if (object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+                  if (this.model.Target.GetType() == typeof(CharacterModel))
                   {
                     flag = this.isInRange((CharacterModel) this.model.Target, this.model.Card.Model.RangeTile);
                   }
@@ -570,7 +570,7 @@ public class CharactersController :
                   }
                   else
                   {
-                    Debug.Log((object) ((object) this.model.Card.Model.CardName + " have not animation " + attackAnimationName));
+                    Debug.Log(this.model.Card.Model.CardName + " have not animation " + attackAnimationName);
                     // No clip, so no "attack" event will clear the flag.
                     this.attacking = false;
                   }
@@ -625,7 +625,7 @@ public class CharactersController :
                   {
                     // With no target, any beam or particle from the last projectile is cleared,
                     // and the unit marches toward the enemy side.
-                    if ((UnityEngine.Object) this.playMakerFSM != (UnityEngine.Object) null)
+                    if (this.playMakerFSM != null)
                       this.playMakerFSM.SendEvent("RemoveParticle");
                     if (this.model.CharacterType == CharacterType.PLAYER)
                     {
@@ -704,7 +704,7 @@ public class CharactersController :
       {
         this.model.NotifyChange();
       }
-      catch (Exception ex)
+      catch (Exception)
       {
       }
     }
@@ -716,12 +716,12 @@ public class CharactersController :
   /// </summary>
   protected override void OnModelChanged()
   {
-    ((Component) this).transform.position = this.model.Position;
+    this.transform.position = this.model.Position;
     if (this.initialized)
     {
       this.energyBar.Value = this.model.CurrentHitPoint;
-      this.scaleByRow = (float) ((double) ((Component) this).transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
-      ((Component) this.energyBar).transform.position = new Vector3(((Component) this).transform.position.x, ((Component) this).transform.position.y + this.model.Height + 0.18f * this.scaleByRow, ((Component) this).transform.position.z);
+      this.scaleByRow = (float) ((double) this.transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
+      this.energyBar.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + this.model.Height + 0.18f * this.scaleByRow, this.transform.position.z);
       // The first time the unit is hurt, the level badge slides beside the bar and becomes opaque.
       // This happens only once per unit.
       if ((double) this.model.CurrentHitPoint < (double) this.model.Card.Model.Hitpoint && this.ShowEnergybar)
@@ -747,8 +747,8 @@ public class CharactersController :
     if ((double) this.model.Damaged > (double) this.LastDamaged && !this.ColorChanged)
     {
       this.ColorChanged = true;
-      Tweener tweener1 = ((Renderer) this.meshRenderer).material.DOColor(this.model.CharacterType != CharacterType.ENEMY ? (Color) new Color32((byte) 0, (byte) 70, (byte) 150, byte.MaxValue) : (Color) new Color32((byte) 150, (byte) 0, (byte) 0, byte.MaxValue), "_Black", 0.06f);
-      tweener1.OnComplete<Tweener>((TweenCallback) (() => ((Renderer) this.meshRenderer).material.DOColor(!this.model.IsFreezed ? (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue) : (Color) new Color32((byte) 105, (byte) 105, (byte) 105, (byte) 0), "_Black", 0.06f).OnComplete<Tweener>((TweenCallback) (() => this.ColorChanged = false))));
+      Tweener tweener1 = this.meshRenderer.material.DOColor(this.model.CharacterType != CharacterType.ENEMY ? new Color32(0, 70, 150, 255) : new Color32(150, 0, 0, 255), "_Black", 0.06f);
+      tweener1.OnComplete(() => this.meshRenderer.material.DOColor(!this.model.IsFreezed ? new Color32(0, 0, 0, 255) : new Color32(105, 105, 105, 0), "_Black", 0.06f).OnComplete(() => this.ColorChanged = false));
     }
     this.LastDamaged = this.model.Damaged;
   }
@@ -765,9 +765,7 @@ public class CharactersController :
     if (this.model.Target is CharacterModel)
     {
       CharacterModel target1 = this.model.Target as CharacterModel;
-      object obj1 = (object) this.model.Card.Model;
-      object obj2 = (object) target1.Card.Model;
-      if (obj1 == null || obj2 == null)
+      if (this.model.Card.Model == null || target1.Card.Model == null)
         return;
       // Area damage hits every opposing unit that is valid to target in the same row. This
       // includes the primary target only when it passes the range test.
@@ -919,7 +917,7 @@ public class CharactersController :
     else
     {
       // Ignores targets that are neither a unit nor exactly a TowerModel.
-      if (!object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
+      if (this.model.Target.GetType() != typeof(TowerModel))
         return;
       TowerModel target = this.model.Target as TowerModel;
       // Area attackers against a tower also splash nearby enemy units, centred on this unit's
@@ -1014,12 +1012,12 @@ public class CharactersController :
           try
           {
             GameObject eCetera = CharactersObjects.Instance.GetEtCetera(EtCeteras.TowerHit);
-            ((Renderer) eCetera.GetComponent<Renderer>()).sortingOrder = 5;
+            eCetera.GetComponent<Renderer>().sortingOrder = 5;
             GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) eCetera, this.AttackPos.transform.position, Quaternion.identity);
             instance.SetActive(true);
-            ((PlayMakerFSM) instance.GetComponent<PlayMakerFSM>()).SendEvent("Destroy");
+            instance.GetComponent<PlayMakerFSM>().SendEvent("Destroy");
           }
-          catch (Exception ex)
+          catch (Exception)
           {
           }
         }
@@ -1057,8 +1055,8 @@ public class CharactersController :
         GameObject bullets = CharactersObjects.Instance.GetBullets(this.model.Card.Model.BulletName);
         GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) bullets, CharactersObjects.Instance.levelController.BulletsParent);
         instance.SetActive(true);
-        this.playMakerFSM = (PlayMakerFSM) instance.GetComponent<PlayMakerFSM>();
-        if ((UnityEngine.Object) this.playMakerFSM == (UnityEngine.Object) null)
+        this.playMakerFSM = instance.GetComponent<PlayMakerFSM>();
+        if (this.playMakerFSM == null)
           return;
         // Spawns from the anchor that matches the clip now playing, so air and ground shots start
         // from different hands.
@@ -1083,7 +1081,7 @@ public class CharactersController :
         }
         this.playMakerFSM.FsmVariables.FindFsmVector3("PosStart").Value = pos;
         Vector3 vector3;
-        if (object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+        if (this.model.Target.GetType() == typeof(CharacterModel))
         {
           CharacterModel target = this.model.Target as CharacterModel;
           Vector3 position = target.Position;
@@ -1147,7 +1145,7 @@ public class CharactersController :
         // Flight time depends only on horizontal distance. Example: 3.0 units at BulletSpeed 6
         // gives 0.5 s.
         this.playMakerFSM.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(pos.x - vector3.x) / this.model.Card.Model.BulletSpeed;
-        this.playMakerFSM.FsmVariables.FindFsmGameObject("Parent").Value = ((Component) this).gameObject;
+        this.playMakerFSM.FsmVariables.FindFsmGameObject("Parent").Value = this.gameObject;
         this.SetAttackDirection(this.playMakerFSM, pos, vector3);
         this.playMakerFSM.SendEvent("Start");
       }
@@ -1187,11 +1185,11 @@ public class CharactersController :
   /// </summary>
   private IEnumerator StartWarp()
   {
-    yield return (object) new WaitForSeconds(this.deployTimer);
-    PlayMakerFSM warp = ((Component) this).gameObject.GetComponent<PlayMakerFSM>();
-    warp.FsmVariables.FindFsmVector3("PosEnd").Value = new Vector3(this.model.TargetPosition.x, this.model.TargetPosition.y + ((Renderer) this.meshRenderer).bounds.size.y / 2f, this.model.TargetPosition.z);
+    yield return new WaitForSeconds(this.deployTimer);
+    PlayMakerFSM warp = this.gameObject.GetComponent<PlayMakerFSM>();
+    warp.FsmVariables.FindFsmVector3("PosEnd").Value = new Vector3(this.model.TargetPosition.x, this.model.TargetPosition.y + this.meshRenderer.bounds.size.y / 2f, this.model.TargetPosition.z);
     warp.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(this.model.TargetPosition.x - this.model.Position.x) / 11f;
-    warp.FsmVariables.FindFsmInt("SortingOrder").Value = ((Renderer) this.meshRenderer).sortingOrder + 2;
+    warp.FsmVariables.FindFsmInt("SortingOrder").Value = this.meshRenderer.sortingOrder + 2;
     warp.SendEvent("Start");
   }
 
@@ -1210,17 +1208,17 @@ public class CharactersController :
   /// </summary>
   private void DeathDamage()
   {
-    GameObject original = Resources.Load<GameObject>("Prefabs/Particles/par_" + (object) this.model.Card.Model.CardName + "_impact");
+    GameObject original = Resources.Load<GameObject>("Prefabs/Particles/par_" + this.model.Card.Model.CardName + "_impact");
     GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original, this.model.CharacterObject.transform.position, new Quaternion());
-    PlayMakerFSM component = (PlayMakerFSM) instance.GetComponent<PlayMakerFSM>();
-    component.FsmVariables.FindFsmInt("SortingOrder").Value = ((Renderer) this.meshRenderer).sortingOrder;
+    PlayMakerFSM component = instance.GetComponent<PlayMakerFSM>();
+    component.FsmVariables.FindFsmInt("SortingOrder").Value = this.meshRenderer.sortingOrder;
     component.SendEvent("Start");
-    List<CharacterModel> list = Enumerable.ToList<CharacterModel>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) CharactersList.GetList(), (Func<CharacterModel, bool>) (t => t.Card.Model.Type != CardType.Spell)));
+    List<CharacterModel> list = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
     foreach (CharacterModel target1 in list)
     {
       if (this.model.CharacterType != target1.CharacterType)
       {
-        if ((object) target1 == null || (object) this.model == null)
+        if (target1 == null || this.model == null)
           continue;
         if (target1.CurrentTileRow == this.model.CurrentTileRow && (double) this.distanceX(target1.Position, this.model.Position) <= 1.5)
         {
@@ -1371,9 +1369,7 @@ public class CharactersController :
     if (this.model.Target is CharacterModel)
     {
       CharacterModel target = this.model.Target as CharacterModel;
-      object obj1 = (object) this.model.Card.Model;
-      object obj2 = (object) target.Card.Model;
-      if (obj1 == null || obj2 == null)
+      if (this.model.Card.Model == null || target.Card.Model == null)
         return;
       // A halo takes the full Damage value on every tick, not the ramped per-tick amount.
       if ((double) target.CurrentHalo > 0.0)
@@ -1403,7 +1399,7 @@ public class CharactersController :
     }
     else
     {
-      if (!object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
+      if (this.model.Target.GetType() != typeof(TowerModel))
         return;
       TowerModel target = this.model.Target as TowerModel;
       target.Hitpoint -= (float) ((double) this.InfernoDamage(this.infernoDamageCounter++) / (double) this.smoothValue);
@@ -1422,12 +1418,12 @@ public class CharactersController :
       return;
     if ((double) (this.HaloTimer -= Time.deltaTime) > 0.0)
       return;
-    this.characterModellist = Enumerable.ToList<CharacterModel>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) CharactersList.GetList(), (Func<CharacterModel, bool>) (t => t.Card.Model.Type != CardType.Spell)));
-    CharacterModel characterModel1 = Enumerable.FirstOrDefault<CharacterModel>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) this.characterModellist, (Func<CharacterModel, bool>) (ch => ch.CharacterType == this.model.CharacterType && !object.ReferenceEquals((object) ch, (object) this.model) && this.model.TileRow == ch.TileRow && this.isInRange(ch, this.model.Card.Model.RangeTile) && (double) ch.CurrentHalo <= 0.0)));
-    if ((object) characterModel1 == null)
+    this.characterModellist = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
+    CharacterModel characterModel1 = this.characterModellist.Where(ch => ch.CharacterType == this.model.CharacterType && ch != this.model && this.model.TileRow == ch.TileRow && this.isInRange(ch, this.model.Card.Model.RangeTile) && ch.CurrentHalo <= 0.0).FirstOrDefault();
+    if (characterModel1 == null)
       return;
     this.HaloTimer = this.model.Card.Model.HaloHitspeed;
-    if (!object.ReferenceEquals(((object) characterModel1).GetType(), typeof (CharacterModel)))
+    if (characterModel1.GetType() != typeof(CharacterModel))
       return;
     // The halo effect is parented to the ally so it follows, and it is scaled so its height
     // matches the ally's height.
@@ -1437,8 +1433,8 @@ public class CharactersController :
     GameObject original1 = CharactersObjects.Instance.GetBullets(BulletsName.par_witch_halo);
     GameObject instance1 = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original1, position1, new Quaternion(), characterModel1.CharacterObject.transform);
     instance1.SetActive(true);
-    characterModel1.witch_halo = (PlayMakerFSM) instance1.GetComponent<PlayMakerFSM>();
-    characterModel1.witch_halo.FsmVariables.FindFsmInt("SortingOrder").Value = ((Renderer) characterModel1.CharacterObject.GetComponent<MeshRenderer>()).sortingOrder + 5;
+    characterModel1.witch_halo = instance1.GetComponent<PlayMakerFSM>();
+    characterModel1.witch_halo.FsmVariables.FindFsmInt("SortingOrder").Value = characterModel1.CharacterObject.GetComponent<MeshRenderer>().sortingOrder + 5;
     characterModel1.witch_halo.FsmVariables.FindFsmFloat("Scale").Value = characterModel1.Height / ((Renderer) component).bounds.size.y;
     characterModel1.witch_halo.SendEvent("Start");
   }
@@ -1489,8 +1485,8 @@ public class CharactersController :
         this.model.NotifyChange();
         break;
       case CardName.freeze:
-        ((Renderer) this.meshRenderer).material.SetColor("_Color", Color.white);
-        ((Renderer) this.meshRenderer).material.SetColor("_Black", new Color(0.0f, 0.0f, 0.0f, 1f));
+        this.meshRenderer.material.SetColor("_Color", Color.white);
+        this.meshRenderer.material.SetColor("_Black", new Color(0.0f, 0.0f, 0.0f, 1f));
         this.model.NotifyChange();
         break;
     }
@@ -1509,8 +1505,8 @@ public class CharactersController :
         this.model.NotifyChange();
         break;
       case CardName.freeze:
-        ((Renderer) this.meshRenderer).material.SetColor("_Color", (Color) new Color32((byte) 0, (byte) 244, byte.MaxValue, byte.MaxValue));
-        ((Renderer) this.meshRenderer).material.SetColor("_Black", (Color) new Color32((byte) 105, (byte) 105, (byte) 105, (byte) 0));
+        this.meshRenderer.material.SetColor("_Color", new Color32(0, 244, 255, 255));
+        this.meshRenderer.material.SetColor("_Black", new Color32(105, 105, 105, 0));
         this.model.NotifyChange();
         break;
     }
@@ -1598,16 +1594,16 @@ public class CharactersController :
         if ((double) target.CurrentHitPoint > 0.0 && this.isInRange(target, rangeTile))
           return;
       }
-      if (object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
+      if (this.model.Target.GetType() == typeof(TowerModel))
         return;
     }
-    CharacterModel characterModel1 = (CharacterModel) null;
+    CharacterModel characterModel1 = null;
     if (this.characterModellist != null && this.characterModellist.Count > 0)
     {
       // Candidates are opposing units in the same row, in range, alive and valid to target.
       // Because of the ordering, ties favour higher Damage. A candidate replaces the current pick
       // when it is closer to this unit than the pick is.
-      foreach (CharacterModel characterModel2 in Enumerable.OrderByDescending<CharacterModel, int>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) this.characterModellist, (Func<CharacterModel, bool>) (x => x.CurrentTileRow == this.model.CurrentTileRow)), (Func<CharacterModel, int>) (x => x.Card.Model.Damage)))
+      foreach (CharacterModel characterModel2 in this.characterModellist.Where(x => x.CurrentTileRow == this.model.CurrentTileRow).OrderByDescending(x => x.Card.Model.Damage))
       {
         if (characterModel2 != null && characterModel2.Card.Model != null && characterModel2.CharacterType != this.model.CharacterType && this.isInTarget(characterModel2))
         {
@@ -1636,7 +1632,7 @@ public class CharactersController :
       this.isInfernoAttack = false;
     }
     // Falls back to the opposing tower only when no unit was found and the tower is in range.
-    if (!object.ReferenceEquals((object) this.model.Target, (object) null) || !this.isTowerInRange((float) rangeTile))
+    if (this.model.Target != null || !this.isTowerInRange((float) rangeTile))
       return;
     if (this.model.CharacterType == CharacterType.PLAYER)
       this.model.Target = this.enemyTowerModel;
@@ -1694,30 +1690,30 @@ public class CharactersController :
   /// </summary>
   protected override void OnDestroy()
   {
-    if ((UnityEngine.Object) this.energyBar != (UnityEngine.Object) null)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.energyBar).gameObject);
-    if ((UnityEngine.Object) this.deployEnergyBar != (UnityEngine.Object) null)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.deployEnergyBar).gameObject);
+    if (this.energyBar != null)
+      UnityEngine.Object.Destroy(this.energyBar.gameObject);
+    if (this.deployEnergyBar != null)
+      UnityEngine.Object.Destroy(this.deployEnergyBar.gameObject);
     if (this.model != null)
     {
       if (this.model.CharacterType == CharacterType.PLAYER)
       {
         int tileRowValue = this.model.CurrentTileRow;
         int tileValue = this.model.CurrentTile;
-        int gameObjectInstanceId = ((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID();
+        int gameObjectInstanceId = this.gameObject.GetInstanceID();
         SceneModel.RemoveFromTile(tileRowValue, tileValue, gameObjectInstanceId);
       }
       else
       {
         int tileRowValue = this.model.CurrentTileRow;
         int tileValue = this.model.CurrentTile;
-        int gameObjectInstanceId = ((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID();
+        int gameObjectInstanceId = this.gameObject.GetInstanceID();
         SceneModel.RemoveFromTileEnemy(tileRowValue, tileValue, gameObjectInstanceId);
       }
     }
-    if ((UnityEngine.Object) this.gameObject != (UnityEngine.Object) null)
+    if (this.gameObject != null)
     {
-      CharactersList.characters.Remove(((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID());
+      CharactersList.characters.Remove(this.gameObject.GetInstanceID());
     }
     base.OnDestroy();
   }
@@ -1757,7 +1753,7 @@ public class CharactersController :
     }
     if (num1 == this.model.CurrentTile)
       return;
-    int instanceId = ((UnityEngine.Object) this.model.CharacterObject).GetInstanceID();
+    int instanceId = this.model.CharacterObject.GetInstanceID();
     if (this.model.CharacterType == CharacterType.PLAYER)
     {
       SceneModel.RemoveFromTile(this.model.CurrentTileRow, num1, instanceId);
@@ -1775,7 +1771,7 @@ public class CharactersController :
   /// </summary>
   private bool isTowerInRange(Vector3 towerPosition, int rangeTile)
   {
-    return (double) this.distanceX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
+    return (double) this.distanceX(towerPosition, this.transform.position) <= (double) this.tileWidth * (double) rangeTile;
   }
 
   /// <summary>
@@ -1812,7 +1808,7 @@ public class CharactersController :
         towerPosition = towerModel.Position;
         break;
     }
-    return (double) this.distanceX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
+    return (double) this.distanceX(towerPosition, this.transform.position) <= (double) this.tileWidth * (double) rangeTile;
   }
 
   private string getAttackAnimationName()
@@ -1832,7 +1828,7 @@ public class CharactersController :
     if (this.model.Card.Model.Target == CardTarget.AirGround)
     {
       animationName = str + "attack_ground";
-      if (object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+      if (this.model.Target.GetType() == typeof(CharacterModel))
       {
         CharacterModel target = this.model.Target as CharacterModel;
         if (target.Card.Model.Flight)
@@ -1866,8 +1862,8 @@ public class CharactersController :
   /// </summary>
   public static Vector3 getPositionOnTile(GameObject tile)
   {
-    BoxCollider component = (BoxCollider) tile.GetComponent<BoxCollider>();
-    Transform transform = ((Component) component).transform;
+    BoxCollider component = tile.GetComponent<BoxCollider>();
+    Transform transform = component.transform;
     float num2 = component.center.y * tile.transform.localScale.y;
     float num4 = component.size.y * tile.transform.localScale.y;
     float num5 = transform.position.y + num2 - num4 / 2f;
@@ -1888,7 +1884,7 @@ public class CharactersController :
     Vector2[] vector2Array4 = new Vector2[3]{ new Vector2(0.25f, 0.2f), new Vector2(-0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
     List<CharacterModel> characterModelList = new List<CharacterModel>();
     GameObject character = CharactersObjects.Instance.GetCharacter(characterModel.Card.Model.CardName);
-    for (int index = 0; index < (int) characterModel.Card.Model.Count; ++index)
+    for (int index = 0; index < characterModel.Card.Model.Count; ++index)
     {
       CharacterModel model = new CharacterModel();
       CardModel cardModel = characterModel.Card.Model.Clone();
@@ -1901,7 +1897,7 @@ public class CharactersController :
       characterModelList.Add(model);
     }
     foreach (CharacterModel characterModel1 in characterModelList)
-      Controller.Instantiate<CharactersController>((UnityEngine.Object) character, (Model) characterModel1, ParentTransform).Direction = this.direction;
+      Controller.Instantiate<CharactersController>(character, characterModel1, ParentTransform).Direction = this.direction;
     Vector2[] vector2Array5 = new Vector2[1];
     if (characterModelList.Count == 2)
     {
@@ -1946,7 +1942,7 @@ public class CharactersController :
           }
           Vector2[] vector2Array6 = new Vector2[2];
           Vector2[] vector2Array7 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array1 : vector2Array3;
-          Array.Copy((Array) vector2Array7, 0, (Array) vector2Array6, 0, 2);
+          Array.Copy(vector2Array7, 0, vector2Array6, 0, 2);
           vector2Array6[0].x += num;
           vector2Array6[1].x += num;
           vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? new Vector2[4]
