@@ -123,13 +123,13 @@ public class CharactersController :
   /// </summary>
   public float Danger()
   {
-    float num1 = 0.0f;
+    float speed = 0.0f;
     if (this.model.Card.Model.Type == CardType.Troop)
     {
-      num1 = EnumValues.GetTroopSpeed(this.model.Card.Model.Speed);
+      speed = EnumValues.GetTroopSpeed(this.model.Card.Model.Speed);
     }
     else if (this.model.Card.Model.Type == CardType.Building)
-      num1 = 1f;
+      speed = 1f;
     // Measures against the opposing tower: the enemy tower for player units, the player tower for
     // enemy units. Each row has its own tower anchor, and the general position is used for any
     // other row.
@@ -150,8 +150,8 @@ public class CharactersController :
         x = towerModel.Position.x;
         break;
     }
-    float num2 = this.distanceX(new Vector3(x, this.transform.position.y, 0.0f), this.transform.position) / this.tileWidth;
-    return (float) ((double) num1 / (double) num2 * (double) this.model.CurrentHitPoint * (double) this.model.Card.Model.RangeTile * (double) this.model.Card.Model.Damage / (double) this.model.Card.Model.HitSpeed);
+    float tileDistance = this.distanceX(new Vector3(x, this.transform.position.y, 0.0f), this.transform.position) / this.tileWidth;
+    return (float) ((double) speed / (double) tileDistance * (double) this.model.CurrentHitPoint * (double) this.model.Card.Model.RangeTile * (double) this.model.Card.Model.Damage / (double) this.model.Card.Model.HitSpeed);
   }
 
   /// <summary>
@@ -262,10 +262,10 @@ public class CharactersController :
       {
         // Adds 10% to hit points and damage, rounded down: 257 HP becomes 282. This changes the
         // shared card model object this unit holds.
-        int num2 = Mathf.FloorToInt(this.model.Card.Model.Hitpoint * 0.1f);
-        this.model.Card.Model.Hitpoint += num2;
-        int num3 = Mathf.FloorToInt(this.model.Card.Model.Damage * 0.1f);
-        this.model.Card.Model.Damage += num3;
+        int hitpointBonus = Mathf.FloorToInt(this.model.Card.Model.Hitpoint * 0.1f);
+        this.model.Card.Model.Hitpoint += hitpointBonus;
+        int damageBonus = Mathf.FloorToInt(this.model.Card.Model.Damage * 0.1f);
+        this.model.Card.Model.Damage += damageBonus;
       }
     }
     else
@@ -295,11 +295,11 @@ public class CharactersController :
     this.energyBar.MaxValue = this.model.Card.Model.Hitpoint;
     // The deploy bar is parented under the battle menu and follows this unit on screen through the
     // main camera.
-    GameObject instance1 = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.DeployTimeEnergybar, this.battleMenu.transform);
-    this.deployEnergyBar = instance1.GetComponent<EnergyBar>();
-    EnergyBarFollowObject component = this.deployEnergyBar.GetComponent<EnergyBarFollowObject>();
-    component.followObject = this.gameObject;
-    component.worldCamera.reference = UnityEngine.Camera.main.gameObject;
+    GameObject deployBar = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.DeployTimeEnergybar, this.battleMenu.transform);
+    this.deployEnergyBar = deployBar.GetComponent<EnergyBar>();
+    EnergyBarFollowObject barFollow = this.deployEnergyBar.GetComponent<EnergyBarFollowObject>();
+    barFollow.followObject = this.gameObject;
+    barFollow.worldCamera.reference = UnityEngine.Camera.main.gameObject;
     this.deployEnergyBar.valueMin = 0.0f;
     // Whole-number bar capacity. Update adds deltaTime × timeFactor each frame until the deploy
     // timer runs out.
@@ -339,15 +339,15 @@ public class CharactersController :
     // band 0 and row 1 at band 6 × 2000.
     if (!this.isCharacterReOrdered)
     {
-      int num1 = 0;
+      int sortingOrder = 0;
       if (this.model.Card.Model.Type == CardType.Building)
       {
         // Buildings take slot 1 of the row band. Example: row 2 gives ((3-2)*3+1)*2000+23 = 8023.
-        num1 = ((3 - this.model.CurrentTileRow) * 3 + 1) * 2000 + 23;
-        this.meshRenderer.sortingOrder = num1;
-        this.energyBar.BackgroundSprite.sortingOrder = num1;
-        this.energyBar.SliderSprite.sortingOrder = num1 + 1;
-        this.energyBar.LevelSprite.sortingOrder = num1 + 2;
+        sortingOrder = ((3 - this.model.CurrentTileRow) * 3 + 1) * 2000 + 23;
+        this.meshRenderer.sortingOrder = sortingOrder;
+        this.energyBar.BackgroundSprite.sortingOrder = sortingOrder;
+        this.energyBar.SliderSprite.sortingOrder = sortingOrder + 1;
+        this.energyBar.LevelSprite.sortingOrder = sortingOrder + 2;
       }
       else
       {
@@ -356,15 +356,15 @@ public class CharactersController :
         // 3 gives (2*3+2)*2000+150+25 = 16175.
         int counterIndex = (this.model.CurrentTileRow - 1) * 3 + this.model.PosInTile - 1;
         CharactersObjects.Instance.levelController.characterCounter[counterIndex]++;
-        num1 = ((3 - this.model.CurrentTileRow) * 3 + this.model.PosInTile) * 2000 + CharactersObjects.Instance.levelController.characterCounter[counterIndex] * 50 + 25;
-        this.meshRenderer.sortingOrder = num1;
-        this.energyBar.BackgroundSprite.sortingOrder = num1;
-        this.energyBar.SliderSprite.sortingOrder = num1 + 1;
-        this.energyBar.LevelSprite.sortingOrder = num1 + 2;
+        sortingOrder = ((3 - this.model.CurrentTileRow) * 3 + this.model.PosInTile) * 2000 + CharactersObjects.Instance.levelController.characterCounter[counterIndex] * 50 + 25;
+        this.meshRenderer.sortingOrder = sortingOrder;
+        this.energyBar.BackgroundSprite.sortingOrder = sortingOrder;
+        this.energyBar.SliderSprite.sortingOrder = sortingOrder + 1;
+        this.energyBar.LevelSprite.sortingOrder = sortingOrder + 2;
       }
       // Child sprites draw 20 below the body so they sit behind it but above lower bands.
-      foreach (SpriteRenderer componentsInChild in this.gameObject.GetComponentsInChildren<SpriteRenderer>())
-        componentsInChild.sortingOrder = num1 - 20;
+      foreach (SpriteRenderer childSprite in this.gameObject.GetComponentsInChildren<SpriteRenderer>())
+        childSprite.sortingOrder = sortingOrder - 20;
       this.isCharacterReOrdered = true;
     }
     if (this.pause)
@@ -489,21 +489,21 @@ public class CharactersController :
               {
                 // Targeting sets model.Target to a unit in range, the opposing tower, or null.
                 this.selectTarget(this.model.Card.Model.RangeTile);
-                bool flag = false;
+                bool targetInRange = false;
                 if (this.model.Target != null)
                 {
                   if (this.model.Target.GetType() == typeof(CharacterModel))
                   {
-                    flag = this.isInRange((CharacterModel) this.model.Target, this.model.Card.Model.RangeTile);
+                    targetInRange = this.isInRange((CharacterModel) this.model.Target, this.model.Card.Model.RangeTile);
                   }
                   else
                   {
-                    flag = this.isTowerInRange((float) this.model.Card.Model.RangeTile);
+                    targetInRange = this.isTowerInRange((float) this.model.Card.Model.RangeTile);
                   }
                 }
                 // Attacks only when the cooldown has elapsed and the target is within RangeTile.
                 // Otherwise the unit walks or waits.
-                if ((double) this.attackTimer <= 0.0 && flag)
+                if ((double) this.attackTimer <= 0.0 && targetInRange)
                 {
                   if (this.model.Target is CharacterModel)
                   {
@@ -726,14 +726,14 @@ public class CharactersController :
       // This happens only once per unit.
       if ((double) this.model.CurrentHitPoint < (double) this.model.Card.Model.Hitpoint && this.ShowEnergybar)
       {
-        float num = this.energyBar.BackgroundSprite.bounds.size.x / 2f + this.energyBar.LevelSprite.bounds.size.x;
+        float levelOffset = this.energyBar.BackgroundSprite.bounds.size.x / 2f + this.energyBar.LevelSprite.bounds.size.x;
         if (this.energyBar.IsEnemy)
         {
-          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x + num, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
+          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x + levelOffset, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
         }
         else
         {
-          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x - num, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
+          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x - levelOffset, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
         }
         Color levelColor = this.energyBar.LevelSprite.color;
         levelColor.a = 1f;
@@ -747,8 +747,8 @@ public class CharactersController :
     if ((double) this.model.Damaged > (double) this.LastDamaged && !this.ColorChanged)
     {
       this.ColorChanged = true;
-      Tweener tweener1 = this.meshRenderer.material.DOColor(this.model.CharacterType != CharacterType.ENEMY ? new Color32(0, 70, 150, 255) : new Color32(150, 0, 0, 255), "_Black", 0.06f);
-      tweener1.OnComplete(() => this.meshRenderer.material.DOColor(!this.model.IsFreezed ? new Color32(0, 0, 0, 255) : new Color32(105, 105, 105, 0), "_Black", 0.06f).OnComplete(() => this.ColorChanged = false));
+      Tweener flash = this.meshRenderer.material.DOColor(this.model.CharacterType != CharacterType.ENEMY ? new Color32(0, 70, 150, 255) : new Color32(150, 0, 0, 255), "_Black", 0.06f);
+      flash.OnComplete(() => this.meshRenderer.material.DOColor(!this.model.IsFreezed ? new Color32(0, 0, 0, 255) : new Color32(105, 105, 105, 0), "_Black", 0.06f).OnComplete(() => this.ColorChanged = false));
     }
     this.LastDamaged = this.model.Damaged;
   }
@@ -1052,8 +1052,8 @@ public class CharactersController :
       if (this.model.Card.Model.RangeTile > 1 || this.model.Card.Model.CardName == CardName.balloon)
       {
         // A bullet prefab without an FSM is left active in the scene and fires nothing.
-        GameObject bullets = CharactersObjects.Instance.GetBullets(this.model.Card.Model.BulletName);
-        GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) bullets, CharactersObjects.Instance.levelController.BulletsParent);
+        GameObject bulletPrefab = CharactersObjects.Instance.GetBullets(this.model.Card.Model.BulletName);
+        GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) bulletPrefab, CharactersObjects.Instance.levelController.BulletsParent);
         instance.SetActive(true);
         this.playMakerFSM = instance.GetComponent<PlayMakerFSM>();
         if (this.playMakerFSM == null)
@@ -1080,7 +1080,7 @@ public class CharactersController :
           }
         }
         this.playMakerFSM.FsmVariables.FindFsmVector3("PosStart").Value = pos;
-        Vector3 vector3;
+        Vector3 posEnd;
         if (this.model.Target.GetType() == typeof(CharacterModel))
         {
           CharacterModel target = this.model.Target as CharacterModel;
@@ -1113,40 +1113,40 @@ public class CharactersController :
               position.y += this.model.Height / 2f;
             }
           }
-          vector3 = new Vector3(position.x, position.y, position.z);
+          posEnd = new Vector3(position.x, position.y, position.z);
         }
         else
         {
           TowerModel target = this.model.Target as TowerModel;
-          Vector3 vector31;
+          Vector3 towerPos;
           switch (this.model.CurrentTileRow)
           {
             case 1:
-              vector31 = target.Pos1;
+              towerPos = target.Pos1;
               break;
             case 2:
-              vector31 = target.Pos2;
+              towerPos = target.Pos2;
               break;
             case 3:
-              vector31 = target.Pos3;
+              towerPos = target.Pos3;
               break;
             default:
-              vector31 = target.Position;
+              towerPos = target.Position;
               break;
           }
           // Shots at a tower use the tower anchor for this row but keep the spawn height.
-          vector3 = new Vector3(vector31.x, pos.y, vector31.z);
+          posEnd = new Vector3(towerPos.x, pos.y, towerPos.z);
         }
-        this.playMakerFSM.FsmVariables.FindFsmVector3("PosEnd").Value = vector3;
+        this.playMakerFSM.FsmVariables.FindFsmVector3("PosEnd").Value = posEnd;
         // Projectiles draw just below the band above this row. Example: row 2 gives
         // ((4-2)*3+1)*2000-1 = 13999.
         int sortingOrder = ((4 - this.model.CurrentTileRow) * 3 + 1) * 2000;
         this.playMakerFSM.FsmVariables.FindFsmInt("SortingOrder").Value = sortingOrder - 1;
         // Flight time depends only on horizontal distance. Example: 3.0 units at BulletSpeed 6
         // gives 0.5 s.
-        this.playMakerFSM.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(pos.x - vector3.x) / this.model.Card.Model.BulletSpeed;
+        this.playMakerFSM.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(pos.x - posEnd.x) / this.model.Card.Model.BulletSpeed;
         this.playMakerFSM.FsmVariables.FindFsmGameObject("Parent").Value = this.gameObject;
-        this.SetAttackDirection(this.playMakerFSM, pos, vector3);
+        this.SetAttackDirection(this.playMakerFSM, pos, posEnd);
         this.playMakerFSM.SendEvent("Start");
       }
       else
@@ -1314,10 +1314,10 @@ public class CharactersController :
     {
       // Arcs are scaled by how far the target is compared with full range. Example: 2 tiles away
       // with RangeTile 4 gives a path at half size. At distance 0 the scale is 0.
-      float num = Mathf.Abs(attackPos.x - posEnd.x);
-      float tileIndex = num / this.tileWidth;
-      float num2 = tileIndex / this.model.Card.Model.RangeTile;
-      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(num2, num2, num2);
+      float distance = Mathf.Abs(attackPos.x - posEnd.x);
+      float tileIndex = distance / this.tileWidth;
+      float pathScale = tileIndex / this.model.Card.Model.RangeTile;
+      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(pathScale, pathScale, pathScale);
       if (this.Direction == Direction.RIGHT)
         playMakerFSM.FsmVariables.FindFsmVector3("Rotation").Value = new Vector3(0.0f, 0.0f, 0.0f);
       else
@@ -1325,10 +1325,10 @@ public class CharactersController :
     }
     else if (this.model.Card.Model.CardName == CardName.balloon)
     {
-      float num = Mathf.Abs(attackPos.x - posEnd.x);
-      float tileIndex = num / this.tileWidth;
-      float num2 = tileIndex / this.model.Card.Model.RangeTile;
-      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(num2, num2, num2);
+      float distance = Mathf.Abs(attackPos.x - posEnd.x);
+      float tileIndex = distance / this.tileWidth;
+      float pathScale = tileIndex / this.model.Card.Model.RangeTile;
+      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(pathScale, pathScale, pathScale);
       if (this.Direction == Direction.RIGHT)
         playMakerFSM.FsmVariables.FindFsmVector3("Rotation").Value = new Vector3(0.0f, 0.0f, 25f);
       else
@@ -1419,36 +1419,36 @@ public class CharactersController :
     if ((double) (this.HaloTimer -= Time.deltaTime) > 0.0)
       return;
     this.characterModellist = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
-    CharacterModel characterModel1 = this.characterModellist.Where(ch => ch.CharacterType == this.model.CharacterType && ch != this.model && this.model.TileRow == ch.TileRow && this.isInRange(ch, this.model.Card.Model.RangeTile) && ch.CurrentHalo <= 0.0).FirstOrDefault();
-    if (characterModel1 == null)
+    CharacterModel ally = this.characterModellist.Where(ch => ch.CharacterType == this.model.CharacterType && ch != this.model && this.model.TileRow == ch.TileRow && this.isInRange(ch, this.model.Card.Model.RangeTile) && ch.CurrentHalo <= 0.0).FirstOrDefault();
+    if (ally == null)
       return;
     this.HaloTimer = this.model.Card.Model.HaloHitspeed;
-    if (characterModel1.GetType() != typeof(CharacterModel))
+    if (ally.GetType() != typeof(CharacterModel))
       return;
     // The halo effect is parented to the ally so it follows, and it is scaled so its height
     // matches the ally's height.
-    characterModel1.CurrentHalo = this.model.Card.Model.HaloHitpoint;
-    SpriteRenderer component = CharactersObjects.Instance.SizeRefrence.GetComponent<SpriteRenderer>();
-    Vector3 position1 = new Vector3(characterModel1.CharacterObject.transform.position.x, characterModel1.CharacterObject.transform.position.y + characterModel1.Height / 2f, characterModel1.CharacterObject.transform.position.z);
-    GameObject original1 = CharactersObjects.Instance.GetBullets(BulletsName.par_witch_halo);
-    GameObject instance1 = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original1, position1, new Quaternion(), characterModel1.CharacterObject.transform);
-    instance1.SetActive(true);
-    characterModel1.witch_halo = instance1.GetComponent<PlayMakerFSM>();
-    characterModel1.witch_halo.FsmVariables.FindFsmInt("SortingOrder").Value = characterModel1.CharacterObject.GetComponent<MeshRenderer>().sortingOrder + 5;
-    characterModel1.witch_halo.FsmVariables.FindFsmFloat("Scale").Value = characterModel1.Height / ((Renderer) component).bounds.size.y;
-    characterModel1.witch_halo.SendEvent("Start");
+    ally.CurrentHalo = this.model.Card.Model.HaloHitpoint;
+    SpriteRenderer sizeReference = CharactersObjects.Instance.SizeRefrence.GetComponent<SpriteRenderer>();
+    Vector3 haloPosition = new Vector3(ally.CharacterObject.transform.position.x, ally.CharacterObject.transform.position.y + ally.Height / 2f, ally.CharacterObject.transform.position.z);
+    GameObject haloPrefab = CharactersObjects.Instance.GetBullets(BulletsName.par_witch_halo);
+    GameObject halo = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) haloPrefab, haloPosition, new Quaternion(), ally.CharacterObject.transform);
+    halo.SetActive(true);
+    ally.witch_halo = halo.GetComponent<PlayMakerFSM>();
+    ally.witch_halo.FsmVariables.FindFsmInt("SortingOrder").Value = ally.CharacterObject.GetComponent<MeshRenderer>().sortingOrder + 5;
+    ally.witch_halo.FsmVariables.FindFsmFloat("Scale").Value = ally.Height / ((Renderer) sizeReference).bounds.size.y;
+    ally.witch_halo.SendEvent("Start");
   }
 
   /// <summary>
   /// Linear ramp, clamped at the top. Example: DPS 400, infernoMaxMin 20, increase time 6 s and
   /// smoothValue 10 give 20/s at count 0, 210/s at count 30, and 400/s from count 60 onward.
   /// </summary>
-  private float InfernoDamage(int Count)
+  private float InfernoDamage(int count)
   {
-    int num = Count < this.infernoIncreaseTime * this.smoothValue ? Count : this.infernoIncreaseTime * this.smoothValue;
-    float num1 = this.model.Card.Model.DamagePerSecond / this.infernoMaxMin;
-    float num2 = this.model.Card.Model.DamagePerSecond;
-    return (float) ((double) num1 + (double) (num * (num2 - num1)) / (double) (this.infernoIncreaseTime * this.smoothValue));
+    int rampStep = count < this.infernoIncreaseTime * this.smoothValue ? count : this.infernoIncreaseTime * this.smoothValue;
+    float minDamage = this.model.Card.Model.DamagePerSecond / this.infernoMaxMin;
+    float maxDamage = this.model.Card.Model.DamagePerSecond;
+    return (float) ((double) minDamage + (double) (rampStep * (maxDamage - minDamage)) / (double) (this.infernoIncreaseTime * this.smoothValue));
   }
 
   /// <summary>
@@ -1597,34 +1597,34 @@ public class CharactersController :
       if (this.model.Target.GetType() == typeof(TowerModel))
         return;
     }
-    CharacterModel characterModel1 = null;
+    CharacterModel selected = null;
     if (this.characterModellist != null && this.characterModellist.Count > 0)
     {
       // Candidates are opposing units in the same row, in range, alive and valid to target.
       // Because of the ordering, ties favour higher Damage. A candidate replaces the current pick
       // when it is closer to this unit than the pick is.
-      foreach (CharacterModel characterModel2 in this.characterModellist.Where(x => x.CurrentTileRow == this.model.CurrentTileRow).OrderByDescending(x => x.Card.Model.Damage))
+      foreach (CharacterModel candidate in this.characterModellist.Where(x => x.CurrentTileRow == this.model.CurrentTileRow).OrderByDescending(x => x.Card.Model.Damage))
       {
-        if (characterModel2 != null && characterModel2.Card.Model != null && characterModel2.CharacterType != this.model.CharacterType && this.isInTarget(characterModel2))
+        if (candidate != null && candidate.Card.Model != null && candidate.CharacterType != this.model.CharacterType && this.isInTarget(candidate))
         {
-          float num = this.distanceX(this.model.Position, characterModel2.Position);
-          if (this.isInRange(characterModel2, (float) rangeTile) && (double) characterModel2.CurrentHitPoint > 0.0)
+          float distance = this.distanceX(this.model.Position, candidate.Position);
+          if (this.isInRange(candidate, rangeTile) && candidate.CurrentHitPoint > 0.0)
           {
-            if (characterModel1 == null)
+            if (selected == null)
             {
-              characterModel1 = characterModel2;
+              selected = candidate;
             }
             else
             {
-              float x = this.distanceX(this.model.Position, characterModel1.Position);
-              if ((double) num < (double) x)
-                characterModel1 = characterModel2;
+              float selectedDistance = this.distanceX(this.model.Position, selected.Position);
+              if (distance < selectedDistance)
+                selected = candidate;
             }
           }
         }
       }
     }
-    this.model.Target = characterModel1;
+    this.model.Target = selected;
     // Any new pick resets the inferno ramp, including picking the same unit again after losing it.
     if (this.model.Target != null)
     {
@@ -1657,8 +1657,8 @@ public class CharactersController :
       return false;
     if (this.model.TileRow.name != characterModel.TileRow.name)
       return false;
-    float num = rangeTile * this.tileWidth;
-    return (double) this.distanceX(this.model.Position, characterModel.Position) <= (double) num;
+    float range = rangeTile * this.tileWidth;
+    return this.distanceX(this.model.Position, characterModel.Position) <= range;
   }
 
   /// <summary>
@@ -1671,8 +1671,8 @@ public class CharactersController :
       return false;
     if (this.model.TileRow.name != characterModel.TileRow.name)
       return false;
-    float num = this.distanceX(this.AttackPos.transform.position, this.model.Position);
-    return (double) this.distanceX(this.AttackPos.transform.position, characterModel.Position) <= (double) num;
+    float meleeRange = this.distanceX(this.AttackPos.transform.position, this.model.Position);
+    return this.distanceX(this.AttackPos.transform.position, characterModel.Position) <= meleeRange;
   }
 
   private bool isInImpactDamage(
@@ -1680,8 +1680,8 @@ public class CharactersController :
     Vector3 areaDamagePosition,
     float rangeTile)
   {
-    float num = rangeTile * this.tileWidth;
-    return (double) this.distanceX(targetCharacterModel.Position, areaDamagePosition) <= (double) num;
+    float range = rangeTile * this.tileWidth;
+    return this.distanceX(targetCharacterModel.Position, areaDamagePosition) <= range;
   }
 
   /// <summary>
@@ -1742,7 +1742,7 @@ public class CharactersController :
   {
     if (!this.initialized)
       return;
-    int num1 = this.model.CurrentTile;
+    int previousTile = this.model.CurrentTile;
     if ((double) this.model.Position.x <= 0.0)
     {
       this.model.CurrentTile = 5 - (int) ((double) Mathf.Abs(this.model.Position.x) / (double) this.tileWidth);
@@ -1751,17 +1751,17 @@ public class CharactersController :
     {
       this.model.CurrentTile = (int) ((double) Mathf.Abs(this.model.Position.x) / (double) this.tileWidth) + 6;
     }
-    if (num1 == this.model.CurrentTile)
+    if (previousTile == this.model.CurrentTile)
       return;
     int instanceId = this.model.CharacterObject.GetInstanceID();
     if (this.model.CharacterType == CharacterType.PLAYER)
     {
-      SceneModel.RemoveFromTile(this.model.CurrentTileRow, num1, instanceId);
+      SceneModel.RemoveFromTile(this.model.CurrentTileRow, previousTile, instanceId);
       SceneModel.AddToTile(this.model.CurrentTileRow, this.model.CurrentTile, instanceId, this.model);
     }
     else
     {
-      SceneModel.RemoveFromTileEnemy(this.model.CurrentTileRow, num1, instanceId);
+      SceneModel.RemoveFromTileEnemy(this.model.CurrentTileRow, previousTile, instanceId);
       SceneModel.AddToTileEnemy(this.model.CurrentTileRow, this.model.CurrentTile, instanceId, this.model);
     }
   }
@@ -1833,8 +1833,8 @@ public class CharactersController :
         CharacterModel target = this.model.Target as CharacterModel;
         if (target.Card.Model.Flight)
         {
-          float num = this.distanceX(this.model.Position, target.Position);
-          if ((double) num > (double) (this.model.Card.Model.RangeTile / 2))
+          float distance = this.distanceX(this.model.Position, target.Position);
+          if ((double) distance > (double) (this.model.Card.Model.RangeTile / 2))
           {
             animationName = str + "attack_air_far";
           }
@@ -1862,12 +1862,12 @@ public class CharactersController :
   /// </summary>
   public static Vector3 getPositionOnTile(GameObject tile)
   {
-    BoxCollider component = tile.GetComponent<BoxCollider>();
-    Transform transform = component.transform;
-    float num2 = component.center.y * tile.transform.localScale.y;
-    float num4 = component.size.y * tile.transform.localScale.y;
-    float num5 = transform.position.y + num2 - num4 / 2f;
-    return new Vector3(tile.transform.position.x, num5 + num4 * 1f / 2f);
+    BoxCollider box = tile.GetComponent<BoxCollider>();
+    Transform transform = box.transform;
+    float centerOffset = box.center.y * tile.transform.localScale.y;
+    float height = box.size.y * tile.transform.localScale.y;
+    float bottom = transform.position.y + centerOffset - height / 2f;
+    return new Vector3(tile.transform.position.x, bottom + height * 1f / 2f);
   }
 
   /// <summary>
@@ -1876,12 +1876,12 @@ public class CharactersController :
   /// Only counts of 2, 3 and 4 have layouts. Any other count of 2 or more reads past the one-entry
   /// offset array.
   /// </summary>
-  private void CreateCharacter(CharacterModel characterModel, Transform ParentTransform)
+  private void CreateCharacter(CharacterModel characterModel, Transform parentTransform)
   {
-    Vector2[] vector2Array1 = new Vector2[2]{ new Vector2(-0.25f, 0.25f), new Vector2(0.25f, -0.25f) };
-    Vector2[] vector2Array2 = new Vector2[3]{ new Vector2(-0.25f, 0.2f), new Vector2(0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
-    Vector2[] vector2Array3 = new Vector2[2]{ new Vector2(0.25f, -0.25f), new Vector2(-0.25f, 0.25f) };
-    Vector2[] vector2Array4 = new Vector2[3]{ new Vector2(0.25f, 0.2f), new Vector2(-0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
+    Vector2[] twoPositions = new Vector2[2]{ new Vector2(-0.25f, 0.25f), new Vector2(0.25f, -0.25f) };
+    Vector2[] threePositions = new Vector2[3]{ new Vector2(-0.25f, 0.2f), new Vector2(0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
+    Vector2[] enemyTwoPositions = new Vector2[2]{ new Vector2(0.25f, -0.25f), new Vector2(-0.25f, 0.25f) };
+    Vector2[] enemyThreePositions = new Vector2[3]{ new Vector2(0.25f, 0.2f), new Vector2(-0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
     List<CharacterModel> characterModelList = new List<CharacterModel>();
     GameObject character = CharactersObjects.Instance.GetCharacter(characterModel.Card.Model.CardName);
     for (int index = 0; index < characterModel.Card.Model.Count; ++index)
@@ -1896,27 +1896,27 @@ public class CharactersController :
       model.Damaged = 0.0f;
       characterModelList.Add(model);
     }
-    foreach (CharacterModel characterModel1 in characterModelList)
-      Controller.Instantiate<CharactersController>(character, characterModel1, ParentTransform).Direction = this.direction;
-    Vector2[] vector2Array5 = new Vector2[1];
+    foreach (CharacterModel unit in characterModelList)
+      Controller.Instantiate<CharactersController>(character, unit, parentTransform).Direction = this.direction;
+    Vector2[] positions = new Vector2[1];
     if (characterModelList.Count == 2)
     {
       // Enemy layouts are mirrored and reordered so slot order matches the player side.
-      vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array1 : new Vector2[2]
+      positions = characterModel.CharacterType != CharacterType.ENEMY ? twoPositions : new Vector2[2]
       {
-        vector2Array3[1],
-        vector2Array3[0]
+        enemyTwoPositions[1],
+        enemyTwoPositions[0]
       };
     }
     else
     {
       if (characterModelList.Count == 3)
       {
-        vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array2 : new Vector2[3]
+        positions = characterModel.CharacterType != CharacterType.ENEMY ? threePositions : new Vector2[3]
         {
-          vector2Array4[1],
-          vector2Array4[0],
-          vector2Array4[2]
+          enemyThreePositions[1],
+          enemyThreePositions[0],
+          enemyThreePositions[2]
         };
       }
       else
@@ -1925,10 +1925,10 @@ public class CharactersController :
         {
           // Four units form two pairs. The second pair is shifted half a unit toward the unit's
           // own side; the shift flips at tile 10 and for player units past tile 1.
-          float num = 0.5f;
+          float shift = 0.5f;
           if (characterModel.CurrentTile == 10)
           {
-            num = (float) ((double) num * -1.0);
+            shift *= -1;
           }
           else
           {
@@ -1936,34 +1936,34 @@ public class CharactersController :
             {
               if (characterModel.CurrentTile > 1)
               {
-                num = (float) ((double) num * -1.0);
+                shift *= -1;
               }
             }
           }
-          Vector2[] vector2Array6 = new Vector2[2];
-          Vector2[] vector2Array7 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array1 : vector2Array3;
-          Array.Copy(vector2Array7, 0, vector2Array6, 0, 2);
-          vector2Array6[0].x += num;
-          vector2Array6[1].x += num;
-          vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? new Vector2[4]
+          Vector2[] shiftedPair = new Vector2[2];
+          Vector2[] pair = characterModel.CharacterType != CharacterType.ENEMY ? twoPositions : enemyTwoPositions;
+          Array.Copy(pair, 0, shiftedPair, 0, 2);
+          shiftedPair[0].x += shift;
+          shiftedPair[1].x += shift;
+          positions = characterModel.CharacterType != CharacterType.ENEMY ? new Vector2[4]
           {
-            vector2Array1[0],
-            vector2Array6[0],
-            vector2Array1[1],
-            vector2Array6[1]
+            twoPositions[0],
+            shiftedPair[0],
+            twoPositions[1],
+            shiftedPair[1]
           } : new Vector2[4]
           {
-            vector2Array3[1],
-            vector2Array6[1],
-            vector2Array3[0],
-            vector2Array6[0]
+            enemyTwoPositions[1],
+            shiftedPair[1],
+            enemyTwoPositions[0],
+            shiftedPair[0]
           };
         }
       }
     }
     for (int index = 0; index < characterModelList.Count; ++index)
     {
-      if ((double) vector2Array5[index].y < 0.0)
+      if (positions[index].y < 0.0)
       {
         characterModelList[index].PosInTile = 3;
       }
@@ -1971,14 +1971,14 @@ public class CharactersController :
       {
         // Offsets above 0.22 count as the back slot, 0 to 0.22 as the middle slot, and below 0 as
         // the front slot.
-        if ((double) vector2Array5[index].y > 0.219999998807907)
+        if (positions[index].y > 0.219999998807907)
           characterModelList[index].PosInTile = 1;
         else
           characterModelList[index].PosInTile = 2;
       }
       // Set is applied to the Position value, so whether the model actually moves depends on
       // Position being a field or a property.
-      characterModelList[index].Position.Set(characterModelList[index].Position.x + vector2Array5[index].x, characterModelList[index].Position.y + vector2Array5[index].y, characterModelList[index].Position.z);
+      characterModelList[index].Position.Set(characterModelList[index].Position.x + positions[index].x, characterModelList[index].Position.y + positions[index].y, characterModelList[index].Position.z);
       characterModelList[index].Start = true;
     }
   }
