@@ -51,11 +51,11 @@ public class TowerController : Controller<TowerModel>, IPause
     {
         get
         {
-            return (int)_playerStarsCount;
+            return _playerStarsCount;
         }
         set
         {
-            _playerStarsCount = (ObscuredInt)value;
+            _playerStarsCount = value;
             CharactersObjects.Instance.PlayerStarsCount = value;
         }
     }
@@ -63,11 +63,11 @@ public class TowerController : Controller<TowerModel>, IPause
     {
         get
         {
-            return (int)_enemyStarsCount;
+            return _enemyStarsCount;
         }
         set
         {
-            _enemyStarsCount = (ObscuredInt)value;
+            _enemyStarsCount = value;
             CharactersObjects.Instance.EnemyStarsCount = value;
         }
     }
@@ -78,22 +78,22 @@ public class TowerController : Controller<TowerModel>, IPause
     {
         get
         {
-            return (int)_lastPlayerStarsCount;
+            return _lastPlayerStarsCount;
         }
         set
         {
-            _lastPlayerStarsCount = (ObscuredInt)value;
+            _lastPlayerStarsCount = value;
         }
     }
     int lastEnemyStarsCount
     {
         get
         {
-            return (int)_lastEnemyStarsCount;
+            return _lastEnemyStarsCount;
         }
         set
         {
-            _lastEnemyStarsCount = (ObscuredInt)value;
+            _lastEnemyStarsCount = value;
         }
     }
     float LastHitpoint;
@@ -200,8 +200,8 @@ public class TowerController : Controller<TowerModel>, IPause
         {
             var target = model.Target as CharacterModel;
             attackTimer = model.HitSpeed;
-            var BulletPrefab = CharactersObjects.Instance.GetBullets(BulletsName.par_tower);
-            towerAttack = Instantiate(BulletPrefab, CharactersObjects.Instance.levelController.BulletsParent);
+            var bulletPrefab = CharactersObjects.Instance.GetBullets(BulletsName.par_tower);
+            towerAttack = Instantiate(bulletPrefab, CharactersObjects.Instance.levelController.BulletsParent);
             towerAttack.SetActive(true);
             PlayMakerFSM attackFSM = towerAttack.GetComponent<PlayMakerFSM>();
             if (attackFSM != null)
