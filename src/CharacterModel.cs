@@ -102,15 +102,15 @@ public class CharacterModel : Model, ICloneable
     {
         get
         {
-            float recahrgeValue = 0;
+            float lifetimeLoss = 0;
             if (Card.Model != null)
             {
                 if (Card.Model.Type == CardType.Building)
                 {
-                    recahrgeValue = (Card.Model.Hitpoint / Card.Model.Lifetime) * CurentLifeTime;
+                    lifetimeLoss = (Card.Model.Hitpoint / Card.Model.Lifetime) * CurentLifeTime;
                 }
 
-                return Card.Model.Hitpoint - damaged - (int)recahrgeValue;
+                return Card.Model.Hitpoint - damaged - (int)lifetimeLoss;
             }
             else
             {

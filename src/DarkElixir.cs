@@ -295,10 +295,10 @@ public class DarkElixir : MonoBehaviour {
         foreach (Transform item in effectHolder.transform) 
 		{			
 			item.gameObject.SetActive (true);
-			var _fsm = item.GetComponentInChildren<PlayMakerFSM>();
-			var duration = _fsm.FsmVariables.GetFsmFloat("Duration");
+			var fsm = item.GetComponentInChildren<PlayMakerFSM>();
+			var duration = fsm.FsmVariables.GetFsmFloat("Duration");
 			duration.Value = darkElixirModel.Duration;						
-			_fsm.SendEvent ("Start");
+			fsm.SendEvent ("Start");
 		}
 
 	}

@@ -25,9 +25,9 @@ namespace CustomPlaymakerActions
 		{
 			// EnemyController must be assigned and carry an EnemyController component. Otherwise
 			// this throws before Finish is reached.
-			EnemyController objENC = this.EnemyController.Value.GetComponent<EnemyController>();
+			EnemyController enemyController = this.EnemyController.Value.GetComponent<EnemyController>();
 			
-			objENC.Pause();
+			enemyController.Pause();
 
 			this.Finish();
 		}

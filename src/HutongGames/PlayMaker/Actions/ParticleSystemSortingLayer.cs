@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
 		[Tooltip("Order In Layer")]
 		public FsmInt OrderNum;
 				
-		private Renderer _ps;
+		private Renderer _renderer;
 
 		public override void Reset()
 		{
@@ -28,12 +28,12 @@ namespace HutongGames.PlayMaker.Actions
 			// If the target or its Renderer is missing, the action returns without Finish.
 			if (go == null) return;
 			
-			_ps = go.GetComponent<Renderer>();
-			if (_ps == null) return;
+			_renderer = go.GetComponent<Renderer>();
+			if (_renderer == null) return;
 
 			// Changes only the order within the current sorting layer, not the layer itself.
 			// Higher values draw on top.
-			_ps.sortingOrder = OrderNum.Value;
+			_renderer.sortingOrder = OrderNum.Value;
 			
 			Finish();
 		}
