@@ -98,7 +98,7 @@ public class CharactersController :
     {
       if (this.direction == value)
         return;
-      ((Component) this).transform.RotateAround(((Component) this).transform.position, ((Component) this).transform.up, 180f);
+      this.transform.RotateAround(this.transform.position, this.transform.up, 180f);
       this.direction = value;
       this.model.Direction = value;
     }
@@ -123,13 +123,13 @@ public class CharactersController :
   /// </summary>
   public float Danger()
   {
-    float num1 = 0.0f;
+    float speed = 0.0f;
     if (this.model.Card.Model.Type == CardType.Troop)
     {
-      num1 = EnumValues.GetTroopSpeed(this.model.Card.Model.Speed);
+      speed = EnumValues.GetTroopSpeed(this.model.Card.Model.Speed);
     }
     else if (this.model.Card.Model.Type == CardType.Building)
-      num1 = 1f;
+      speed = 1f;
     // Measures against the opposing tower: the enemy tower for player units, the player tower for
     // enemy units. Each row has its own tower anchor, and the general position is used for any
     // other row.
@@ -150,8 +150,8 @@ public class CharactersController :
         x = towerModel.Position.x;
         break;
     }
-    float num2 = this.distinateX(new Vector3(x, ((Component) this).transform.position.y, 0.0f), ((Component) this).transform.position) / this.tileWidth;
-    return (float) ((double) num1 / (double) num2 * (double) this.model.CurrentHitPoint * (double) this.model.Card.Model.RangeTile * (double) this.model.Card.Model.Damage / (double) this.model.Card.Model.HitSpeed);
+    float tileDistance = this.distanceX(new Vector3(x, this.transform.position.y, 0.0f), this.transform.position) / this.tileWidth;
+    return (float) ((double) speed / (double) tileDistance * (double) this.model.CurrentHitPoint * (double) this.model.Card.Model.RangeTile * (double) this.model.Card.Model.Damage / (double) this.model.Card.Model.HitSpeed);
   }
 
   /// <summary>
@@ -165,38 +165,38 @@ public class CharactersController :
     this.infernoMaxMin = ValueUtility.Instance.Config.GamePlayVariables.CharactersController_infernoMaxMin;
     this.smoothValue = ValueUtility.Instance.Config.GamePlayVariables.CharactersController_smoothValue;
     this.timeFactor = ValueUtility.Instance.Config.GamePlayVariables.CharactersController_timeFactor;
-    ((Component) this).gameObject.SetActive(true);
-    this.model.CharacterObject = ((Component) this).gameObject;
-    if ((UnityEngine.Object) this.DeployTimeEnergybar == (UnityEngine.Object) null)
+    this.gameObject.SetActive(true);
+    this.model.CharacterObject = this.gameObject;
+    if (this.DeployTimeEnergybar == null)
       this.DeployTimeEnergybar = CharactersObjects.Instance.DeployEnergyBar;
     if (this.model.CharacterType == CharacterType.ENEMY)
     {
-      if ((UnityEngine.Object) this.EnemyHitPoint == (UnityEngine.Object) null)
+      if (this.EnemyHitPoint == null)
         this.EnemyHitPoint = CharactersObjects.Instance.EnemyEnergyBar;
     }
-    else if ((UnityEngine.Object) this.PlayerHitPoint == (UnityEngine.Object) null)
+    else if (this.PlayerHitPoint == null)
       this.PlayerHitPoint = CharactersObjects.Instance.PlayerEnergyBar;
     // An attack anchor child is optional per prefab. A missing one leaves the field null, and code
     // that later reads it relies on the prefab having it.
     try
     {
-      this.AttackPos = ((Component) ((Component) this).transform.FindChild("AttackPos")).gameObject;
+      this.AttackPos = this.transform.FindChild("AttackPos").gameObject;
     }
-    catch (Exception ex)
+    catch (Exception)
     {
     }
     try
     {
-      this.AttackPosAirFar = ((Component) ((Component) this).transform.FindChild("AttackPosAirFar")).gameObject;
+      this.AttackPosAirFar = this.transform.FindChild("AttackPosAirFar").gameObject;
     }
-    catch (Exception ex)
+    catch (Exception)
     {
     }
     try
     {
-      this.AttackPosAirClose = ((Component) ((Component) this).transform.FindChild("AttackPosAirClose")).gameObject;
+      this.AttackPosAirClose = this.transform.FindChild("AttackPosAirClose").gameObject;
     }
-    catch (Exception ex)
+    catch (Exception)
     {
     }
     this.battleMenu = CharactersObjects.Instance.BattleMenu;
@@ -212,11 +212,11 @@ public class CharactersController :
     if (!PomeloScript.Instance.IsAIActive && this.model.CharacterType == CharacterType.ENEMY)
     {
       this.deployTimer = this.model.Card.Model.DeployTime - (PomeloScript.Instance.GameTimer - this.model.LocalTime);
-      Debug.LogWarning((object) ("Char: " + (object) this.model.Card.Model.CardName + " DP Time:" + (object) this.model.Card.Model.DeployTime + " G Time:" + (object) PomeloScript.Instance.GameTimer + " LC Time:" + (object) this.model.LocalTime + " NDP Time:" + (object) this.deployTimer));
+      Debug.LogWarning("Char: " + this.model.Card.Model.CardName + " DP Time:" + this.model.Card.Model.DeployTime + " G Time:" + PomeloScript.Instance.GameTimer + " LC Time:" + this.model.LocalTime + " NDP Time:" + this.deployTimer);
     }
     else
       this.deployTimer = this.model.Card.Model.DeployTime;
-    this.skeletonAnimation = (SkeletonAnimation) ((Component) this).GetComponent<SkeletonAnimation>();
+    this.skeletonAnimation = this.GetComponent<SkeletonAnimation>();
     // Units appear half transparent until deployment ends, and alpha is set back to 1 when the
     // deploy bar is destroyed.
     this.skeletonAnimation.skeleton.a = 0.5f;
@@ -225,13 +225,13 @@ public class CharactersController :
     this.skeletonAnimation.state.Event += new Spine.AnimationState.TrackEntryEventDelegate(this.HandleEvent);
     this.skeletonAnimation.timeScale = 1f;
     this.DashTimer = 0.0f;
-    ((Component) this).transform.position = this.model.Position;
-    this.meshRenderer = (MeshRenderer) ((Component) ((Component) this).transform).GetComponent<MeshRenderer>();
-    ((Renderer) this.meshRenderer).sortingOrder = 10000;
-    this.model.Height = ((Renderer) this.meshRenderer).bounds.size.y;
+    this.transform.position = this.model.Position;
+    this.meshRenderer = this.transform.GetComponent<MeshRenderer>();
+    this.meshRenderer.sortingOrder = 10000;
+    this.model.Height = this.meshRenderer.bounds.size.y;
     // Keyed by GameObject instance id. The same id is removed in OnDestroy; a second Add with the
     // same id would throw.
-    CharactersList.characters.Add(((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID(), this.model);
+    CharactersList.characters.Add(this.gameObject.GetInstanceID(), this.model);
     // Sets a shared flag once the live unit count reaches the configured limit while extreme mode
     // is on. Enemy units created after this get their stats raised below.
     if (CharactersList.characters.Count >= PomeloScript.Instance.CharactersCount && PomeloScript.Instance.isExtremeActive)
@@ -251,8 +251,8 @@ public class CharactersController :
     }
     // Units shrink by 9% per row further from row 1. Row 1 keeps scale ×1, row 2 gets ×0.91, and
     // row 3 gets ×0.8281.
-    this.scaleByRow = (float) ((double) ((Component) this).transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
-    ((Component) this).transform.localScale = new Vector3(this.scaleByRow, this.scaleByRow, this.scaleByRow);
+    this.scaleByRow = (float) ((double) this.transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
+    this.transform.localScale = new Vector3(this.scaleByRow, this.scaleByRow, this.scaleByRow);
     if (this.model.CharacterType == CharacterType.ENEMY)
     {
       // Enemy units take tile 1 of their row as their reference tile, player units take tile 10.
@@ -262,10 +262,10 @@ public class CharactersController :
       {
         // Adds 10% to hit points and damage, rounded down: 257 HP becomes 282. This changes the
         // shared card model object this unit holds.
-        int num2 = Mathf.FloorToInt((float) this.model.Card.Model.Hitpoint * 0.1f);
-        this.model.Card.Model.Hitpoint += num2;
-        int num3 = Mathf.FloorToInt((float) this.model.Card.Model.Damage * 0.1f);
-        this.model.Card.Model.Damage += num3;
+        int hitpointBonus = Mathf.FloorToInt(this.model.Card.Model.Hitpoint * 0.1f);
+        this.model.Card.Model.Hitpoint += hitpointBonus;
+        int damageBonus = Mathf.FloorToInt(this.model.Card.Model.Damage * 0.1f);
+        this.model.Card.Model.Damage += damageBonus;
       }
     }
     else
@@ -273,33 +273,33 @@ public class CharactersController :
     this.tileWidth = this.model.CurrentTileRow != 1 ? (this.model.CurrentTileRow != 2 ? CharactersObjects.Instance.levelController.row3TileWidth : CharactersObjects.Instance.levelController.row2TileWidth) : CharactersObjects.Instance.levelController.row1TileWidth;
     // Computed from the already rescaled transform, so the row factor is applied twice in this
     // value. It is recomputed in OnModelChanged and is used only for the health bar offset.
-    this.scaleByRow = (float) ((double) ((Component) this).transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
+    this.scaleByRow = (float) ((double) this.transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
     if (this.model.CharacterType == CharacterType.PLAYER)
     {
       GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.PlayerHitPoint);
-      this.energyBar = (ProEnergyBar) instance.GetComponent<ProEnergyBar>();
+      this.energyBar = instance.GetComponent<ProEnergyBar>();
       // The level sprite loads asynchronously. Until the callback runs, the bar shows whatever
       // sprite the prefab had.
-      AsyncUtils.LoadResAsync<Sprite>((MonoBehaviour) this, "Sprites/CardLevels/spr_blue_level" + this.model.Card.Model.Level, (Action<Sprite>) (spr => this.energyBar.LevelSprite.sprite = spr));
+      AsyncUtils.LoadResAsync<Sprite>(this, "Sprites/CardLevels/spr_blue_level" + this.model.Card.Model.Level, spr => this.energyBar.LevelSprite.sprite = spr);
     }
     else
     {
       GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.EnemyHitPoint);
-      this.energyBar = (ProEnergyBar) instance.GetComponent<ProEnergyBar>();
-      AsyncUtils.LoadResAsync<Sprite>((MonoBehaviour) this, "Sprites/CardLevels/spr_red_level" + this.model.Card.Model.Level, (Action<Sprite>) (spr => this.energyBar.LevelSprite.sprite = spr));
+      this.energyBar = instance.GetComponent<ProEnergyBar>();
+      AsyncUtils.LoadResAsync<Sprite>(this, "Sprites/CardLevels/spr_red_level" + this.model.Card.Model.Level, spr => this.energyBar.LevelSprite.sprite = spr);
     }
     this.ShowEnergybar = true;
     this.energyBar.MinValue = 0.0f;
     // Max health comes from card Hitpoint, which includes the 10% increase when it was applied
     // above.
-    this.energyBar.MaxValue = (float) this.model.Card.Model.Hitpoint;
+    this.energyBar.MaxValue = this.model.Card.Model.Hitpoint;
     // The deploy bar is parented under the battle menu and follows this unit on screen through the
     // main camera.
-    GameObject instance1 = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.DeployTimeEnergybar, this.battleMenu.transform);
-    this.deployEnergyBar = (EnergyBar) instance1.GetComponent<EnergyBar>();
-    EnergyBarFollowObject component = (EnergyBarFollowObject) ((Component) this.deployEnergyBar).GetComponent<EnergyBarFollowObject>();
-    component.followObject = ((Component) this).gameObject;
-    component.worldCamera.reference = ((Component) UnityEngine.Camera.main).gameObject;
+    GameObject deployBar = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.DeployTimeEnergybar, this.battleMenu.transform);
+    this.deployEnergyBar = deployBar.GetComponent<EnergyBar>();
+    EnergyBarFollowObject barFollow = this.deployEnergyBar.GetComponent<EnergyBarFollowObject>();
+    barFollow.followObject = this.gameObject;
+    barFollow.worldCamera.reference = UnityEngine.Camera.main.gameObject;
     this.deployEnergyBar.valueMin = 0.0f;
     // Whole-number bar capacity. Update adds deltaTime × timeFactor each frame until the deploy
     // timer runs out.
@@ -339,15 +339,15 @@ public class CharactersController :
     // band 0 and row 1 at band 6 × 2000.
     if (!this.isCharacterReOrdered)
     {
-      int num1 = 0;
+      int sortingOrder = 0;
       if (this.model.Card.Model.Type == CardType.Building)
       {
         // Buildings take slot 1 of the row band. Example: row 2 gives ((3-2)*3+1)*2000+23 = 8023.
-        num1 = ((3 - this.model.CurrentTileRow) * 3 + 1) * 2000 + 23;
-        ((Renderer) this.meshRenderer).sortingOrder = num1;
-        ((Renderer) this.energyBar.BackgroundSprite).sortingOrder = num1;
-        ((Renderer) this.energyBar.SliderSprite).sortingOrder = num1 + 1;
-        ((Renderer) this.energyBar.LevelSprite).sortingOrder = num1 + 2;
+        sortingOrder = ((3 - this.model.CurrentTileRow) * 3 + 1) * 2000 + 23;
+        this.meshRenderer.sortingOrder = sortingOrder;
+        this.energyBar.BackgroundSprite.sortingOrder = sortingOrder;
+        this.energyBar.SliderSprite.sortingOrder = sortingOrder + 1;
+        this.energyBar.LevelSprite.sortingOrder = sortingOrder + 2;
       }
       else
       {
@@ -356,15 +356,15 @@ public class CharactersController :
         // 3 gives (2*3+2)*2000+150+25 = 16175.
         int counterIndex = (this.model.CurrentTileRow - 1) * 3 + this.model.PosInTile - 1;
         CharactersObjects.Instance.levelController.characterCounter[counterIndex]++;
-        num1 = ((3 - this.model.CurrentTileRow) * 3 + this.model.PosInTile) * 2000 + CharactersObjects.Instance.levelController.characterCounter[counterIndex] * 50 + 25;
-        ((Renderer) this.meshRenderer).sortingOrder = num1;
-        ((Renderer) this.energyBar.BackgroundSprite).sortingOrder = num1;
-        ((Renderer) this.energyBar.SliderSprite).sortingOrder = num1 + 1;
-        ((Renderer) this.energyBar.LevelSprite).sortingOrder = num1 + 2;
+        sortingOrder = ((3 - this.model.CurrentTileRow) * 3 + this.model.PosInTile) * 2000 + CharactersObjects.Instance.levelController.characterCounter[counterIndex] * 50 + 25;
+        this.meshRenderer.sortingOrder = sortingOrder;
+        this.energyBar.BackgroundSprite.sortingOrder = sortingOrder;
+        this.energyBar.SliderSprite.sortingOrder = sortingOrder + 1;
+        this.energyBar.LevelSprite.sortingOrder = sortingOrder + 2;
       }
       // Child sprites draw 20 below the body so they sit behind it but above lower bands.
-      foreach (SpriteRenderer componentsInChild in ((Component) this).gameObject.GetComponentsInChildren<SpriteRenderer>())
-        ((Renderer) componentsInChild).sortingOrder = num1 - 20;
+      foreach (SpriteRenderer childSprite in this.gameObject.GetComponentsInChildren<SpriteRenderer>())
+        childSprite.sortingOrder = sortingOrder - 20;
       this.isCharacterReOrdered = true;
     }
     if (this.pause)
@@ -391,9 +391,9 @@ public class CharactersController :
       {
         // Runs on the first frame after deployment. Once Unity destroys the bar, the destroyed
         // object compares equal to null and this block stops firing.
-        if ((UnityEngine.Object) this.deployEnergyBar != (UnityEngine.Object) null)
+        if (this.deployEnergyBar != null)
         {
-          UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.deployEnergyBar).gameObject);
+          UnityEngine.Object.Destroy(this.deployEnergyBar.gameObject);
           this.skeletonAnimation.skeleton.a = 1f;
         }
         this.attackTimer -= Time.deltaTime;
@@ -418,9 +418,9 @@ public class CharactersController :
             if (this.skeletonAnimation.AnimationName == "death")
               return;
             // Clears the victim's own target when this unit is targeting a unit.
-            if (this.model.Target != null && object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+            if (this.model.Target != null && this.model.Target.GetType() == typeof(CharacterModel))
               (this.model.Target as CharacterModel).Target = null;
-            if ((UnityEngine.Object) ((Component) this).gameObject != (UnityEngine.Object) null)
+            if (this.gameObject != null)
             {
               try
               {
@@ -428,12 +428,12 @@ public class CharactersController :
                 // level above the unit.
                 Vector3 position = new Vector3(this.model.Position.x, this.model.Position.y + this.model.Height / 2f, this.model.Position.z);
                 GameObject eCetera = CharactersObjects.Instance.GetEtCetera(this.model.Card.Model.Structure == CharacterStructure.Blood ? EtCeteras.DeathBlood : EtCeteras.DeathMechanical);
-                ((Renderer) eCetera.GetComponent<Renderer>()).sortingOrder = ((Renderer) this.meshRenderer).sortingOrder + 1;
+                eCetera.GetComponent<Renderer>().sortingOrder = this.meshRenderer.sortingOrder + 1;
                 GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) eCetera, position, Quaternion.identity);
                 instance.SetActive(true);
-                ((PlayMakerFSM) instance.GetComponent<PlayMakerFSM>()).SendEvent("Destroy");
+                instance.GetComponent<PlayMakerFSM>().SendEvent("Destroy");
               }
-              catch (Exception ex)
+              catch (Exception)
               {
               }
             }
@@ -445,7 +445,7 @@ public class CharactersController :
             // Clone would then throw.
             if (this.model.Card.Model.CardName == CardName.lava_hound)
             {
-              CardModel cardModel = Enumerable.FirstOrDefault<CardModel>(Enumerable.Where<CardModel>((IEnumerable<CardModel>) ValueUtility.Instance.Config.CardsConfig.AllCards, (Func<CardModel, bool>) (c => c.CardName == CardName.lava_pup && c.Level == this.model.Card.Model.Level)));
+              CardModel cardModel = ValueUtility.Instance.Config.CardsConfig.AllCards.Where(c => c.CardName == CardName.lava_pup && c.Level == this.model.Card.Model.Level).FirstOrDefault();
               CharacterModel model = new CharacterModel();
               model.Card = new ModelRef<CardModel>(cardModel.Clone());
               model.CharacterType = this.model.CharacterType;
@@ -480,7 +480,7 @@ public class CharactersController :
             this.model.Danger = this.Danger();
             // Snapshot of all non-spell units. It is used by selectTarget and by area damage in
             // Hit.
-            this.characterModellist = Enumerable.ToList<CharacterModel>((IEnumerable<CharacterModel>) Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) CharactersList.GetList(), (Func<CharacterModel, bool>) (t => t.Card.Model.Type != CardType.Spell)));
+            this.characterModellist = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
             // A new attack is chosen only when the previous swing has released its "attack" event,
             // which clears the attacking flag.
             if (!this.attacking)
@@ -489,21 +489,21 @@ public class CharactersController :
               {
                 // Targeting sets model.Target to a unit in range, the opposing tower, or null.
                 this.selectTarget(this.model.Card.Model.RangeTile);
-                bool flag = false;
+                bool targetInRange = false;
                 if (this.model.Target != null)
                 {
-                  if (object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+                  if (this.model.Target.GetType() == typeof(CharacterModel))
                   {
-                    flag = this.isInRange((CharacterModel) this.model.Target, this.model.Card.Model.RangeTile);
+                    targetInRange = this.isInRange((CharacterModel) this.model.Target, this.model.Card.Model.RangeTile);
                   }
                   else
                   {
-                    flag = this.isTowerInRange((float) this.model.Card.Model.RangeTile);
+                    targetInRange = this.isTowerInRange((float) this.model.Card.Model.RangeTile);
                   }
                 }
                 // Attacks only when the cooldown has elapsed and the target is within RangeTile.
                 // Otherwise the unit walks or waits.
-                if ((double) this.attackTimer <= 0.0 && flag)
+                if ((double) this.attackTimer <= 0.0 && targetInRange)
                 {
                   if (this.model.Target is CharacterModel)
                   {
@@ -570,7 +570,7 @@ public class CharactersController :
                   }
                   else
                   {
-                    Debug.Log((object) ((object) this.model.Card.Model.CardName + " have not animation " + attackAnimationName));
+                    Debug.Log(this.model.Card.Model.CardName + " have not animation " + attackAnimationName);
                     // No clip, so no "attack" event will clear the flag.
                     this.attacking = false;
                   }
@@ -625,7 +625,7 @@ public class CharactersController :
                   {
                     // With no target, any beam or particle from the last projectile is cleared,
                     // and the unit marches toward the enemy side.
-                    if ((UnityEngine.Object) this.playMakerFSM != (UnityEngine.Object) null)
+                    if (this.playMakerFSM != null)
                       this.playMakerFSM.SendEvent("RemoveParticle");
                     if (this.model.CharacterType == CharacterType.PLAYER)
                     {
@@ -704,7 +704,7 @@ public class CharactersController :
       {
         this.model.NotifyChange();
       }
-      catch (Exception ex)
+      catch (Exception)
       {
       }
     }
@@ -716,24 +716,24 @@ public class CharactersController :
   /// </summary>
   protected override void OnModelChanged()
   {
-    ((Component) this).transform.position = this.model.Position;
+    this.transform.position = this.model.Position;
     if (this.initialized)
     {
       this.energyBar.Value = this.model.CurrentHitPoint;
-      this.scaleByRow = (float) ((double) ((Component) this).transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
-      ((Component) this.energyBar).transform.position = new Vector3(((Component) this).transform.position.x, ((Component) this).transform.position.y + this.model.Height + 0.18f * this.scaleByRow, ((Component) this).transform.position.z);
+      this.scaleByRow = (float) ((double) this.transform.localScale.x * (double) Mathf.Pow(0.91f, (float) (this.model.CurrentTileRow - 1)));
+      this.energyBar.transform.position = new Vector3(this.transform.position.x, this.transform.position.y + this.model.Height + 0.18f * this.scaleByRow, this.transform.position.z);
       // The first time the unit is hurt, the level badge slides beside the bar and becomes opaque.
       // This happens only once per unit.
       if ((double) this.model.CurrentHitPoint < (double) this.model.Card.Model.Hitpoint && this.ShowEnergybar)
       {
-        float num = this.energyBar.BackgroundSprite.bounds.size.x / 2f + this.energyBar.LevelSprite.bounds.size.x;
+        float levelOffset = this.energyBar.BackgroundSprite.bounds.size.x / 2f + this.energyBar.LevelSprite.bounds.size.x;
         if (this.energyBar.IsEnemy)
         {
-          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x + num, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
+          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x + levelOffset, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
         }
         else
         {
-          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x - num, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
+          this.energyBar.LevelTransform.localPosition = new Vector3(this.energyBar.LevelTransform.localPosition.x - levelOffset, this.energyBar.LevelTransform.localPosition.y, this.energyBar.LevelTransform.localPosition.z);
         }
         Color levelColor = this.energyBar.LevelSprite.color;
         levelColor.a = 1f;
@@ -747,8 +747,8 @@ public class CharactersController :
     if ((double) this.model.Damaged > (double) this.LastDamaged && !this.ColorChanged)
     {
       this.ColorChanged = true;
-      Tweener tweener1 = ((Renderer) this.meshRenderer).material.DOColor(this.model.CharacterType != CharacterType.ENEMY ? (Color) new Color32((byte) 0, (byte) 70, (byte) 150, byte.MaxValue) : (Color) new Color32((byte) 150, (byte) 0, (byte) 0, byte.MaxValue), "_Black", 0.06f);
-      tweener1.OnComplete<Tweener>((TweenCallback) (() => ((Renderer) this.meshRenderer).material.DOColor(!this.model.IsFreezed ? (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue) : (Color) new Color32((byte) 105, (byte) 105, (byte) 105, (byte) 0), "_Black", 0.06f).OnComplete<Tweener>((TweenCallback) (() => this.ColorChanged = false))));
+      Tweener flash = this.meshRenderer.material.DOColor(this.model.CharacterType != CharacterType.ENEMY ? new Color32(0, 70, 150, 255) : new Color32(150, 0, 0, 255), "_Black", 0.06f);
+      flash.OnComplete(() => this.meshRenderer.material.DOColor(!this.model.IsFreezed ? new Color32(0, 0, 0, 255) : new Color32(105, 105, 105, 0), "_Black", 0.06f).OnComplete(() => this.ColorChanged = false));
     }
     this.LastDamaged = this.model.Damaged;
   }
@@ -765,9 +765,7 @@ public class CharactersController :
     if (this.model.Target is CharacterModel)
     {
       CharacterModel target1 = this.model.Target as CharacterModel;
-      object obj1 = (object) this.model.Card.Model;
-      object obj2 = (object) target1.Card.Model;
-      if (obj1 == null || obj2 == null)
+      if (this.model.Card.Model == null || target1.Card.Model == null)
         return;
       // Area damage hits every opposing unit that is valid to target in the same row. This
       // includes the primary target only when it passes the range test.
@@ -919,7 +917,7 @@ public class CharactersController :
     else
     {
       // Ignores targets that are neither a unit nor exactly a TowerModel.
-      if (!object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
+      if (this.model.Target.GetType() != typeof(TowerModel))
         return;
       TowerModel target = this.model.Target as TowerModel;
       // Area attackers against a tower also splash nearby enemy units, centred on this unit's
@@ -1014,12 +1012,12 @@ public class CharactersController :
           try
           {
             GameObject eCetera = CharactersObjects.Instance.GetEtCetera(EtCeteras.TowerHit);
-            ((Renderer) eCetera.GetComponent<Renderer>()).sortingOrder = 5;
+            eCetera.GetComponent<Renderer>().sortingOrder = 5;
             GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) eCetera, this.AttackPos.transform.position, Quaternion.identity);
             instance.SetActive(true);
-            ((PlayMakerFSM) instance.GetComponent<PlayMakerFSM>()).SendEvent("Destroy");
+            instance.GetComponent<PlayMakerFSM>().SendEvent("Destroy");
           }
-          catch (Exception ex)
+          catch (Exception)
           {
           }
         }
@@ -1054,11 +1052,11 @@ public class CharactersController :
       if (this.model.Card.Model.RangeTile > 1 || this.model.Card.Model.CardName == CardName.balloon)
       {
         // A bullet prefab without an FSM is left active in the scene and fires nothing.
-        GameObject bullets = CharactersObjects.Instance.GetBullets(this.model.Card.Model.BulletName);
-        GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) bullets, CharactersObjects.Instance.levelController.BulletsParent);
+        GameObject bulletPrefab = CharactersObjects.Instance.GetBullets(this.model.Card.Model.BulletName);
+        GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) bulletPrefab, CharactersObjects.Instance.levelController.BulletsParent);
         instance.SetActive(true);
-        this.playMakerFSM = (PlayMakerFSM) instance.GetComponent<PlayMakerFSM>();
-        if ((UnityEngine.Object) this.playMakerFSM == (UnityEngine.Object) null)
+        this.playMakerFSM = instance.GetComponent<PlayMakerFSM>();
+        if (this.playMakerFSM == null)
           return;
         // Spawns from the anchor that matches the clip now playing, so air and ground shots start
         // from different hands.
@@ -1082,8 +1080,8 @@ public class CharactersController :
           }
         }
         this.playMakerFSM.FsmVariables.FindFsmVector3("PosStart").Value = pos;
-        Vector3 vector3;
-        if (object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+        Vector3 posEnd;
+        if (this.model.Target.GetType() == typeof(CharacterModel))
         {
           CharacterModel target = this.model.Target as CharacterModel;
           Vector3 position = target.Position;
@@ -1115,40 +1113,40 @@ public class CharactersController :
               position.y += this.model.Height / 2f;
             }
           }
-          vector3 = new Vector3(position.x, position.y, position.z);
+          posEnd = new Vector3(position.x, position.y, position.z);
         }
         else
         {
           TowerModel target = this.model.Target as TowerModel;
-          Vector3 vector31;
+          Vector3 towerPos;
           switch (this.model.CurrentTileRow)
           {
             case 1:
-              vector31 = target.Pos1;
+              towerPos = target.Pos1;
               break;
             case 2:
-              vector31 = target.Pos2;
+              towerPos = target.Pos2;
               break;
             case 3:
-              vector31 = target.Pos3;
+              towerPos = target.Pos3;
               break;
             default:
-              vector31 = target.Position;
+              towerPos = target.Position;
               break;
           }
           // Shots at a tower use the tower anchor for this row but keep the spawn height.
-          vector3 = new Vector3(vector31.x, pos.y, vector31.z);
+          posEnd = new Vector3(towerPos.x, pos.y, towerPos.z);
         }
-        this.playMakerFSM.FsmVariables.FindFsmVector3("PosEnd").Value = vector3;
+        this.playMakerFSM.FsmVariables.FindFsmVector3("PosEnd").Value = posEnd;
         // Projectiles draw just below the band above this row. Example: row 2 gives
         // ((4-2)*3+1)*2000-1 = 13999.
         int sortingOrder = ((4 - this.model.CurrentTileRow) * 3 + 1) * 2000;
         this.playMakerFSM.FsmVariables.FindFsmInt("SortingOrder").Value = sortingOrder - 1;
         // Flight time depends only on horizontal distance. Example: 3.0 units at BulletSpeed 6
         // gives 0.5 s.
-        this.playMakerFSM.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(pos.x - vector3.x) / this.model.Card.Model.BulletSpeed;
-        this.playMakerFSM.FsmVariables.FindFsmGameObject("Parent").Value = ((Component) this).gameObject;
-        this.SetAttackDirection(this.playMakerFSM, pos, vector3);
+        this.playMakerFSM.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(pos.x - posEnd.x) / this.model.Card.Model.BulletSpeed;
+        this.playMakerFSM.FsmVariables.FindFsmGameObject("Parent").Value = this.gameObject;
+        this.SetAttackDirection(this.playMakerFSM, pos, posEnd);
         this.playMakerFSM.SendEvent("Start");
       }
       else
@@ -1187,11 +1185,11 @@ public class CharactersController :
   /// </summary>
   private IEnumerator StartWarp()
   {
-    yield return (object) new WaitForSeconds(this.deployTimer);
-    PlayMakerFSM warp = ((Component) this).gameObject.GetComponent<PlayMakerFSM>();
-    warp.FsmVariables.FindFsmVector3("PosEnd").Value = new Vector3(this.model.TargetPosition.x, this.model.TargetPosition.y + ((Renderer) this.meshRenderer).bounds.size.y / 2f, this.model.TargetPosition.z);
+    yield return new WaitForSeconds(this.deployTimer);
+    PlayMakerFSM warp = this.gameObject.GetComponent<PlayMakerFSM>();
+    warp.FsmVariables.FindFsmVector3("PosEnd").Value = new Vector3(this.model.TargetPosition.x, this.model.TargetPosition.y + this.meshRenderer.bounds.size.y / 2f, this.model.TargetPosition.z);
     warp.FsmVariables.FindFsmFloat("Duration").Value = Mathf.Abs(this.model.TargetPosition.x - this.model.Position.x) / 11f;
-    warp.FsmVariables.FindFsmInt("SortingOrder").Value = ((Renderer) this.meshRenderer).sortingOrder + 2;
+    warp.FsmVariables.FindFsmInt("SortingOrder").Value = this.meshRenderer.sortingOrder + 2;
     warp.SendEvent("Start");
   }
 
@@ -1210,19 +1208,19 @@ public class CharactersController :
   /// </summary>
   private void DeathDamage()
   {
-    GameObject original = Resources.Load<GameObject>("Prefabs/Particles/par_" + (object) this.model.Card.Model.CardName + "_impact");
+    GameObject original = Resources.Load<GameObject>("Prefabs/Particles/par_" + this.model.Card.Model.CardName + "_impact");
     GameObject instance = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original, this.model.CharacterObject.transform.position, new Quaternion());
-    PlayMakerFSM component = (PlayMakerFSM) instance.GetComponent<PlayMakerFSM>();
-    component.FsmVariables.FindFsmInt("SortingOrder").Value = ((Renderer) this.meshRenderer).sortingOrder;
+    PlayMakerFSM component = instance.GetComponent<PlayMakerFSM>();
+    component.FsmVariables.FindFsmInt("SortingOrder").Value = this.meshRenderer.sortingOrder;
     component.SendEvent("Start");
-    List<CharacterModel> list = Enumerable.ToList<CharacterModel>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) CharactersList.GetList(), (Func<CharacterModel, bool>) (t => t.Card.Model.Type != CardType.Spell)));
+    List<CharacterModel> list = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
     foreach (CharacterModel target1 in list)
     {
       if (this.model.CharacterType != target1.CharacterType)
       {
-        if ((object) target1 == null || (object) this.model == null)
+        if (target1 == null || this.model == null)
           continue;
-        if (target1.CurrentTileRow == this.model.CurrentTileRow && (double) this.distinateX(target1.Position, this.model.Position) <= 1.5)
+        if (target1.CurrentTileRow == this.model.CurrentTileRow && (double) this.distanceX(target1.Position, this.model.Position) <= 1.5)
         {
           if ((double) target1.CurrentHalo > 0.0)
           {
@@ -1316,10 +1314,10 @@ public class CharactersController :
     {
       // Arcs are scaled by how far the target is compared with full range. Example: 2 tiles away
       // with RangeTile 4 gives a path at half size. At distance 0 the scale is 0.
-      float num = Mathf.Abs(attackPos.x - posEnd.x);
-      float tileIndex = num / this.tileWidth;
-      float num2 = tileIndex / this.model.Card.Model.RangeTile;
-      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(num2, num2, num2);
+      float distance = Mathf.Abs(attackPos.x - posEnd.x);
+      float tileIndex = distance / this.tileWidth;
+      float pathScale = tileIndex / this.model.Card.Model.RangeTile;
+      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(pathScale, pathScale, pathScale);
       if (this.Direction == Direction.RIGHT)
         playMakerFSM.FsmVariables.FindFsmVector3("Rotation").Value = new Vector3(0.0f, 0.0f, 0.0f);
       else
@@ -1327,10 +1325,10 @@ public class CharactersController :
     }
     else if (this.model.Card.Model.CardName == CardName.balloon)
     {
-      float num = Mathf.Abs(attackPos.x - posEnd.x);
-      float tileIndex = num / this.tileWidth;
-      float num2 = tileIndex / this.model.Card.Model.RangeTile;
-      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(num2, num2, num2);
+      float distance = Mathf.Abs(attackPos.x - posEnd.x);
+      float tileIndex = distance / this.tileWidth;
+      float pathScale = tileIndex / this.model.Card.Model.RangeTile;
+      playMakerFSM.FsmVariables.FindFsmVector3("PathScale").Value = new Vector3(pathScale, pathScale, pathScale);
       if (this.Direction == Direction.RIGHT)
         playMakerFSM.FsmVariables.FindFsmVector3("Rotation").Value = new Vector3(0.0f, 0.0f, 25f);
       else
@@ -1371,9 +1369,7 @@ public class CharactersController :
     if (this.model.Target is CharacterModel)
     {
       CharacterModel target = this.model.Target as CharacterModel;
-      object obj1 = (object) this.model.Card.Model;
-      object obj2 = (object) target.Card.Model;
-      if (obj1 == null || obj2 == null)
+      if (this.model.Card.Model == null || target.Card.Model == null)
         return;
       // A halo takes the full Damage value on every tick, not the ramped per-tick amount.
       if ((double) target.CurrentHalo > 0.0)
@@ -1403,7 +1399,7 @@ public class CharactersController :
     }
     else
     {
-      if (!object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
+      if (this.model.Target.GetType() != typeof(TowerModel))
         return;
       TowerModel target = this.model.Target as TowerModel;
       target.Hitpoint -= (float) ((double) this.InfernoDamage(this.infernoDamageCounter++) / (double) this.smoothValue);
@@ -1422,37 +1418,37 @@ public class CharactersController :
       return;
     if ((double) (this.HaloTimer -= Time.deltaTime) > 0.0)
       return;
-    this.characterModellist = Enumerable.ToList<CharacterModel>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) CharactersList.GetList(), (Func<CharacterModel, bool>) (t => t.Card.Model.Type != CardType.Spell)));
-    CharacterModel characterModel1 = Enumerable.FirstOrDefault<CharacterModel>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) this.characterModellist, (Func<CharacterModel, bool>) (ch => ch.CharacterType == this.model.CharacterType && !object.ReferenceEquals((object) ch, (object) this.model) && this.model.TileRow == ch.TileRow && this.isInRange(ch, this.model.Card.Model.RangeTile) && (double) ch.CurrentHalo <= 0.0)));
-    if ((object) characterModel1 == null)
+    this.characterModellist = CharactersList.GetList().Where(t => t.Card.Model.Type != CardType.Spell).ToList();
+    CharacterModel ally = this.characterModellist.Where(ch => ch.CharacterType == this.model.CharacterType && ch != this.model && this.model.TileRow == ch.TileRow && this.isInRange(ch, this.model.Card.Model.RangeTile) && ch.CurrentHalo <= 0.0).FirstOrDefault();
+    if (ally == null)
       return;
     this.HaloTimer = this.model.Card.Model.HaloHitspeed;
-    if (!object.ReferenceEquals(((object) characterModel1).GetType(), typeof (CharacterModel)))
+    if (ally.GetType() != typeof(CharacterModel))
       return;
     // The halo effect is parented to the ally so it follows, and it is scaled so its height
     // matches the ally's height.
-    characterModel1.CurrentHalo = this.model.Card.Model.HaloHitpoint;
-    SpriteRenderer component = CharactersObjects.Instance.SizeRefrence.GetComponent<SpriteRenderer>();
-    Vector3 position1 = new Vector3(characterModel1.CharacterObject.transform.position.x, characterModel1.CharacterObject.transform.position.y + characterModel1.Height / 2f, characterModel1.CharacterObject.transform.position.z);
-    GameObject original1 = CharactersObjects.Instance.GetBullets(BulletsName.par_witch_halo);
-    GameObject instance1 = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) original1, position1, new Quaternion(), characterModel1.CharacterObject.transform);
-    instance1.SetActive(true);
-    characterModel1.witch_halo = (PlayMakerFSM) instance1.GetComponent<PlayMakerFSM>();
-    characterModel1.witch_halo.FsmVariables.FindFsmInt("SortingOrder").Value = ((Renderer) characterModel1.CharacterObject.GetComponent<MeshRenderer>()).sortingOrder + 5;
-    characterModel1.witch_halo.FsmVariables.FindFsmFloat("Scale").Value = characterModel1.Height / ((Renderer) component).bounds.size.y;
-    characterModel1.witch_halo.SendEvent("Start");
+    ally.CurrentHalo = this.model.Card.Model.HaloHitpoint;
+    SpriteRenderer sizeReference = CharactersObjects.Instance.SizeRefrence.GetComponent<SpriteRenderer>();
+    Vector3 haloPosition = new Vector3(ally.CharacterObject.transform.position.x, ally.CharacterObject.transform.position.y + ally.Height / 2f, ally.CharacterObject.transform.position.z);
+    GameObject haloPrefab = CharactersObjects.Instance.GetBullets(BulletsName.par_witch_halo);
+    GameObject halo = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) haloPrefab, haloPosition, new Quaternion(), ally.CharacterObject.transform);
+    halo.SetActive(true);
+    ally.witch_halo = halo.GetComponent<PlayMakerFSM>();
+    ally.witch_halo.FsmVariables.FindFsmInt("SortingOrder").Value = ally.CharacterObject.GetComponent<MeshRenderer>().sortingOrder + 5;
+    ally.witch_halo.FsmVariables.FindFsmFloat("Scale").Value = ally.Height / ((Renderer) sizeReference).bounds.size.y;
+    ally.witch_halo.SendEvent("Start");
   }
 
   /// <summary>
   /// Linear ramp, clamped at the top. Example: DPS 400, infernoMaxMin 20, increase time 6 s and
   /// smoothValue 10 give 20/s at count 0, 210/s at count 30, and 400/s from count 60 onward.
   /// </summary>
-  private float InfernoDamage(int Count)
+  private float InfernoDamage(int count)
   {
-    int num = Count < this.infernoIncreaseTime * this.smoothValue ? Count : this.infernoIncreaseTime * this.smoothValue;
-    float num1 = this.model.Card.Model.DamagePerSecond / this.infernoMaxMin;
-    float num2 = this.model.Card.Model.DamagePerSecond;
-    return (float) ((double) num1 + (double) (num * (num2 - num1)) / (double) (this.infernoIncreaseTime * this.smoothValue));
+    int rampStep = count < this.infernoIncreaseTime * this.smoothValue ? count : this.infernoIncreaseTime * this.smoothValue;
+    float minDamage = this.model.Card.Model.DamagePerSecond / this.infernoMaxMin;
+    float maxDamage = this.model.Card.Model.DamagePerSecond;
+    return (float) ((double) minDamage + (double) (rampStep * (maxDamage - minDamage)) / (double) (this.infernoIncreaseTime * this.smoothValue));
   }
 
   /// <summary>
@@ -1489,8 +1485,8 @@ public class CharactersController :
         this.model.NotifyChange();
         break;
       case CardName.freeze:
-        ((Renderer) this.meshRenderer).material.SetColor("_Color", Color.white);
-        ((Renderer) this.meshRenderer).material.SetColor("_Black", new Color(0.0f, 0.0f, 0.0f, 1f));
+        this.meshRenderer.material.SetColor("_Color", Color.white);
+        this.meshRenderer.material.SetColor("_Black", new Color(0.0f, 0.0f, 0.0f, 1f));
         this.model.NotifyChange();
         break;
     }
@@ -1509,8 +1505,8 @@ public class CharactersController :
         this.model.NotifyChange();
         break;
       case CardName.freeze:
-        ((Renderer) this.meshRenderer).material.SetColor("_Color", (Color) new Color32((byte) 0, (byte) 244, byte.MaxValue, byte.MaxValue));
-        ((Renderer) this.meshRenderer).material.SetColor("_Black", (Color) new Color32((byte) 105, (byte) 105, (byte) 105, (byte) 0));
+        this.meshRenderer.material.SetColor("_Color", new Color32(0, 244, 255, 255));
+        this.meshRenderer.material.SetColor("_Black", new Color32(105, 105, 105, 0));
         this.model.NotifyChange();
         break;
     }
@@ -1587,48 +1583,48 @@ public class CharactersController :
   /// Otherwise it searches for a new target. Melee range 1 is widened to 2 tiles for acquiring
   /// targets only.
   /// </summary>
-  private void selectTarget(int rangTile)
+  private void selectTarget(int rangeTile)
   {
-    rangTile = rangTile != 1 ? rangTile : 2;
+    rangeTile = rangeTile != 1 ? rangeTile : 2;
     if (this.model.Target != null)
     {
       if (this.model.Target is CharacterModel)
       {
         CharacterModel target = this.model.Target as CharacterModel;
-        if ((double) target.CurrentHitPoint > 0.0 && this.isInRange(target, rangTile))
+        if ((double) target.CurrentHitPoint > 0.0 && this.isInRange(target, rangeTile))
           return;
       }
-      if (object.ReferenceEquals(this.model.Target.GetType(), typeof (TowerModel)))
+      if (this.model.Target.GetType() == typeof(TowerModel))
         return;
     }
-    CharacterModel characterModel1 = (CharacterModel) null;
+    CharacterModel selected = null;
     if (this.characterModellist != null && this.characterModellist.Count > 0)
     {
       // Candidates are opposing units in the same row, in range, alive and valid to target.
       // Because of the ordering, ties favour higher Damage. A candidate replaces the current pick
       // when it is closer to this unit than the pick is.
-      foreach (CharacterModel characterModel2 in Enumerable.OrderByDescending<CharacterModel, int>(Enumerable.Where<CharacterModel>((IEnumerable<CharacterModel>) this.characterModellist, (Func<CharacterModel, bool>) (x => x.CurrentTileRow == this.model.CurrentTileRow)), (Func<CharacterModel, int>) (x => x.Card.Model.Damage)))
+      foreach (CharacterModel candidate in this.characterModellist.Where(x => x.CurrentTileRow == this.model.CurrentTileRow).OrderByDescending(x => x.Card.Model.Damage))
       {
-        if (characterModel2 != null && characterModel2.Card.Model != null && characterModel2.CharacterType != this.model.CharacterType && this.isInTarget(characterModel2))
+        if (candidate != null && candidate.Card.Model != null && candidate.CharacterType != this.model.CharacterType && this.isInTarget(candidate))
         {
-          float num = this.distinateX(this.model.Position, characterModel2.Position);
-          if (this.isInRange(characterModel2, (float) rangTile) && (double) characterModel2.CurrentHitPoint > 0.0)
+          float distance = this.distanceX(this.model.Position, candidate.Position);
+          if (this.isInRange(candidate, rangeTile) && candidate.CurrentHitPoint > 0.0)
           {
-            if (characterModel1 == null)
+            if (selected == null)
             {
-              characterModel1 = characterModel2;
+              selected = candidate;
             }
             else
             {
-              float x = this.distinateX(this.model.Position, characterModel1.Position);
-              if ((double) num < (double) x)
-                characterModel1 = characterModel2;
+              float selectedDistance = this.distanceX(this.model.Position, selected.Position);
+              if (distance < selectedDistance)
+                selected = candidate;
             }
           }
         }
       }
     }
-    this.model.Target = characterModel1;
+    this.model.Target = selected;
     // Any new pick resets the inferno ramp, including picking the same unit again after losing it.
     if (this.model.Target != null)
     {
@@ -1636,7 +1632,7 @@ public class CharactersController :
       this.isInfernoAttack = false;
     }
     // Falls back to the opposing tower only when no unit was found and the tower is in range.
-    if (!object.ReferenceEquals((object) this.model.Target, (object) null) || !this.isTowerInRange((float) rangTile))
+    if (this.model.Target != null || !this.isTowerInRange((float) rangeTile))
       return;
     if (this.model.CharacterType == CharacterType.PLAYER)
       this.model.Target = this.enemyTowerModel;
@@ -1646,7 +1642,7 @@ public class CharactersController :
     this.isInfernoAttack = false;
   }
 
-  private float distinateX(Vector3 position1, Vector3 position2)
+  private float distanceX(Vector3 position1, Vector3 position2)
   {
     return Mathf.Abs(position1.x - position2.x);
   }
@@ -1655,14 +1651,14 @@ public class CharactersController :
   /// Range test in tiles of this row's width. Units that have not started, or that are in other
   /// rows, are never in range.
   /// </summary>
-  private bool isInRange(CharacterModel characterModel, float rangTile)
+  private bool isInRange(CharacterModel characterModel, float rangeTile)
   {
     if (!this.model.Start || !characterModel.Start)
       return false;
     if (this.model.TileRow.name != characterModel.TileRow.name)
       return false;
-    float num = rangTile * this.tileWidth;
-    return (double) this.distinateX(this.model.Position, characterModel.Position) <= (double) num;
+    float range = rangeTile * this.tileWidth;
+    return this.distanceX(this.model.Position, characterModel.Position) <= range;
   }
 
   /// <summary>
@@ -1675,17 +1671,17 @@ public class CharactersController :
       return false;
     if (this.model.TileRow.name != characterModel.TileRow.name)
       return false;
-    float num = this.distinateX(this.AttackPos.transform.position, this.model.Position);
-    return (double) this.distinateX(this.AttackPos.transform.position, characterModel.Position) <= (double) num;
+    float meleeRange = this.distanceX(this.AttackPos.transform.position, this.model.Position);
+    return this.distanceX(this.AttackPos.transform.position, characterModel.Position) <= meleeRange;
   }
 
   private bool isInImpactDamage(
     CharacterModel targetCharacterModel,
-    Vector3 areaDamageposition,
+    Vector3 areaDamagePosition,
     float rangeTile)
   {
-    float num = rangeTile * this.tileWidth;
-    return (double) this.distinateX(targetCharacterModel.Position, areaDamageposition) <= (double) num;
+    float range = rangeTile * this.tileWidth;
+    return this.distanceX(targetCharacterModel.Position, areaDamagePosition) <= range;
   }
 
   /// <summary>
@@ -1694,30 +1690,30 @@ public class CharactersController :
   /// </summary>
   protected override void OnDestroy()
   {
-    if ((UnityEngine.Object) this.energyBar != (UnityEngine.Object) null)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.energyBar).gameObject);
-    if ((UnityEngine.Object) this.deployEnergyBar != (UnityEngine.Object) null)
-      UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.deployEnergyBar).gameObject);
+    if (this.energyBar != null)
+      UnityEngine.Object.Destroy(this.energyBar.gameObject);
+    if (this.deployEnergyBar != null)
+      UnityEngine.Object.Destroy(this.deployEnergyBar.gameObject);
     if (this.model != null)
     {
       if (this.model.CharacterType == CharacterType.PLAYER)
       {
         int tileRowValue = this.model.CurrentTileRow;
         int tileValue = this.model.CurrentTile;
-        int gameObjectInstanceId = ((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID();
+        int gameObjectInstanceId = this.gameObject.GetInstanceID();
         SceneModel.RemoveFromTile(tileRowValue, tileValue, gameObjectInstanceId);
       }
       else
       {
         int tileRowValue = this.model.CurrentTileRow;
         int tileValue = this.model.CurrentTile;
-        int gameObjectInstanceId = ((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID();
+        int gameObjectInstanceId = this.gameObject.GetInstanceID();
         SceneModel.RemoveFromTileEnemy(tileRowValue, tileValue, gameObjectInstanceId);
       }
     }
-    if ((UnityEngine.Object) this.gameObject != (UnityEngine.Object) null)
+    if (this.gameObject != null)
     {
-      CharactersList.characters.Remove(((UnityEngine.Object) ((Component) this).gameObject).GetInstanceID());
+      CharactersList.characters.Remove(this.gameObject.GetInstanceID());
     }
     base.OnDestroy();
   }
@@ -1746,7 +1742,7 @@ public class CharactersController :
   {
     if (!this.initialized)
       return;
-    int num1 = this.model.CurrentTile;
+    int previousTile = this.model.CurrentTile;
     if ((double) this.model.Position.x <= 0.0)
     {
       this.model.CurrentTile = 5 - (int) ((double) Mathf.Abs(this.model.Position.x) / (double) this.tileWidth);
@@ -1755,17 +1751,17 @@ public class CharactersController :
     {
       this.model.CurrentTile = (int) ((double) Mathf.Abs(this.model.Position.x) / (double) this.tileWidth) + 6;
     }
-    if (num1 == this.model.CurrentTile)
+    if (previousTile == this.model.CurrentTile)
       return;
-    int instanceId = ((UnityEngine.Object) this.model.CharacterObject).GetInstanceID();
+    int instanceId = this.model.CharacterObject.GetInstanceID();
     if (this.model.CharacterType == CharacterType.PLAYER)
     {
-      SceneModel.RemoveFromTile(this.model.CurrentTileRow, num1, instanceId);
+      SceneModel.RemoveFromTile(this.model.CurrentTileRow, previousTile, instanceId);
       SceneModel.AddToTile(this.model.CurrentTileRow, this.model.CurrentTile, instanceId, this.model);
     }
     else
     {
-      SceneModel.RemoveFromTileEnemy(this.model.CurrentTileRow, num1, instanceId);
+      SceneModel.RemoveFromTileEnemy(this.model.CurrentTileRow, previousTile, instanceId);
       SceneModel.AddToTileEnemy(this.model.CurrentTileRow, this.model.CurrentTile, instanceId, this.model);
     }
   }
@@ -1775,18 +1771,18 @@ public class CharactersController :
   /// </summary>
   private bool isTowerInRange(Vector3 towerPosition, int rangeTile)
   {
-    return (double) this.distinateX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
+    return (double) this.distanceX(towerPosition, this.transform.position) <= (double) this.tileWidth * (double) rangeTile;
   }
 
   /// <summary>
   /// Building-only attackers skip non-buildings. Ground-only attackers skip flying units. Units
   /// that have not started are never targeted.
   /// </summary>
-  private bool isInTarget(CharacterModel targetCharachteModel)
+  private bool isInTarget(CharacterModel targetCharacterModel)
   {
-    if (!targetCharachteModel.Start || this.model.Card.Model.Target == CardTarget.Building && targetCharachteModel.Card.Model.Type != CardType.Building)
+    if (!targetCharacterModel.Start || this.model.Card.Model.Target == CardTarget.Building && targetCharacterModel.Card.Model.Type != CardType.Building)
       return false;
-    return this.model.Card.Model.Target != CardTarget.Ground || !targetCharachteModel.Card.Model.Flight;
+    return this.model.Card.Model.Target != CardTarget.Ground || !targetCharacterModel.Card.Model.Flight;
   }
 
   /// <summary>
@@ -1812,7 +1808,7 @@ public class CharactersController :
         towerPosition = towerModel.Position;
         break;
     }
-    return (double) this.distinateX(towerPosition, ((Component) this).transform.position) <= (double) this.tileWidth * (double) rangeTile;
+    return (double) this.distanceX(towerPosition, this.transform.position) <= (double) this.tileWidth * (double) rangeTile;
   }
 
   private string getAttackAnimationName()
@@ -1832,13 +1828,13 @@ public class CharactersController :
     if (this.model.Card.Model.Target == CardTarget.AirGround)
     {
       animationName = str + "attack_ground";
-      if (object.ReferenceEquals(this.model.Target.GetType(), typeof (CharacterModel)))
+      if (this.model.Target.GetType() == typeof(CharacterModel))
       {
         CharacterModel target = this.model.Target as CharacterModel;
         if (target.Card.Model.Flight)
         {
-          float num = this.distinateX(this.model.Position, target.Position);
-          if ((double) num > (double) (this.model.Card.Model.RangeTile / 2))
+          float distance = this.distanceX(this.model.Position, target.Position);
+          if ((double) distance > (double) (this.model.Card.Model.RangeTile / 2))
           {
             animationName = str + "attack_air_far";
           }
@@ -1866,12 +1862,12 @@ public class CharactersController :
   /// </summary>
   public static Vector3 getPositionOnTile(GameObject tile)
   {
-    BoxCollider component = (BoxCollider) tile.GetComponent<BoxCollider>();
-    Transform transform = ((Component) component).transform;
-    float num2 = component.center.y * tile.transform.localScale.y;
-    float num4 = component.size.y * tile.transform.localScale.y;
-    float num5 = transform.position.y + num2 - num4 / 2f;
-    return new Vector3(tile.transform.position.x, num5 + num4 * 1f / 2f);
+    BoxCollider box = tile.GetComponent<BoxCollider>();
+    Transform transform = box.transform;
+    float centerOffset = box.center.y * tile.transform.localScale.y;
+    float height = box.size.y * tile.transform.localScale.y;
+    float bottom = transform.position.y + centerOffset - height / 2f;
+    return new Vector3(tile.transform.position.x, bottom + height * 1f / 2f);
   }
 
   /// <summary>
@@ -1880,15 +1876,15 @@ public class CharactersController :
   /// Only counts of 2, 3 and 4 have layouts. Any other count of 2 or more reads past the one-entry
   /// offset array.
   /// </summary>
-  private void CreateCharacter(CharacterModel characterModel, Transform ParentTransform)
+  private void CreateCharacter(CharacterModel characterModel, Transform parentTransform)
   {
-    Vector2[] vector2Array1 = new Vector2[2]{ new Vector2(-0.25f, 0.25f), new Vector2(0.25f, -0.25f) };
-    Vector2[] vector2Array2 = new Vector2[3]{ new Vector2(-0.25f, 0.2f), new Vector2(0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
-    Vector2[] vector2Array3 = new Vector2[2]{ new Vector2(0.25f, -0.25f), new Vector2(-0.25f, 0.25f) };
-    Vector2[] vector2Array4 = new Vector2[3]{ new Vector2(0.25f, 0.2f), new Vector2(-0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
+    Vector2[] twoPositions = new Vector2[2]{ new Vector2(-0.25f, 0.25f), new Vector2(0.25f, -0.25f) };
+    Vector2[] threePositions = new Vector2[3]{ new Vector2(-0.25f, 0.2f), new Vector2(0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
+    Vector2[] enemyTwoPositions = new Vector2[2]{ new Vector2(0.25f, -0.25f), new Vector2(-0.25f, 0.25f) };
+    Vector2[] enemyThreePositions = new Vector2[3]{ new Vector2(0.25f, 0.2f), new Vector2(-0.25f, 0.25f), new Vector2(0.0f, -0.25f) };
     List<CharacterModel> characterModelList = new List<CharacterModel>();
     GameObject character = CharactersObjects.Instance.GetCharacter(characterModel.Card.Model.CardName);
-    for (int index = 0; index < (int) characterModel.Card.Model.Count; ++index)
+    for (int index = 0; index < characterModel.Card.Model.Count; ++index)
     {
       CharacterModel model = new CharacterModel();
       CardModel cardModel = characterModel.Card.Model.Clone();
@@ -1900,27 +1896,27 @@ public class CharactersController :
       model.Damaged = 0.0f;
       characterModelList.Add(model);
     }
-    foreach (CharacterModel characterModel1 in characterModelList)
-      Controller.Instantiate<CharactersController>((UnityEngine.Object) character, (Model) characterModel1, ParentTransform).Direction = this.direction;
-    Vector2[] vector2Array5 = new Vector2[1];
+    foreach (CharacterModel unit in characterModelList)
+      Controller.Instantiate<CharactersController>(character, unit, parentTransform).Direction = this.direction;
+    Vector2[] positions = new Vector2[1];
     if (characterModelList.Count == 2)
     {
       // Enemy layouts are mirrored and reordered so slot order matches the player side.
-      vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array1 : new Vector2[2]
+      positions = characterModel.CharacterType != CharacterType.ENEMY ? twoPositions : new Vector2[2]
       {
-        vector2Array3[1],
-        vector2Array3[0]
+        enemyTwoPositions[1],
+        enemyTwoPositions[0]
       };
     }
     else
     {
       if (characterModelList.Count == 3)
       {
-        vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array2 : new Vector2[3]
+        positions = characterModel.CharacterType != CharacterType.ENEMY ? threePositions : new Vector2[3]
         {
-          vector2Array4[1],
-          vector2Array4[0],
-          vector2Array4[2]
+          enemyThreePositions[1],
+          enemyThreePositions[0],
+          enemyThreePositions[2]
         };
       }
       else
@@ -1929,10 +1925,10 @@ public class CharactersController :
         {
           // Four units form two pairs. The second pair is shifted half a unit toward the unit's
           // own side; the shift flips at tile 10 and for player units past tile 1.
-          float num = 0.5f;
+          float shift = 0.5f;
           if (characterModel.CurrentTile == 10)
           {
-            num = (float) ((double) num * -1.0);
+            shift *= -1;
           }
           else
           {
@@ -1940,34 +1936,34 @@ public class CharactersController :
             {
               if (characterModel.CurrentTile > 1)
               {
-                num = (float) ((double) num * -1.0);
+                shift *= -1;
               }
             }
           }
-          Vector2[] vector2Array6 = new Vector2[2];
-          Vector2[] vector2Array7 = characterModel.CharacterType != CharacterType.ENEMY ? vector2Array1 : vector2Array3;
-          Array.Copy((Array) vector2Array7, 0, (Array) vector2Array6, 0, 2);
-          vector2Array6[0].x += num;
-          vector2Array6[1].x += num;
-          vector2Array5 = characterModel.CharacterType != CharacterType.ENEMY ? new Vector2[4]
+          Vector2[] shiftedPair = new Vector2[2];
+          Vector2[] pair = characterModel.CharacterType != CharacterType.ENEMY ? twoPositions : enemyTwoPositions;
+          Array.Copy(pair, 0, shiftedPair, 0, 2);
+          shiftedPair[0].x += shift;
+          shiftedPair[1].x += shift;
+          positions = characterModel.CharacterType != CharacterType.ENEMY ? new Vector2[4]
           {
-            vector2Array1[0],
-            vector2Array6[0],
-            vector2Array1[1],
-            vector2Array6[1]
+            twoPositions[0],
+            shiftedPair[0],
+            twoPositions[1],
+            shiftedPair[1]
           } : new Vector2[4]
           {
-            vector2Array3[1],
-            vector2Array6[1],
-            vector2Array3[0],
-            vector2Array6[0]
+            enemyTwoPositions[1],
+            shiftedPair[1],
+            enemyTwoPositions[0],
+            shiftedPair[0]
           };
         }
       }
     }
     for (int index = 0; index < characterModelList.Count; ++index)
     {
-      if ((double) vector2Array5[index].y < 0.0)
+      if (positions[index].y < 0.0)
       {
         characterModelList[index].PosInTile = 3;
       }
@@ -1975,14 +1971,14 @@ public class CharactersController :
       {
         // Offsets above 0.22 count as the back slot, 0 to 0.22 as the middle slot, and below 0 as
         // the front slot.
-        if ((double) vector2Array5[index].y > 0.219999998807907)
+        if (positions[index].y > 0.219999998807907)
           characterModelList[index].PosInTile = 1;
         else
           characterModelList[index].PosInTile = 2;
       }
       // Set is applied to the Position value, so whether the model actually moves depends on
       // Position being a field or a property.
-      characterModelList[index].Position.Set(characterModelList[index].Position.x + vector2Array5[index].x, characterModelList[index].Position.y + vector2Array5[index].y, characterModelList[index].Position.z);
+      characterModelList[index].Position.Set(characterModelList[index].Position.x + positions[index].x, characterModelList[index].Position.y + positions[index].y, characterModelList[index].Position.z);
       characterModelList[index].Start = true;
     }
   }
