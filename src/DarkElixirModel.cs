@@ -22,6 +22,7 @@ public class DarkElixirModel
 
     /// <summary>
     /// A copy for the side that casts it: a heal works on that side, attack and freeze on the other.
+    /// The tile is given from the caster's side, so the opponent's copy takes the mirrored tile.
     /// </summary>
     public DarkElixirModel Clone(CharacterType caster)
     {
@@ -33,7 +34,7 @@ public class DarkElixirModel
             Cost = Cost,
             Duration = Duration,
             EffectAmount = EffectAmount,
-            TileTag = TileTag,
+            TileTag = caster == CharacterType.ENEMY ? 11 - TileTag : TileTag,
             EffectiveAgainst = EffectType == EffectType.Heal ? caster : other
         };
     }

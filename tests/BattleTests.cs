@@ -213,6 +213,8 @@ public class BattleTests : GameTest
         Assert.NotSame(knight, level.PlayerTowerModel.Model.Target);
 
         var dark = objects.SpellPanel.GetComponent<DarkElixir>();
+        attacker.Position = new Vector3(0.5f, 0, 0); // over the middle: tile 6, the opponent's tile 5
+        EngineLoop.RunFrames(1);
         dark.AmountEnemy = dark.EnemyAttack.Cost;
         enemy.OpponentDarkElixirActive(EffectType.Attack);
         EngineLoop.RunFrames(10);
@@ -292,6 +294,8 @@ public class BattleTests : GameTest
                 other.request(msg.StartsWith("char") ? "realtime.actionHandler.onCharacterDeploy" : msg.StartsWith("chat") ? "realtime.actionHandler.onChat" : "realtime.actionHandler.onDarkElixirActive", body, _ => { });
             }
             Until(() => objects.SpellPanel.GetComponent<DarkElixir>().EnemyHeal.IsActive);
+            var casterHeal = ValueUtility.Instance.GetDarkElixirByLevel(PomeloScript.Instance.EnemyLevel).First(d => d.EffectType == EffectType.Heal);
+            Assert.Equal(11 - casterHeal.TileTag, objects.SpellPanel.GetComponent<DarkElixir>().EnemyHeal.TileTag); // the caster's tile, seen from this side
             Assert.Equal(8, Units(CharacterType.ENEMY).Single().CurrentTile);
             Assert.Contains("Sad", emoji.SentEvents);
 
